@@ -1,0 +1,7 @@
+namespace Utilities
+{
+    #region Client Enumerations
+    public enum Clients
+    { None, Nano}
+    #endregion
+}

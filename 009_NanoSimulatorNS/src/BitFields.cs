@@ -1,0 +1,34 @@
+using System;
+
+namespace NanoSimulatorNS
+{
+    [Flags]
+    internal enum BitFields : byte
+    {
+        None = 0,
+        BitVal = 1,
+        Enabled = 2,
+        Done = 4,
+        Forced = 8,
+        ForceVal = 16,
+        PulseOn = 32,
+        FlashOn = 64,
+        /// <summary>
+        /// Combined masks: 17 is BitVal plus ForceVal, and 24 is Forced plus ForceVal.
+        /// </summary>
+        ForceOrBitVal = 17,
+        ForcingBits = 24
+    }
+
+    [Flags]
+    internal enum ValueFields : byte
+    {
+        /// <summary>
+        /// NumVal is 0, so a Flags test with it is always true; these act as indexes rather than
+        /// bits.
+        /// </summary>
+        NumVal = 0,
+        Accumulator = 1,
+        Preset = 2
+    }
+}
