@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
 	#region References
 
@@ -11,17 +11,9 @@ namespace FenvaVio.UI
 	using System.Windows.Forms;
 
 	using Blocks;
-	using Compiler;
 	using CustomControls;
-	using Services.ProjectExplorer;
-	using Services.ToolBox;
-	using Services.Output;
-	using Services.SystemLog;
-	using Simulator;
 	using Utilities;
 
-    using Elements;
-    using ElementClasses;
 
 	using UI.LogicEditor;
 	using UI.AutoRouteNS;
@@ -32,10 +24,10 @@ namespace FenvaVio.UI
 	{
 		#region Code from FrmFlowChartEditor.Common
 
-		public void SetCellDebugStateFlags(BlockAddress address, FenvaVio.UI.LogicEditor.Cell.DebugStateFlags flags)
+		public void SetCellDebugStateFlags(BlockAddress address, NanoProject.UI.LogicEditor.Cell.DebugStateFlags flags)
 		{
 
-			FenvaVio.UI.LogicEditor.Cell cell = _Cells[address];
+			NanoProject.UI.LogicEditor.Cell cell = _Cells[address];
 			if (cell != null)
 			{
 				// Adds flags without disturbing others already set; a missing cell is ignored.
@@ -46,10 +38,10 @@ namespace FenvaVio.UI
 		}
 
 
-		public void ClearCellDebugStateFlags(BlockAddress address, FenvaVio.UI.LogicEditor.Cell.DebugStateFlags flags)
+		public void ClearCellDebugStateFlags(BlockAddress address, NanoProject.UI.LogicEditor.Cell.DebugStateFlags flags)
 		{
 
-			FenvaVio.UI.LogicEditor.Cell cell = _Cells[address];
+			NanoProject.UI.LogicEditor.Cell cell = _Cells[address];
 			if (cell != null)
 			{
 				// Clears only the given flags and leaves the rest of the debug state unchanged.

@@ -9,7 +9,7 @@ using Message = System.Windows.Forms.Message;
 
 #endregion
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     public sealed partial class FrmFlowChartEditor
     {

@@ -7,12 +7,12 @@ using System.Drawing.Drawing2D;
 
 using System.Collections.Generic;
 
-using FenvaVio.Blocks;
-using FenvaVio.UI.LogicEditor;
+using NanoProject.Blocks;
+using NanoProject.UI.LogicEditor;
 
 using Utilities;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
 	public sealed partial class FrmFlowChartEditor : LogicEditor.FrmLogicEditorBase
 	{

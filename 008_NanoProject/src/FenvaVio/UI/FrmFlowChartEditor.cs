@@ -7,15 +7,13 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using Drawing = System.Drawing;
-using FenvaVio.Blocks;
-using FenvaVio.Data;
-using FenvaVio.UI.CustomControls;
-using FenvaVio.UI.LogicEditor;
-using FenvaVio.UI.Resources;
-using FenvaVio.UI.Options;
+using NanoProject.Blocks;
+using NanoProject.UI.CustomControls;
+using NanoProject.UI.LogicEditor;
+using NanoProject.UI.Resources;
 using Utilities;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     public sealed partial class FrmFlowChartEditor : FrmLogicEditorBase
     {

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using FenvaVio.Blocks;
-using FenvaVio.UI.LogicEditor;
-using FenvaVio.UI.Resources;
+using NanoProject.Blocks;
+using NanoProject.UI.LogicEditor;
+using NanoProject.UI.Resources;
 using Utilities;
-using FCEDict = System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<FenvaVio.UI.LogicEditor.Segment>>;
+using FCEDict = System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<NanoProject.UI.LogicEditor.Segment>>;
 #endregion
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
   /// <summary>
   /// This is a partial class for the flowchart editor.  It knows how to delete,

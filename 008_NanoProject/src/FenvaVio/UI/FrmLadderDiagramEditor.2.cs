@@ -6,15 +6,15 @@ using System.Diagnostics;
 using System.Data;
 using System.Windows.Forms;
 
-using FenvaVio.UI.CustomControls;
-using FenvaVio.Blocks;
-using FenvaVio.UI.LogicEditor;
-using FenvaVio.UI.Resources;
+using NanoProject.UI.CustomControls;
+using NanoProject.Blocks;
+using NanoProject.UI.LogicEditor;
+using NanoProject.UI.Resources;
 using Utilities;
-using Utilities.Tracer;
+using static Utilities.Tracer;
 using System.Linq;
 #endregion
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     public sealed partial class FrmLadderDiagramEditor : FrmLogicEditorBase
     {
@@ -427,12 +427,12 @@ namespace FenvaVio.UI
                 }
             }
 
-            FenvaVio.Blocks.BlockAddress Current = MouseMove_GetMouseInfo(e.Location, scx, scy);
+            NanoProject.Blocks.BlockAddress Current = MouseMove_GetMouseInfo(e.Location, scx, scy);
 
-            _Mouse.OutsideGrid = (Current == FenvaVio.Blocks.BlockAddress.None);
+            _Mouse.OutsideGrid = (Current == NanoProject.Blocks.BlockAddress.None);
             // The previous cell is taken before Row and Col are updated, so a cell change can be
             // detected.
-            FenvaVio.Blocks.BlockAddress Previous = new BlockAddress(_Mouse.Row, _Mouse.Col);
+            NanoProject.Blocks.BlockAddress Previous = new BlockAddress(_Mouse.Row, _Mouse.Col);
 
             // Outside the grid, Row and Col keep the last cell inside it.
             if (!_Mouse.OutsideGrid)

@@ -5,16 +5,12 @@ using System.Drawing;             // for pen/point/etc. instances
 using System.Windows.Forms;       // because this extends form. 
 using System.Resources;
 using Utilities;
-using FenvaVio.FileFormat;
-using FenvaVio.Blocks;
-using FenvaVio.BlockSequence;
-using FenvaVio.Property_Classes;
-using FenvaVio.UI.Resources;
-using FenvaVio.Program_Support;
-using FenvaVio.UI.CustomControls;
-using FenvaVio.UI.LogicEditor;
+using NanoProject.Blocks;
+using NanoProject.UI.Resources;
+using NanoProject.UI.CustomControls;
+using NanoProject.UI.LogicEditor;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     /// <summary>
     /// This class provides the implementation of the ladder diagram editor

@@ -5,22 +5,14 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using MeldaNix;
-using MeldaNix.CIP;
-using MeldaNix.LanbeRel;
 
-using FenvaVio.Blocks;
-using FenvaVio.CpuModules;
-using FenvaVio.DataItems;
-using FenvaVio.UI.ErrorReports;
-using FenvaVio.UI.LogicEditor;
-using FenvaVio.UI.Resources;
-using Utility;
-using Cell = FenvaVio.UI.LogicEditor.Cell;
-using CIPGenericErrors = MeldaNix.CIP.GenericErrors;
+using NanoProject.Blocks;
+using NanoProject.UI.LogicEditor;
+using NanoProject.UI.Resources;
+using Cell = NanoProject.UI.LogicEditor.Cell;
 
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
 	public sealed partial class FrmLadderDiagramEditor : LogicEditor.FrmLogicEditorBase
 	{
@@ -529,8 +521,8 @@ namespace FenvaVio.UI
 					{ /* Hack - Special spacing for Decision Bypass */
 						// The "is" and question labels are fixed at Y 53 and 237 at X 140, framing
 						// the operand rows that start at Y 80.
-						targetCell.InsideText.Add(new BlockText(FenvaVio.UI.Resources.Resources.Compare_Decision_IS, new PointF(140, 53)));
-						targetCell.InsideText.Add(new BlockText(FenvaVio.UI.Resources.Resources.Compare_Decision_Question, new PointF(140, 237)));
+						targetCell.InsideText.Add(new BlockText(NanoProject.UI.Resources.Resources.Compare_Decision_IS, new PointF(140, 53)));
+						targetCell.InsideText.Add(new BlockText(NanoProject.UI.Resources.Resources.Compare_Decision_Question, new PointF(140, 237)));
 						float sumHeights = 80;
 						for (int i = 0; i < targetCell.Block.InsideBlockOperatorList.Count; i++)
 						{
@@ -551,8 +543,8 @@ namespace FenvaVio.UI
 					break;
 				case BlockTypes.CompareData:
 					{
-						targetCell.InsideText.Add(new BlockText(FenvaVio.UI.Resources.Resources.Compare_Decision_IS, new PointF(140, 53)));
-						targetCell.InsideText.Add(new BlockText(FenvaVio.UI.Resources.Resources.Compare_Decision_Question, new PointF(140, 237)));
+						targetCell.InsideText.Add(new BlockText(NanoProject.UI.Resources.Resources.Compare_Decision_IS, new PointF(140, 53)));
+						targetCell.InsideText.Add(new BlockText(NanoProject.UI.Resources.Resources.Compare_Decision_Question, new PointF(140, 237)));
 
 						SizeF textSize = g.MeasureString(targetCell.Block.InsideBlockOperatorList[1], _DrawingCache.BlockInsideTextFont);
 						float exprHeight = textSize.Height * 1.1F;

@@ -6,10 +6,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Utilities;
-using FenvaVio.Blocks;
-using FenvaVio.UI.LogicEditor;
+using NanoProject.Blocks;
+using NanoProject.UI.LogicEditor;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     // -----------------------------------------
     //          FrmLadderDiagramEditor
@@ -568,7 +568,7 @@ namespace FenvaVio.UI
             return false;
         }
 
-        private bool CCP_PasteRung(int targetRow, FenvaVio.UI.PasteBuffer.RungPasteItem rungPasteItem)
+        private bool CCP_PasteRung(int targetRow, NanoProject.UI.PasteBuffer.RungPasteItem rungPasteItem)
         {
             if (_Flowchart.Type != ChartTypes.LadderRung)
                 return false;

@@ -1,11 +1,11 @@
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
 	using System;
 	using System.Collections.Generic;
 	using System.Windows.Forms;
-	using FenvaVio.Blocks;
-	using FenvaVio.UI.LogicEditor;
-	using LogicEditorBase = FenvaVio.UI.LogicEditor.FrmLogicEditorBase;
+	using NanoProject.Blocks;
+	using NanoProject.UI.LogicEditor;
+	using LogicEditorBase = NanoProject.UI.LogicEditor.FrmLogicEditorBase;
 	using System.Drawing;
 	using System.Windows.Forms.VisualStyles;
 

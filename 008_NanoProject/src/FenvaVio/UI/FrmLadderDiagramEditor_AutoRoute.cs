@@ -5,19 +5,19 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
-using FenvaVio.UI.AutoRouteNS;
+using NanoProject.UI.AutoRouteNS;
 using Utilities;
-using FenvaVio.Blocks;
-using FenvaVio.UI.CustomControls;
-using FenvaVio.UI.Resources;
-using FenvaVio.UI.LogicEditor;
+using NanoProject.Blocks;
+using NanoProject.UI.CustomControls;
+using NanoProject.UI.Resources;
+using NanoProject.UI.LogicEditor;
 using System.CodeDom;
 using System.IO;
-using FenvaVio.UI;
+using NanoProject.UI;
 
 #endregion
 
-namespace FenvaVio.UI {
+namespace NanoProject.UI {
     public sealed partial class FrmLadderDiagramEditor : FrmLogicEditorBase {
 
 	BestPath IPL_AutoRoute_BestPath(Directions direction, FlowChartPoint startPoint, //

@@ -4,18 +4,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows.Forms;
-using NanoProject.Data;
 using System.Drawing.Printing;
 using NanoProject.UI.PasteBuffer;
 using System.Drawing;
-using NanoProject.UI.Menus;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.Jobs;
-using NanoProject.UI.Tree;
 using Utilities;
 using NanoProject.UI.Resources;
-using Compiler;
-using NanoProject.Simulator;
 
 namespace NanoProject.UI
 {

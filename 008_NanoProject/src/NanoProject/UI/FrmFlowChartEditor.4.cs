@@ -11,22 +11,13 @@ using System.Windows.Forms;
 
 using NanoProject;
 using NanoProject.Blocks;
-using NanoProject.Errors;
-using NanoProject.RtUIMessages;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 
-using Simulator;
-using Simulator.TargetDebugger;
-using Utilities.Forms;
 
-using Utilities.Encryption;
-using Utilities.Navigation;
-using Utilities.SystemRegistry;
-using Utilities.Tracer;
+using static Utilities.Tracer;
 
-using _Key = NanoProject.UI.LogicEditor.KeyCodes;
 
 
 namespace NanoProject.UI

@@ -16,13 +16,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using Utilities;
-using BaseComm;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.PasteBuffer;
-using NanoProject.UI.Printing;
-using NanoProject.UI.Properties;
 using NanoProject.UI.Resources;
-using NanoProject.UI.Scroller;
 using NanoProject.UI.UndoRedo;
 
 using NanoProject.Blocks;

@@ -5,19 +5,12 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using Communications;
-using NanoProject.Blocks.Inputs;
-using NanoProject.FlowChartInfo;
-using NanoProject.Settings;
 using NanoProject.UI.BlockEditDialogs;
 using NanoProject.UI.CustomControls;
-using NanoProject.UI.LadderEditor.Drawing;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.LogicEditor.Interfaces;
 using NanoProject.UI.Resources;
 using NanoProject.UI.UndoRedo;
 using Utilities;
-using FocusManager = Utilities.FocusManager;
 
 namespace NanoProject.UI
 {

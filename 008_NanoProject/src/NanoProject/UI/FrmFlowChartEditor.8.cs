@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using NanoProject.Blocks;
-using NanoProject.Comm;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.LogicEditor.Monitored;
-using NanoProject.UI.Properties;
 using NanoProject.UI.Resources;
 using NanoProject.UI.UndoRedo;
-using NanoProject.UI.Utilities;
-using NanoProject.UI.Windows;
 using Utilities;
 
 namespace NanoProject.UI

@@ -1,21 +1,12 @@
-using _WorkspaceManager;
-using NanoConstants;
 using NanoProject.Blocks;
 using NanoProject.Rules;
-using NanoProject.SEQ_Support;
-using NanoProject.Simulator;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.MainForm;
-using NanoProject.UI.MessageBoxes;
-using NanoProject.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Forms;
-using folderTypes = _Common.CustomObjects.ItemTypes.folderTypes;
-using resources = NanoProject.UI.Resources.Resources;
 
 namespace NanoProject.UI
 {

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using NanoProject;
 using NanoProject.Blocks;
 using NanoProject.UI.AutoRouteNS;
-using NanoProject.UI.CustomControls.BaseClasses;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.PasteBuffer;
 using NanoProject.UI.UndoRedo;

@@ -8,28 +8,13 @@ using System.Resources;
 using System.Text;
 using System.Windows.Forms;
 
-using NanoProject.Addresses;
 using NanoProject.Blocks;
-using NanoProject.Networks;
-using NanoProject.Settings;
-using NanoProject.Symbols;
 using NanoProject.UI.AutoRouteNS;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.PropertyGrids;
 using NanoProject.UI.Resources;
-using NanoProject.UI.Utility;
 
 using Utilities;
-using Utilities.Collections;
-using Utilities.Collections.Comparers;
-using Utilities.Collections.Config.NVCXML;
-using Utilities.Generics;
-using Utilities.Messaging;
-using Utilities.Messaging.Interfaces;
-using Utilities.Messaging.LogViewer;
-using Utilities.UI;
-using Utilities.Utility;
 
 #endregion
 

@@ -11,11 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using NanoProject;
 using NanoProject.Blocks;
-using NanoSimLib;
-using Nano;
 
-using NanoProject.UI.Dialogs;
-using NanoProject.UI.Global;
 using NanoProject.UI.Resources;
 using NanoProject.UI.LogicEditor;
 

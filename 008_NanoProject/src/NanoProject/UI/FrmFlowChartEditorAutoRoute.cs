@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
 
-using Library;
 using Utilities;
 
 using NanoProject.Blocks;

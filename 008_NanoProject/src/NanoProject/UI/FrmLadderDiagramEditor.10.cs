@@ -1,14 +1,6 @@
 using NanoProject.Blocks;
-using NanoProject.Blocks.NanoArith;
-using NanoProject.Compiler;
-using NanoProject.Modules;
 using NanoProject.UI.AutoRouteNS;
 using NanoProject.UI.LogicEditor;
-using Project.FileUtilities;
-using Project.Products;
-using Project.Products.Modules;
-using Simulator;
-using Simulator.Debugger;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -3,14 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Utilities;
-using BaseComm;
-using Utilities.UI;
-using Utilities.UI.Controls;
-using Utilities.UI.FlowchartData;
-using Utilities.Transport;
 using NanoProject.Blocks;
 using NanoProject.UI.Commands;
-using NanoProject.UI.Dialogs;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.UndoRedo;
 

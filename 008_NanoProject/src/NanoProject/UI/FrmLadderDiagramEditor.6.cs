@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using NanoProject.Blocks;
-using NanoProject.UI.Controller;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;

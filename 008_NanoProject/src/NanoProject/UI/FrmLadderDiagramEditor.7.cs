@@ -7,20 +7,11 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using NanoFormatterResourceConstants = SharedResources.NanoFormatterResourceConstants;
 using NanoProject.UI;
-using NanoUtilities = Utilities.NanoUtilities;
-using NanoProject.UI.Resources.System.Resources;
 using NanoProject.Blocks;
 using NanoProject.UI.CustomControls;
-using NanoProject.UI.DataExchanger;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.LogicEditor.BlockCellData;
-using NanoProject.UI.Interfaces;
 using System.Linq;
-using NanoProject.UI.Services;
-using NanoProject.UI.BlockPropertyEditor;
-using NanoProject.Validation;
 
 namespace NanoProject.UI
 {

@@ -6,21 +6,13 @@ using System.Windows.Forms;
 using System.Data;
 
 using Utilities;
-using Compiler;
-using DrawingControls;
 using NanoProject;
 using NanoProject.Blocks;
-using NanoProject.Commands;
 using NanoProject.DAL;
-using NanoProject.Hardware;
 using NanoProject.UI.CustomControls;
-using NanoProject.UI.FlowChartForms;
 using NanoProject.UI.BlockEditDialogs;
 using NanoProject.UI.Commands;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.BlockProperties;
-using NanoProject.UI.Simulator;
-using ProjectDatabase;
 
 namespace NanoProject.UI
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using NanoProject.Blocks;
 using NanoBaseComm;
-using NanoBaseComm.Resources;
 using NanoProject.UI;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
@@ -122,7 +121,7 @@ namespace NanoProject.UI
                 if (_IHost.NanoLC.Status.Mode == NanoModes.Undetermined)
                 {
                     this.Text = String.Format(Resources.Resources.Title_EasyTrac, _Flowchart.Name,
-                                              NanoBaseComm.Resources.Resources.NanoStatus_Stopped);
+                                              NanoBaseComm.UI.Resources.Resources.NanoStatus_Stopped);
                 }
                 else
                 {

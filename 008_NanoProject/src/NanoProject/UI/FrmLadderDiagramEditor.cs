@@ -4,17 +4,13 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 
-using NanoProject.BlockBoxForms;
 using NanoProject.Blocks;
-using NanoProject.ComponentForms;
 using NanoProject.UI.Commands;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.PasteBuffer;
 using NanoProject.UI.Resources;
 using NanoProject.UI.UndoRedo;
 using Utilities;
-using View = Utilities.View.View;
-using Waveform = NanoProject.Waveforms.Waveform;
 
 namespace NanoProject.UI
 {

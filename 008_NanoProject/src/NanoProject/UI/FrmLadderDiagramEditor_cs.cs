@@ -5,10 +5,8 @@ using System.Windows.Forms;
 
 using Utilities;
 using NanoProject.Blocks;
-using NanoProject.Simulator;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.CustomControls;
-using NanoProject.UI.FlowchartEditor;
 using NanoProject.UI.Resources;
 using NanoProject.UI.PasteBuffer;
 using NanoProject.UI.Commands;

@@ -5,7 +5,6 @@ using System.Drawing;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.LogicEditorBase;
 using System.Drawing.Drawing2D;
-using NanoProject.DataItems;
 using NanoProject.UI.Resources;
 using System.Collections.Generic;
 

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
 
-using FenvaVio.Blocks;
-using FenvaVio.UI;
+using NanoProject.Blocks;
+using NanoProject.UI;
 using Utilities;
 
-namespace FenvaVio.UI.LogicEditor
+namespace NanoProject.UI.LogicEditor
 {
     /// <summary>
     /// Container for all cells in a Flow Chart Editor chart.  This is an array of Cell objects that maps to

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 
-namespace FenvaVio.UI.LogicEditor
+namespace NanoProject.UI.LogicEditor
 {
     /// <summary>
     /// Sorted list of Connector objects.

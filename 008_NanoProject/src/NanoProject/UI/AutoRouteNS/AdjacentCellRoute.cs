@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Project;
 using Utilities;
 namespace NanoProject.UI.AutoRouteNS
 {

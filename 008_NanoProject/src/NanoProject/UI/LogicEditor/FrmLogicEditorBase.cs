@@ -6,19 +6,15 @@ using System.Drawing.Printing;
 using System.Collections.Specialized;
 
 using NanoProject;
-using NanoProject.FlowChart;
-using NanoProject.Config;
 using NanoProject.Blocks;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.UndoRedo;
-using NanoProject.UI.Pagination;
 using NanoProject.UI.PasteBuffer;
 
-using Compiler;
 using System.Drawing.Drawing2D;
 
-using Cell = NanoProject.FlowChart.Cell;
-using Cells = NanoProject.FlowChart.Cells;
+using Cell = NanoProject.UI.LogicEditor.Cell;
+using Cells = NanoProject.UI.LogicEditor.Cells;
 
 
 namespace NanoProject.UI.LogicEditor

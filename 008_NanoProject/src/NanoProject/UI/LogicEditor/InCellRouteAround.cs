@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Utilities;
 using NanoProject.Blocks;
-using NanoProject.Blocks.System;
 using NanoProject.UI.AutoRouteNS;
 
 namespace NanoProject.UI.LogicEditor

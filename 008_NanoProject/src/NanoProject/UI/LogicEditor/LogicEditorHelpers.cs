@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using NanoProject.Blocks;
-using NanoProject.Notes;
 
 
 
