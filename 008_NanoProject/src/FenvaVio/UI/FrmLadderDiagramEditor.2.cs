@@ -18,14 +18,6 @@ namespace NanoProject.UI
 {
     public sealed partial class FrmLadderDiagramEditor : FrmLogicEditorBase
     {
-        private LogicEditor.Selections _Selection = new LogicEditor.Selections();
-        private bool Selection_ItemsSelected => (_Selection.BlockAddresses.Count > 0 || _Selection.NoteIDs.Count > 0 || _Selection.Segments.Count > 0);
-
-        //for control when sidebar or top row panels are used
-        private Panel ColSelectorPnl;
-        private Panel RowSelectorPnl;
-        public ChartContainer LadderChartContainer;
-
         private void FrmLadderDiagramEditor_DragDrop(object sender, DragEventArgs e)
         {
             // The drag payload is a boxed int holding a BlockTypes value. DragEnter lets only int

@@ -78,7 +78,7 @@ namespace NanoProject.UI
                             NanoProject.UI.LogicEditor.DrawingMetrics.BlockRect.Width +
                             (Extent * NanoProject.UI.LogicEditor.DrawingMetrics.CellSize.Height));
 
-            NanoProject.Blocks.Connection connAnchor;
+            NanoProject.Connection connAnchor;
             bool Corner;
             int ConnIndex;
             if (targetCell.Block is NanoProject.Blocks.NoDestinationBlock)
@@ -88,10 +88,10 @@ namespace NanoProject.UI
             else
             {
                 // Output connector
-                connAnchor = targetCell.Block.Connections.Find(NanoProject.Blocks.Connections.OutConnection);
+                connAnchor = targetCell.Block.Connections.Find(NanoProject.Connections.OutConnection);
                 // A connector on the Right anchor is never drawn here; only a non-Right output
                 // anchor gets a vertical stub.
-                Corner = (connAnchor.SourceAnchor != NanoProject.Blocks.Anchors.Right);
+                Corner = (connAnchor.SourceAnchor != NanoProject.Anchors.Right);
                 // -1 means no segment leaves this anchor yet. Any other value is the highest
                 // ConnectorID found, and it is matched against the selection.
                 ConnIndex = ConnectorInx(cells, targetCell, connAnchor.SourceAnchor);
@@ -262,14 +262,14 @@ namespace NanoProject.UI
                            NanoProject.UI.LogicEditor.DrawingMetrics.EnableLeftSideTop);
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.Default;
 
-            NanoProject.Blocks.Connection connAnchor;
+            NanoProject.Connection connAnchor;
             bool Corner;
             int ConnIndex;
             // Output connection
-            connAnchor = targetCell.Block.Connections.Find(NanoProject.Blocks.Connections.OutConnection);
+            connAnchor = targetCell.Block.Connections.Find(NanoProject.Connections.OutConnection);
             // A Right anchor gives a fixed-length stub in the plain line pen, whatever its
             // connection or selection state.
-            Corner = (connAnchor.SourceAnchor != NanoProject.Blocks.Anchors.Right);
+            Corner = (connAnchor.SourceAnchor != NanoProject.Anchors.Right);
             ConnIndex = ConnectorInx(cells, targetCell, connAnchor.SourceAnchor);
             if (Corner)
             {
@@ -448,17 +448,17 @@ namespace NanoProject.UI
             // the loop-back length, and the moved start below is ignored.
             bool OverlapFound = false;
             foreach (NanoProject.UI.LogicEditor.Segment TargetSegment in targetCell.Segments)
-                if (TargetSegment.Type == NanoProject.UI.LogicEditor.LineTypes.LoopBack)
+                if (TargetSegment.Type == NanoProject.LineTypes.LoopBack)
                 {
                     OverlapFound = true;
                     break;
                 }
 
             // Yes and no connections exist in all cases
-            NanoProject.Blocks.Connection Yes = targetCell.Block.Connections.Find(NanoProject.Blocks.Connections.YesConnection);
-            NanoProject.Blocks.Connection No = targetCell.Block.Connections.Find(NanoProject.Blocks.Connections.NoConnection);
-            NanoProject.Blocks.Connection Top = null;
-            NanoProject.Blocks.Connection Bottom = null;
+            NanoProject.Connection Yes = targetCell.Block.Connections.Find(NanoProject.Connections.YesConnection);
+            NanoProject.Connection No = targetCell.Block.Connections.Find(NanoProject.Connections.NoConnection);
+            NanoProject.Connection Top = null;
+            NanoProject.Connection Bottom = null;
             EasyTracStates BottomEasyTracState;
             EasyTracStates TopEasyTracState;
             string TopText = String.Empty;
@@ -469,7 +469,7 @@ namespace NanoProject.UI
             // connection. Top is the exit drawn as the downward stub. Bottom is the exit drawn to
             // the right. The texts, connections and trace states are swapped together so each
             // label and colour stays with its exit.
-            if (Yes.SourceAnchor == NanoProject.Blocks.Anchors.BottomLeft)
+            if (Yes.SourceAnchor == NanoProject.Anchors.BottomLeft)
             {
                 TopText = NanoProject.UI.Resources.Resources.Label_No;
                 BottomText = NanoProject.UI.Resources.Resources.Label_Yes;
@@ -490,7 +490,7 @@ namespace NanoProject.UI
 
             // When the right-hand exit sits on BottomRight, its stub starts at the lower right
             // point instead of the mid-right point.
-            if (Bottom.SourceAnchor == NanoProject.Blocks.Anchors.BottomRight)
+            if (Bottom.SourceAnchor == NanoProject.Anchors.BottomRight)
                 BottomConnectorStart = NanoProject.UI.LogicEditor.DrawingMetrics.BottomRightConnectorStart;
             else
                 BottomConnectorStart = NanoProject.UI.LogicEditor.DrawingMetrics.RightConnectorStart;
@@ -503,7 +503,7 @@ namespace NanoProject.UI
             // stub while a line is being drawn from this cell, and the selected pen only outside
             // monitor mode.
             int TopConnIndex = ConnectorInx(cells, targetCell, Top.SourceAnchor);
-            if (Top.SourceAnchor != NanoProject.Blocks.Anchors.Right)
+            if (Top.SourceAnchor != NanoProject.Anchors.Right)
             {
                 if (TopConnIndex == -1)
                 {
@@ -737,11 +737,11 @@ namespace NanoProject.UI
             PointF BottomConnectorStart = NanoProject.UI.LogicEditor.DrawingMetrics.RightConnectorStart;
 
 
-            NanoProject.Blocks.Connection Control = targetCell.Block.Connections.Find(NanoProject.Blocks.Connections.OutConnection);
+            NanoProject.Connection Control = targetCell.Block.Connections.Find(NanoProject.Connections.OutConnection);
             int ConnIndex = ConnectorInx(cells, targetCell, Control.SourceAnchor);
             // The single output is drawn as the downward stub under the same rules as the process
             // block. A Right anchor gets no stub here.
-            if (Control.SourceAnchor != NanoProject.Blocks.Anchors.Right)
+            if (Control.SourceAnchor != NanoProject.Anchors.Right)
             {
                 if (ConnIndex == -1)
                 {
@@ -805,8 +805,8 @@ namespace NanoProject.UI
      
             System.Drawing.Brush lineBrush = _DrawingCache.LineBrush;
             DrawPermanentLineEnd(g
-                , NanoProject.UI.LogicEditor.Directions.Down
-                , NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.TopLeft]
+                , NanoProject.UI.Directions.Down
+                , NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopLeft]
                 , pen1, lineBrush, false, monitorMode);
 
 
@@ -832,7 +832,7 @@ namespace NanoProject.UI
         /// pen. In monitor mode each trace state maps to its own pen: None maps to the plain pen,
         /// and Never, Sometimes and Always each map to a dedicated pen.
         /// </summary>
-        private System.Drawing.Pen GetBlockTailLinePen(NanoProject.Blocks.EasyTracStates connectorState,
+        private System.Drawing.Pen GetBlockTailLinePen(NanoProject.EasyTracStates connectorState,
                                          bool monitorMode)
         {
             Pen pen1 = null;
@@ -844,16 +844,16 @@ namespace NanoProject.UI
             {
                 switch (connectorState)
                 {
-                    case Blocks.EasyTracStates.None:
+                    case NanoProject.EasyTracStates.None:
                         pen1 = _DrawingCache.LinePen;
                         break;
-                    case Blocks.EasyTracStates.Never:
+                    case NanoProject.EasyTracStates.Never:
                         pen1 = _DrawingCache.EasyTracNeverPen;
                         break;
-                    case Blocks.EasyTracStates.Sometimes:
+                    case NanoProject.EasyTracStates.Sometimes:
                         pen1 = _DrawingCache.EasyTracSometimesPen;
                         break;
-                    case Blocks.EasyTracStates.Always:
+                    case NanoProject.EasyTracStates.Always:
                         pen1 = _DrawingCache.EasyTracAlwaysPen;
                         break;
                 }
@@ -865,14 +865,14 @@ namespace NanoProject.UI
         /// Searches all Segments in the cell for any that originate from the target connector.
         /// Returns the ID of the segment, or -1 to indicate no Segment found
         /// </summary>
-        private int ConnectorInx(NanoProject.UI.LogicEditor.Cells cells, NanoProject.UI.LogicEditor.Cell targetCell, NanoProject.Blocks.Anchors originAnchor)
+        private int ConnectorInx(NanoProject.UI.LogicEditor.Cells cells, NanoProject.UI.LogicEditor.Cell targetCell, NanoProject.Anchors originAnchor)
         {
             // A BottomLeft exit on a multi-row block leaves from the cell in the block's last row,
             // so the segments are searched there. For a block at row 4 with height 3, that is row
             // 6 in the same column. All other anchors are searched in the block's own cell.
             NanoProject.UI.LogicEditor.Cell Measured;
             if (targetCell.Block.Height > 1)
-                if (originAnchor == NanoProject.Blocks.Anchors.BottomLeft)
+                if (originAnchor == NanoProject.Anchors.BottomLeft)
                     // This connector is connected to the first cell on the next row because there are 
                     // more cells on this block.
                     Measured = cells[targetCell.Address.Row + (targetCell.Block.Height - 1), targetCell.Address.Col];
@@ -960,15 +960,15 @@ namespace NanoProject.UI
         /// direction chevron are added.
         /// </summary>
         public void Segment(Graphics g, 
-                            NanoProject.UI.LogicEditor.LineStyles lineType, 
+                            NanoProject.UI.LineStyles lineType, 
                             NanoProject.UI.LogicEditor.Segment targetSegment, 
-                            NanoProject.UI.LogicEditor.Directions nextSegmentDirection, 
+                            NanoProject.UI.Directions nextSegmentDirection, 
                             NanoProject.Blocks.BlockAddress cellAddress, 
                             bool firstSegment, bool lastSegment, 
                             bool selected, 
                             bool drawInColor, 
                             bool monitorMode, 
-                            NanoProject.UI.LogicEditor.CrossOverOptions crossOverOption,
+                            NanoProject.UI.CrossOverOptions crossOverOption,
                             EasyTracStates easyTracState)
         {
             bool startCorner = targetSegment.Start.Corner;
@@ -1101,7 +1101,7 @@ namespace NanoProject.UI
                 if ((crossOverOption == CrossOverOptions.HopOver) || (crossOverOption == CrossOverOptions.Break))
                     switch (targetSegment.Direction)
                     {
-                        case NanoProject.UI.LogicEditor.Directions.Up:
+                        case NanoProject.UI.Directions.Up:
                             // Going up, the start moves up by the offset. The arc is anchored at
                             // the new start.
                             startPos.Y -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
@@ -1109,13 +1109,13 @@ namespace NanoProject.UI
                             if (crossOverOption == CrossOverOptions.HopOver)
                                 hopPointBackward = true;
                             break;
-                        case NanoProject.UI.LogicEditor.Directions.Down:
+                        case NanoProject.UI.Directions.Down:
                             startPos.Y += NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                             hopPointFwdArc = startPos;
                             if (crossOverOption == CrossOverOptions.HopOver)
                                 hopPointForward = true;
                             break;
-                        case NanoProject.UI.LogicEditor.Directions.Right:
+                        case NanoProject.UI.Directions.Right:
                             // Going right, the arc point stays one offset left of the old start
                             // while the line start moves right. The arc then spans the gap left
                             // behind.
@@ -1124,7 +1124,7 @@ namespace NanoProject.UI
                             if (crossOverOption == CrossOverOptions.HopOver)
                                 hopPointBackward = true;
                             break;
-                        case NanoProject.UI.LogicEditor.Directions.Left:
+                        case NanoProject.UI.Directions.Left:
                             hopPointFwdArc = new PointF(startPos.X + NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, startPos.Y);
                             startPos.X -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                             if (crossOverOption == CrossOverOptions.HopOver)
@@ -1135,7 +1135,7 @@ namespace NanoProject.UI
                 if ((crossOverOption == CrossOverOptions.HopOver) || (crossOverOption == CrossOverOptions.Break))
                     switch (targetSegment.Direction)
                     {
-                        case NanoProject.UI.LogicEditor.Directions.Up:
+                        case NanoProject.UI.Directions.Up:
                             // At the end, the line stops one offset short of the end point, on the
                             // side it comes from, and the arc is anchored at the shortened end.
                             endPos.Y += NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
@@ -1143,19 +1143,19 @@ namespace NanoProject.UI
                             if (crossOverOption == CrossOverOptions.HopOver)
                                 hopPointForward = true;
                             break;
-                        case NanoProject.UI.LogicEditor.Directions.Down:
+                        case NanoProject.UI.Directions.Down:
                             endPos.Y -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                             hopPointBwdArc = endPos;
                             if (crossOverOption == CrossOverOptions.HopOver)
                                 hopPointBackward = true;
                             break;
-                        case NanoProject.UI.LogicEditor.Directions.Right:
+                        case NanoProject.UI.Directions.Right:
                             hopPointFwdArc = new PointF(endPos.X + NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, endPos.Y);
                             endPos.X -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                             if (crossOverOption == CrossOverOptions.HopOver)
                                 hopPointForward = true;
                             break;
-                        case NanoProject.UI.LogicEditor.Directions.Left:
+                        case NanoProject.UI.Directions.Left:
                             hopPointBwdArc = new PointF(endPos.X - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, endPos.Y);
                             endPos.X += NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                             if (crossOverOption == CrossOverOptions.HopOver)
@@ -1168,16 +1168,16 @@ namespace NanoProject.UI
             if (startCorner)
                 switch (targetSegment.Direction)
                 {
-                    case NanoProject.UI.LogicEditor.Directions.Up:
+                    case NanoProject.UI.Directions.Up:
                         startPos.Y -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         break;
-                    case NanoProject.UI.LogicEditor.Directions.Down:
+                    case NanoProject.UI.Directions.Down:
                         startPos.Y += NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         break;
-                    case NanoProject.UI.LogicEditor.Directions.Left:
+                    case NanoProject.UI.Directions.Left:
                         startPos.X -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         break;
-                    case NanoProject.UI.LogicEditor.Directions.Right:
+                    case NanoProject.UI.Directions.Right:
                         startPos.X += NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         break;
                 }
@@ -1193,64 +1193,64 @@ namespace NanoProject.UI
             if (endCorner)
                 switch (targetSegment.Direction)
                 {
-                    case NanoProject.UI.LogicEditor.Directions.Up:
+                    case NanoProject.UI.Directions.Up:
                         endPos.Y += NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         switch (nextSegmentDirection)
                         {
-                            case NanoProject.UI.LogicEditor.Directions.Left:
+                            case NanoProject.UI.Directions.Left:
                                 arcPos = new PointF(endPos.X - (NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset * 2), endPos.Y - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset);
                                 arcStartAngle = 270;
                                 arcSweepAngle = 90;
                                 break;
-                            case NanoProject.UI.LogicEditor.Directions.Right:
+                            case NanoProject.UI.Directions.Right:
                                 arcPos = new PointF(endPos.X, endPos.Y - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset);
                                 arcStartAngle = 180;
                                 arcSweepAngle = 90;
                                 break;
                         }
                         break;
-                    case NanoProject.UI.LogicEditor.Directions.Down:
+                    case NanoProject.UI.Directions.Down:
                         endPos.Y -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         switch (nextSegmentDirection)
                         {
-                            case NanoProject.UI.LogicEditor.Directions.Left:
+                            case NanoProject.UI.Directions.Left:
                                 arcPos = new PointF(endPos.X - (NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset * 2), endPos.Y - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset);
                                 arcStartAngle = 0;
                                 arcSweepAngle = 90;
                                 break;
-                            case NanoProject.UI.LogicEditor.Directions.Right:
+                            case NanoProject.UI.Directions.Right:
                                 arcPos = new PointF(endPos.X, endPos.Y - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset);
                                 arcStartAngle = 90;
                                 arcSweepAngle = 90;
                                 break;
                         }
                         break;
-                    case NanoProject.UI.LogicEditor.Directions.Right:
+                    case NanoProject.UI.Directions.Right:
                         endPos.X -= NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         switch (nextSegmentDirection)
                         {
-                            case NanoProject.UI.LogicEditor.Directions.Up:
+                            case NanoProject.UI.Directions.Up:
                                 arcPos = new PointF(endPos.X - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, endPos.Y - (NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset * 2));
                                 arcStartAngle = 0;
                                 arcSweepAngle = 90;
                                 break;
-                            case NanoProject.UI.LogicEditor.Directions.Down:
+                            case NanoProject.UI.Directions.Down:
                                 arcPos = new PointF(endPos.X - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, endPos.Y);
                                 arcStartAngle = 0;
                                 arcSweepAngle = -90;
                                 break;
                         }
                         break;
-                    case NanoProject.UI.LogicEditor.Directions.Left:
+                    case NanoProject.UI.Directions.Left:
                         endPos.X += NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset;
                         switch (nextSegmentDirection)
                         {
-                            case NanoProject.UI.LogicEditor.Directions.Up:
+                            case NanoProject.UI.Directions.Up:
                                 arcPos = new PointF(endPos.X - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, endPos.Y - (NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset * 2));
                                 arcStartAngle = 90;
                                 arcSweepAngle = 90;
                                 break;
-                            case NanoProject.UI.LogicEditor.Directions.Down:
+                            case NanoProject.UI.Directions.Down:
                                 arcPos = new PointF(endPos.X - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, endPos.Y);
                                 arcStartAngle = 270;
                                 arcSweepAngle = -90;
@@ -1345,7 +1345,7 @@ namespace NanoProject.UI
                 g.DrawLine(linePen, NanoProject.UI.LogicEditor.DrawingMetrics.LoopBack[0], NanoProject.UI.LogicEditor.DrawingMetrics.LoopBack[1]);
                 g.DrawLine(linePen, NanoProject.UI.LogicEditor.DrawingMetrics.LoopBack[1], NanoProject.UI.LogicEditor.DrawingMetrics.LoopBack[2]);
                 g.DrawLine(linePen, NanoProject.UI.LogicEditor.DrawingMetrics.LoopBack[3], NanoProject.UI.LogicEditor.DrawingMetrics.LoopBack[4]);
-                DrawPermanentLineEnd(g, NanoProject.UI.LogicEditor.Directions.Down, NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)targetSegment.End.Anchor], linePen, lineBrush, selected, monitorMode);
+                DrawPermanentLineEnd(g, NanoProject.UI.Directions.Down, NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)targetSegment.End.Anchor], linePen, lineBrush, selected, monitorMode);
                 Utilities.Tracer.PaintTrace.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 10, "Drawing a loopback line in cell @ " + targetSegment.Start.Address.Row.ToString() + "," + targetSegment.Start.Address.Col.ToString());
                 return;
             }
@@ -1355,7 +1355,7 @@ namespace NanoProject.UI
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             if (hopPointForward)
             {
-                if ((targetSegment.Direction == NanoProject.UI.LogicEditor.Directions.Up) || (targetSegment.Direction == NanoProject.UI.LogicEditor.Directions.Down))
+                if ((targetSegment.Direction == NanoProject.UI.Directions.Up) || (targetSegment.Direction == NanoProject.UI.Directions.Down))
                     g.DrawArc(linePen, 
                               hopPointFwdArc.X - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset,
                               hopPointFwdArc.Y - (NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset * 2),
@@ -1373,7 +1373,7 @@ namespace NanoProject.UI
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             if (hopPointBackward)
             {
-                if ((targetSegment.Direction == NanoProject.UI.LogicEditor.Directions.Up) || (targetSegment.Direction == NanoProject.UI.LogicEditor.Directions.Down))
+                if ((targetSegment.Direction == NanoProject.UI.Directions.Up) || (targetSegment.Direction == NanoProject.UI.Directions.Down))
                     g.DrawArc(linePen, hopPointBwdArc.X - NanoProject.UI.LogicEditor.DrawingMetrics.HopOverOffset, hopPointBwdArc.Y,
                               NanoProject.UI.LogicEditor.DrawingMetrics.HopOverArcSize.Width, NanoProject.UI.LogicEditor.DrawingMetrics.HopOverArcSize.Height, -90, 90);
                 else
@@ -1388,7 +1388,7 @@ namespace NanoProject.UI
             // Only the last segment of a permanent line gets the solid head. In-process lines end
             // without one.
             if (lastSegment)
-                if (lineType == NanoProject.UI.LogicEditor.LineStyles.Permanent)
+                if (lineType == NanoProject.UI.LineStyles.Permanent)
                 {
                     DrawPermanentLineEnd(g, targetSegment.Direction, endPos, linePen, lineBrush, selected, monitorMode);
                 }
@@ -1396,18 +1396,18 @@ namespace NanoProject.UI
             // The chevron spots sit halfway between the centre and each edge. With Top at 0,
             // Center at 40 and Bottom at 80, a downward piece in the upper half gets its chevron
             // at 20. An upward piece in the lower half gets it at 60.
-            float UpArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].Y +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Bottom].Y -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].Y) / 2;
-            float DownArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Top].Y +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].Y -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Top].Y) / 2;
-            float LeftArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Left].X +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].X -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Left].X) / 2;
-            float RightArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].X +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Right].X -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].X) / 2;
+            float UpArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.BottomCenter].Y -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y) / 2;
+            float DownArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y) / 2;
+            float LeftArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X) / 2;
+            float RightArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Right].X -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X) / 2;
             PointF ArrowDest = new PointF();
             float ArrowLength = 0;
             switch (targetSegment.Direction)
@@ -1415,53 +1415,53 @@ namespace NanoProject.UI
                 // A chevron is placed only when the segment fully covers one half of the cell
                 // along its direction. ArrowLength stays 0 otherwise, and then no chevron is
                 // drawn.
-                case NanoProject.UI.LogicEditor.Directions.Up:
+                case NanoProject.UI.Directions.Up:
                     ArrowDest.X = startPos.X;
-                    if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Bottom].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].Y))
+                    if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.BottomCenter].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y))
                     {
                         ArrowDest.Y = UpArrowYPos;
                         ArrowLength = startPos.Y - endPos.Y;
                     }
-                    else if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Top].Y))
+                    else if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y))
                     {
                         ArrowDest.Y = DownArrowYPos;
                         ArrowLength = startPos.Y - endPos.Y;
                     }
                     break;
-                case NanoProject.UI.LogicEditor.Directions.Down:
+                case NanoProject.UI.Directions.Down:
                     ArrowDest.X = startPos.X;
-                    if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Top].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].Y))
+                    if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y))
                     {
                         ArrowDest.Y = DownArrowYPos;
                         ArrowLength = endPos.Y - startPos.Y;
                     }
-                    else if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Bottom].Y))
+                    else if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.BottomCenter].Y))
                     {
                         ArrowDest.Y = UpArrowYPos;
                         ArrowLength = endPos.Y - startPos.Y;
                     }
                     break;
-                case NanoProject.UI.LogicEditor.Directions.Left:
+                case NanoProject.UI.Directions.Left:
                     ArrowDest.Y = startPos.Y;
-                    if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Left].X))
+                    if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X))
                     {
                         ArrowDest.X = LeftArrowXPos;
                         ArrowLength = startPos.X - endPos.X;
                     }
-                    else if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Right].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].X))
+                    else if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Right].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X))
                     {
                         ArrowDest.X = RightArrowXPos;
                         ArrowLength = startPos.X - endPos.X;
                     }
                     break;
-                case NanoProject.UI.LogicEditor.Directions.Right:
+                case NanoProject.UI.Directions.Right:
                     ArrowDest.Y = startPos.Y;
-                    if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Left].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].X))
+                    if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X))
                     {
                         ArrowDest.X = LeftArrowXPos;
                         ArrowLength = endPos.X - startPos.X;
                     }
-                    else if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Center].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.LogicEditor.AnchorLocations.Right].X))
+                    else if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Right].X))
                     {
                         ArrowDest.X = RightArrowXPos;
                         ArrowLength = endPos.X - startPos.X;
@@ -1475,7 +1475,7 @@ namespace NanoProject.UI
             {
                 switch (targetSegment.Direction)
                 {
-                    case NanoProject.UI.LogicEditor.Directions.Up:
+                    case NanoProject.UI.Directions.Up:
                         // For an upward segment the two strokes open downward from the tip, which
                         // makes the chevron point up. The other directions mirror this. For
                         // horizontal directions the X and Y offsets swap.
@@ -1486,7 +1486,7 @@ namespace NanoProject.UI
                             , ArrowDest.X + NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetX
                             , ArrowDest.Y + NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetY);
                         return;
-                    case NanoProject.UI.LogicEditor.Directions.Down:
+                    case NanoProject.UI.Directions.Down:
                         g.DrawLine(linePen, ArrowDest.X, ArrowDest.Y
                             , ArrowDest.X - NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetX
                             , ArrowDest.Y - NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetY);
@@ -1494,7 +1494,7 @@ namespace NanoProject.UI
                             , ArrowDest.X + NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetX
                             , ArrowDest.Y - NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetY);
                         return;
-                    case NanoProject.UI.LogicEditor.Directions.Left:
+                    case NanoProject.UI.Directions.Left:
                         g.DrawLine(linePen, ArrowDest.X, ArrowDest.Y
                             , ArrowDest.X + NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetY
                             , ArrowDest.Y - NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetX);
@@ -1502,7 +1502,7 @@ namespace NanoProject.UI
                             , ArrowDest.X + NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetY
                             , ArrowDest.Y + NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetX);
                         return;
-                    case NanoProject.UI.LogicEditor.Directions.Right:
+                    case NanoProject.UI.Directions.Right:
                         g.DrawLine(linePen, ArrowDest.X, ArrowDest.Y
                             , ArrowDest.X - NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetY
                             , ArrowDest.Y - NanoProject.UI.LogicEditor.DrawingMetrics.ArrowOffsetX);
@@ -1522,7 +1522,7 @@ namespace NanoProject.UI
         /// <summary>
         /// Draws a line end point. The head is a solid triangle.
         /// </summary>
-        private void DrawPermanentLineEnd(System.Drawing.Graphics g, NanoProject.UI.LogicEditor.Directions Direction, PointF EndAddress, System.Drawing.Pen linePen, System.Drawing.Brush lineBrush, bool Selected, bool monitorMode)
+        private void DrawPermanentLineEnd(System.Drawing.Graphics g, NanoProject.UI.Directions Direction, PointF EndAddress, System.Drawing.Pen linePen, System.Drawing.Brush lineBrush, bool Selected, bool monitorMode)
         {
             // Builds a closed triangle with sides of LineEndOffset whose tip is on the end point.
             // For a right-pointing head with an offset of 4 at (100,50), the tip is (100,50) and
@@ -1532,7 +1532,7 @@ namespace NanoProject.UI
             System.Drawing.Drawing2D.GraphicsPath Head = new System.Drawing.Drawing2D.GraphicsPath();
             switch (Direction)
             {
-                case NanoProject.UI.LogicEditor.Directions.Right:
+                case NanoProject.UI.Directions.Right:
                     // arrow head pointing right
                     Head.AddLine(EndAddress.X, EndAddress.Y,
                                  EndAddress.X - NanoProject.UI.LogicEditor.DrawingMetrics.LineEndOffset,
@@ -1545,7 +1545,7 @@ namespace NanoProject.UI
                                  EndAddress.X - NanoProject.UI.LogicEditor.DrawingMetrics.LineEndOffset,
                                  EndAddress.Y + NanoProject.UI.LogicEditor.DrawingMetrics.LineEndOffset);
                     break;
-                case NanoProject.UI.LogicEditor.Directions.Left:
+                case NanoProject.UI.Directions.Left:
                     // arrow head pointing left
                     Head.AddLine(
                         EndAddress.X, EndAddress.Y,
@@ -1562,7 +1562,7 @@ namespace NanoProject.UI
                         EndAddress.Y + NanoProject.UI.LogicEditor.DrawingMetrics.LineEndOffset);
 
                     break;
-                case NanoProject.UI.LogicEditor.Directions.Down:
+                case NanoProject.UI.Directions.Down:
                     // arrow head pointing down
                     Head.AddLine(
                         EndAddress.X,

@@ -90,12 +90,12 @@ namespace NanoProject.UI
                 {
                     switch (targetCell.Block.Type)
                     {
-                        case (NanoProject.Blocks.BlockTypes.DestinationFlag):
+                        case (NanoProject.BlockTypes.DestinationFlag):
                             {
                                 Layout_MessageBlockText(g, targetCell);
                                 break;
                             }
-                        case (NanoProject.Blocks.BlockTypes.RelayConfirm):
+                        case (NanoProject.BlockTypes.RelayConfirm):
                             {
                                 Layout_EnableBlockText(g, targetCell);
                                 break;

@@ -21,6 +21,7 @@ namespace NanoProject.UI
         /// subscribers, the caller sees only the value from the last handler that ran.
         /// </summary>
         public delegate void FlowChartSavedAsDelegate(out bool cancel);
+        private static FlowChartSavedAsDelegate af;
         public static event FlowChartSavedAsDelegate FlowChartSavedAs
         {
             add { af += value; }

@@ -156,7 +156,7 @@ namespace NanoProject.UI
 
 						// Only the viewport is redrawn, which is enough to show the new selection
 						// marks.
-						Invalidate(LogicEditor.RedrawModes.ViewPort);
+						Invalidate(NanoProject.UI.RedrawModes.ViewPort);
 					}
 
 					// Check for and handle any row deletion
@@ -214,7 +214,7 @@ namespace NanoProject.UI
 						// Clear out the existing selection
 						Selection_Clear();
 						if (_AnchorsVisible)
-							Invalidate(LogicEditor.RedrawModes.ViewPort);
+							Invalidate(NanoProject.UI.RedrawModes.ViewPort);
 					}
 
 
@@ -242,7 +242,7 @@ namespace NanoProject.UI
 							{
 								// Erase where the mouse was previously
 								_InProcessMouseLine = new List<Segment>();
-								Invalidate(LogicEditor.RedrawModes.ViewPort);
+								Invalidate(NanoProject.UI.RedrawModes.ViewPort);
 							}
 
 							// Trash the last segment if they reversed direction
@@ -395,7 +395,7 @@ namespace NanoProject.UI
 				else if (_KeyDown[_Key.LeftArrow] || _KeyDown[_Key.RightArrow])
 					FlowChartContainer.ScrollHorizontal(true, _DebugCellFocusAddress);
 
-				Invalidate(LogicEditor.RedrawModes.All);
+				Invalidate(NanoProject.UI.RedrawModes.All);
 			}
 		}
 
@@ -812,7 +812,7 @@ namespace NanoProject.UI
 
             PaintTrace.TraceEvent(TraceEventType.Verbose, 10, string.Format(@"New Zoom Factor: ({0},{1})", FlowChartContainer.Zoom.sx, FlowChartContainer.Zoom.sy));
 
-			Invalidate(LogicEditor.RedrawModes.All);
+			Invalidate(NanoProject.UI.RedrawModes.All);
 			FlowChartContainer.Focus();
 		}
 

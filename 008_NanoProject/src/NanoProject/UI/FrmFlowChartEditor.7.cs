@@ -521,7 +521,7 @@ namespace NanoProject.UI
                                   FlowChartContainer.Zoom.sx,
                             (DrawingMetrics.BlockRect.Width + ((_Cells[a].Block.Height - 1)*DrawingMetrics.CellSize.Height))*FlowChartContainer.Zoom.sy);
 
-                    _Drag.Add(new DragObject(LogicEditor.FlowChartObjectTypes.Block, PointToScreen(Point.Ceiling(p)),
+                    _Drag.Add(new DragObject(NanoProject.UI.FlowChartObjectTypes.Block, PointToScreen(Point.Ceiling(p)),
                         Size.Ceiling(s)));
                 }
             }

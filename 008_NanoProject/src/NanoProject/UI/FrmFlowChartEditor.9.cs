@@ -17,12 +17,6 @@ namespace NanoProject.UI
 	{
 		#region Constants, Delegates, Enumerated Types
 
-		/// <summary>
-		/// Flowchart saved as delegate
-		/// </summary>
-		/// <param name="cancel">Flag to cancel operation</param>
-		public delegate void FlowChartSavedAsDelegate(out bool cancel);
-
 		#endregion // Constants, Delegates, Enumerated Types
 
 		#region ResetDrawMode

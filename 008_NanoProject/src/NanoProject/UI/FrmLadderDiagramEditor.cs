@@ -21,10 +21,6 @@ namespace NanoProject.UI
 		private Boolean        _BlockPaintMode;
 		private Boolean        _PriorBlockMagnifier;
 		private List<BlockBase> _DebugBlockList;
-		public delegate void LadderDiagramSavedAsDelegate();
-		private static LadderDiagramSavedAsDelegate _LadderDiagramSavedAs = null;
-		public delegate void LadderBlockViewChangedDelegate();
-		private static LadderBlockViewChangedDelegate _LadderBlockViewChanged = null;
 
 		#region Designer-generated
 

@@ -275,16 +275,16 @@ namespace NanoProject.UI
             if (!blockPaintMode)
             {
                 //Join the 5 & 6 LabeledAnchors
-                PointF p6 = DrawingMetrics.AnchorPoints[(int)LabeledAnchors.BlockOut];
+                PointF p6 = DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter];
                 // Each end is moved out by half the pen width so the horizontal join overlaps the
                 // verticals it meets without a gap at the corners.
                 p6.X += connectionPen.Width / 2.0f;
 
-                PointF p5 = DrawingMetrics.AnchorPoints[(int)LabeledAnchors.BlockIn];
+                PointF p5 = DrawingMetrics.AnchorPoints[(int)Anchors.BottomLeft];
                 p5.X -= connectionPen.Width / 2.0f;
 
                 g.DrawLine(connectionPen, p6, p5);
-                g.DrawLine(connectionPen, DrawingMetrics.AnchorPoints[(int)LabeledAnchors.BlockIn], DrawingMetrics.PowerRail_Bottom);
+                g.DrawLine(connectionPen, DrawingMetrics.AnchorPoints[(int)Anchors.BottomLeft], DrawingMetrics.PowerRail_Bottom);
             }
         }
         public void NoOpBlock(Graphics g, Cells cells, Cell targetCell, Selections Selection, SegmentPoint IPL, bool ColorBlocks)
@@ -297,7 +297,7 @@ namespace NanoProject.UI
             Connection c = targetCell.Block.Connections.Find(Connections.OutConnection);
 
             g.DrawLine(_DrawingCache.LinePen,
-                DrawingMetrics.AnchorPoints[(int)LabeledAnchors.CenterTop],
+                DrawingMetrics.AnchorPoints[(int)Anchors.TopCenter],
                 new PointF(DrawingMetrics.BlockCenter.X, DrawingMetrics.NoOpRect.Top)
                 );
 
@@ -308,7 +308,7 @@ namespace NanoProject.UI
 
             g.DrawLine(_DrawingCache.LinePen,
                 new PointF(DrawingMetrics.NoOpRect.Right, DrawingMetrics.BlockCenter.Y),
-                DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Right]
+                DrawingMetrics.AnchorPoints[(int)Anchors.Right]
                 );
 
             g.DrawLine(_DrawingCache.LinePen,
@@ -422,7 +422,7 @@ namespace NanoProject.UI
             // Yes and No follow the physical side rather than the logical outcome. If the Yes
             // connection does not leave from LeftTop, the two connections, labels and trace states
             // are swapped, so the bottom line is always labelled and coloured as its real branch.
-            if (yesConnection.SourceAnchor == LabeledAnchors.LeftTop)
+            if (yesConnection.SourceAnchor == Anchors.TopLeft)
             {
                 noLabel = Resources.Resources.Label_No;
                 yesLabel = Resources.Resources.Label_Yes;
@@ -442,7 +442,7 @@ namespace NanoProject.UI
             }
 
             PointF connectorStart;
-            if (noSegment.SourceAnchor == LabeledAnchors.CenterBottom)
+            if (noSegment.SourceAnchor == Anchors.BottomCenter)
             {
                 connectorStart = DrawingMetrics.BottomRightConnectorStart;
             }
@@ -455,7 +455,7 @@ namespace NanoProject.UI
             connectorStart.Y += ((int)ourSpan / 2) * DrawingMetrics.CellSize.Height;
 
             int connectorInx = ConnectorInx(cells, targetCell, yesSegment.SourceAnchor);
-            if (yesSegment.SourceAnchor != LabeledAnchors.CenterTop)
+            if (yesSegment.SourceAnchor != Anchors.TopCenter)
             {
                 if (connectorInx == -1)
                 {
@@ -646,7 +646,7 @@ namespace NanoProject.UI
             PointF noConnectorStart = DrawingMetrics.RightConnectorStart;
             Connection outConnection = targetCell.Block.Connections.Find(Connections.OutConnection);
             int outConnectionId = ConnectorInx(cells, targetCell, outConnection.SourceAnchor);
-            if (outConnection.SourceAnchor != LabeledAnchors.CenterTop)
+            if (outConnection.SourceAnchor != Anchors.TopCenter)
             {
                 if (outConnectionId == -1)
                 {
@@ -726,7 +726,7 @@ namespace NanoProject.UI
 
             Brush lineBrush = _DrawingCache.LineBrush;
             DrawPermanentLineEnd(g, Directions.Down,
-                DrawingMetrics.AnchorPoints[(int)LabeledAnchors.BottomCenter], linePen, lineBrush, false, monitorMode);
+                DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter], linePen, lineBrush, false, monitorMode);
 
             PointF noLabelLocation = new PointF(noConnectorStart.X + 2, (noConnectorStart.Y - g.MeasureString(noLabel, _DrawingCache.BlockNumberFont).Height));
             g.DrawString(noLabel, _DrawingCache.BlockNumberFont, _DrawingCache.BlockTextBrush, noLabelLocation);
@@ -757,12 +757,12 @@ namespace NanoProject.UI
             // A left stub from the element edge is used except in column 0 or where a left
             // ascending vertical joins; there the line runs to the cell's left anchor instead.
             bool LeftConnectorFlag = (_BlockRef.Col != 0 && !targetCell.HasVertical(RungVerticals.LeftAscending));
-            PointF LeftConnectorLocation = LeftConnectorFlag ? DrawingMetrics.RungElement_Left : DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Left];
+            PointF LeftConnectorLocation = LeftConnectorFlag ? DrawingMetrics.RungElement_Left : DrawingMetrics.AnchorPoints[(int)Anchors.Left];
             // The line stops at the element's right edge on the rung's first row or when the
             // destination is directly to the right. Otherwise it runs to the right anchor to meet
             // a vertical.
             bool RightConnectorFlag = (_BlockRef.Row == _Rung.FirstRow || _Rung.IsDestDirectlyRight(_BlockRef));
-            PointF RightConnectorLocation = RightConnectorFlag ? DrawingMetrics.RungElement_Right : DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Right];
+            PointF RightConnectorLocation = RightConnectorFlag ? DrawingMetrics.RungElement_Right : DrawingMetrics.AnchorPoints[(int)Anchors.Right];
             g.DrawLine(_DrawingCache.LDE_LinePen,
                 LeftConnectorLocation, RightConnectorLocation);
             return;
@@ -776,13 +776,13 @@ namespace NanoProject.UI
 
             PointF _Location;
             bool _LeftFlag = (_BlockRef.Col != 0 && !targetCell.HasVertical(RungVerticals.LeftAscending));
-            _Location = _LeftFlag ? DrawingMetrics.RungElement_Left : DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Left];
+            _Location = _LeftFlag ? DrawingMetrics.RungElement_Left : DrawingMetrics.AnchorPoints[(int)Anchors.Left];
 
             g.DrawLine(_DrawingCache.LDE_LinePen, _Location,
                 new PointF(DrawingMetrics.ContactRect.Left, DrawingMetrics.RungElement_Left.Y));
 
             bool _RightFlag = (_BlockRef.Row == _Rung.FirstRow || _Rung.IsDestDirectlyRight(_BlockRef));
-            _Location = _RightFlag ? DrawingMetrics.RungElement_Right : DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Right];
+            _Location = _RightFlag ? DrawingMetrics.RungElement_Right : DrawingMetrics.AnchorPoints[(int)Anchors.Right];
             g.DrawLine(_DrawingCache.LDE_LinePen, _Location,
                 new PointF(DrawingMetrics.ContactRect.Right, DrawingMetrics.RungElement_Left.Y));
 
@@ -955,7 +955,7 @@ namespace NanoProject.UI
             if (targetCell.HasVertical(RungVerticals.LeftAscending))
             {
                 g.DrawLine(_DrawingCache.LDE_LinePen,
-                    DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Left],
+                    DrawingMetrics.AnchorPoints[(int)Anchors.Left],
                     new PointF(DrawingMetrics.CoilRect.Left, DrawingMetrics.RungElement_Left.Y));
             }
             else
@@ -1093,7 +1093,7 @@ namespace NanoProject.UI
             if (targetCell.HasVertical(RungVerticals.LeftAscending))
             {
                 g.DrawLine(_DrawingCache.LDE_LinePen,
-                    DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Left],
+                    DrawingMetrics.AnchorPoints[(int)Anchors.Left],
                     new PointF(DrawingMetrics.SquareCoilRect.Left, DrawingMetrics.RungElement_Left.Y));
             }
             else
@@ -1181,7 +1181,7 @@ namespace NanoProject.UI
                                 {
                                     g.DrawLine(verticalPen,
                                         DrawingMetrics.RungElement_Left,
-                                        DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Left]);
+                                        DrawingMetrics.AnchorPoints[(int)Anchors.Left]);
                                 }
                             }
                         }
@@ -1193,7 +1193,7 @@ namespace NanoProject.UI
                     }
                     g.DrawLine(verticalPen,
                         GetVerticalEndPoint(
-                            verticalPen, DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Left], extendDirection),
+                            verticalPen, DrawingMetrics.AnchorPoints[(int)Anchors.Left], extendDirection),
                         DrawingMetrics.Rung_LeftVerticalBot);
                 }
                 if (targetCell.HasVertical(RungVerticals.LeftAscending))
@@ -1204,7 +1204,7 @@ namespace NanoProject.UI
 
                     g.DrawLine(verticalPen,
                         GetVerticalEndPoint(
-                            verticalPen, DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Left], Directions.Down),
+                            verticalPen, DrawingMetrics.AnchorPoints[(int)Anchors.Left], Directions.Down),
                         DrawingMetrics.Rung_LeftVerticalTop);
 
                 }
@@ -1224,7 +1224,7 @@ namespace NanoProject.UI
                             if (!targetCell.HasVertical(RungVerticals.RightAscending))
                             {
                                 g.DrawLine(verticalPen,
-                                    DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Right],
+                                    DrawingMetrics.AnchorPoints[(int)Anchors.Right],
                                     DrawingMetrics.RungElement_Right);
                             }
                         }
@@ -1237,7 +1237,7 @@ namespace NanoProject.UI
                 }
                 g.DrawLine(verticalPen,
                     GetVerticalEndPoint(
-                        verticalPen, DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Right], extendDirection),
+                        verticalPen, DrawingMetrics.AnchorPoints[(int)Anchors.Right], extendDirection),
                     DrawingMetrics.Rung_RightVerticalBot);
             }
             if (targetCell.HasVertical(RungVerticals.RightAscending))
@@ -1248,7 +1248,7 @@ namespace NanoProject.UI
 
                 g.DrawLine(verticalPen,
                     GetVerticalEndPoint(
-                        verticalPen, DrawingMetrics.AnchorPoints[(int)LabeledAnchors.Right], Directions.Down),
+                        verticalPen, DrawingMetrics.AnchorPoints[(int)Anchors.Right], Directions.Down),
                     DrawingMetrics.Rung_RightVerticalTop);
             }
 
@@ -1360,7 +1360,7 @@ namespace NanoProject.UI
         private int ConnectorInx(Cells cells, Cell targetCell, Anchors originAnchor)
         {
             Cell _SourceCell = null;
-            if (targetCell.Block.Height > 1 && originAnchor == LabeledAnchors.BlockOut)
+            if (targetCell.Block.Height > 1 && originAnchor == Anchors.BottomCenter)
             {
                 _SourceCell = cells[targetCell.Address.Row + (targetCell.Block.Height - 1), targetCell.Address.Col];
             }

@@ -53,7 +53,7 @@ internal struct AdjacentCellRoute : System.IComparable
 /// <summary>
 /// Shared across all instances, so setting it changes the ordering of every sort that follows.
 /// </summary>
-public static AutoRouteNS.Directions StartBias;
+public static NanoProject.UI.Directions StartBias;
 public RouteDescriptor Descriptor;
 public RouteList DirectionList;
 }//AdjacentCellRoute

@@ -280,7 +280,7 @@ namespace NanoProject.UI.LogicEditor
         /// Null until a derived editor assigns it, so Cells and ChartExtent cannot be used before
         /// then.
         /// </summary>
-        protected NanoProject.FlowChart.Cells _Cells = null;
+        protected NanoProject.UI.LogicEditor.Cells _Cells = null;
         protected NanoProject.UI.PasteBuffer.ProjectPasteBuffer _PasteBuffer;
 
         public ChartContainer ChartContainer;
@@ -658,7 +658,7 @@ namespace NanoProject.UI.LogicEditor
 
         //****************************************************************************
         //****************************************************************************
-        virtual public void DeleteConnector(NanoProject.Blocks.BlockAddress sourceAddress, Blocks.Anchors sourceAnchor) { ;}
+        virtual public void DeleteConnector(NanoProject.Blocks.BlockAddress sourceAddress, NanoProject.Anchors sourceAnchor) { ;}
 
         //****************************************************************************
         // Undo/Redo functions
@@ -812,13 +812,13 @@ namespace NanoProject.UI.LogicEditor
         virtual public bool Command_RungDelete(int deleteRow)
         { return (true); }
 
-        virtual public bool Command_RungElementDrop(Blocks.BlockTypes blockType, Blocks.BlockAddress cellLocation, Compiler.Directions connectionDirection, bool dropAsDelete)
+        virtual public bool Command_RungElementDrop(NanoProject.BlockTypes blockType, Blocks.BlockAddress cellLocation, NanoProject.UI.Directions connectionDirection, bool dropAsDelete)
         { return (true); }
 
         virtual public bool Command_RungElementDelete(Blocks.BlockAddress blockAddress)
         { return (true); }
 
-        virtual public bool Command_RungElementReplace(Blocks.BlockTypes newBlockType, Blocks.BlockAddress cellLocation)
+        virtual public bool Command_RungElementReplace(NanoProject.BlockTypes newBlockType, Blocks.BlockAddress cellLocation)
         { return (true); }
 
         virtual public bool Command_RungCut(int cutRow)

@@ -1,0 +1,9 @@
+namespace NanoProject.UI
+{
+    /// <summary>
+    /// Marks the ladder diagram editor among the logic editors.
+    /// </summary>
+    public interface ILadderDiagramLogicEditor
+    {
+    }
+}
