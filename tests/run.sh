@@ -11,6 +11,10 @@ if [ -n "$need" ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi
 dotnet build tests/nanoNavigator.Tests/nanoNavigator.Tests.csproj -c Release -nologo -v q
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+# The runner sits beside the tests, so that the program finds its data files (Product.cfg,
+# preferences, catalogue) in the executable's folder as it does when it runs.
+out=tests/nanoNavigator.Tests/bin/Release/net48
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* "$out/"
 export MONO_IOMAP=all
-xvfb-run -a mono "$runner" tests/nanoNavigator.Tests/bin/Release/net48/nanoNavigator.Tests.dll -parallel none -noshadow
+export XDG_CONFIG_HOME=$(mktemp -d)
+xvfb-run -a mono "$out/xunit.console.exe" "$out/nanoNavigator.Tests.dll" -parallel none -noshadow

@@ -96,33 +96,29 @@ namespace Utilities
         static App()
         {
             // Get the path to the Application.
-            AppPath = AppPath.Substring(0, AppPath.LastIndexOf("\\"));
+            AppPath = Path.GetDirectoryName(AppPath);
 
             //Create the product object to hold the product configuration info
             Product = new Product(AppPath);
             if (Product.Client != Clients.Nano) { throw new Exception("Invalid Product Configuration Client Type!"); }   // Export version
 
             // Build the Preferences file paths.
-            ProductConfigurationsFile = AppPath + "\\nanoConfigurations.xml";
-            FirmwareSubDirectory = "nanoLC\\firmware";
-            PreferencesPath = Win32API.GetApplicationDataFolder() + PreferencesFolderRoot + "\\" + Assembly.GetExecutingAssembly().GetName().Version.Major.ToString() + "." + Assembly.GetExecutingAssembly().GetName().Version.Minor.ToString();
+            ProductConfigurationsFile = Path.Combine(AppPath, "nanoConfigurations.xml");
+            FirmwareSubDirectory = Path.Combine("nanoLC", "firmware");
+            PreferencesPath = Path.Combine(Win32API.GetApplicationDataFolder() + PreferencesFolderRoot.Replace('\\', Path.DirectorySeparatorChar), Assembly.GetExecutingAssembly().GetName().Version.Major.ToString() + "." + Assembly.GetExecutingAssembly().GetName().Version.Minor.ToString());
 
             // Setup Folder and preferences file if they don't already exist.
             if (!Directory.Exists(PreferencesPath)) { Directory.CreateDirectory(PreferencesPath); }
 
             Tracer.SetSourceListLogFolder(PreferencesPath);
 
-            if (!File.Exists(PreferencesPath + "\\" + UserPreferencesFile))
+            if (!File.Exists(Path.Combine(PreferencesPath, UserPreferencesFile)))
             {
-                string sourcePath = Application.ExecutablePath;
-                sourcePath = sourcePath.Substring(0, sourcePath.LastIndexOf("\\") + 1);
-                File.Copy(sourcePath + UserPreferencesFile, PreferencesPath + "\\" + UserPreferencesFile);
+                File.Copy(Path.Combine(AppPath, UserPreferencesFile), Path.Combine(PreferencesPath, UserPreferencesFile));
             }
-            if (!File.Exists(PreferencesPath + "\\" + DefaultProjectPreferencesFile))
+            if (!File.Exists(Path.Combine(PreferencesPath, DefaultProjectPreferencesFile)))
             {
-                string sourcePath = Application.ExecutablePath;
-                sourcePath = sourcePath.Substring(0, sourcePath.LastIndexOf("\\") + 1);
-                File.Copy(sourcePath + DefaultProjectPreferencesFile, PreferencesPath + "\\" + DefaultProjectPreferencesFile);
+                File.Copy(Path.Combine(AppPath, DefaultProjectPreferencesFile), Path.Combine(PreferencesPath, DefaultProjectPreferencesFile));
             }
 
             // Extract the current user's Machine name and User name.

@@ -55,21 +55,20 @@ namespace Utilities
                     Directory.CreateDirectory(PreferencesPath);
                 }
 
-                if (!File.Exists(PreferencesPath + "\\" + PreferencesFile))
+                if (!File.Exists(Path.Combine(PreferencesPath, PreferencesFile)))
                 {
                     // Currently the defaults are store in the exe path of the program
                     // (~\Nano 100 Configuration Tools Vxxxx)
                     
                     // Get the path where the exe is located (GetCurrentDirectory unreliable in Vista)
                     string exePath = System.Windows.Forms.Application.ExecutablePath;
-                    // Keeps the trailing backslash so the file name can be appended directly.
-                    exePath = exePath.Substring(0, exePath.LastIndexOf("\\") + 1);
+                    exePath = Path.GetDirectoryName(exePath);
 
-                    File.Copy(exePath + PreferencesFile, PreferencesPath + "\\" + PreferencesFile);
+                    File.Copy(Path.Combine(exePath, PreferencesFile), Path.Combine(PreferencesPath, PreferencesFile));
                 }
             }
 
-            _SourceFile = PreferencesPath + "\\" + PreferencesFile;
+            _SourceFile = Path.Combine(PreferencesPath, PreferencesFile);
             
             _Master = new XmlDocument();
             // With no resolver set, external entities and DTDs are not fetched while loading.
@@ -289,7 +288,7 @@ namespace Utilities
         {
             string Contents = string.Empty;
 
-            using (StreamReader sr = new StreamReader(PreferencesPath + "\\" + PreferencesFile))
+            using (StreamReader sr = new StreamReader(Path.Combine(PreferencesPath, PreferencesFile)))
             {
                 Contents = sr.ReadToEnd();
                 sr.Close();

@@ -77,7 +77,7 @@ namespace Utilities
             Keywords.Add(HelpID.Dialog_Monitor, "350");
 
             // The help file is expected beside the application, under App.AppPath.
-            HelpFile = App.AppPath + @"\nanoNavigator.chm";
+            HelpFile = System.IO.Path.Combine(App.AppPath, "nanoNavigator.chm");
         }
     }
 }

@@ -301,14 +301,7 @@ namespace Utilities
         public static string GetApplicationDataFolder()
         {
             // get the special folder path
-            int maxpath = 260;
-            Win32API.FolderID id = Win32API.FolderID.ApplicationData;
-            IntPtr ppidl = IntPtr.Zero;
-            IntPtr hwnd = Win32API.GetActiveWindow();
-            Win32API.Shell32.SHGetSpecialFolderLocation(hwnd, (int)id, out ppidl);
-            System.Text.StringBuilder path = new System.Text.StringBuilder(maxpath);
-            Win32API.Shell32.SHGetPathFromIDList(ppidl, path);
-            return path.ToString();
+            return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         }
         #endregion
     }
