@@ -1,6 +1,6 @@
 using System;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     public class ConnectionStateEventArgs : EventArgs
     {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     static class CursorUtilities
     {

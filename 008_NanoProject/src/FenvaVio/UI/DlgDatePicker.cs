@@ -3,9 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Utilities;
 
-using FenvaVio.Rules;
+using NanoProject.Rules;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
 	/// <summary>
 	/// Summary description for DlgDatePicker.

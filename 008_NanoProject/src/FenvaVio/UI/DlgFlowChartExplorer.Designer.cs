@@ -5,12 +5,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Utilities;
-using Resc = FenvaVio.UI.Resources.Resources;
+using Resc = NanoProject.UI.Resources.Resources;
 using NanoBaseComm;
-using FenvaVio.Blocks;
+using NanoProject.Blocks;
 #endregion
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
 	internal sealed class DlgFlowChartExplorer : Form
 	{
@@ -20,7 +20,7 @@ namespace FenvaVio.UI
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.Button btnDown;
 		private System.Windows.Forms.Button btnUp;
-		private FenvaVio.UI.CustomControls.FlowChartTreeView FlowChartTree;
+		private NanoProject.UI.CustomControls.FlowChartTreeView FlowChartTree;
 		private System.Windows.Forms.Button btnExit;
 		private System.Windows.Forms.Button btnDelete;
 		private System.Windows.Forms.Button btnRename;
@@ -58,7 +58,7 @@ namespace FenvaVio.UI
       this.btnNewFlowChart = new System.Windows.Forms.Button();
       this.btnNewLadderChart = new System.Windows.Forms.Button();
       this.imageList = new System.Windows.Forms.ImageList(this.components);
-      this.FlowChartTree = new FenvaVio.UI.CustomControls.FlowChartTreeView();
+      this.FlowChartTree = new NanoProject.UI.CustomControls.FlowChartTreeView();
       this.contextFlowLadder.SuspendLayout();
       this.SuspendLayout();
       // 
@@ -284,7 +284,7 @@ namespace FenvaVio.UI
       public FlowChartNode(FlowChart Flowchart)
       {
         _FlowChart = Flowchart;
-        _NodeName = String.Format(FenvaVio.UI.Resources.Resources.FlowChartExplorer_TreeNode,
+        _NodeName = String.Format(NanoProject.UI.Resources.Resources.FlowChartExplorer_TreeNode,
                                            _FlowChart.ExecutionOrder + 1, _FlowChart.Name);
         this.Text = _NodeName;
       }
@@ -357,11 +357,11 @@ namespace FenvaVio.UI
 
         _TreeContextMenu = new ContextMenuStrip();
         int m = 0;
-        _TreeContextMenu.Items.Add(FenvaVio.UI.Resources.Resources.FlowChartExplorer_ContextMenu_Rename);
+        _TreeContextMenu.Items.Add(NanoProject.UI.Resources.Resources.FlowChartExplorer_ContextMenu_Rename);
         _TreeContextMenu.Items[m++].Click += new EventHandler(Rename_Click);
-        _TreeContextMenu.Items.Add(FenvaVio.UI.Resources.Resources.FlowChartExplorer_ContextMenu_Delete);
+        _TreeContextMenu.Items.Add(NanoProject.UI.Resources.Resources.FlowChartExplorer_ContextMenu_Delete);
         _TreeContextMenu.Items[m++].Click += new EventHandler(Delete_Click);
-        _TreeContextMenu.Items.Add(FenvaVio.UI.Resources.Resources.FlowChartExplorer_ContextMenu_Copy);
+        _TreeContextMenu.Items.Add(NanoProject.UI.Resources.Resources.FlowChartExplorer_ContextMenu_Copy);
         _TreeContextMenu.Items[m++].Click += new EventHandler(Copy_Click);
       }
       else
@@ -626,7 +626,7 @@ namespace FenvaVio.UI
       FlowChartNode node = (FlowChartNode)FlowChartTree.SelectedNode;
       if (node == null)
       {
-        MessageBox.Show(FenvaVio.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToRename, FenvaVio.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        MessageBox.Show(NanoProject.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToRename, NanoProject.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         return;
       }
 
@@ -660,12 +660,12 @@ namespace FenvaVio.UI
 
       if (node == null)
       {
-        MessageBox.Show(FenvaVio.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToDelete, FenvaVio.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        MessageBox.Show(NanoProject.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToDelete, NanoProject.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         return;
       }
 
-      if (MessageBox.Show(String.Format(FenvaVio.UI.Resources.Resources.FlowChartExplorer_ConfirmDelete, node.FlowChart.Name),
-                     FenvaVio.UI.Resources.Resources.MsgBox_FlowchartExplorer,
+      if (MessageBox.Show(String.Format(NanoProject.UI.Resources.Resources.FlowChartExplorer_ConfirmDelete, node.FlowChart.Name),
+                     NanoProject.UI.Resources.Resources.MsgBox_FlowchartExplorer,
                      MessageBoxButtons.YesNo,
                      MessageBoxIcon.Question) == DialogResult.No)
       {
@@ -721,7 +721,7 @@ namespace FenvaVio.UI
 
       if (node == null)
       {
-        MessageBox.Show(FenvaVio.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToCopy, FenvaVio.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        MessageBox.Show(NanoProject.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToCopy, NanoProject.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         return;
       }
 
@@ -787,7 +787,7 @@ namespace FenvaVio.UI
 
       if (node == null)
       {
-        MessageBox.Show(FenvaVio.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToChange, FenvaVio.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        MessageBox.Show(NanoProject.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToChange, NanoProject.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         return;
       }
       
@@ -815,7 +815,7 @@ namespace FenvaVio.UI
       FlowChartNode node = (FlowChartNode)FlowChartTree.SelectedNode;
       if (node == null)
       {
-        MessageBox.Show(FenvaVio.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToChange, FenvaVio.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);              
+        MessageBox.Show(NanoProject.UI.Resources.Resources.FlowChartExplorer_NothingSelectedToChange, NanoProject.UI.Resources.Resources.MsgBox_FlowchartExplorer, MessageBoxButtons.OK, MessageBoxIcon.Warning);              
         return;
       }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     public class NavigatorErrorProvider : ErrorProvider
     {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using NanoProject.Blocks;
 using NanoProject.Rules;
 using NanoProject.UI.CustomControls;
-using Project;
 using Utilities;
 
 namespace NanoProject.UI

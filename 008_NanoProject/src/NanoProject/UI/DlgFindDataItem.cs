@@ -7,8 +7,6 @@ using System.Windows.Forms;
 
 using NanoProject.UI.Resources;
 
-using SyneVan.BaseComm;
-using SyneVan.Utilities;
 using NanoProject.Blocks;
 
 namespace NanoProject.UI

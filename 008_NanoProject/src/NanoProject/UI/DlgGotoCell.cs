@@ -3,15 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Resources;
-using NanoProject.UI.Invariant;
 using NanoProject.UI.LogicEditor;
-using NanoProject.Controls;
-using NanoProject.Strings;
-using NanoProject.Common.Resources;
-using NanoProject.Common;
 using NanoProject.Blocks;
-using NanoProject.Menus;
-using NanoProject.Common.CommonSubs;
 
 
 namespace NanoProject.UI

@@ -2,7 +2,6 @@ using System;
 using System.Resources;
 using System.Windows.Forms;
 
-using SyneVan.Utilities;
 
 
 namespace NanoProject.UI

@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
-using Nano.Designer;
-using Nano.Project;
 using Utilities;
 
 using NanoProject.UI.CustomControls;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using NanoProject.Blocks;
-using NanoProject.Tags;
 
 namespace NanoProject.UI
 {

@@ -1,4 +1,4 @@
-namespace FenvaVio.UI.BlockEditDialogs
+namespace NanoProject.UI.BlockEditDialogs
 {
     internal sealed partial class DlgEditCompare
     {
@@ -21,19 +21,19 @@ namespace FenvaVio.UI.BlockEditDialogs
             this.chkInclude3rd = new System.Windows.Forms.CheckBox();
             this.lblSecondOperandConstantSubType = new System.Windows.Forms.Label();
             this.cboSecondOperandConstantSubType = new System.Windows.Forms.ComboBox();
-            this.pnlSecondOperandConstant = new FenvaVio.UI.CustomControls.ConstantEntryPanel();
+            this.pnlSecondOperandConstant = new NanoProject.UI.CustomControls.ConstantEntryPanel();
             this.cboSecondOperandType = new System.Windows.Forms.ComboBox();
             this.lblSecondOperandType = new System.Windows.Forms.Label();
-            this.diSecondOperandEntry = new FenvaVio.UI.CustomControls.DIEntryControl();
+            this.diSecondOperandEntry = new NanoProject.UI.CustomControls.DIEntryControl();
             this.grpFirstOperand = new System.Windows.Forms.GroupBox();
             this.lblFirstOperandConstantSubType = new System.Windows.Forms.Label();
             this.cboFirstOperandConstantSubType = new System.Windows.Forms.ComboBox();
-            this.diFirstOperandEntry = new FenvaVio.UI.CustomControls.DIEntryControl();
+            this.diFirstOperandEntry = new NanoProject.UI.CustomControls.DIEntryControl();
             this.cboFirstOperandType = new System.Windows.Forms.ComboBox();
             this.lblFirstOperandType = new System.Windows.Forms.Label();
-            this.pnlFirstOperandConstant = new FenvaVio.UI.CustomControls.ConstantEntryPanel();
+            this.pnlFirstOperandConstant = new NanoProject.UI.CustomControls.ConstantEntryPanel();
             this.tabProperties = new System.Windows.Forms.TabPage();
-            this.userPropertiesUI = new FenvaVio.UI.CustomControls.BlockPropertiesPanel();
+            this.userPropertiesUI = new NanoProject.UI.CustomControls.BlockPropertiesPanel();
             this.tabControl.SuspendLayout();
             this.tabExpression.SuspendLayout();
             this.grpOperator.SuspendLayout();
@@ -297,16 +297,16 @@ namespace FenvaVio.UI.BlockEditDialogs
         private System.Windows.Forms.ComboBox cboFirstOperandType;
         private System.Windows.Forms.Label lblFirstOperandType;
         private System.Windows.Forms.TabControl tabControl;
-        private FenvaVio.UI.CustomControls.ConstantEntryPanel pnlSecondOperandConstant;
+        private NanoProject.UI.CustomControls.ConstantEntryPanel pnlSecondOperandConstant;
         private System.Windows.Forms.CheckBox chkInclude3rd;
         private System.Windows.Forms.CheckBox chkInclude1st;
         private System.Windows.Forms.CheckBox chkInclude2nd;
         private System.Windows.Forms.GroupBox grpDateTimeIncludes;
         private System.Windows.Forms.TabPage tabProperties;
-        private FenvaVio.UI.CustomControls.BlockPropertiesPanel userPropertiesUI;
-        private FenvaVio.UI.CustomControls.DIEntryControl diFirstOperandEntry;
-        private FenvaVio.UI.CustomControls.DIEntryControl diSecondOperandEntry;
-        private FenvaVio.UI.CustomControls.ConstantEntryPanel pnlFirstOperandConstant;
+        private NanoProject.UI.CustomControls.BlockPropertiesPanel userPropertiesUI;
+        private NanoProject.UI.CustomControls.DIEntryControl diFirstOperandEntry;
+        private NanoProject.UI.CustomControls.DIEntryControl diSecondOperandEntry;
+        private NanoProject.UI.CustomControls.ConstantEntryPanel pnlFirstOperandConstant;
         private System.Windows.Forms.Label lblFirstOperandConstantSubType;
         private System.Windows.Forms.ComboBox cboFirstOperandConstantSubType;
         private System.Windows.Forms.Label lblSecondOperandConstantSubType;

@@ -3,18 +3,15 @@ using System.Data;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using FenvaVio.Resources;
-using FenvaVio.UI.Resources;
-using FenvaVio.Core;
-using FenvaVio.Views;
+using NanoProject.Resources;
+using NanoProject.UI.Resources;
 using Utilities;
-using FenvaVio.Blocks;
-using FenvaVio.Rules;
-using FenvaVio.UI.CustomControls;
-using FenvaVio.Project;
-using FenvaVio.UI.LogicEditor;
+using NanoProject.Blocks;
+using NanoProject.Rules;
+using NanoProject.UI.CustomControls;
+using NanoProject.UI.LogicEditor;
 
-namespace FenvaVio.UI.BlockEditDialogs
+namespace NanoProject.UI.BlockEditDialogs
 {
     internal sealed partial class DlgEditCompare : Form, IDataItemValidation, IBlockEditDialog
     {

@@ -3,9 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Utilities;
 
-using FenvaVio.Blocks;
+using NanoProject.Blocks;
 
-namespace FenvaVio.UI.BlockEditDialogs
+namespace NanoProject.UI.BlockEditDialogs
 {
 	/// <summary>
 	/// Summary description for DlgEditNote.
@@ -325,7 +325,7 @@ namespace FenvaVio.UI.BlockEditDialogs
 			if (isOnline)
 			{
 				btnOK.Enabled = !isOnline;
-				btnCancel.Text = FenvaVio.UI.Resources.Resources.Close;
+				btnCancel.Text = NanoProject.UI.Resources.Resources.Close;
 			}
 		}
 		#endregion
@@ -392,22 +392,22 @@ namespace FenvaVio.UI.BlockEditDialogs
 			// Size is rounded to whole points: 9.75 shows as 10, and 10.5 also as 10 because
 			// Math.Round rounds halves to even.
 			string sampleText = _Note.Font.FontFamily.Name + " " +
-				Convert.ToString(Math.Round(_Note.Font.Size, 0)) + FenvaVio.UI.Resources.Resources.Note_FontPoint + " ";
+				Convert.ToString(Math.Round(_Note.Font.Size, 0)) + NanoProject.UI.Resources.Resources.Note_FontPoint + " ";
 			if (_Note.Font.Bold)
 			{
-				sampleText += FenvaVio.UI.Resources.Resources.Note_FontBold;
+				sampleText += NanoProject.UI.Resources.Resources.Note_FontBold;
 			}
 			if (_Note.Font.Italic)
 			{
-				sampleText += FenvaVio.UI.Resources.Resources.Note_FontItalic;
+				sampleText += NanoProject.UI.Resources.Resources.Note_FontItalic;
 			}
 			if (_Note.Font.Underline)
 			{
-				sampleText += FenvaVio.UI.Resources.Resources.Note_FontUnderLine;
+				sampleText += NanoProject.UI.Resources.Resources.Note_FontUnderLine;
 			}
 			if (_Note.Font.Strikeout)
 			{
-				sampleText += FenvaVio.UI.Resources.Resources.Note_FontStrikeThrough;
+				sampleText += NanoProject.UI.Resources.Resources.Note_FontStrikeThrough;
 			}
 			// Scaled by the chart zoom so the sample matches the note's size on the chart.
 			e.Graphics.ScaleTransform(_FCE.FlowChartContainer.Zoom.sx, _FCE.FlowChartContainer.Zoom.sy);
@@ -449,7 +449,7 @@ namespace FenvaVio.UI.BlockEditDialogs
 			// Blank or whitespace-only text is refused and the dialog stays open.
 			if (txtNote.Text.Trim().Length == 0)
 			{
-				MessageBox.Show(FenvaVio.UI.Resources.Resources.Note_NoNote, FenvaVio.UI.Resources.Resources.MsgBox_EditNote, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(NanoProject.UI.Resources.Resources.Note_NoNote, NanoProject.UI.Resources.Resources.MsgBox_EditNote, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
 
@@ -460,8 +460,8 @@ namespace FenvaVio.UI.BlockEditDialogs
 		private void btnDelete_Click(object sender, System.EventArgs e)
 		{
 			if (MessageBox.Show(
-				String.Format(FenvaVio.UI.Resources.Resources.Note_ConfirmDelete, _Note.ID),
-				FenvaVio.UI.Resources.Resources.MsgBox_ConfirmDelete,
+				String.Format(NanoProject.UI.Resources.Resources.Note_ConfirmDelete, _Note.ID),
+				NanoProject.UI.Resources.Resources.MsgBox_ConfirmDelete,
 				MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 			{
 				return;

@@ -1,8 +1,8 @@
 using System;
-using FenvaVio.UI.LogicEditor;
+using NanoProject.UI.LogicEditor;
 using Utilities;
 
-namespace FenvaVio.UI.Commands
+namespace NanoProject.UI.Commands
 {
     /// <summary>
     /// Parameter of the command to insert a row into the logic editor.

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using NanoConfig;
-using NanoControl.Logic;
+using static NanoProject.NanoConfig;
 using NanoProject.Blocks;
-using NanoProject.Resources.Images;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 

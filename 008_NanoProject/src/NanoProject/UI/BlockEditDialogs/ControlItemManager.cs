@@ -3,8 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using Project;
-using Simulator;
 using NanoProject.Blocks;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.Resources;
@@ -32,7 +30,7 @@ internal sealed class ControlItemManager
 	/// This method performs the setup for the control
 	/// </summary>
     //-----------------------------------------------------------------------------------------------
-    public void Setup(IHost host, Project.IProject project, NanoProject.Blocks.ControlItem item, Utilities.IDataItemValidation dataItemValidationInterface, Label lblType, ComboBox cboType, Label lblDataItem, DIEntryTextBox diEntry, Button btnFindDI, Label lblAction, ComboBox cboAction, Button btnClear)
+    public void Setup(IHost host, IProject project, NanoProject.Blocks.ControlItem item, IDataItemValidation dataItemValidationInterface, Label lblType, ComboBox cboType, Label lblDataItem, DIEntryTextBox diEntry, Button btnFindDI, Label lblAction, ComboBox cboAction, Button btnClear)
     {
 		// Setup must run before any handler does useful work; the handlers return early until
 		// _SetupComplete is set at the end.

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Utilities;
-using NanoFlashProject.Compiler;
 using NanoProject.Blocks;
 
 

@@ -7,7 +7,7 @@ using NanoProject.Blocks;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.Resources;
-using IDataItemValidation = NanoProject.UI.CustomControls.IDataItemValidation;
+using IDataItemValidation = NanoProject.UI.IDataItemValidation;
 #endregion
 
 namespace NanoProject.UI.BlockEditDialogs

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Utilities;
 using NanoProject.UI.Resources;
 using System.ComponentModel;
-using NanoProject.UI.Utilities;
 
 
 #endregion

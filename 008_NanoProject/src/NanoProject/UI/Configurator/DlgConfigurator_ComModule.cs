@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Media;
 
-using NanoConfig;
+using static NanoProject.NanoConfig;
 using Utilities;
 
 namespace NanoProject.UI.Configurator

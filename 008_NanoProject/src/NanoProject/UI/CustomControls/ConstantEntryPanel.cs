@@ -1,4 +1,3 @@
-using _Common;
 using NanoProject.Blocks;
 using NanoProject.Rules;
 using System;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using NanoConfig;
+using static NanoProject.NanoConfig;
 using System.Text.RegularExpressions;
 using System.Media;
 

@@ -53,7 +53,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Blk#.
+        ///   Looks up a localized string similar to A.
         /// </summary>
         public static string Col00_Head {
             get {
@@ -62,7 +62,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to BlkType.
+        ///   Looks up a localized string similar to B.
         /// </summary>
         public static string Col01_Head {
             get {
@@ -71,7 +71,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Name.
+        ///   Looks up a localized string similar to C.
         /// </summary>
         public static string Col02_Head {
             get {
@@ -80,7 +80,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Use.
+        ///   Looks up a localized string similar to D.
         /// </summary>
         public static string Col03_Head {
             get {
@@ -89,8 +89,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Prompt
-        ///Shown to Technician at Run Time.
+        ///   Looks up a localized string similar to E.
         /// </summary>
         public static string Col04_Head {
             get {
@@ -99,8 +98,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unit 
-        ///Tag.
+        ///   Looks up a localized string similar to F.
         /// </summary>
         public static string Col05_Head {
             get {
@@ -109,9 +107,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ACK 
-        ///Permitted
-        ///At Run Time.
+        ///   Looks up a localized string similar to G.
         /// </summary>
         public static string Col06_Head {
             get {
@@ -120,9 +116,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Logic
-        ///Editor
-        ///Panel.
+        ///   Looks up a localized string similar to H.
         /// </summary>
         public static string Col07_Head {
             get {
@@ -131,8 +125,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Email
-        ///Enable.
+        ///   Looks up a localized string similar to I.
         /// </summary>
         public static string Col08_Head {
             get {
@@ -141,9 +134,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Email
-        ///Permitted
-        ///At Run Time.
+        ///   Looks up a localized string similar to J.
         /// </summary>
         public static string Col09_Head {
             get {
@@ -152,9 +143,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Text
-        ///File
-        ///Enable.
+        ///   Looks up a localized string similar to K.
         /// </summary>
         public static string Col10_Head {
             get {
@@ -163,10 +152,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Text
-        ///File
-        ///Permitted
-        ///At Run Time.
+        ///   Looks up a localized string similar to L.
         /// </summary>
         public static string Col11_Head {
             get {
@@ -175,8 +161,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Call In
-        ///Enable.
+        ///   Looks up a localized string similar to M.
         /// </summary>
         public static string Col12_Head {
             get {
@@ -185,8 +170,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Call In Permitted
-        ///At Run-Time.
+        ///   Looks up a localized string similar to N.
         /// </summary>
         public static string Col13_Head {
             get {
@@ -195,8 +179,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Data Log
-        ///Enable.
+        ///   Looks up a localized string similar to O.
         /// </summary>
         public static string Col14_Head {
             get {
@@ -205,9 +188,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Data Log
-        ///Permitted
-        ///At Run Time.
+        ///   Looks up a localized string similar to P.
         /// </summary>
         public static string Col15_Head {
             get {
@@ -216,9 +197,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to RTU
-        ///Session
-        ///Type.
+        ///   Looks up a localized string similar to Q.
         /// </summary>
         public static string Col16_Head {
             get {
@@ -227,9 +206,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to DDE Medium
-        ///Stn Addr/
-        ///Cmd in hex.
+        ///   Looks up a localized string similar to R.
         /// </summary>
         public static string Col17_Head {
             get {
@@ -238,8 +215,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to DDE
-        ///Host Addr.
+        ///   Looks up a localized string similar to S.
         /// </summary>
         public static string Col18_Head {
             get {
@@ -248,9 +224,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to DDE Client 
-        ///Action/Server/
-        ///Topic/Item/Value.
+        ///   Looks up a localized string similar to T.
         /// </summary>
         public static string Col19_Head {
             get {
@@ -259,9 +233,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to DDE Server/
-        ///Topic/
-        ///Name.
+        ///   Looks up a localized string similar to U.
         /// </summary>
         public static string Col20_Head {
             get {
@@ -270,9 +242,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Modbus 
-        ///Register address 
-        ///or Point Tag.
+        ///   Looks up a localized string similar to V.
         /// </summary>
         public static string Col21_Head {
             get {
@@ -281,8 +251,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Station address 
-        ///or IP Address.
+        ///   Looks up a localized string similar to W.
         /// </summary>
         public static string Col22_Head {
             get {
@@ -291,7 +260,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Pad Byte.
+        ///   Looks up a localized string similar to X.
         /// </summary>
         public static string Col23_Head {
             get {
@@ -300,8 +269,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Max Buffers
-        ///Hex.
+        ///   Looks up a localized string similar to Y.
         /// </summary>
         public static string Col24_Head {
             get {
@@ -310,8 +278,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Call In 
-        ///Trigger.
+        ///   Looks up a localized string similar to Z.
         /// </summary>
         public static string Col25_Head {
             get {

@@ -1,7 +1,6 @@
 using System;
 
 using NanoProject.Blocks;
-using NanoProject.Project;
 
 namespace NanoProject.UI.UndoRedo
 {

@@ -6,7 +6,6 @@ namespace NanoProject.UI.UndoRedo
     using System.Windows.Forms;
 
     using NanoProject.Blocks;
-    using NanoProject.UI.Forms;
     using NanoProject.UI.LogicEditor;
     using NanoProject.UI.Resources;
 

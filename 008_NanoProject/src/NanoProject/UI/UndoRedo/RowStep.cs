@@ -1,7 +1,5 @@
 using System;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.LogicEditor.Chart;
-using Project;
 using Utilities;
 using NanoProject.UI.Resources;
 
