@@ -205,15 +205,15 @@ namespace NanoProject.UI
 
 			// Anchors checked for cross-overs in each cell; order only matters in that each anchor
 			// is processed independently with a fresh segment list.
-			SweeperList.AddRange(new Anchors[]{Anchors.N3  ,
-						           Anchors.N2  ,
-						           Anchors.N9  ,
-						           Anchors.N4  ,
-						           Anchors.N10 ,
-						           Anchors.N8  ,
-						           Anchors.N5  ,
-						           Anchors.N6  ,
-						           Anchors.N7});
+			SweeperList.AddRange(new Anchors[]{Anchors.TopLeft  ,
+						           Anchors.TopCenter  ,
+						           Anchors.TopRight  ,
+						           Anchors.Left  ,
+						           Anchors.Center ,
+						           Anchors.Right  ,
+						           Anchors.BottomLeft  ,
+						           Anchors.BottomCenter  ,
+						           Anchors.BottomRight});
 
 			#region Look for any anchors that may need to be crossed over
 			BlockAddress Address = new BlockAddress();
@@ -358,11 +358,11 @@ namespace NanoProject.UI
 			List<InCellRouteAround> InCellRouteAroundList = new List<InCellRouteAround>();
 			foreach(Segment s1 in targetCell.Segments)
 			{
-				if(s1.Start.Anchor == Anchors.N4 && s1.End.Anchor == Anchors.N10)
+				if(s1.Start.Anchor == Anchors.Left && s1.End.Anchor == Anchors.Center)
 				{
 					foreach(Segment s2 in targetCell.Segments)
 					{
-						if((s2.Start.Anchor == Anchors.N10) &&  (s2.End.Anchor == Anchors.N8) && (s2.ConnectorID == s1.ConnectorID))
+						if((s2.Start.Anchor == Anchors.Center) &&  (s2.End.Anchor == Anchors.Right) && (s2.ConnectorID == s1.ConnectorID))
 						{
 							InCellRouteAround RouteAround = new InCellRouteAround();
 							RouteAround.Segments.Add(s1);
@@ -376,11 +376,11 @@ namespace NanoProject.UI
 						}
 					}
 				}
-				if((s1.Start.Anchor == Anchors.N8) && (s1.End.Anchor == Anchors.N10))
+				if((s1.Start.Anchor == Anchors.Right) && (s1.End.Anchor == Anchors.Center))
 				{
 					foreach(Segment s2 in targetCell.Segments)
 					{
-						if((s2.Start.Anchor == Anchors.N10) && (s2.End.Anchor == Anchors.N4) && (s2.ConnectorID  == s1.ConnectorID))
+						if((s2.Start.Anchor == Anchors.Center) && (s2.End.Anchor == Anchors.Left) && (s2.ConnectorID  == s1.ConnectorID))
 						{
 							InCellRouteAround RouteAround = new InCellRouteAround();
 							RouteAround.Segments.Add(s1);
@@ -392,11 +392,11 @@ namespace NanoProject.UI
 					}
 				}
 
-				if(s1.Start.Anchor == Anchors.N2 && s1.End.Anchor == Anchors.N10)
+				if(s1.Start.Anchor == Anchors.TopCenter && s1.End.Anchor == Anchors.Center)
 				{
 					foreach(Segment s2 in targetCell.Segments)
 					{
-						if((s2.Start.Anchor == Anchors.N10) && (s2.End.Anchor == Anchors.N6) && (s2.ConnectorID == s1.ConnectorID))
+						if((s2.Start.Anchor == Anchors.Center) && (s2.End.Anchor == Anchors.BottomCenter) && (s2.ConnectorID == s1.ConnectorID))
 						{
 							InCellRouteAround RouteAround = new InCellRouteAround();
 							RouteAround.Segments.Add(s1);
@@ -407,11 +407,11 @@ namespace NanoProject.UI
 						}
 					}
 				}
-				if((s1.Start.Anchor == Anchors.N6) && (s1.End.Anchor == Anchors.N10))
+				if((s1.Start.Anchor == Anchors.BottomCenter) && (s1.End.Anchor == Anchors.Center))
 				{
 					foreach(Segment s2 in targetCell.Segments)
 					{
-						if((s2.Start.Anchor == Anchors.N10) && (s2.End.Anchor == Anchors.N2) && (s2.ConnectorID  == s1.ConnectorID))
+						if((s2.Start.Anchor == Anchors.Center) && (s2.End.Anchor == Anchors.TopCenter) && (s2.ConnectorID  == s1.ConnectorID))
 						{
 							InCellRouteAround RouteAround = new InCellRouteAround();
 							RouteAround.Segments.Add(s1);
@@ -433,13 +433,13 @@ namespace NanoProject.UI
 					// opposite direction.
 					case MoveableRouteTypes.HorizontalLeft2Right:
 						// route top left to right
-						if(!IPL_SegmentExistsInCell(targetCell, Anchors.N3, Anchors.N4, Directions.Down))
+						if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopLeft, Anchors.Left, Directions.Down))
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N2, Anchors.N3, Directions.Right))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopCenter, Anchors.TopLeft, Directions.Right))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N9, Anchors.N2, Directions.Right))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopRight, Anchors.TopCenter, Directions.Right))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N8, Anchors.N9, Directions.Up))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.Right, Anchors.TopRight, Directions.Up))
 									{
 										bool Test = false;
 										foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -462,13 +462,13 @@ namespace NanoProject.UI
 						// route bottom left to right
 						if(RouteAround.OpenRoute == InCellRoutes.None)
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N5, Anchors.N4, Directions.Up))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomLeft, Anchors.Left, Directions.Up))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N6, Anchors.N5, Directions.Right))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomCenter, Anchors.BottomLeft, Directions.Right))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N7, Anchors.N6, Directions.Right))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomRight, Anchors.BottomCenter, Directions.Right))
 									{
-										if(!IPL_SegmentExistsInCell(targetCell, Anchors.N8, Anchors.N7, Directions.Down))
+										if(!IPL_SegmentExistsInCell(targetCell, Anchors.Right, Anchors.BottomRight, Directions.Down))
 										{
 											bool Test = false;
 											foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -492,13 +492,13 @@ namespace NanoProject.UI
 						break;
 					case MoveableRouteTypes.HorizontalRight2Left:
 						// route top right to left
-						if(!IPL_SegmentExistsInCell(targetCell, Anchors.N9, Anchors.N8, Directions.Down))
+						if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopRight, Anchors.Right, Directions.Down))
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N2, Anchors.N9, Directions.Left))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopCenter, Anchors.TopRight, Directions.Left))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N3, Anchors.N2, Directions.Left))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopLeft, Anchors.TopCenter, Directions.Left))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N4, Anchors.N3, Directions.Up))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.Left, Anchors.TopLeft, Directions.Up))
 									{
 										bool Test = false;
 										foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -521,13 +521,13 @@ namespace NanoProject.UI
 						// route bottom right to left
 						if(RouteAround.OpenRoute == InCellRoutes.None)
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N7, Anchors.N8, Directions.Down))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomRight, Anchors.Right, Directions.Down))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N6, Anchors.N7, Directions.Left))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomCenter, Anchors.BottomRight, Directions.Left))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N5, Anchors.N6, Directions.Left))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomLeft, Anchors.BottomCenter, Directions.Left))
 									{
-										if(!IPL_SegmentExistsInCell(targetCell, Anchors.N5, Anchors.N4, Directions.Up))
+										if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomLeft, Anchors.Left, Directions.Up))
 										{
 											bool Test = false;
 											foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -551,13 +551,13 @@ namespace NanoProject.UI
 						break;
 					case MoveableRouteTypes.VerticalTopToBottom:
 						// route left top to bottom
-						if(!IPL_SegmentExistsInCell(targetCell, Anchors.N3, Anchors.N2, Directions.Right))
+						if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopLeft, Anchors.TopCenter, Directions.Right))
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N4, Anchors.N3, Directions.Up))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.Left, Anchors.TopLeft, Directions.Up))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N5, Anchors.N4, Directions.Up))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomLeft, Anchors.Left, Directions.Up))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N6, Anchors.N5, Directions.Left))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomCenter, Anchors.BottomLeft, Directions.Left))
 									{
 										bool Test = false;
 										foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -580,13 +580,13 @@ namespace NanoProject.UI
 						// route right top to bottom
 						if(RouteAround.OpenRoute == InCellRoutes.None)
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N9, Anchors.N2, Directions.Left))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopRight, Anchors.TopCenter, Directions.Left))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N8, Anchors.N9, Directions.Up))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.Right, Anchors.TopRight, Directions.Up))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N7, Anchors.N8, Directions.Up))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomRight, Anchors.Right, Directions.Up))
 									{
-										if(!IPL_SegmentExistsInCell(targetCell, Anchors.N6, Anchors.N7, Directions.Right))
+										if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomCenter, Anchors.BottomRight, Directions.Right))
 										{
 											bool Test = false;
 											foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -610,13 +610,13 @@ namespace NanoProject.UI
 						break;
 					case MoveableRouteTypes.VerticalBottomToTop:
 						// route left bottom to top
-						if(!IPL_SegmentExistsInCell(targetCell, Anchors.N5, Anchors.N6, Directions.Right))
+						if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomLeft, Anchors.BottomCenter, Directions.Right))
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N4, Anchors.N5, Directions.Down))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.Left, Anchors.BottomLeft, Directions.Down))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N3, Anchors.N4, Directions.Down))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopLeft, Anchors.Left, Directions.Down))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N2, Anchors.N3, Directions.Left))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopCenter, Anchors.TopLeft, Directions.Left))
 									{
 										bool Test = false;
 										foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -639,13 +639,13 @@ namespace NanoProject.UI
 						// route right bottom to top
 						if(RouteAround.OpenRoute == InCellRoutes.None)
 						{
-							if(!IPL_SegmentExistsInCell(targetCell, Anchors.N7, Anchors.N6, Directions.Left))
+							if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomRight, Anchors.BottomCenter, Directions.Left))
 							{
-								if(!IPL_SegmentExistsInCell(targetCell, Anchors.N8, Anchors.N7, Directions.Down))
+								if(!IPL_SegmentExistsInCell(targetCell, Anchors.Right, Anchors.BottomRight, Directions.Down))
 								{
-									if(!IPL_SegmentExistsInCell(targetCell, Anchors.N9, Anchors.N8, Directions.Down))
+									if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopRight, Anchors.Right, Directions.Down))
 									{
-										if(!IPL_SegmentExistsInCell(targetCell, Anchors.N2, Anchors.N9, Directions.Right))
+										if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopCenter, Anchors.TopRight, Directions.Right))
 										{
 											bool Test = false;
 											foreach(InCellRouteAround RouteAround2 in InCellRouteAroundList)
@@ -698,41 +698,41 @@ namespace NanoProject.UI
 						switch(_RouteAround.Type)
 						{
 							case MoveableRouteTypes.HorizontalLeft2Right:
-								if(s.Start.Anchor == Anchors.N4 && s.End.Anchor == Anchors.N10)
+								if(s.Start.Anchor == Anchors.Left && s.End.Anchor == Anchors.Center)
 								{
 									_RouteAround.Segment1 = s;
 								}
-								if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N8))
+								if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.Right))
 								{
 									_RouteAround.Segment2 = s;
 								}
 								break;
 							case MoveableRouteTypes.HorizontalRight2Left:
-								if(s.Start.Anchor == Anchors.N8 && s.End.Anchor == Anchors.N10)
+								if(s.Start.Anchor == Anchors.Right && s.End.Anchor == Anchors.Center)
 								{
 									_RouteAround.Segment1 = s;
 								}
-								if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N4))
+								if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.Left))
 								{
 									_RouteAround.Segment2 = s;
 								}
 								break;
 							case MoveableRouteTypes.VerticalTopToBottom:
-								if(s.Start.Anchor == Anchors.N2 && s.End.Anchor == Anchors.N10)
+								if(s.Start.Anchor == Anchors.TopCenter && s.End.Anchor == Anchors.Center)
 								{
 									_RouteAround.Segment1 = s;
 								}
-								if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N6))
+								if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.BottomCenter))
 								{
 									_RouteAround.Segment2 = s;
 								}
 								break;
 							case MoveableRouteTypes.VerticalBottomToTop:
-								if(s.Start.Anchor == Anchors.N6 && s.End.Anchor == Anchors.N10)
+								if(s.Start.Anchor == Anchors.BottomCenter && s.End.Anchor == Anchors.Center)
 								{
 									_RouteAround.Segment1 = s;
 								}
-								if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N2))
+								if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.TopCenter))
 								{
 									_RouteAround.Segment2 = s;
 								}
@@ -781,41 +781,41 @@ namespace NanoProject.UI
 					switch(RouteAround.Type)
 					{
 						case MoveableRouteTypes.HorizontalLeft2Right:
-							if(s.Start.Anchor == Anchors.N4 && s.End.Anchor == Anchors.N10)
+							if(s.Start.Anchor == Anchors.Left && s.End.Anchor == Anchors.Center)
 							{
 								s1 = s;
 							}
-							if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N8))
+							if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.Right))
 							{
 								s2 = s;
 							}
 							break;
 						case MoveableRouteTypes.HorizontalRight2Left:
-							if(s.Start.Anchor == Anchors.N8 && s.End.Anchor == Anchors.N10)
+							if(s.Start.Anchor == Anchors.Right && s.End.Anchor == Anchors.Center)
 							{
 								s1 = s;
 							}
-							if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N4))
+							if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.Left))
 							{
 								s2 = s;
 							}
 							break;
 						case MoveableRouteTypes.VerticalTopToBottom:
-							if(s.Start.Anchor == Anchors.N2 && s.End.Anchor == Anchors.N10)
+							if(s.Start.Anchor == Anchors.TopCenter && s.End.Anchor == Anchors.Center)
 							{
 								s1 = s;
 							}
-							if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N6))
+							if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.BottomCenter))
 							{
 								s2 = s;
 							}
 							break;
 						case MoveableRouteTypes.VerticalBottomToTop:
-							if(s.Start.Anchor == Anchors.N6 && s.End.Anchor == Anchors.N10)
+							if(s.Start.Anchor == Anchors.BottomCenter && s.End.Anchor == Anchors.Center)
 							{
 								s1 = s;
 							}
-							if((s.Start.Anchor == Anchors.N10) && (s.End.Anchor == Anchors.N2))
+							if((s.Start.Anchor == Anchors.Center) && (s.End.Anchor == Anchors.TopCenter))
 							{
 								s2 = s;
 							}
@@ -871,9 +871,9 @@ namespace NanoProject.UI
 				{
 					// CL marks a cell with no hot zone; only cells actually changed are recorded
 					// in Hotties, so only those get repainted.
-					if (!_Cells.IsEmpty(Row, Col) && _Cells[Row, Col].HotZone != Anchors.CL)
+					if (!_Cells.IsEmpty(Row, Col) && _Cells[Row, Col].HotZone != Anchors.None)
 					{
-						_Cells[Row, Col].HotZone = Anchors.CL;
+						_Cells[Row, Col].HotZone = Anchors.None;
 						Hotties.Add(new BlockAddress(Row, Col));
 					}
 				}

@@ -124,7 +124,7 @@ namespace NanoProject.UI
                 // Yes and Bottom anchors leave from the block's last row; other anchors leave from
                 // its middle row. For a block of height 3 at row 4, Bottom starts at row 6 and a
                 // side anchor at row 5 (4 + (3-1)/2).
-                if (pasteConnection.SourceAnchor == Anchors.Yes || pasteConnection.SourceAnchor == Anchors.Bottom)
+                if (pasteConnection.SourceAnchor == Anchors.BlockBottom || pasteConnection.SourceAnchor == Anchors.BottomCenter)
                 {
                     sourceAddress.Row += (sourcePasteBlock.Height - 1);
                 }
@@ -462,7 +462,7 @@ namespace NanoProject.UI
             {
                 var blockAddress = _Selection.BlockAddresses[i];
 
-                if (_Cells[blockAddress] != null && _Cells[blockAddress].Block != null && _Cells[blockAddress].Block.Type == BlockTypes.Permanent)
+                if (_Cells[blockAddress] != null && _Cells[blockAddress].Block != null && _Cells[blockAddress].Block.Type == BlockTypes.Enable)
                 {
                     // Each Permanent block found brings up an OK/Cancel prompt; Cancel clears the
                     // paste buffer and stops the whole deletion.
@@ -653,7 +653,7 @@ namespace NanoProject.UI
                         {
                             foreach (Connection connection in block.Connections)
                             {
-                                if (connection.DestAnchor == Anchors.Top)
+                                if (connection.DestAnchor == Anchors.BlockTop)
                                 {
                                     _Recorder.RecordConnectionStep(UndoRedo.RecorderStepActions.Delete, block, connection);
                                 }
@@ -664,7 +664,7 @@ namespace NanoProject.UI
                             foreach (Connection connection in block.Connections)
                             {
                                 //if To block is being deleted
-                                if (connection.DestBlock != null && _Selection.HasBlock(connection.DestBlock.Address) && connection.DestAnchor == Anchors.Top)
+                                if (connection.DestBlock != null && _Selection.HasBlock(connection.DestBlock.Address) && connection.DestAnchor == Anchors.BlockTop)
                                 {
                                     _Recorder.RecordConnectionStep(UndoRedo.RecorderStepActions.Delete, block, connection);
                                 }
@@ -700,7 +700,7 @@ namespace NanoProject.UI
                     if (exitingBlock is Blocks.OneDestinationBlock)
                     {
                         //This gives block an out connection to null - so that the out connector can be safely deleted within a later recording step
-                        exitingBlock.UpdateConnection(ConnectionTypes.Unconditional, null, Anchors.Bottom, Anchors.Top);
+                        exitingBlock.UpdateConnection(ConnectionTypes.Unconditional, null, Anchors.BottomCenter, Anchors.BlockTop);
                     }
                     else if (exitingBlock is Blocks.TwoDestinationBlock)
                     {
@@ -710,13 +710,13 @@ namespace NanoProject.UI
                         //If the anchor type of the connector has this value: I.E. it is from side of block or from it's end.
                         switch (_FCEConnectors[id][0].Start.Anchor)
                         {
-                            case Anchors.Bottom:
+                            case Anchors.BottomCenter:
                                 tempConnection = exitingBlock.Connections.Find(Connections.BottomAnchor_Source);
                                 break;
 
                             // ReSharper disable RedundantCaseLabel - these are semantically reserved for the future - on DoLoop for example
-                            case Anchors.RightSide:
-                            case Anchors.LeftSide:
+                            case Anchors.BlockRightSide:
+                            case Anchors.BlockRightBottomSide:
                                 // ReSharper restore RedundantCaseLabel
                                 tempConnection = exitingBlock.Connections.Find(Connections.RightSideAnchor_Source);
                                 break;
@@ -735,13 +735,13 @@ namespace NanoProject.UI
                                 // Only the branch this connector leaves from is cleared; the
                                 // source anchor of that branch is kept so it still leaves the same
                                 // side.
-                                exitingBlock.UpdateConnection(ConnectionTypes.Yes, null, yesConnection.SourceAnchor, Anchors.Top);
+                                exitingBlock.UpdateConnection(ConnectionTypes.Yes, null, yesConnection.SourceAnchor, Anchors.BlockTop);
 
                                 break;
 
                             case ConnectionTypes.No:
 
-                                exitingBlock.UpdateConnection(ConnectionTypes.No, null, noConnection.SourceAnchor, Anchors.Top);
+                                exitingBlock.UpdateConnection(ConnectionTypes.No, null, noConnection.SourceAnchor, Anchors.BlockTop);
 
                                 break;
 
@@ -769,7 +769,7 @@ namespace NanoProject.UI
 
                         var selectedConnection = deletedBlock.Connections.Find(Connections.OutConnection);
 
-                        deletedBlock.UpdateConnection(ConnectionTypes.Unconditional, selectedConnection.DestBlock, Anchors.Bottom, Anchors.Top);
+                        deletedBlock.UpdateConnection(ConnectionTypes.Unconditional, selectedConnection.DestBlock, Anchors.BottomCenter, Anchors.BlockTop);
                         #endregion
                     }
                     else if (deletedBlock is Blocks.TwoDestinationBlock)
@@ -779,12 +779,12 @@ namespace NanoProject.UI
 
                         switch (_FCEConnectors[id][0].Start.Anchor)
                         {
-                            case Anchors.Bottom:
+                            case Anchors.BottomCenter:
                                 end = deletedBlock.Connections.Find(Connections.BottomAnchor_Source);
                                 break;
 
-                            case Anchors.RightSide:
-                            case Anchors.LeftSide:
+                            case Anchors.BlockRightSide:
+                            case Anchors.BlockRightBottomSide:
                                 end = deletedBlock.Connections.Find(Connections.RightSideAnchor_Source);
                                 break;
                         }
@@ -795,7 +795,7 @@ namespace NanoProject.UI
                             {
                                 temp_yesConnection = deletedBlock.Connections.Find(Connections.YesConnection);
 
-                                deletedBlock.UpdateConnection(ConnectionTypes.Yes, temp_yesConnection.DestBlock, temp_yesConnection.SourceAnchor, Anchors.Top);
+                                deletedBlock.UpdateConnection(ConnectionTypes.Yes, temp_yesConnection.DestBlock, temp_yesConnection.SourceAnchor, Anchors.BlockTop);
                             }
                                 break;
 
@@ -803,7 +803,7 @@ namespace NanoProject.UI
                             {
                                 temp_noConnection = deletedBlock.Connections.Find(Connections.NoConnection);
 
-                                deletedBlock.UpdateConnection(ConnectionTypes.No, temp_noConnection.DestBlock, temp_noConnection.SourceAnchor, Anchors.Top);
+                                deletedBlock.UpdateConnection(ConnectionTypes.No, temp_noConnection.DestBlock, temp_noConnection.SourceAnchor, Anchors.BlockTop);
                             }
                                 break;
                         }
@@ -861,7 +861,7 @@ namespace NanoProject.UI
 
                             if (connection.DestBlock != null && connection.DestBlock.Deleted)
                             {
-                                destroyedBlock.UpdateConnection(ConnectionTypes.Unconditional, null, Anchors.Bottom, Anchors.Top);
+                                destroyedBlock.UpdateConnection(ConnectionTypes.Unconditional, null, Anchors.BottomCenter, Anchors.BlockTop);
                             }
                         }
                         else if (destroyedBlock is Blocks.TwoDestinationBlock)

@@ -53,7 +53,7 @@ namespace NanoProject.UI
 			_Mouse.Segment = MouseSegments.None;
 
 			_Mouse.Position = new Point(e.X,e.Y);
-			_Mouse.Anchor = Anchors.Cell;
+			_Mouse.Anchor = Anchors.None;
 
 			// Live grid setup
 
@@ -88,8 +88,8 @@ namespace NanoProject.UI
 						{
 							switch (this._BlockDrawingMode)
 							{
-								case BlockTypes.DecisionUpMS:
-								case BlockTypes.DecisionDownMS:
+								case BlockTypes.Decision:
+								case BlockTypes.Compare:
 									_theFutureCursor = CursorTypes.Diamond;
 									break;
 								default:
@@ -133,7 +133,7 @@ namespace NanoProject.UI
 					}
 				}
 
-				if (_InProcessSegmentStart.Anchor != Anchors.Cell)
+				if (_InProcessSegmentStart.Anchor != Anchors.None)
 					_theFutureCursor = CursorTypes.Connect;
 
 				if (this._IHost.IsMonitoring)
@@ -412,75 +412,75 @@ namespace NanoProject.UI
 					if (!_theSourceCell.IsRootCell)
 						_theSourceCell = _theSourceCell.RootCell;
 
-					Anchors _theNewHotZone = Anchors.Cell;
+					Anchors _theNewHotZone = Anchors.None;
 
 					// When no connection is in progress, only an outgoing anchor whose connection
 					// is still unassigned, with its DestAnchor equal to Cell, lights up as a place
 					// to start. While drawing, incoming anchors light up as places to end.
 					if (_theSourceCell.Block is OneDestinationBlock)
 					{
-						if (this._InProcessSegmentStart.Anchor == Anchors.Cell)
+						if (this._InProcessSegmentStart.Anchor == Anchors.None)
 						{
 							// Determine if we are dragging from the OutConnectionAnchor
 
-							if (this._Mouse.Anchor == Anchors.OutConnectionAnchor)
+							if (this._Mouse.Anchor == Anchors.BottomCenter)
 							{
 								// Determine if the connector from Out connection Anchor is free.
 
-								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.OutConnection)).DestAnchor == Anchors.Cell)
+								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.OutConnection)).DestAnchor == Anchors.None)
 									_theNewHotZone = this._Mouse.Anchor;
 							}
 						}
 						else if (_theSourceCell.Block.IncomingConnectionsAllowed)
 						{
-							if (this._Mouse.Anchor == Anchors.IncomingConnectionAnchor)
+							if (this._Mouse.Anchor == Anchors.BlockTop)
 								_theNewHotZone = this._Mouse.Anchor;
 
-							if (_Mouse.Anchor == Anchors.InConnectionAnchor)
+							if (_Mouse.Anchor == Anchors.BlockLeftSide)
 								_theNewHotZone = this._Mouse.Anchor;
 						}
 					}
 					else if (_theSourceCell.Block is TwoDestinationBlock)
 					{
-						if (this._InProcessSegmentStart.Anchor == Anchors.Cell)
+						if (this._InProcessSegmentStart.Anchor == Anchors.None)
 						{
 							// Determine if we are dragging from the LeftSideConnectionAnchor
 
-							if (this._Mouse.Anchor == Anchors.LeftSideConnectionAnchor)
+							if (this._Mouse.Anchor == Anchors.BlockRightBottomSide)
 							{
-								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.RightSideAnchor_Source)).DestAnchor == Anchors.Cell)
+								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.RightSideAnchor_Source)).DestAnchor == Anchors.None)
 									_theNewHotZone = this._Mouse.Anchor;
 							}
 
 							// Determine if we are dragging from the RightSideConnectionAnchor
 
-							if (this._Mouse.Anchor == Anchors.RightSideConnectionAnchor)
+							if (this._Mouse.Anchor == Anchors.BlockRightSide)
 							{
 								// Determine if the connector from Right Side connection Anchor is free.
 
-								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.RightSideAnchor_Source)).DestAnchor == Anchors.Cell)
+								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.RightSideAnchor_Source)).DestAnchor == Anchors.None)
 									_theNewHotZone = this._Mouse.Anchor;
 							}
 
 							// Determine if we are dragging from the OutConnectionAnchor
 
-							if (this._Mouse.Anchor == Anchors.OutConnectionAnchor)
+							if (this._Mouse.Anchor == Anchors.BottomCenter)
 							{
 								// Determine if the connector from the bottom anchor is free.
 
-								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.BottomAnchor_Source)).DestAnchor == Anchors.Cell)
+								if (_theSourceCell.Block.Connections.Find(new Predicate<Connection>(Connections.BottomAnchor_Source)).DestAnchor == Anchors.None)
 									_theNewHotZone = this._Mouse.Anchor;
 							}
 						}
 						else
 						{
-							if (this._Mouse.Anchor == Anchors.IncomingConnectionAnchor)
+							if (this._Mouse.Anchor == Anchors.BlockTop)
 								_theNewHotZone = this._Mouse.Anchor;
 
-							if (_Mouse.Anchor == Anchors.InConnectionAnchor)
+							if (_Mouse.Anchor == Anchors.BlockLeftSide)
 								_theNewHotZone = this._Mouse.Anchor;
 
-							if (_Mouse.Anchor == Anchors.RightSideConnectionAnchor)
+							if (_Mouse.Anchor == Anchors.BlockRightSide)
 								_theNewHotZone = this._Mouse.Anchor;
 						}
 					}
@@ -501,14 +501,14 @@ namespace NanoProject.UI
 
 			// A connector preview is computed only while a connection is in progress and the mouse
 			// is over an anchor, not over the body of a cell.
-			if (_Mouse.Anchor == Anchors.Cell || _InProcessSegmentStart.Anchor == Anchors.Cell || this._InProcessSegmentStart.Address == BlockAddress.None)
+			if (_Mouse.Anchor == Anchors.None || _InProcessSegmentStart.Anchor == Anchors.None || this._InProcessSegmentStart.Address == BlockAddress.None)
 			{
 				this._Mouse.InMove = false;
 				return;
 			}
 
 			BlockAddress _theOriginalCell = BlockAddress.None;
-			Anchors _theOriginalAnchor = Anchors.Cell;
+			Anchors _theOriginalAnchor = Anchors.None;
 			Directions _theOriginalDirection = Directions.None;
 			// With no committed segments the preview starts from the anchor that was clicked.
 			// Otherwise it continues from the end of the last committed segment and inherits that
@@ -569,7 +569,7 @@ namespace NanoProject.UI
 			Tracer.MouseTrace.TraceEvent(TraceEventType.Verbose,235,"Move: Delta Direction {0}",_Bearing);
 
 			BlockAddress _theModifiedAddress = BlockAddress.None;
-			Anchors _theModifiedAnchor = Anchors.Cell;
+			Anchors _theModifiedAnchor = Anchors.None;
 
 			// The target is projected onto the start's row or column, so the preview is always one
 			// straight run along the bearing.
@@ -591,127 +591,127 @@ namespace NanoProject.UI
 
 			if (_Bearing == Directions.Up || _Bearing == Directions.Down)
 			{
-				if (_theOriginalAnchor == Anchors.TopRightAnchor ||
-					_theOriginalAnchor == Anchors.MiddleRightAnchor ||
-					_theOriginalAnchor == Anchors.BottomRightAnchor)
+				if (_theOriginalAnchor == Anchors.TopRight ||
+					_theOriginalAnchor == Anchors.Right ||
+					_theOriginalAnchor == Anchors.BottomRight)
 				{
-					if (_Mouse.Anchor == Anchors.TopRightAnchor ||
-						_Mouse.Anchor == Anchors.TopCenterAnchor ||
-						_Mouse.Anchor == Anchors.TopLeftAnchor)
-						_theModifiedAnchor = Anchors.TopRightAnchor;
+					if (_Mouse.Anchor == Anchors.TopRight ||
+						_Mouse.Anchor == Anchors.TopCenter ||
+						_Mouse.Anchor == Anchors.TopLeft)
+						_theModifiedAnchor = Anchors.TopRight;
 
-					if (_Mouse.Anchor == Anchors.MiddleRightAnchor ||
-						_Mouse.Anchor == Anchors.CenterAnchor ||
-						_Mouse.Anchor == Anchors.MiddleLeftAnchor)
-						_theModifiedAnchor = Anchors.MiddleRightAnchor;
+					if (_Mouse.Anchor == Anchors.Right ||
+						_Mouse.Anchor == Anchors.Center ||
+						_Mouse.Anchor == Anchors.Left)
+						_theModifiedAnchor = Anchors.Right;
 
-					if (_Mouse.Anchor == Anchors.BottomRightAnchor ||
-						_Mouse.Anchor == Anchors.BottomCenterAnchor ||
-						_Mouse.Anchor == Anchors.BottomLeftAnchor)
-						_theModifiedAnchor = Anchors.BottomRightAnchor;
+					if (_Mouse.Anchor == Anchors.BottomRight ||
+						_Mouse.Anchor == Anchors.BottomCenter ||
+						_Mouse.Anchor == Anchors.BottomLeft)
+						_theModifiedAnchor = Anchors.BottomRight;
 				}
 
-				if (_theOriginalAnchor == Anchors.TopCenterAnchor ||
-					_theOriginalAnchor == Anchors.CenterAnchor ||
-					_theOriginalAnchor == Anchors.BottomCenterAnchor)
+				if (_theOriginalAnchor == Anchors.TopCenter ||
+					_theOriginalAnchor == Anchors.Center ||
+					_theOriginalAnchor == Anchors.BottomCenter)
 				{
-					if (_Mouse.Anchor == Anchors.TopRightAnchor ||
-						_Mouse.Anchor == Anchors.TopCenterAnchor ||
-						_Mouse.Anchor == Anchors.TopLeftAnchor)
-						_theModifiedAnchor = Anchors.TopCenterAnchor;
+					if (_Mouse.Anchor == Anchors.TopRight ||
+						_Mouse.Anchor == Anchors.TopCenter ||
+						_Mouse.Anchor == Anchors.TopLeft)
+						_theModifiedAnchor = Anchors.TopCenter;
 
-					if (_Mouse.Anchor == Anchors.MiddleRightAnchor ||
-						_Mouse.Anchor == Anchors.CenterAnchor ||
-						_Mouse.Anchor == Anchors.MiddleLeftAnchor)
-						_theModifiedAnchor = Anchors.CenterAnchor;
+					if (_Mouse.Anchor == Anchors.Right ||
+						_Mouse.Anchor == Anchors.Center ||
+						_Mouse.Anchor == Anchors.Left)
+						_theModifiedAnchor = Anchors.Center;
 
-					if (_Mouse.Anchor == Anchors.BottomRightAnchor ||
-						_Mouse.Anchor == Anchors.BottomCenterAnchor ||
-						_Mouse.Anchor == Anchors.BottomLeftAnchor)
-						_theModifiedAnchor = Anchors.BottomCenterAnchor;
+					if (_Mouse.Anchor == Anchors.BottomRight ||
+						_Mouse.Anchor == Anchors.BottomCenter ||
+						_Mouse.Anchor == Anchors.BottomLeft)
+						_theModifiedAnchor = Anchors.BottomCenter;
 				}
 
-				if (_theOriginalAnchor == Anchors.TopLeftAnchor ||
-					_theOriginalAnchor == Anchors.MiddleLeftAnchor ||
-					_theOriginalAnchor == Anchors.BottomLeftAnchor)
+				if (_theOriginalAnchor == Anchors.TopLeft ||
+					_theOriginalAnchor == Anchors.Left ||
+					_theOriginalAnchor == Anchors.BottomLeft)
 				{
-					if (_Mouse.Anchor == Anchors.TopRightAnchor ||
-						_Mouse.Anchor == Anchors.TopCenterAnchor ||
-						_Mouse.Anchor == Anchors.TopLeftAnchor)
-						_theModifiedAnchor = Anchors.TopLeftAnchor;
+					if (_Mouse.Anchor == Anchors.TopRight ||
+						_Mouse.Anchor == Anchors.TopCenter ||
+						_Mouse.Anchor == Anchors.TopLeft)
+						_theModifiedAnchor = Anchors.TopLeft;
 
-					if (_Mouse.Anchor == Anchors.MiddleRightAnchor ||
-						_Mouse.Anchor == Anchors.CenterAnchor ||
-						_Mouse.Anchor == Anchors.MiddleLeftAnchor)
-						_theModifiedAnchor = Anchors.MiddleLeftAnchor;
+					if (_Mouse.Anchor == Anchors.Right ||
+						_Mouse.Anchor == Anchors.Center ||
+						_Mouse.Anchor == Anchors.Left)
+						_theModifiedAnchor = Anchors.Left;
 
-					if (_Mouse.Anchor == Anchors.BottomRightAnchor ||
-						_Mouse.Anchor == Anchors.BottomCenterAnchor ||
-						_Mouse.Anchor == Anchors.BottomLeftAnchor)
-						_theModifiedAnchor = Anchors.BottomLeftAnchor;
+					if (_Mouse.Anchor == Anchors.BottomRight ||
+						_Mouse.Anchor == Anchors.BottomCenter ||
+						_Mouse.Anchor == Anchors.BottomLeft)
+						_theModifiedAnchor = Anchors.BottomLeft;
 				}
 			}
 
 			if (_Bearing == Directions.Left || _Bearing == Directions.Right)
 			{
-				if (_theOriginalAnchor == Anchors.BottomRightAnchor ||
-					_theOriginalAnchor == Anchors.BottomCenterAnchor ||
-					_theOriginalAnchor == Anchors.BottomLeftAnchor)
+				if (_theOriginalAnchor == Anchors.BottomRight ||
+					_theOriginalAnchor == Anchors.BottomCenter ||
+					_theOriginalAnchor == Anchors.BottomLeft)
 				{
-					if (_Mouse.Anchor == Anchors.TopRightAnchor ||
-						_Mouse.Anchor == Anchors.MiddleRightAnchor ||
-						_Mouse.Anchor == Anchors.BottomRightAnchor)
-						_theModifiedAnchor = Anchors.BottomRightAnchor;
+					if (_Mouse.Anchor == Anchors.TopRight ||
+						_Mouse.Anchor == Anchors.Right ||
+						_Mouse.Anchor == Anchors.BottomRight)
+						_theModifiedAnchor = Anchors.BottomRight;
 
-					if (_Mouse.Anchor == Anchors.TopCenterAnchor ||
-						_Mouse.Anchor == Anchors.CenterAnchor ||
-						_Mouse.Anchor == Anchors.BottomCenterAnchor)
-						_theModifiedAnchor = Anchors.BottomCenterAnchor;
+					if (_Mouse.Anchor == Anchors.TopCenter ||
+						_Mouse.Anchor == Anchors.Center ||
+						_Mouse.Anchor == Anchors.BottomCenter)
+						_theModifiedAnchor = Anchors.BottomCenter;
 
-					if (_Mouse.Anchor == Anchors.TopLeftAnchor ||
-						_Mouse.Anchor == Anchors.MiddleLeftAnchor ||
-						_Mouse.Anchor == Anchors.BottomLeftAnchor)
-						_theModifiedAnchor = Anchors.BottomLeftAnchor;
+					if (_Mouse.Anchor == Anchors.TopLeft ||
+						_Mouse.Anchor == Anchors.Left ||
+						_Mouse.Anchor == Anchors.BottomLeft)
+						_theModifiedAnchor = Anchors.BottomLeft;
 				}
 
-				if (_theOriginalAnchor == Anchors.MiddleRightAnchor ||
-					_theOriginalAnchor == Anchors.CenterAnchor ||
-					_theOriginalAnchor == Anchors.MiddleLeftAnchor)
+				if (_theOriginalAnchor == Anchors.Right ||
+					_theOriginalAnchor == Anchors.Center ||
+					_theOriginalAnchor == Anchors.Left)
 				{
-					if (_Mouse.Anchor == Anchors.TopRightAnchor ||
-						_Mouse.Anchor == Anchors.MiddleRightAnchor ||
-						_Mouse.Anchor == Anchors.BottomRightAnchor)
-						_theModifiedAnchor = Anchors.MiddleRightAnchor;
+					if (_Mouse.Anchor == Anchors.TopRight ||
+						_Mouse.Anchor == Anchors.Right ||
+						_Mouse.Anchor == Anchors.BottomRight)
+						_theModifiedAnchor = Anchors.Right;
 
-					if (_Mouse.Anchor == Anchors.TopCenterAnchor ||
-						_Mouse.Anchor == Anchors.CenterAnchor ||
-						_Mouse.Anchor == Anchors.BottomCenterAnchor)
-						_theModifiedAnchor = Anchors.CenterAnchor;
+					if (_Mouse.Anchor == Anchors.TopCenter ||
+						_Mouse.Anchor == Anchors.Center ||
+						_Mouse.Anchor == Anchors.BottomCenter)
+						_theModifiedAnchor = Anchors.Center;
 
-					if (_Mouse.Anchor == Anchors.TopLeftAnchor ||
-						_Mouse.Anchor == Anchors.MiddleLeftAnchor ||
-						_Mouse.Anchor == Anchors.BottomLeftAnchor)
-						_theModifiedAnchor = Anchors.MiddleLeftAnchor;
+					if (_Mouse.Anchor == Anchors.TopLeft ||
+						_Mouse.Anchor == Anchors.Left ||
+						_Mouse.Anchor == Anchors.BottomLeft)
+						_theModifiedAnchor = Anchors.Left;
 				}
 
-				if (_theOriginalAnchor == Anchors.TopRightAnchor ||
-					_theOriginalAnchor == Anchors.TopCenterAnchor ||
-					_theOriginalAnchor == Anchors.TopLeftAnchor)
+				if (_theOriginalAnchor == Anchors.TopRight ||
+					_theOriginalAnchor == Anchors.TopCenter ||
+					_theOriginalAnchor == Anchors.TopLeft)
 				{
-					if (_Mouse.Anchor == Anchors.TopRightAnchor ||
-						_Mouse.Anchor == Anchors.MiddleRightAnchor ||
-						_Mouse.Anchor == Anchors.BottomRightAnchor)
-						_theModifiedAnchor = Anchors.TopRightAnchor;
+					if (_Mouse.Anchor == Anchors.TopRight ||
+						_Mouse.Anchor == Anchors.Right ||
+						_Mouse.Anchor == Anchors.BottomRight)
+						_theModifiedAnchor = Anchors.TopRight;
 
-					if (_Mouse.Anchor == Anchors.TopCenterAnchor ||
-						_Mouse.Anchor == Anchors.CenterAnchor ||
-						_Mouse.Anchor == Anchors.BottomCenterAnchor)
-						_theModifiedAnchor = Anchors.TopCenterAnchor;
+					if (_Mouse.Anchor == Anchors.TopCenter ||
+						_Mouse.Anchor == Anchors.Center ||
+						_Mouse.Anchor == Anchors.BottomCenter)
+						_theModifiedAnchor = Anchors.TopCenter;
 
-					if (_Mouse.Anchor == Anchors.TopLeftAnchor ||
-						_Mouse.Anchor == Anchors.MiddleLeftAnchor ||
-						_Mouse.Anchor == Anchors.BottomLeftAnchor)
-						_theModifiedAnchor = Anchors.TopLeftAnchor;
+					if (_Mouse.Anchor == Anchors.TopLeft ||
+						_Mouse.Anchor == Anchors.Left ||
+						_Mouse.Anchor == Anchors.BottomLeft)
+						_theModifiedAnchor = Anchors.TopLeft;
 				}
 			}
 
@@ -765,40 +765,40 @@ namespace NanoProject.UI
 						(this._InProcessMouseLine[_idx].Start.Address == this._InProcessMouseLine[_idx].End.Address)&&
 						(this._Cells[this._InProcessMouseLine[_idx].Start.Address].Block != null))
 					{
-						if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomCenterAnchor &&
-							this._InProcessMouseLine[_idx].End.Anchor == Anchors.CenterAnchor)
+						if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomCenter &&
+							this._InProcessMouseLine[_idx].End.Anchor == Anchors.Center)
 						{
 							_CutOffAt = _idx;
 							break;
 						}
-						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopCenterAnchor &&
-							this._InProcessMouseLine[_idx].End.Anchor == Anchors.IncomingConnectionAnchor)
+						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopCenter &&
+							this._InProcessMouseLine[_idx].End.Anchor == Anchors.BlockTop)
 						{
 							_CutOffAt = _idx;
 							break;
 						}
-						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.MiddleLeftAnchor &&
-							this._InProcessMouseLine[_idx].End.Anchor == Anchors.LeftSideConnectionAnchor)
+						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.Left &&
+							this._InProcessMouseLine[_idx].End.Anchor == Anchors.BlockRightBottomSide)
 						{
 							_CutOffAt = _idx;
 							break;
 						}
-						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.MiddleRightAnchor &&
-							this._InProcessMouseLine[_idx].End.Anchor == Anchors.CenterAnchor)
+						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.Right &&
+							this._InProcessMouseLine[_idx].End.Anchor == Anchors.Center)
 						{
 							_CutOffAt = _idx;
 							break;
 						}
-						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomRightAnchor &&
-							this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenterAnchor &&
+						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomRight &&
+							this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenter &&
 							this._Cells[this._InProcessMouseLine[_idx].Start.Address].Block.Height > 1 &&
 							this._Cells[this._InProcessMouseLine[_idx].Start.Address].IsRootCell == true)
 						{
 							_CutOffAt = _idx;
 							break;
 						}
-						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomLeftAnchor &&
-							this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenterAnchor &&
+						else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomLeft &&
+							this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenter &&
 							this._Cells[this._InProcessMouseLine[_idx].Start.Address].Block.Height > 1 &&
 							this._Cells[this._InProcessMouseLine[_idx].Start.Address].IsRootCell == true)
 						{
@@ -817,26 +817,26 @@ namespace NanoProject.UI
 							// 6 pass.
 							if (_theRootCell.Row + this._Cells[_theRootCell].Block.Height-1 != this._Cells[this._InProcessMouseLine[_idx].Start.Address].Address.Row)
 							{
-								if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopRightAnchor &&
-									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenterAnchor)
+								if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopRight &&
+									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenter)
 								{
 									_CutOffAt = _idx;
 									break;
 								}
-								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopLeftAnchor &&
-									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenterAnchor)
+								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopLeft &&
+									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenter)
 								{
 									_CutOffAt = _idx;
 									break;
 								}
-								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomRightAnchor &&
-									this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenterAnchor)
+								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomRight &&
+									this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenter)
 								{
 									_CutOffAt = _idx;
 									break;
 								}
-								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomLeftAnchor &&
-									this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenterAnchor)
+								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.BottomLeft &&
+									this._InProcessMouseLine[_idx].End.Anchor == Anchors.BottomCenter)
 								{
 									_CutOffAt = _idx;
 									break;
@@ -852,14 +852,14 @@ namespace NanoProject.UI
 
 							if (_theRootCell.Row + this._Cells[_theRootCell].Block.Height-1 == this._Cells[this._InProcessMouseLine[_idx].Start.Address].Address.Row)
 							{
-								if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopRightAnchor &&
-									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenterAnchor)
+								if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopRight &&
+									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenter)
 								{
 									_CutOffAt = _idx;
 									break;
 								}
-								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopLeftAnchor &&
-									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenterAnchor)
+								else if (this._InProcessMouseLine[_idx].Start.Anchor == Anchors.TopLeft &&
+									this._InProcessMouseLine[_idx].End.Anchor == Anchors.TopCenter)
 								{
 									_CutOffAt = _idx;
 									break;

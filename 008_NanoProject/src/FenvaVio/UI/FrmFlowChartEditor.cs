@@ -239,8 +239,8 @@ namespace NanoProject.UI
 
                             foreach (Segment seg in _Cells[row, col].Segments)
                             {
-                                if(seg.Start.Anchor == Anchors.ContainerCenter || 
-                                    seg.End.Anchor == Anchors.ContainerCenter)
+                                if(seg.Start.Anchor == Anchors.Center || 
+                                    seg.End.Anchor == Anchors.Center)
                                 {
                                     Tracer.TraceEditEvent(TraceEventType.Verbose, 
                                         EditEventID.ValC2FCCellcontainsBlockAndConnector,
@@ -345,7 +345,7 @@ namespace NanoProject.UI
                 switch (start.Anchor)
                 {
                     case Anchors.BlockRightSide:
-                    case Anchors.TransferRightSide:
+                    case Anchors.BlockRightBottomSide:
                         blockConn = sourceBlock.Connections.Find(
                             new Predicate<Connection>(Connections.RightSideAnchor_Source));
                         if (blockConn == null)
@@ -356,7 +356,7 @@ namespace NanoProject.UI
                         }
                         break;
                     case Anchors.BlockBottom:
-                    case Anchors.BlockBottomNearGap:
+                    case Anchors.BottomCenter:
                         blockConn = sourceBlock.Connections.Find(
                             new Predicate<Connection>(Connections.BottomAnchor_Source));
                         if (blockConn == null)
@@ -859,7 +859,7 @@ namespace NanoProject.UI
                 switch(pointList[0].Anchor)
                 {
                     case Anchors.BlockRightSide:
-                    case Anchors.TransferRightSide:
+                    case Anchors.BlockRightBottomSide:
                         sourceConn = sourceBlock.Connections.Find(new Predicate<Connection>(
                             Connections.RightSideAnchor_Source));
                         if (sourceConn == null)
@@ -880,7 +880,7 @@ namespace NanoProject.UI
                         }
                         break;
                     case Anchors.BlockBottom:
-                    case Anchors.BlockBottomNearGap:
+                    case Anchors.BottomCenter:
                         sourceConn = sourceBlock.Connections.Find(new Predicate<Connection>(
                             Connections.BottomAnchor_Source));
                         if (sourceConn == null)

@@ -207,7 +207,7 @@ namespace NanoProject.UI
       {
         if (_Cells.ContainsBlock(deleteRow,col))
         {
-          if (_Cells[deleteRow,col].Block.Type == BlockTypes.LongAccessDimmable)
+          if (_Cells[deleteRow,col].Block.Type == BlockTypes.Enable)
           {
             Selection_Clear();
             MessageBox.Show(
@@ -432,7 +432,7 @@ namespace NanoProject.UI
           fc[fc.Count - 1].End.Address.Row = fc[fc.Count - 1].End.Address.Row - 1;
         IPL_AutoRoute(
           new FlowChartPoint(fc[0].Start.Address,fc[0].Start.Anchor),
-          new FlowChartPoint(fc[fc.Count - 1].End.Address,Anchors.All),
+          new FlowChartPoint(fc[fc.Count - 1].End.Address,Anchors.BlockTop),
           false,false,true,false);
       }
 

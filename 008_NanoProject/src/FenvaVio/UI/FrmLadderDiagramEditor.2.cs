@@ -59,7 +59,7 @@ namespace NanoProject.UI
 
             // While a connection is being made, a double click counts as a single click so the
             // connection can go on. The expression editor is not opened.
-            if (_InProcessSegmentStart.Anchor != Anchors.Free)
+            if (_InProcessSegmentStart.Anchor != Anchors.None)
             {
                 MouseTrace.TraceEvent(TraceEventType.Verbose, 101, "DoubleClick Aborted, Connect in process");
                 Mouse_Click(sender, e);
@@ -258,7 +258,7 @@ namespace NanoProject.UI
                     Selection_AddNote(_Mouse.NoteNumber);
                     _Selection.AffectedCells.Redraw();
                 }
-                else if ((_Mouse.InsideBlock) && (_Cells[_Mouse.Row, _Mouse.Col].Block.Type != BlockTypes.Drive))
+                else if ((_Mouse.InsideBlock) && (_Cells[_Mouse.Row, _Mouse.Col].Block.Type != BlockTypes.RungEnd))
                 {
                     _Selection.AffectedCells = new LogicEditor.RedrawCellList(this);
 
@@ -402,7 +402,7 @@ namespace NanoProject.UI
             _Mouse.Segment = MouseSegments.None;
 
             _Mouse.Position = new System.Drawing.Point(e.X, e.Y);
-            _Mouse.Anchor = Anchors.Free;
+            _Mouse.Anchor = Anchors.None;
 
 
             // Online status is checked on each move. Online forces Debug mode, and going offline
@@ -499,25 +499,25 @@ namespace NanoProject.UI
                     {
                         switch (_BlockDrawingMode)
                         {
-                            case BlockTypes.Connector:
+                            case BlockTypes.None:
                                 break;
-                            case BlockTypes.Labeler:
+                            case BlockTypes.Note:
                                 break;
-                            case BlockTypes.FCC:
+                            case BlockTypes.Wait:
                                 break;
-                            case BlockTypes.NormalContact:
+                            case BlockTypes.Decision:
                                 {
                                     this.Cursor = _ContactCursor;
                                     _CursorType = CursorTypes.Contact;
                                     break;
                                 }
-                            case BlockTypes.CompareContact:
+                            case BlockTypes.Compare:
                                 {
                                     this.Cursor = _CompareContactCursor;
                                     _CursorType = CursorTypes.Contact;
                                     break;
                                 }
-                            case BlockTypes.NormalCoil:
+                            case BlockTypes.Control:
                                 {
                                     this.Cursor = _CoilCursor;
                                     _CursorType = CursorTypes.Coil;

@@ -120,7 +120,7 @@ namespace NanoProject.UI
             // Anchor squares are shown only while a segment is being drawn, meaning its start
             // anchor is valid, and only when anchors are switched on. The fixed index list draws
             // squares 2 to 10, so any other entries of AnchorSquares are never shown here.
-            if (_InProcessSegmentStart.Anchor != Anchors.Invalid && _AnchorsVisible)
+            if (_InProcessSegmentStart.Anchor != Anchors.None && _AnchorsVisible)
             {
                 // draw every anchor
                 g.DrawRectangle(_DrawingCache.SegmentAnchorPen,
@@ -602,7 +602,7 @@ namespace NanoProject.UI
                 // When a segment is being drawn, its start point is passed to the draw calls so
                 // the block can highlight where the wire starts. A segment already in progress
                 // takes priority over the first anchor that was clicked.
-                if (_InProcessSegmentStart.Anchor == Anchors.Invalid)
+                if (_InProcessSegmentStart.Anchor == Anchors.None)
                 {
                     debugSegmentStart = new SegmentPoint();
                 }
@@ -631,7 +631,7 @@ namespace NanoProject.UI
                             _BlockPaintMode);
                         break;
 
-                    case BlockTypes.OutputCoil:
+                    case BlockTypes.Control:
                         if (_BlockPaintMode)
                             _Draw.SquareBlock(g, _Cells, currentCell, _Selection, debugSegmentStart,
                                               _ColorBlocks, _IHost.IsMonitoring);
@@ -639,9 +639,9 @@ namespace NanoProject.UI
                             _Draw.Coil(g, _Cells, currentCell, _Selection, debugSegmentStart, false);
                         break;
 
-                    case BlockTypes.Out:
-                    case BlockTypes.Not:
-                    case BlockTypes.Reset:
+                    case BlockTypes.Message:
+                    case BlockTypes.Move:
+                    case BlockTypes.Math:
                         if (_BlockPaintMode)
                             _Draw.SquareBlock(g, _Cells, currentCell, _Selection,
                                               debugSegmentStart, _ColorBlocks, _IHost.IsMonitoring);
@@ -649,8 +649,8 @@ namespace NanoProject.UI
                             _Draw.SquareCoil(g, _Cells, currentCell);
                         break;
 
-                    case BlockTypes.ContactNormal:
-                    case BlockTypes.ContactInverted:
+                    case BlockTypes.Decision:
+                    case BlockTypes.Compare:
                         //Draw diamond as contact replacement
                         if (_BlockPaintMode)
                             _Draw.DiamondBlock(g, _Cells, currentCell, _Selection,
@@ -661,12 +661,10 @@ namespace NanoProject.UI
                         break;
 
                     // we don't support these so these shouldn't paint
-                    case BlockTypes.And:
-                    case BlockTypes.Or:
-                    case BlockTypes.Xor:
-                    case BlockTypes.NoOpToOut:
-                    case BlockTypes.OutToNoOp:
-                    case BlockTypes.RightSideLink:  
+                    case BlockTypes.None:
+                    case BlockTypes.Note:
+                    case BlockTypes.Wait:
+                    case BlockTypes.RungEnd:
                 // These types fall through to default, so only their text, and possibly their
                 // number, is drawn.
                 default:
@@ -697,12 +695,12 @@ namespace NanoProject.UI
                 {
                     switch (block.Type)
                     {
-                        case BlockTypes.OutputCoil:
-                        case BlockTypes.ContactNormal:
-                        case BlockTypes.ContactInverted:
-                        case BlockTypes.Out:
-                        case BlockTypes.Not:
-                        case BlockTypes.Reset:
+                        case BlockTypes.Control:
+                        case BlockTypes.Decision:
+                        case BlockTypes.Compare:
+                        case BlockTypes.Message:
+                        case BlockTypes.Move:
+                        case BlockTypes.Math:
                         case BlockTypes.NoOp:
                             // Only these types show a block number. Its right edge is lined up to
                             // the offset by subtracting the measured text width.
@@ -745,7 +743,7 @@ namespace NanoProject.UI
 
                             // A right-side link target redirects the bottom anchor to the link's
                             // own connection. This replaces any real bottom connection.
-                            if (destBlock.Type == BlockTypes.RightSideLink)
+                            if (destBlock.Type == BlockTypes.None)
                                 bottomAnchor = destBlock.Connections.FindConnection(ConnectionTypes.Link);
 
                             rightString = string.Format(Resources.Resources.BlockNumberFormat_Nano,
@@ -757,7 +755,7 @@ namespace NanoProject.UI
                         {
                             BlockBase destBlock = bottomAnchor.DestBlock;
 
-                            if (destBlock.Type == BlockTypes.RightSideLink)
+                            if (destBlock.Type == BlockTypes.None)
                             {
                                 Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.Link);
                                 // The text shows the final destination followed by the
@@ -816,7 +814,7 @@ namespace NanoProject.UI
                         {
                             BlockBase destBlock = outConnection.DestBlock;
 
-                            if (destBlock.Type == BlockTypes.RightSideLink)
+                            if (destBlock.Type == BlockTypes.None)
                             {
                                 Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.Link);
                                 bottomString = string.Format("{0}{1}<RE@{2}{3}>",
@@ -938,7 +936,7 @@ namespace NanoProject.UI
             foreach (BlockBase block in _Flowchart.Blocks)
             {
                 // Right-side links have no cell of their own, so they are skipped.
-                if (block.Type != BlockTypes.RightSideLink)
+                if (block.Type != BlockTypes.None)
                 {
                     if (_Cells[block.Row, block.Col] == null)
                     {

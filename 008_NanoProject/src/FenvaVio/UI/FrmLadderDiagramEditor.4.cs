@@ -41,7 +41,7 @@ namespace NanoProject.UI
 			targetCell.InsideText = new BlockTextList();
             targetCell.OutsideText = new BlockTextList();
 
-            if (targetCell.Block.Type == BlockTypes.AddProductToMachine)
+            if (targetCell.Block.Type == BlockTypes.Decision)
             {
                 // Input 
                 string text = targetCell.Block.OutsideBlockDiList[0].Substring(0, targetCell.Block.OutsideBlockDiList[0].IndexOf(' '));
@@ -62,7 +62,7 @@ namespace NanoProject.UI
                 address = new PointF(DrawingMetrics.Contact_Center.X - textSize.Width / 2F, DrawingMetrics.ContactRect.Bottom + 10);
                 targetCell.OutsideText.Add(new BlockText(text, address));
             }
-            else if (targetCell.Block.Type == BlockTypes.CompareData)
+            else if (targetCell.Block.Type == BlockTypes.Compare)
             {
                 CompareExpression expr = (CompareExpression)targetCell.Block.Expression;
 
@@ -371,10 +371,10 @@ namespace NanoProject.UI
 			// happens below.
 			switch (targetCell.Block.Type)
 			{
-				case BlockTypes.Ladder_AssignTag: Layout_MoveText(g, targetCell); break;
-				case BlockTypes.Ladder_MathOperation: Layout_MathText(g, targetCell); break;
-				case BlockTypes.Ladder_SendSMS: Layout_MessageText(g, targetCell); break;
-				case BlockTypes.Ladder_ControlStation: Layout_ControlText(g, targetCell); break;
+				case BlockTypes.Move: Layout_MoveText(g, targetCell); break;
+				case BlockTypes.Math: Layout_MathText(g, targetCell); break;
+				case BlockTypes.Message: Layout_MessageText(g, targetCell); break;
+				case BlockTypes.Control: Layout_ControlText(g, targetCell); break;
 			}
 
 			g.Dispose();
@@ -404,7 +404,7 @@ namespace NanoProject.UI
 
 			switch (targetCell.Block.Type)
 			{
-				case BlockTypes.Execute_SubProgram:        // Join Trigger
+				case BlockTypes.Enable:        // Join Trigger
 					{
 						float sumHeights = 0;
 						for (int i = 0; i < targetCell.Block.InsideBlockOperatorList.Count; i++)
@@ -507,7 +507,7 @@ namespace NanoProject.UI
                 Layout_Title(g, targetCell);
                 // Only RangeDataTable titles are re-centred vertically when there are no
                 // expressions.
-                if (targetCell.Block.Type == BlockTypes.RangeDataTable)
+                if (targetCell.Block.Type == BlockTypes.Wait)
                 {
                     targetCell.InsideText.AlignTextVertically(TextAlignments.Center);
                 }
@@ -517,7 +517,7 @@ namespace NanoProject.UI
 
 			switch (targetCell.Block.Type)
 			{
-				case BlockTypes.AddProductToMachine:
+				case BlockTypes.Decision:
 					{ /* Hack - Special spacing for Decision Bypass */
 						// The "is" and question labels are fixed at Y 53 and 237 at X 140, framing
 						// the operand rows that start at Y 80.
@@ -541,7 +541,7 @@ namespace NanoProject.UI
 						}
 					}
 					break;
-				case BlockTypes.CompareData:
+				case BlockTypes.Compare:
 					{
 						targetCell.InsideText.Add(new BlockText(NanoProject.UI.Resources.Resources.Compare_Decision_IS, new PointF(140, 53)));
 						targetCell.InsideText.Add(new BlockText(NanoProject.UI.Resources.Resources.Compare_Decision_Question, new PointF(140, 237)));

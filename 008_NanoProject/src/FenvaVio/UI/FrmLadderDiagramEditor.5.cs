@@ -460,7 +460,7 @@ namespace NanoProject.UI
                                     // relinked only when pasting back into the source chart and
                                     // the configuration keeps connections when their connector is
                                     // deleted.
-                                    destAnchor = Anchors.T01;
+                                    destAnchor = Anchors.None;
 
                                     // If pasting back onto original flowchart that has destination block but not part of the paste data, then replace that connection.
                                     if (App.Config_DeleteConnectionWithConnector == false && _PasteBuffer.SourceFlowchart == FlowChart)
@@ -476,7 +476,7 @@ namespace NanoProject.UI
                                     // The R02 pin sits on the bottom row of the source block, and
                                     // other pins sit on the middle row. For example, with Height 2
                                     // the offsets are 1 and 0.
-                                    int pinOffset = (connectionCopy.SourceAnchor == Anchors.R02) ? sourceBlock.Height - 1 : (sourceBlock.Height - 1) / 2;
+                                    int pinOffset = (connectionCopy.SourceAnchor == Anchors.BottomCenter) ? sourceBlock.Height - 1 : (sourceBlock.Height - 1) / 2;
 
                                     // Added block height shift - because digital block is 2 cells high, pins should be at centerline of block or bottom, not bottom of root block.
                                     _InProcessSegmentStart.Address = new BlockAddress(source.BlockPasteAddress.Row + pinOffset, source.BlockPasteAddress.Col);
@@ -556,7 +556,7 @@ namespace NanoProject.UI
             // After a failed paste, any partly built line and the drawing mode are reset, so the
             // grid does not stay mid-route.
             _InProcessSegmentStart = new SegmentPoint();
-            _InProcessSegmentStart.Anchor = Anchors.T01;
+            _InProcessSegmentStart.Anchor = Anchors.None;
             _InProcessLine = new List<Segment>();
             _GridMode = GridModes.Drawing;
             _CursorType = CursorTypes.Default;

@@ -35,16 +35,16 @@ namespace NanoProject.UI {
 
 	    // A start on the block's centre-right or centre-right-bottom anchor has only one exit. It
 	    // is returned as a single Right hop without tracing or checking it for blocks.
-	    if (startPoint.Anchor==Anchors.CenterRight) {
+	    if (startPoint.Anchor==Anchors.BlockRightSide) {
 			return new BestPath() {
-				End	= new FlowChartPoint(startPoint.Address,Anchors.RightCenter),
+				End	= new FlowChartPoint(startPoint.Address,Anchors.Right),
 				Route= new RouteList(new[] {Directions.Right})
 			};
 	    }
 
-	    if (startPoint.Anchor==Anchors.CenterRightBottom) {
+	    if (startPoint.Anchor==Anchors.BlockRightBottomSide) {
 			return new BestPath() {
-				End	= new FlowChartPoint(startPoint.Address,Anchors.RightBottom),
+				End	= new FlowChartPoint(startPoint.Address,Anchors.BottomRight),
 				Route= new RouteList(new[] {Directions.Right})
 			};
 	    }
@@ -115,7 +115,7 @@ namespace NanoProject.UI {
 				)*3;
 
 	    // A route leaving from the bottom anchor gets one extra hop over the budget.
-	    if (startPoint.Anchor==Anchors.Bottom) {
+	    if (startPoint.Anchor==Anchors.BottomCenter) {
 		++maximumHops;
 	    }
 
@@ -149,7 +149,7 @@ namespace NanoProject.UI {
 
 			// NextSegment gives no end address or anchor once the grid edge is reached. The walk
 			// then ends where it stands, without adding the step.
-			if (workingSegment.End.Address==BlockAddress.None || workingSegment.End.Anchor==Anchors.Undefined) {
+			if (workingSegment.End.Address==BlockAddress.None || workingSegment.End.Anchor==Anchors.None) {
 			    bestPath[i].End.Address=new BlockAddress(workingAddress);
 			    bestPath[i].End.Anchor=workingAnchor;
 			    cr=true;
@@ -177,9 +177,9 @@ namespace NanoProject.UI {
 				Directions	correctionDirection=Directions.None;
 				Anchors		correctionAnchor=Anchors.None;
 
-				if (workingAnchor==Anchors.LeftTop
-				    || workingAnchor==Anchors.LeftCenter
-				    || workingAnchor==Anchors.LeftBottom) {
+				if (workingAnchor==Anchors.TopLeft
+				    || workingAnchor==Anchors.Left
+				    || workingAnchor==Anchors.BottomLeft) {
 				    if (direction==Directions.Right
 					&& workingSegment.End.Address.Col==finalPoint.Address.Col
 					&& !_Cells.ContainsBlock(workingSegment.End.Address)
@@ -187,35 +187,35 @@ namespace NanoProject.UI {
 					correctionDirection=Directions.Right;
 
 					switch (workingAnchor) {
-					case Anchors.LeftTop:
-					    correctionAnchor=Anchors.Top;
+					case Anchors.TopLeft:
+					    correctionAnchor=Anchors.TopCenter;
 					    break;
-					case Anchors.LeftCenter:
+					case Anchors.Left:
 					    correctionAnchor=Anchors.Center;
 					    break;
-					case Anchors.LeftBottom:
-					    correctionAnchor=Anchors.Bottom;
+					case Anchors.BottomLeft:
+					    correctionAnchor=Anchors.BottomCenter;
 					    break;
 					}
 				    }
 				}
 
-				if (workingAnchor==Anchors.RightTop
-				    || workingAnchor==Anchors.RightCenter
-				    || workingAnchor==Anchors.RightBottom) {
+				if (workingAnchor==Anchors.TopRight
+				    || workingAnchor==Anchors.Right
+				    || workingAnchor==Anchors.BottomRight) {
 				    if (direction==Directions.Left
 					&& workingSegment.End.Address.Col==finalPoint.Address.Col) {
 					correctionDirection=Directions.Left;
 
 					switch (workingAnchor) {
-					case Anchors.RightTop:
-					    correctionAnchor=Anchors.Top;
+					case Anchors.TopRight:
+					    correctionAnchor=Anchors.TopCenter;
 					    break;
-					case Anchors.RightCenter:
+					case Anchors.Right:
 					    correctionAnchor=Anchors.Center;
 					    break;
-					case Anchors.RightBottom:
-					    correctionAnchor=Anchors.Bottom;
+					case Anchors.BottomRight:
+					    correctionAnchor=Anchors.BottomCenter;
 					    break;
 					}
 				    }
@@ -471,7 +471,7 @@ namespace NanoProject.UI {
 		return false;
 	    }
 
-	    if (startAnchor==Anchors.CenterRight && direction!=Directions.Right) {
+	    if (startAnchor==Anchors.BlockRightSide && direction!=Directions.Right) {
 		return false;
 	    }
 
@@ -661,28 +661,28 @@ namespace NanoProject.UI {
 		    //
 		    //  Straight wires into the middle of the block
 		    //
-		    if (nextSegment.Start.Anchor == Anchors.Bottom && 
+		    if (nextSegment.Start.Anchor == Anchors.BottomCenter && 
 			nextSegment.End.Anchor == Anchors.Center) 
 			{
 			index = index1;
 			break;
 			}
 
-		    if (nextSegment.Start.Anchor == Anchors.Top && 
-			nextSegment.End.Anchor == Anchors.CenterTop) 
+		    if (nextSegment.Start.Anchor == Anchors.TopCenter && 
+			nextSegment.End.Anchor == Anchors.BlockTop) 
 			{
 			index = index1;
 			break;
 			}
 
-		    if (nextSegment.Start.Anchor == Anchors.RightCenter && 
-			nextSegment.End.Anchor == Anchors.CenterRight) 
+		    if (nextSegment.Start.Anchor == Anchors.Right && 
+			nextSegment.End.Anchor == Anchors.BlockRightSide) 
 			{
 			index = index1;
 			break;
 			}
 
-		    if (nextSegment.Start.Anchor == Anchors.LeftCenter && 
+		    if (nextSegment.Start.Anchor == Anchors.Left && 
 			nextSegment.End.Anchor == Anchors.Center) 
 			{
 			index = index1;
@@ -693,8 +693,8 @@ namespace NanoProject.UI {
 		    //  On the root cell of a block taller than one cell the bottom
 		    //  corners lead into the block
 		    //
-		    if (nextSegment.Start.Anchor == Anchors.LeftBottom && 
-			nextSegment.End.Anchor == Anchors.Bottom &&
+		    if (nextSegment.Start.Anchor == Anchors.BottomLeft && 
+			nextSegment.End.Anchor == Anchors.BottomCenter &&
 			_Cells[blockLocation].Block.Height > 1 &&
 			_Cells[blockLocation].IsRootCell) 
 			{
@@ -702,8 +702,8 @@ namespace NanoProject.UI {
 			break;
 			}
 
-		    if (nextSegment.Start.Anchor == Anchors.RightBottom && 
-			nextSegment.End.Anchor == Anchors.Bottom &&
+		    if (nextSegment.Start.Anchor == Anchors.BottomRight && 
+			nextSegment.End.Anchor == Anchors.BottomCenter &&
 			_Cells[blockLocation].Block.Height > 1 &&
 			_Cells[blockLocation].IsRootCell) 
 			{
@@ -724,29 +724,29 @@ namespace NanoProject.UI {
 			    //
 			    if (BlockLocationCellAddress.Row + _Cells[BlockLocationCellAddress].Block.Height - 1 != _Cells[blockLocation].Address.Row) 
 				{
-				if (nextSegment.Start.Anchor == Anchors.LeftTop && 
-				    nextSegment.End.Anchor == Anchors.Top) 
+				if (nextSegment.Start.Anchor == Anchors.TopLeft && 
+				    nextSegment.End.Anchor == Anchors.TopCenter) 
 				    {
 				    index = index1;
 				    break;
 				    }
 
-				if (nextSegment.Start.Anchor == Anchors.RightTop && 
-				    nextSegment.End.Anchor == Anchors.Top)
+				if (nextSegment.Start.Anchor == Anchors.TopRight && 
+				    nextSegment.End.Anchor == Anchors.TopCenter)
 				    {
 				    index = index1;
 				    break;
 				    }
 
-				if (nextSegment.Start.Anchor == Anchors.LeftBottom && 
-				    nextSegment.End.Anchor == Anchors.Bottom)
+				if (nextSegment.Start.Anchor == Anchors.BottomLeft && 
+				    nextSegment.End.Anchor == Anchors.BottomCenter)
 				    {
 				    index = index1;
 				    break;
 				    }
 
-				if (nextSegment.Start.Anchor == Anchors.RightBottom && 
-				    nextSegment.End.Anchor == Anchors.Bottom)
+				if (nextSegment.Start.Anchor == Anchors.BottomRight && 
+				    nextSegment.End.Anchor == Anchors.BottomCenter)
 				    {
 				    index = index1;
 				    break;
@@ -759,15 +759,15 @@ namespace NanoProject.UI {
 			    //
 			    if (BlockLocationCellAddress.Row + _Cells[BlockLocationCellAddress].Block.Height - 1 == _Cells[blockLocation].Address.Row) 
 				{
-				if (nextSegment.Start.Anchor == Anchors.LeftTop && 
-				    nextSegment.End.Anchor == Anchors.Top) 
+				if (nextSegment.Start.Anchor == Anchors.TopLeft && 
+				    nextSegment.End.Anchor == Anchors.TopCenter) 
 				    {
 				    index = index1;
 				    break;
 				    }
 
-				if (nextSegment.Start.Anchor == Anchors.RightTop && 
-				    nextSegment.End.Anchor == Anchors.Top)
+				if (nextSegment.Start.Anchor == Anchors.TopRight && 
+				    nextSegment.End.Anchor == Anchors.TopCenter)
 				    {
 				    index = index1;
 				    break;
@@ -942,9 +942,9 @@ namespace NanoProject.UI {
 	    var lastDirection=startFCP.Anchor;
 
 	    if (_Cells.ContainsBlock(startFCP.Address)) {
-		if (startFCP.Anchor==Anchors.Bottom) {
+		if (startFCP.Anchor==Anchors.BottomCenter) {
 		    lastTry=true;
-		    lastDirection=Anchors.CenterBottom;
+		    lastDirection=Anchors.BlockBottom;
 		} else {
 		    if (_Cells[startFCP.Address].Block is TwoDestinationBlock) {
 			if (_InProcessLine.Count>0) {
@@ -976,21 +976,21 @@ namespace NanoProject.UI {
 		// bottom anchor, so the link is kept even though no wire could be drawn.
 		_Cells[startFCP.Address].Block.UpdateConnection(ConnectionTypes.MainRung_Indirect,
 								_Cells[endFCP.Address].Block,
-								Anchors.Bottom,Anchors.None);
+								Anchors.BottomCenter,Anchors.None);
             } else if (_Cells[startFCP.Address].Block is TwoDestinationBlock) {
                     Connection conn = null;
                     switch (startFCP.Anchor) {
-                        case Anchors.CenterRight:
-                        case Anchors.CenterRightBottom:
+                        case Anchors.BlockRightSide:
+                        case Anchors.BlockRightBottomSide:
                             // A two-destination block keeps the type of its existing side or
                             // bottom source connection and points it at the target. Find is
                             // expected to return a connection here.
                             conn = _Cells[startFCP.Address].Block.Connections.Find(Connections.RightSideAnchor_Source);
                             _Cells[startFCP.Address].Block.UpdateConnection(conn.Type, _Cells[endFCP.Address].Block, startFCP.Anchor, Anchors.None);
                             break;
-                        case Anchors.Bottom:
+                        case Anchors.BottomCenter:
                             conn = _Cells[startFCP.Address].Block.Connections.Find(Connections.BottomAnchor_Source);
-                            _Cells[startFCP.Address].Block.UpdateConnection(conn.Type, _Cells[endFCP.Address].Block, Anchors.Bottom, Anchors.None); break;
+                            _Cells[startFCP.Address].Block.UpdateConnection(conn.Type, _Cells[endFCP.Address].Block, Anchors.BottomCenter, Anchors.None); break;
                     }
             }
 

@@ -806,7 +806,7 @@ namespace NanoProject.UI
             System.Drawing.Brush lineBrush = _DrawingCache.LineBrush;
             DrawPermanentLineEnd(g
                 , NanoProject.UI.Directions.Down
-                , NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopLeft]
+                , NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.TopLeft]
                 , pen1, lineBrush, false, monitorMode);
 
 
@@ -1396,18 +1396,18 @@ namespace NanoProject.UI
             // The chevron spots sit halfway between the centre and each edge. With Top at 0,
             // Center at 40 and Bottom at 80, a downward piece in the upper half gets its chevron
             // at 20. An upward piece in the lower half gets it at 60.
-            float UpArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.BottomCenter].Y -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y) / 2;
-            float DownArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y) / 2;
-            float LeftArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X) / 2;
-            float RightArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X +
-                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Right].X -
-                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X) / 2;
+            float UpArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].Y +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.BottomCenter].Y -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].Y) / 2;
+            float DownArrowYPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.TopCenter].Y +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].Y -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.TopCenter].Y) / 2;
+            float LeftArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Left].X +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].X -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Left].X) / 2;
+            float RightArrowXPos = NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].X +
+                (NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Right].X -
+                    NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].X) / 2;
             PointF ArrowDest = new PointF();
             float ArrowLength = 0;
             switch (targetSegment.Direction)
@@ -1417,12 +1417,12 @@ namespace NanoProject.UI
                 // drawn.
                 case NanoProject.UI.Directions.Up:
                     ArrowDest.X = startPos.X;
-                    if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.BottomCenter].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y))
+                    if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.BottomCenter].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].Y))
                     {
                         ArrowDest.Y = UpArrowYPos;
                         ArrowLength = startPos.Y - endPos.Y;
                     }
-                    else if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y))
+                    else if ((startPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].Y) && (endPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.TopCenter].Y))
                     {
                         ArrowDest.Y = DownArrowYPos;
                         ArrowLength = startPos.Y - endPos.Y;
@@ -1430,12 +1430,12 @@ namespace NanoProject.UI
                     break;
                 case NanoProject.UI.Directions.Down:
                     ArrowDest.X = startPos.X;
-                    if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.TopCenter].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y))
+                    if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.TopCenter].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].Y))
                     {
                         ArrowDest.Y = DownArrowYPos;
                         ArrowLength = endPos.Y - startPos.Y;
                     }
-                    else if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.BottomCenter].Y))
+                    else if ((startPos.Y >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].Y) && (endPos.Y <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.BottomCenter].Y))
                     {
                         ArrowDest.Y = UpArrowYPos;
                         ArrowLength = endPos.Y - startPos.Y;
@@ -1443,12 +1443,12 @@ namespace NanoProject.UI
                     break;
                 case NanoProject.UI.Directions.Left:
                     ArrowDest.Y = startPos.Y;
-                    if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X))
+                    if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Left].X))
                     {
                         ArrowDest.X = LeftArrowXPos;
                         ArrowLength = startPos.X - endPos.X;
                     }
-                    else if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Right].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X))
+                    else if ((startPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Right].X) && (endPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].X))
                     {
                         ArrowDest.X = RightArrowXPos;
                         ArrowLength = startPos.X - endPos.X;
@@ -1456,12 +1456,12 @@ namespace NanoProject.UI
                     break;
                 case NanoProject.UI.Directions.Right:
                     ArrowDest.Y = startPos.Y;
-                    if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Left].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X))
+                    if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Left].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].X))
                     {
                         ArrowDest.X = LeftArrowXPos;
                         ArrowLength = endPos.X - startPos.X;
                     }
-                    else if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Center].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.UI.Anchors.Right].X))
+                    else if ((startPos.X >= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Center].X) && (endPos.X <= NanoProject.UI.LogicEditor.DrawingMetrics.AnchorPoints[(int)NanoProject.Anchors.Right].X))
                     {
                         ArrowDest.X = RightArrowXPos;
                         ArrowLength = endPos.X - startPos.X;

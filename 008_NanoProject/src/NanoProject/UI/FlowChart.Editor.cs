@@ -90,12 +90,12 @@ namespace NanoProject.UI
                 {
                     switch (targetCell.Block.Type)
                     {
-                        case (NanoProject.BlockTypes.DestinationFlag):
+                        case (NanoProject.BlockTypes.Message):
                             {
                                 Layout_MessageBlockText(g, targetCell);
                                 break;
                             }
-                        case (NanoProject.BlockTypes.RelayConfirm):
+                        case (NanoProject.BlockTypes.Enable):
                             {
                                 Layout_EnableBlockText(g, targetCell);
                                 break;
@@ -148,7 +148,7 @@ namespace NanoProject.UI
             }
             switch (targetCell.Block.Type)
             {
-                case (BlockTypes.Modulus):
+                case (BlockTypes.Math):
                     {
                         SizeF instructionRectSize = g.MeasureString(targetCell.Block.InsideBlockOperatorList[0], _DrawingCache.BlockInsideTextFont);
                         // The operator line sits centred on Y = 150 with 10% extra height; for
@@ -189,7 +189,7 @@ namespace NanoProject.UI
                         targetCell.InsideText.AddRange(Layout_InsideBlockTextEx(g, targetCell.Block.InsideBlockOperandList[2], _DrawingCache.BlockInsideTextFont, ref rightOperand, TextAlignments.TopCenter));
                         break;
                     }
-                case (BlockTypes.Range):
+                case (BlockTypes.Decision):
                     {
                         //If Then
                         targetCell.InsideText.Add(new BlockText(NanoProject.UI.Resources.Resources.Compare_Decision_IS, new PointF(140, DrawingMetrics.YesNoMoreInset)));
@@ -359,7 +359,7 @@ namespace NanoProject.UI
                             blocky.EasyTracState.FCEState = s.BlockStatus[i];
                             // RelayConfirm blocks take their state from the flowchart mode rather
                             // than only from their own block status.
-                            if (blocky.Type == BlockTypes.RelayConfirm)
+                            if (blocky.Type == BlockTypes.Enable)
                             {
                                 switch (s.Mode)
                                 {

@@ -372,7 +372,7 @@ namespace NanoProject.UI
                     dlgEdit = new DlgEditMath();
                     break;
 
-                case BlockTypes.Display:
+                case BlockTypes.Message:
                     dlgEdit = new DlgEditMessage();
                     break;
 
@@ -614,7 +614,7 @@ namespace NanoProject.UI
             Layout_Title(g, targetCell);
 
             //Condition
-            float top = DrawingMetrics.BlockRect.Top + _DrawingCache.BlockEdgePen.Width + g.MeasureString(BlockName(BlockTypes.Display), _DrawingCache.BlockTitleDescFont).Height * 1.1f;
+            float top = DrawingMetrics.BlockRect.Top + _DrawingCache.BlockEdgePen.Width + g.MeasureString(BlockName(BlockTypes.Message), _DrawingCache.BlockTitleDescFont).Height * 1.1f;
             RectangleF measureRect = new RectangleF(0, 0, DrawingMetrics.BlockExprTextWidth, 0);
             Layout_InsideBlockTextEx(g, targetCell.Block.InsideBlockOperandList[1], _DrawingCache.BlockTitleDescFont, ref measureRect, TextAlignments.Left);
 

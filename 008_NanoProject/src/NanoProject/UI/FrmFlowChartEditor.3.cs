@@ -345,7 +345,7 @@ namespace NanoProject.UI
                         }
 
 
-                        if (c.Block.Type == BlockTypes.Decision || c.Block.Type == BlockTypes.SubDecision)
+                        if (c.Block.Type == BlockTypes.Decision || c.Block.Type == BlockTypes.Compare)
                         {
                             #region *****Decision and SubDecision Designations*****
                             string ba_Top = string.Empty;

@@ -693,7 +693,7 @@ namespace NanoProject.UI
 					_CursorType = CursorTypes.Block;
 					break;
 				// A Conditional block keeps the current cursor and sets no status text.
-				case BlockTypes.Conditional:   // No cursor change for conditional blocks
+				case BlockTypes.Enable:   // No cursor change for conditional blocks
 					break;
 				case BlockTypes.Note:
 					this.Cursor = _BlockCursor;

@@ -675,7 +675,7 @@ namespace NanoProject.UI
                 foreach (Connection c in block.Connections)
                 {
                     if (c.DestBlock == null) continue;
-                    if (c.DestAnchor == Anchors.GOSUBSUB) continue;
+                    if (c.DestAnchor == Anchors.NullConnectorAnchor) continue;
                     if (c.Routed) continue;
 
                     StartAddr.Col = block.Address.Col;
@@ -686,14 +686,14 @@ namespace NanoProject.UI
                     if (block.Height > 1)
                     {
                         int h = block.Height - 1;
-                        if (block.Type == BlockTypes.Goto || block.Type == BlockTypes.Gosub)
-                            if (c.SourceAnchor == Anchors.TrueL)
+                        if (block.Type == BlockTypes.Decision || block.Type == BlockTypes.Compare)
+                            if (c.SourceAnchor == Anchors.BlockRightSide)
                                 h = h / 2;
                         StartAddr.Row = StartAddr.Row + h;
                     }
                     if (Math.Abs(StartAddr.Row - c.DestBlock.Row) <= 1 && Math.Abs(StartAddr.Col - c.DestBlock.Col) <= 1)
                     {
-                        IPL_AutoRoute(new FlowChartPoint(StartAddr, c.SourceAnchor), new FlowChartPoint(c.DestBlock.Address, Anchors.Res), false, false, true, false);
+                        IPL_AutoRoute(new FlowChartPoint(StartAddr, c.SourceAnchor), new FlowChartPoint(c.DestBlock.Address, Anchors.BlockTop), false, false, true, false);
                         c.Routed = true;
                     }
                 }
@@ -704,9 +704,9 @@ namespace NanoProject.UI
             {
                 foreach (Connection c in block.Connections)
                 {
-                    if (c.DestAnchor == Anchors.GOSUBSUB)
+                    if (c.DestAnchor == Anchors.NullConnectorAnchor)
                     {
-                        c.DestAnchor = Anchors.BL;
+                        c.DestAnchor = Anchors.BlockTop;
                         continue;
                     }
                     else if (App.Config_AutoRouteAllConnections || c.DestBlock == null || c.Routed) continue;
@@ -716,12 +716,12 @@ namespace NanoProject.UI
                     if (block.Height > 1)
                     {
                         int h = block.Height - 1;
-                        if (block.Type == BlockTypes.Goto || block.Type == BlockTypes.Gosub)
-                            if (c.SourceAnchor == Anchors.TrueL)
+                        if (block.Type == BlockTypes.Decision || block.Type == BlockTypes.Compare)
+                            if (c.SourceAnchor == Anchors.BlockRightSide)
                                 h = h / 2;
                         StartAddr.Row = StartAddr.Row + h;
                     }
-                    IPL_AutoRoute(new FlowChartPoint(StartAddr, c.SourceAnchor), new FlowChartPoint(c.DestBlock.Address, Anchors.Res), false, false, true, false);
+                    IPL_AutoRoute(new FlowChartPoint(StartAddr, c.SourceAnchor), new FlowChartPoint(c.DestBlock.Address, Anchors.BlockTop), false, false, true, false);
                     c.Routed = true;
                 }
             }
@@ -774,7 +774,7 @@ namespace NanoProject.UI
             _Mode = CreationMode.Edit;
         }
 
-        protected override void WndProc(ref Message m)
+        protected override void WndProc(ref System.Windows.Forms.Message m)
         {
             if (m.Msg == 0x020A)
             {

@@ -637,7 +637,7 @@ namespace NanoProject.UI
                                     // turned off and the buffer came from this same chart. In
                                     // every other case it is left unconnected.
                                     destBlock = null;
-                                    destAnchor = Anchors.TopOrLeft;
+                                    destAnchor = Anchors.None;
                                     if (App.Config_DeleteConnectionWithConnector == false)
                                     {
                                         if (_PasteBuffer.SourceFlowchart == this.FlowChart) // if it came from this chart, then everything must be linked.
@@ -658,7 +658,7 @@ namespace NanoProject.UI
                                     _InProcessLine = new List<LogicEditor.Segment>();
 
                                     // calculate the y offset from the center of the source block (need for paste within this chart)
-                                    int yOffset = (connectionPasteItem.SourceAnchor == Anchors.Bottom
+                                    int yOffset = (connectionPasteItem.SourceAnchor == Anchors.BottomCenter
                                                    ? (sourceBlock.Height - 1)
                                                    : (sourceBlock.Height - 1)/2);
                                     _InProcessSegmentStart.Address = new BlockAddress(SourceItem.BlockPasteAddress.Row + yOffset,
@@ -763,7 +763,7 @@ namespace NanoProject.UI
             // The drawing state in progress is cleared so a stopped paste leaves no part-drawn
             // line behind. An anchor of TopOrLeft here means there is no source.
             _InProcessSegmentStart = new LogicEditor.SegmentPoint();
-            _InProcessSegmentStart.Anchor = Anchors.TopOrLeft; // To indicate no source.
+            _InProcessSegmentStart.Anchor = Anchors.None; // To indicate no source.
             _InProcessLine = new List<LogicEditor.Segment>();
             _GridMode = GridModes.Drawing;
             _CursorType = CursorTypes.Default;

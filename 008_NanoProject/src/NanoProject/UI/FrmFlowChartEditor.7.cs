@@ -406,7 +406,7 @@ namespace NanoProject.UI
                         {
                             // Connection drawing starts on a block cell when the mouse anchor is
                             // All, or when the root block's hot zone is not Center.
-                            if (_Mouse.Anchor == Anchors.All)
+                            if (_Mouse.Anchor == Anchors.Center)
                             {
                                 IPL_Start();
 

@@ -28,7 +28,7 @@ namespace NanoProject.UI
             _ConnectMode = ConnectModes.None;
 
             _InProcessSegmentStart = new SegmentPoint();
-            _InProcessSegmentStart.Anchor = Anchors.NotDefined;
+            _InProcessSegmentStart.Anchor = Anchors.None;
 
             // The addresses must be collected before the lists are replaced below, or the old
             // cells would never be redrawn.
@@ -44,7 +44,7 @@ namespace NanoProject.UI
             if (_InProcessLine.Count > 0)
             {
                 _startRedrawCell = _Cells[_InProcessLine[0].Start.Address];
-                _startRedrawCell.HotZone = Anchors.NotDefined;
+                _startRedrawCell.HotZone = Anchors.None;
 
             }
 
@@ -87,11 +87,11 @@ namespace NanoProject.UI
             // default values and still returns a segment built from it.
             switch (segmentStartPoint.Anchor)
             {
-                case Anchors.TL:
+                case Anchors.TopLeft:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.BL;
+                            segmentEndPoint.Anchor = Anchors.BottomLeft;
                             if (segmentStartPoint.Address.Row > 0)
                             {
                                 segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row - 1, segmentStartPoint.Address.Col).Address;
@@ -100,12 +100,12 @@ namespace NanoProject.UI
                                 failed = true;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.ML;
+                            segmentEndPoint.Anchor = Anchors.Left;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.TR;
+                            segmentEndPoint.Anchor = Anchors.TopRight;
                             if (segmentStartPoint.Address.Col > 0)
                             {
                                 segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row, segmentStartPoint.Address.Col - 1).Address;
@@ -114,7 +114,7 @@ namespace NanoProject.UI
                                 failed = true;
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.TM;
+                            segmentEndPoint.Anchor = Anchors.TopCenter;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             // Moving along the top edge of a cell that holds part of a multi-cell
@@ -136,11 +136,11 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.TM:
+                case Anchors.TopCenter:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.BM;
+                            segmentEndPoint.Anchor = Anchors.BottomCenter;
                             if (segmentStartPoint.Address.Row > 0)
                             {
                                 segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row - 1, segmentStartPoint.Address.Col).Address;
@@ -149,7 +149,7 @@ namespace NanoProject.UI
                                 failed = true;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.MID;
+                            segmentEndPoint.Anchor = Anchors.Center;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             if (_Cells.ContainsBlock(segmentStartPoint.Address))
@@ -169,28 +169,28 @@ namespace NanoProject.UI
                                     // Entering a block from the top middle ends the line at the
                                     // block's Target. End=true makes IPL_ExtendbyOne complete the
                                     // connection.
-                                    segmentEndPoint.Anchor = Anchors.Target;
+                                    segmentEndPoint.Anchor = Anchors.BlockTop;
                                     segmentEndPoint.End = true;
                                 }
                             }
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.TL;
+                            segmentEndPoint.Anchor = Anchors.TopLeft;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.TR;
+                            segmentEndPoint.Anchor = Anchors.TopRight;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                     }
                     break;
-                case Anchors.TR:
+                case Anchors.TopRight:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.BR;
+                            segmentEndPoint.Anchor = Anchors.BottomRight;
                             if (segmentStartPoint.Address.Row > 0)
                             {
                                 segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row - 1, segmentStartPoint.Address.Col).Address;
@@ -199,12 +199,12 @@ namespace NanoProject.UI
                                 failed = true;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.MR;
+                            segmentEndPoint.Anchor = Anchors.Right;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.TM;
+                            segmentEndPoint.Anchor = Anchors.TopCenter;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             sourceAddress = FCEUtil.GetRootCellAddress(_Cells, segmentStartPoint.Address);
@@ -222,7 +222,7 @@ namespace NanoProject.UI
                             }
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.TL;
+                            segmentEndPoint.Anchor = Anchors.TopLeft;
                             // The right edge is checked against the container's column count,
                             // while the down moves check against the product's row limit.
                             if (segmentStartPoint.Address.Col == FlowChartContainer.NumberOfCols - 1)
@@ -234,21 +234,21 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.MR:
+                case Anchors.Right:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.TR;
+                            segmentEndPoint.Anchor = Anchors.TopRight;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.BR;
+                            segmentEndPoint.Anchor = Anchors.BottomRight;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.MID;
+                            segmentEndPoint.Anchor = Anchors.Center;
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             if (_Cells.ContainsBlock(segmentStartPoint.Address))
                             {
@@ -262,7 +262,7 @@ namespace NanoProject.UI
                             }
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.ML;
+                            segmentEndPoint.Anchor = Anchors.Left;
                             if (segmentStartPoint.Address.Col == FlowChartContainer.NumberOfCols - 1)
                             {
                                 failed = true;
@@ -275,30 +275,30 @@ namespace NanoProject.UI
 
                 // Source anchors only lead out one way, to the right edge. Any other direction
                 // falls through with an unset end point.
-                case Anchors.RightSource:
+                case Anchors.BlockRightSide:
                     if (direction == Directions.Right)
                     {
-                        segmentEndPoint.Anchor = Anchors.MR;
+                        segmentEndPoint.Anchor = Anchors.Right;
                         segmentEndPoint.Address = segmentStartPoint.Address;
                     }
                     break;
-                case Anchors.RightSourceLow:
+                case Anchors.BlockRightBottomSide:
                     if (direction == Directions.Right)
                     {
-                        segmentEndPoint.Anchor = Anchors.BR;
+                        segmentEndPoint.Anchor = Anchors.BottomRight;
                         segmentEndPoint.Address = segmentStartPoint.Address;
                     }
                     break;
-                case Anchors.BR:
+                case Anchors.BottomRight:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.MR;
+                            segmentEndPoint.Anchor = Anchors.Right;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.TR;
+                            segmentEndPoint.Anchor = Anchors.TopRight;
                             if (segmentStartPoint.Address.Row == global::Utilities.App.Product.MaxNumberRows - 1)
                             {
                                 failed = true;
@@ -307,7 +307,7 @@ namespace NanoProject.UI
                             segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row + 1, segmentStartPoint.Address.Col).Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.BM;
+                            segmentEndPoint.Anchor = Anchors.BottomCenter;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             // Bottom edge moves use the block's last cell, not its root, as the
@@ -327,7 +327,7 @@ namespace NanoProject.UI
                             }
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.BL;
+                            segmentEndPoint.Anchor = Anchors.BottomLeft;
                             if (segmentStartPoint.Address.Col == FlowChartContainer.NumberOfCols - 1)
                             {
                                 failed = true;
@@ -337,11 +337,11 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.BM:
+                case Anchors.BottomCenter:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.MID;
+                            segmentEndPoint.Anchor = Anchors.Center;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             // A move up from BM into a block's centre would run into the block's
@@ -357,7 +357,7 @@ namespace NanoProject.UI
                             }
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.TM;
+                            segmentEndPoint.Anchor = Anchors.TopCenter;
                             if (segmentStartPoint.Address.Row == global::Utilities.App.Product.MaxNumberRows - 1)
                             {
                                 failed = true;
@@ -366,27 +366,27 @@ namespace NanoProject.UI
                             segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row + 1, segmentStartPoint.Address.Col).Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.BL;
+                            segmentEndPoint.Anchor = Anchors.BottomLeft;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.BR;
+                            segmentEndPoint.Anchor = Anchors.BottomRight;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                     }
                     break;
-                case Anchors.BL:
+                case Anchors.BottomLeft:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.ML;
+                            segmentEndPoint.Anchor = Anchors.Left;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.TL;
+                            segmentEndPoint.Anchor = Anchors.TopLeft;
                             if (segmentStartPoint.Address.Row == global::Utilities.App.Product.MaxNumberRows - 1)
                             {
                                 failed = true;
@@ -395,7 +395,7 @@ namespace NanoProject.UI
                             segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row + 1, segmentStartPoint.Address.Col).Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.BR;
+                            segmentEndPoint.Anchor = Anchors.BottomRight;
                             if (segmentStartPoint.Address.Col > 0)
                             {
                                 segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row, segmentStartPoint.Address.Col - 1).Address;
@@ -404,7 +404,7 @@ namespace NanoProject.UI
                                 failed = true;
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.BM;
+                            segmentEndPoint.Anchor = Anchors.BottomCenter;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             sourceAddress = FCEUtil.GetLastCellAddress(_Cells, segmentStartPoint.Address);
@@ -423,21 +423,21 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.ML:
+                case Anchors.Left:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.TL;
+                            segmentEndPoint.Anchor = Anchors.TopLeft;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.BL;
+                            segmentEndPoint.Anchor = Anchors.BottomLeft;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.MR;
+                            segmentEndPoint.Anchor = Anchors.Right;
                             if (segmentStartPoint.Address.Col > 0)
                             {
                                 segmentEndPoint.Address = _Cells.GetCell(segmentStartPoint.Address.Row, segmentStartPoint.Address.Col - 1).Address;
@@ -446,7 +446,7 @@ namespace NanoProject.UI
                                 failed = true;
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.MID;
+                            segmentEndPoint.Anchor = Anchors.Center;
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             if (_Cells.ContainsBlock(segmentStartPoint.Address))
                             {
@@ -462,26 +462,26 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.MID:
+                case Anchors.Center:
                     switch (direction)
                     {
                         case Directions.Up:
-                            segmentEndPoint.Anchor = Anchors.TM;
+                            segmentEndPoint.Anchor = Anchors.TopCenter;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            segmentEndPoint.Anchor = Anchors.BM;
+                            segmentEndPoint.Anchor = Anchors.BottomCenter;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            segmentEndPoint.Anchor = Anchors.ML;
+                            segmentEndPoint.Anchor = Anchors.Left;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Right:
-                            segmentEndPoint.Anchor = Anchors.MR;
+                            segmentEndPoint.Anchor = Anchors.Right;
 
                             segmentEndPoint.Address = segmentStartPoint.Address;
                             break;
@@ -514,8 +514,8 @@ namespace NanoProject.UI
             if (_Direction == Directions.Loop)
             {
                 _IPLError = false;
-                newSegment = new Segment(new SegmentPoint(true, false, Anchors.RightSource, _InProcessSegmentStart.Address),
-                    new SegmentPoint(false, true, Anchors.Target, _InProcessSegmentStart.Address), LineTypes.Loop, Directions.Loop, -1);
+                newSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, _InProcessSegmentStart.Address),
+                    new SegmentPoint(false, true, Anchors.BlockTop, _InProcessSegmentStart.Address), LineTypes.Loop, Directions.Loop, -1);
             }
             else
             {
@@ -650,9 +650,9 @@ namespace NanoProject.UI
             Segment connectEnd;
             switch (_InProcessLine[0].Start.Anchor)
             {
-                case Anchors.BM:
-                case Anchors.RightSource:
-                case Anchors.RightSourceLow:
+                case Anchors.BottomCenter:
+                case Anchors.BlockRightSide:
+                case Anchors.BlockRightBottomSide:
                     connectStart = _InProcessLine[0];
                     connectEnd = _InProcessLine[_InProcessLine.Count - 1];
                     // A self-connection from a TwoDestinationBlock's RightSource back to its own
@@ -660,11 +660,11 @@ namespace NanoProject.UI
                     // Already-looped lines skip the check so that the Loop type is not rebuilt.
                     if (connectStart.Type != LineTypes.Loop)
                         if (connectStart.Start.Address == connectEnd.End.Address
-                            && connectStart.Start.Anchor == Anchors.RightSource && connectEnd.End.Anchor == Anchors.Target
+                            && connectStart.Start.Anchor == Anchors.BlockRightSide && connectEnd.End.Anchor == Anchors.BlockTop
                             && _Cells[connectStart.Start.Address].Block is TwoDestinationBlock)
                         {
-                            Segment loopSegment = new Segment(new SegmentPoint(true, false, Anchors.RightSource, connectStart.Start.Address),
-                                new SegmentPoint(false, true, Anchors.Target, connectStart.Start.Address), LineTypes.Loop, Directions.Loop, -1);
+                            Segment loopSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, connectStart.Start.Address),
+                                new SegmentPoint(false, true, Anchors.BlockTop, connectStart.Start.Address), LineTypes.Loop, Directions.Loop, -1);
                             _InProcessLine.Clear();
                             _InProcessLine.Add(loopSegment);
 
@@ -710,7 +710,7 @@ namespace NanoProject.UI
                                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, _Cells[_InProcessLine[0].Start.Address].Block, tempConnection);
                             }
                             _Cells[_InProcessLine[0].Start.Address].Block.UpdateConnection(ConnectionTypes.SingleOutput,
-                               _Cells[_InProcessLine[_InProcessLine.Count - 1].End.Address].Block, Anchors.BM, _InProcessLine[_InProcessLine.Count - 1].End.Anchor);
+                               _Cells[_InProcessLine[_InProcessLine.Count - 1].End.Address].Block, Anchors.BottomCenter, _InProcessLine[_InProcessLine.Count - 1].End.Anchor);
                         }
                         else if (_Cells[_InProcessLine[0].Start.Address].Block is TwoDestinationBlock)
                         {
@@ -720,11 +720,11 @@ namespace NanoProject.UI
                             // right-side output.
                             switch (_InProcessLine[0].Start.Anchor)
                             {
-                                case Anchors.RightSource:
-                                case Anchors.RightSourceLow:
+                                case Anchors.BlockRightSide:
+                                case Anchors.BlockRightBottomSide:
                                     tempConnection = _Cells[_InProcessLine[0].Start.Address].Block.Connections.Find(Connections.RightSideAnchor_Source);
                                     break;
-                                case Anchors.BM:
+                                case Anchors.BottomCenter:
                                     tempConnection = _Cells[_InProcessLine[0].Start.Address].Block.Connections.Find(Connections.BottomAnchor_Source);
                                     break;
                             }
@@ -759,7 +759,7 @@ namespace NanoProject.UI
                     _InProcessLine = new List<Segment>();
                     _InProcessMouseLine = new List<Segment>();
                     _InProcessSegmentStart = new SegmentPoint();
-                    _InProcessSegmentStart.Anchor = Anchors.NotDefined;
+                    _InProcessSegmentStart.Anchor = Anchors.None;
 
                     ResetCornersAndHopOvers();
 
@@ -791,7 +791,7 @@ namespace NanoProject.UI
         /// </summary>
         private void IPL_ExtendbyMany(bool paintFlag, bool connectFlag, bool recordFlag)
         {
-            Anchors currentAnchor = Anchors.NotDefined;
+            Anchors currentAnchor = Anchors.None;
             Cell currentCell = null;
             if (_InProcessLine.Count == 0)
             {

@@ -29,7 +29,7 @@ namespace NanoProject.UI
 		public override void ResetDrawMode()
 		{
 			// inprocessline should have one segment based on UIBlock instantiation
-			if (_InProcessSegmentStart.Anchor != Anchors.NotValid)
+			if (_InProcessSegmentStart.Anchor != Anchors.None)
 			{
 				// Only clears the in-process line when its start anchor was set; a line with no
 				// valid start has nothing placed to undo.
@@ -128,7 +128,7 @@ namespace NanoProject.UI
 			// restores geometry.
 			if (srcBlock is OneDestinationBlock)
 			{
-				srcBlock.UpdateConnection(ConnectionTypes.Unconditional, destBlock, Anchors.Bottom, lastSegment.End.Anchor);
+				srcBlock.UpdateConnection(ConnectionTypes.Unconditional, destBlock, Anchors.BottomCenter, lastSegment.End.Anchor);
 			}
 			else if (srcBlock is TwoDestinationBlock)
 			{
@@ -138,17 +138,17 @@ namespace NanoProject.UI
 				// the source block's cache unchanged.
 				switch (firstSegment.Start.Anchor)
 				{
-					case Anchors.RightBottom:
-					case Anchors.RightTop:
+					case Anchors.BlockRightBottomSide:
+					case Anchors.BlockRightSide:
 						srcConnection = srcBlock.Connections.Find(Connections.RightSideAnchor_Source);
 						srcBlock.UpdateConnection(srcConnection.Type, destBlock, firstSegment.Start.Anchor, lastSegment.End.Anchor);
 						break;
-					case Anchors.Bottom:
+					case Anchors.BottomCenter:
 						// Looks up the block at the in-process line's start rather than srcBlock,
 						// so _InProcessLine must still hold its first segment here.
 						srcConnection = _Cells[_InProcessLine[0].Start.Address].Block.Connections.Find(
 							Connections.BottomAnchor_Source);
-						srcBlock.UpdateConnection(srcConnection.Type, destBlock, Anchors.Bottom, lastSegment.End.Anchor);
+						srcBlock.UpdateConnection(srcConnection.Type, destBlock, Anchors.BottomCenter, lastSegment.End.Anchor);
 						break;
 				}
 			}

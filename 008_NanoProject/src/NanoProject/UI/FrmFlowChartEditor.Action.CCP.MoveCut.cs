@@ -183,7 +183,7 @@ namespace NanoProject.UI
 											// side anchors and at its middle row otherwise.
 											// Example: for height 3, the side anchor is row +2 and
 											// the middle is row +1.
-											if (connection.SourceAnchor == Anchors.LeftSide || connection.SourceAnchor == Anchors.RightSide)
+											if (connection.SourceAnchor == Anchors.BottomCenter || connection.SourceAnchor == Anchors.BlockBottom)
 												sourceAnchorAddress.Row = sourceAnchorAddress.Row + block.Height - 1;
 											else
 												sourceAnchorAddress.Row = sourceAnchorAddress.Row + (block.Height - 1) / 2;	// Bottom middle cell of block.
@@ -340,7 +340,7 @@ namespace NanoProject.UI
 
 										_InProcessLine = new List<Segment>();
 										_InProcessSegmentStart.Address = new BlockAddress(sourceBlockPasteItem.BlockPasteAddress);
-										if (connection.SourceAnchor == Anchors.LeftSide || connection.SourceAnchor == Anchors.RightSide)
+										if (connection.SourceAnchor == Anchors.BottomCenter || connection.SourceAnchor == Anchors.BlockBottom)
 											_InProcessSegmentStart.Row += sourceBlock.Height - 1;
 										else
 											_InProcessSegmentStart.Row += (sourceBlock.Height - 1) / 2;	// Bottom middle cell of block.
@@ -403,14 +403,14 @@ namespace NanoProject.UI
 							{
 								int connectorCount = _FCEConnectors.Count;
 								BlockAddress sourceAddress = sourceBlock.Address;
-								if (connection.SourceAnchor == Anchors.LeftSide || connection.SourceAnchor == Anchors.RightSide)
+								if (connection.SourceAnchor == Anchors.BottomCenter || connection.SourceAnchor == Anchors.BlockBottom)
 									sourceAddress.Row = sourceAddress.Row + (sourceBlock.Height - 1);	// Last cell of multi cell block.
-								else if (connection.SourceAnchor == Anchors.BottomMiddleMultipleBlock || connection.SourceAnchor == Anchors.TopMiddleMultipleBlock)
+								else if (connection.SourceAnchor == Anchors.BlockRightSide || connection.SourceAnchor == Anchors.BlockRightBottomSide)
 								{
 									sourceAddress.Row = sourceAddress.Row + (sourceBlock.Height - 1) / 2;	// Top middle cell of multi cell block.
 									// The middle anchor kind depends on whether the block height
 									// is even or odd.
-									connection.SourceAnchor = (sourceBlock.Height % 2 == 0 ? Anchors.TopMiddleMultipleBlock : Anchors.BottomMiddleMultipleBlock);
+									connection.SourceAnchor = (sourceBlock.Height % 2 == 0 ? Anchors.BlockRightBottomSide : Anchors.BlockRightSide);
 								}
 
 								IPL_AutoRoute(new FlowChartPoint(sourceAddress, connection.SourceAnchor), new FlowChartPoint(crossBoarderConnectionPasteItem.DestAddress, crossBoarderConnectionPasteItem.DestAnchor), false, false, true, false);
@@ -544,7 +544,7 @@ namespace NanoProject.UI
 						{
 							#region Determine Yes-No Swapped.
 							// Support moving yes-no blocks.  Note, swapped yes-no blocks are tough.
-							if (connection.SourceAnchor == Anchors.RightSide)
+							if (connection.SourceAnchor == Anchors.BlockBottom)
 								blockPasteItem.YesNoSwapped = false;
 							else
 								blockPasteItem.YesNoSwapped = true;
@@ -573,7 +573,7 @@ namespace NanoProject.UI
 							TwoDestinationBlock twoDestinationBlock = block as TwoDestinationBlock;
 							// A two-destination block whose connection loops back to itself from
 							// the bottom middle is stored as dotted.
-							if (twoDestinationBlock != null && connection.DestBlock.Address == blockAddress && connection.SourceAnchor == Anchors.BottomMiddleMultipleBlock)
+							if (twoDestinationBlock != null && connection.DestBlock.Address == blockAddress && connection.SourceAnchor == Anchors.BlockRightSide)
 								lineType = LineTypes.Dotted;
 
 							ConnectionPasteItem connectionPasteItem = new PasteBuffer.ConnectionPasteItem(
@@ -608,7 +608,7 @@ namespace NanoProject.UI
 			// row. Example: height 4 gives row +3 or row +1.
 			if (cell.Block.Height > 1)
 			{
-				if (anchor == Anchors.RightSide)	// Yes-No blocks are weird
+				if (anchor == Anchors.BlockBottom)	// Yes-No blocks are weird
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1), cell.Address.Col];	// Last cell in multi cell block.
 				else
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1) / 2, cell.Address.Col];	// Top middle cell of multi cell block.
@@ -640,7 +640,7 @@ namespace NanoProject.UI
 
 			if (cell.Block.Height > 1)
 			{
-				if (anchor == Anchors.RightSide)	// Yes-No blocks are weird.
+				if (anchor == Anchors.BlockBottom)	// Yes-No blocks are weird.
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1), cell.Address.Col];	// Last cell in multi cell block.
 				else
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1) / 2, cell.Address.Col];	// Top middle cell of multi cell block.

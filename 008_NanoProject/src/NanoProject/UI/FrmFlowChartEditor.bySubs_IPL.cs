@@ -51,9 +51,9 @@ namespace NanoProject.UI
          // A route from a cell's RightEdge back to its own TopEdge goes once round the cell:
          // right, up, left, down. It returns early, so _IPLTopCell and the prepend fields are left
          // as they are.
-         if ((startFCP.Address == endFCP.Address) && startFCP.Anchor == Anchors.RightEdge && endFCP.Anchor == Anchors.TopEdge)
+         if ((startFCP.Address == endFCP.Address) && startFCP.Anchor == Anchors.BlockRightSide && endFCP.Anchor == Anchors.BlockTop)
          {
-            _InProcessSegmentStart = new SegmentPoint(true, false, Anchors.RightEdge, startFCP.Address);
+            _InProcessSegmentStart = new SegmentPoint(true, false, Anchors.BlockRightSide, startFCP.Address);
 
             _Direction = Directions.Right;
             IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag, false, true);
@@ -196,14 +196,14 @@ namespace NanoProject.UI
 
          if (_Cells.ContainsBlock(recordRoute.Segments[0].Start.Address))
            if (_Cells[recordRoute.Segments[0].Start.Address].Block is TwoDestinationBlock)
-              if (recordRoute.Segments[0].Start.Anchor == Anchors.EastLeft2)
+              if (recordRoute.Segments[0].Start.Anchor == Anchors.Right)
                  if (_InProcessPrepend == null) // we don't do the two-step on branch off path of a two destination block
                  {
                    // A line leaving a two-destination block at EastLeft2 gets an extra first
                    // segment inside the same cell, from RightEdge to EastLeft2 heading Right. This
                    // is done only when the line is not a branch continuing a prepended path.
                    BlockAddress twodaddress= recordRoute.Segments[0].Start.Address;
-                   recordRoute.Segments.Insert(0, new Segment(new SegmentPoint(true, false, Anchors.RightEdge, twodaddress), new SegmentPoint(false, false, Anchors.EastLeft2, twodaddress), LineTypes.Solid, Directions.Right, -1));
+                   recordRoute.Segments.Insert(0, new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, twodaddress), new SegmentPoint(false, false, Anchors.Right, twodaddress), LineTypes.Solid, Directions.Right, -1));
                  }
 
          List<Directions> assemblyList = new List<Directions>();

@@ -476,7 +476,7 @@ namespace NanoProject.UI
                     {
                         // Only connections that currently target the top-middle anchor are
                         // checked.
-                        if ( Connection.DestAnchor == Anchors.TopMiddle )
+                        if ( Connection.DestAnchor == Anchors.BlockTop )
                         {
                             foreach ( KeyValuePair<int, FCEConnector> PathPair in _FCEConnectors )
                             {
@@ -491,7 +491,7 @@ namespace NanoProject.UI
                                 {
                                     Block.UpdateConnection( Connection.Type, Connection.DestBlock, Connection.SourceAnchor, ConnectorSegments[ConnectorSegments.Count - 1].End.Anchor );
 
-                                    if ( Connection.SourceAnchor == Anchors.RightMiddle )
+                                    if ( Connection.SourceAnchor == Anchors.BlockRightSide )
                                     {
                                         // The row is shown offset by Limits.FirstRow, and the
                                         // column is shown by its name from ColumnNames.
@@ -577,19 +577,19 @@ namespace NanoProject.UI
         {
             switch ( BlockType )
             {
-                case BlockTypes.ControlType:
+                case BlockTypes.Control:
                     return new ControlBlock( _Flowchart );
-                case BlockTypes.CompareType:
+                case BlockTypes.Compare:
                     return new CompareBlock( _Flowchart );
-                case BlockTypes.DecisionType:
+                case BlockTypes.Decision:
                     return new DecisionBlock( _Flowchart );
-                case BlockTypes.MathType:
+                case BlockTypes.Math:
                     return new MathBlock( _Flowchart );
-                case BlockTypes.MessageType:
+                case BlockTypes.Message:
                     return new MessageBlock( _Flowchart );
-                case BlockTypes.MoveType:
+                case BlockTypes.Move:
                     return new MoveBlock( _Flowchart );
-                case BlockTypes.WaitType:
+                case BlockTypes.Wait:
                     return new WaitBlock( _Flowchart );
                 default:
                     throw new Exception( "FlowChartNano:Product_CreateBlock Unknown block type passed" );

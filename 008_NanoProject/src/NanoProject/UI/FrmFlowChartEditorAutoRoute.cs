@@ -458,7 +458,7 @@ namespace NanoProject.UI
 			// if called with FC_ANCH_BALL, we fell through in one of the 
 			// Route Descriptor --------------------'s
 			// we return false
-			if( startAnchor == Anchors.Ball) { return false; }			
+			if( startAnchor == Anchors.BlockTop) { return false; }			
 		
 			//check needed for not using auto-routing from top-left
 			if(FCEUtil.OnTheLeft(startAnchor) && startAddress.Col == 0 && direction == Directions.Left ) { return false; }
@@ -466,7 +466,7 @@ namespace NanoProject.UI
 			if(FCEUtil.OnTheTop(startAnchor) && startAddress.Row == 0 && direction == Directions.Up) { return false; }
 			if(FCEUtil.OnTheBottom(startAnchor) && startAddress.Row == FlowChartContainer.NumberOfRows -1 && direction == Directions.Down ) { return false; }
 			// From No_Junctions_Flag only Right is allowed.
-			if(startAnchor ==  Anchors.No_Junctions_Flag && direction != Directions.Right) { return false; }
+			if(startAnchor ==  Anchors.BlockRightSide && direction != Directions.Right) { return false; }
 
 			
 			Cell cell = _Cells.GetCell(startAddress);
@@ -885,7 +885,7 @@ namespace NanoProject.UI
 							_Cells[startFCP.Address].Block.Connections.Find(Connections.RightSideAnchor_Source);
 						// Both Left and Right take the connection found as RightSideAnchor_Source;
 						// a null result would throw here.
-						_Cells[startFCP.Address].Block.UpdateConnection(updateConnectionRef.Type, _Cells[endFCP.Address].Block, startFCP.Anchor, Anchors.Ball);
+						_Cells[startFCP.Address].Block.UpdateConnection(updateConnectionRef.Type, _Cells[endFCP.Address].Block, startFCP.Anchor, Anchors.BlockTop);
 						break;
 					case (Anchors)6:
 						updateConnectionRef =

@@ -162,7 +162,7 @@ namespace NanoProject.UI
                                             // Bottom and Output start on the last row, every other
                                             // anchor on the middle row. For a block of height 4,
                                             // that is offset 3 or offset 1.
-                                            if (conn.SourceAnchor == Anchors.Bottom || conn.SourceAnchor == Anchors.Output)
+                                            if (conn.SourceAnchor == Anchors.BottomCenter || conn.SourceAnchor == Anchors.BlockBottom)
                                                 pasteBoardAnchor.Row = pasteBoardAnchor.Row + (block.Height - 1);
                                             else
                                                 pasteBoardAnchor.Row = pasteBoardAnchor.Row + (block.Height - 1) / 2;
@@ -328,7 +328,7 @@ namespace NanoProject.UI
                                         _InProcessLine = new List<LogicEditor.Segment>();
                                         _InProcessSegmentStart.Address = new BlockAddress(orgItem.BlockPasteAddress);
 
-                                        if (conn.SourceAnchor == Anchors.Bottom || conn.SourceAnchor == Anchors.Output)
+                                        if (conn.SourceAnchor == Anchors.BottomCenter || conn.SourceAnchor == Anchors.BlockBottom)
                                             _InProcessSegmentStart.Row += orgBlock.Height - 1;
                                         else
                                             _InProcessSegmentStart.Row += (orgBlock.Height - 1) / 2;
@@ -362,7 +362,7 @@ namespace NanoProject.UI
                                         else
                                         {
                                             IPL_Reset();
-                                            conn.DestAnchor = Anchors.Input;
+                                            conn.DestAnchor = Anchors.None;
                                         }
                                     } // if (connItem.Route != null)
                                 }
@@ -388,7 +388,7 @@ namespace NanoProject.UI
                             // This overwrites the DestAnchor set two lines above. Boundary
                             // connections always land on Input and are then auto-routed instead of
                             // having their old path replayed.
-                            conn.DestAnchor = Anchors.Input;
+                            conn.DestAnchor = Anchors.None;
 
                             _Recorder.RecordConnectionStep(UndoRedo.RecorderStepActions.Create, orgBlock, conn);
 
@@ -397,15 +397,15 @@ namespace NanoProject.UI
                                 int connectorCount = _FCEConnectors.Count;
 
                                 BlockAddress orgAddress = orgBlock.Address;
-                                if (conn.SourceAnchor == Anchors.Bottom || conn.SourceAnchor == Anchors.Output)
+                                if (conn.SourceAnchor == Anchors.BottomCenter || conn.SourceAnchor == Anchors.BlockBottom)
                                     orgAddress.Row = orgAddress.Row + (orgBlock.Height - 1);
-                                else if (conn.SourceAnchor == Anchors.PassThruBottom || conn.SourceAnchor == Anchors.PassThruOutput)
+                                else if (conn.SourceAnchor == Anchors.BlockRightSide || conn.SourceAnchor == Anchors.BlockRightBottomSide)
                                 {
                                     orgAddress.Row = orgAddress.Row + (orgBlock.Height - 1) / 2;
                                     // A pass-through anchor gets recomputed from the block's
                                     // height parity: even heights use PassThruOutput and odd
                                     // heights use PassThruBottom.
-                                    conn.SourceAnchor = (orgBlock.Height % 2 == 0) ? Anchors.PassThruOutput : Anchors.PassThruBottom;
+                                    conn.SourceAnchor = (orgBlock.Height % 2 == 0) ? Anchors.BlockRightBottomSide : Anchors.BlockRightSide;
                                 }
 
                                 IPL_AutoRoute(new FlowChartPoint(orgAddress, conn.SourceAnchor), new FlowChartPoint(connItem.DestAddress, connItem.DestAnchor), false, false, true, false);
@@ -488,7 +488,7 @@ namespace NanoProject.UI
 
                 // return FlowChart to its pre-drag state
                 _InProcessSegmentStart = new LogicEditor.SegmentPoint();
-                _InProcessSegmentStart.Anchor = Anchors.Input;
+                _InProcessSegmentStart.Anchor = Anchors.None;
                 _InProcessLine = new List<LogicEditor.Segment>();
                 _GridMode = GridModes.Drawing;
                 _CursorType = CursorTypes.Default;
@@ -529,14 +529,14 @@ namespace NanoProject.UI
                     {
                         if (conn.Type == ConnectionTypes.Yes)
                         {
-                            orgBlockItem.YesNoSwapped = (conn.SourceAnchor != Anchors.Bottom);
+                            orgBlockItem.YesNoSwapped = (conn.SourceAnchor != Anchors.BottomCenter);
                         }
 
                         if (conn.DestBlock != null)
                         {
                             BlockAddress beginSelected = orgAddress;
                             RouteList route = null;
-                            if (conn.DestAnchor != Anchors.Input)
+                            if (conn.DestAnchor != Anchors.None)
                             {
                                 int connectorNum = CCP_FindConnectorID(orgAddress, conn.SourceAnchor);
                                 beginSelected = _FCEConnectors[connectorNum].StartCellAddress;
@@ -550,7 +550,7 @@ namespace NanoProject.UI
                             // A two-destination block that loops back to itself through
                             // PassThruBottom is tagged InCell, so it can be told apart from a
                             // drawn line.
-                            if (twoDestBlock != null && conn.DestBlock.Address == orgAddress && conn.SourceAnchor == Anchors.PassThruBottom)
+                            if (twoDestBlock != null && conn.DestBlock.Address == orgAddress && conn.SourceAnchor == Anchors.BlockRightSide)
                                 lineType = LineTypes.InCell;
 
                             PasteBuffer.ConnectionPasteItem connItem
@@ -702,7 +702,7 @@ namespace NanoProject.UI
             // middle row otherwise. Output is handled differently here than in CCP_Move.
             if (orgCell.Block.Height > 1)
             {
-                if (anchor == Anchors.Bottom)
+                if (anchor == Anchors.BottomCenter)
                     effectiveCell = _Cells[orgCell.Address.Row + (orgCell.Block.Height - 1), orgCell.Address.Col];
                 else
                 {
@@ -730,7 +730,7 @@ namespace NanoProject.UI
             Cell effectiveCell = null;
             if (orgCell.Block.Height > 1)
             {
-                if (anchor == Anchors.Bottom)
+                if (anchor == Anchors.BottomCenter)
                     effectiveCell = _Cells[orgCell.Address.Row + (orgCell.Block.Height - 1), orgCell.Address.Col];
                 else
                 {

@@ -121,7 +121,7 @@ namespace NanoProject.UI
 
                 // The route starts at the block's last row for bottom anchors and at its middle
                 // row otherwise; a block 4 rows high at row 10 starts at row 13 or row 11.
-                if(pasteConnection.SourceAnchor == Anchors.Bottom || pasteConnection.SourceAnchor == Anchors.Below)
+                if(pasteConnection.SourceAnchor == Anchors.BottomCenter || pasteConnection.SourceAnchor == Anchors.BlockBottom)
                      vSourceAddr.Row += (pasteBlock1.Height - 1); 
                 else vSourceAddr.Row += (pasteBlock1.Height - 1) / 2;
 

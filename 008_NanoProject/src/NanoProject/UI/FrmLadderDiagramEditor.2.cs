@@ -474,7 +474,7 @@ namespace NanoProject.UI
 				BlockAddress blockAddress = _Selection.BlockAddresses[c];
 				if (_Cells[blockAddress] != null)
 				{
-					if (_Cells[blockAddress].Block != null && _Cells[blockAddress].Block.Type == BlockTypes.Jump )
+					if (_Cells[blockAddress].Block != null && _Cells[blockAddress].Block.Type == BlockTypes.Enable )
 					{
 						DialogResult result = MessageBox.Show(RichText.Format(
 							String.Format(message, BlockNames.Items[_Cells[blockAddress].Block.Type])), 
@@ -635,7 +635,7 @@ namespace NanoProject.UI
 							{
 								// For a selected block, only the links it receives on its left
 								// side are recorded here.
-								if (connection.DestAnchor == Anchors.LeftSide)
+								if (connection.DestAnchor == Anchors.BlockLeftSide)
 								{
 									_Recorder.RecordConnectionStep(RecorderStepActions.Delete, existingBlock, connection);
 								}
@@ -645,7 +645,7 @@ namespace NanoProject.UI
 						{
 							foreach (Connection connection in existingBlock.Connections)
 							{
-								if (connection.DestBlock != null && _Selection.HasBlock(connection.DestBlock.Address) && connection.DestAnchor == Anchors.LeftSide)
+								if (connection.DestBlock != null && _Selection.HasBlock(connection.DestBlock.Address) && connection.DestAnchor == Anchors.BlockLeftSide)
 								{
 									_Recorder.RecordConnectionStep(RecorderStepActions.Delete, existingBlock, connection);
 								}
@@ -665,7 +665,7 @@ namespace NanoProject.UI
 					BlockBase blk = _Cells[_FCEConnectors[connID].StartCellAddress].Block;
 					if (blk is OneDestinationBlock)
 					{
-						blk.UpdateConnection(ConnectionTypes.Standard, null, Anchors.BottomAnchor, Anchors.LeftSide);
+						blk.UpdateConnection(ConnectionTypes.Standard, null, Anchors.BottomCenter, Anchors.BlockLeftSide);
 					}
 					else if (blk is TwoDestinationBlock)
 					{
@@ -674,11 +674,11 @@ namespace NanoProject.UI
 						Connection c2 = null;
 						switch (_FCEConnectors[connID][0].Start.Anchor)
 						{
-							case Anchors.BottomAnchor:
+							case Anchors.BottomCenter:
 								c = blk.Connections.Find(Connections.BottomAnchor_Source);
 								break;
-							case Anchors.RightAnchor:
-							case Anchors.BranchAnchor:
+							case Anchors.BlockRightSide:
+							case Anchors.BlockRightBottomSide:
 								c = blk.Connections.Find(Connections.RightSideAnchor_Source);
 								break;
 						}
@@ -689,10 +689,10 @@ namespace NanoProject.UI
 						switch (c.Type)
 						{
 							case ConnectionTypes.Yes:
-								blk.UpdateConnection(ConnectionTypes.Yes, null, c1.SourceAnchor, Anchors.LeftSide);	
+								blk.UpdateConnection(ConnectionTypes.Yes, null, c1.SourceAnchor, Anchors.BlockLeftSide);	
 								break;
 							case ConnectionTypes.No:
-								blk.UpdateConnection(ConnectionTypes.No, null, c2.SourceAnchor, Anchors.LeftSide);
+								blk.UpdateConnection(ConnectionTypes.No, null, c2.SourceAnchor, Anchors.BlockLeftSide);
 								break;
 						}
 					}
@@ -704,7 +704,7 @@ namespace NanoProject.UI
 					{
 						Connection conn1 = blk.Connections.Find(Connections.OutConnection);
 
-						blk.UpdateConnection(ConnectionTypes.Standard, conn1.DestBlock, Anchors.BottomAnchor, Anchors.LeftSide);
+						blk.UpdateConnection(ConnectionTypes.Standard, conn1.DestBlock, Anchors.BottomCenter, Anchors.BlockLeftSide);
 					}
 					else if (blk is TwoDestinationBlock)
 					{
@@ -714,11 +714,11 @@ namespace NanoProject.UI
 						// splitter cannot have a four source connection.
 						switch (_FCEConnectors[connID][0].Start.Anchor)
 						{
-							case Anchors.BottomAnchor:
+							case Anchors.BottomCenter:
 								cSrc = blk.Connections.Find(Connections.BottomAnchor_Source);
 								break;
-							case Anchors.RightAnchor:
-							case Anchors.BranchAnchor:
+							case Anchors.BlockRightSide:
+							case Anchors.BlockRightBottomSide:
 								cSrc = blk.Connections.Find(Connections.RightSideAnchor_Source);
 								break;
 						}
@@ -727,11 +727,11 @@ namespace NanoProject.UI
 						{
 							case ConnectionTypes.Yes:
 								yes = blk.Connections.Find(Connections.YesConnection);
-								blk.UpdateConnection(ConnectionTypes.Yes, yes.DestBlock, yes.SourceAnchor, Anchors.LeftSide);
+								blk.UpdateConnection(ConnectionTypes.Yes, yes.DestBlock, yes.SourceAnchor, Anchors.BlockLeftSide);
 								break;
 							case ConnectionTypes.No:
 								no = blk.Connections.Find(Connections.NoConnection);
-								blk.UpdateConnection(ConnectionTypes.No, no.DestBlock, no.SourceAnchor, Anchors.LeftSide);
+								blk.UpdateConnection(ConnectionTypes.No, no.DestBlock, no.SourceAnchor, Anchors.BlockLeftSide);
 								break;
 						}
 					}
@@ -773,7 +773,7 @@ namespace NanoProject.UI
                             // connectors.
                             if (outConn.DestBlock != null && outConn.DestBlock.Deleted)
                             {
-                                refBlock.UpdateConnection(ConnectionTypes.Standard, null, Anchors.BottomAnchor, Anchors.LeftSide);
+                                refBlock.UpdateConnection(ConnectionTypes.Standard, null, Anchors.BottomCenter, Anchors.BlockLeftSide);
                             }
                         }
                         else if (refBlock is TwoDestinationBlock)

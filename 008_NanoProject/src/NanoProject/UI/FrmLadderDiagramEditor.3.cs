@@ -27,7 +27,7 @@ namespace NanoProject.UI
 
             switch (segmentStartPoint.Anchor)
             {
-                case Anchors.LeftResister:
+                case Anchors.TopLeft:
                     switch (direction)
                     {
                         case Directions.Up:
@@ -38,18 +38,18 @@ namespace NanoProject.UI
                             nextAnchorLocation.Address = _Cells.GetCell(segmentStartPoint.Address.Row - 1, segmentStartPoint.Address.Col).Address;
                             break;
                         case Directions.Down:
-                            nextAnchorLocation.Anchor = Anchors.MiddleLeft;
+                            nextAnchorLocation.Anchor = Anchors.Left;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            nextAnchorLocation.Anchor = Anchors.Right_LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopRight;
                             if (segmentStartPoint.Address.Col == 0)
                                 return Segment.Empty;
 
                             nextAnchorLocation.Address = _Cells.GetCell(segmentStartPoint.Address.Row, segmentStartPoint.Address.Col - 1).Address;
                             break;
                         case Directions.Right:
-                            nextAnchorLocation.Anchor = Anchors.RightResister;
+                            nextAnchorLocation.Anchor = Anchors.TopCenter;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             BlockAddress rootAddress = FCEUtil.GetRootCellAddress(_Cells, segmentStartPoint.Address);
                             if (_Cells.ContainsBlock(segmentStartPoint.Address) &&
@@ -65,18 +65,18 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.RightResister:
+                case Anchors.TopCenter:
                     switch (direction)
                     {
                         case Directions.Up:
-                            nextAnchorLocation.Anchor = Anchors.BottomAnchor;
+                            nextAnchorLocation.Anchor = Anchors.BottomCenter;
                             if (segmentStartPoint.Address.Row == 0)
                                 return Segment.Empty;
 
                             nextAnchorLocation.Address = _Cells.GetCell(segmentStartPoint.Address.Row - 1, segmentStartPoint.Address.Col).Address;
                             break;
                         case Directions.Down:
-                            nextAnchorLocation.Anchor = Anchors.TopAnchor;
+                            nextAnchorLocation.Anchor = Anchors.Center;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             if (_Cells.ContainsBlock(segmentStartPoint.Address))
                             {
@@ -93,22 +93,22 @@ namespace NanoProject.UI
 
                                     // Going down into a block's top anchor ends the line; the End
                                     // flag makes IPL_ExtendbyOne complete the connection.
-                                    nextAnchorLocation.Anchor = Anchors.Bypass_TopAnchor;
+                                    nextAnchorLocation.Anchor = Anchors.BlockTop;
                                     nextAnchorLocation.End = true;
                                 }
                             }
                             break;
                         case Directions.Left:
-                            nextAnchorLocation.Anchor = Anchors.LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopLeft;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Right:
-                            nextAnchorLocation.Anchor = Anchors.Right_LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopRight;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                     }
                     break;
-                case Anchors.Right_LeftResister:
+                case Anchors.TopRight:
                     switch (direction)
                     {
                         case Directions.Up:
@@ -119,11 +119,11 @@ namespace NanoProject.UI
                             nextAnchorLocation.Address = _Cells.GetCell(segmentStartPoint.Address.Row - 1, segmentStartPoint.Address.Col).Address;
                             break;
                         case Directions.Down:
-                            nextAnchorLocation.Anchor = Anchors.MiddleRight;
+                            nextAnchorLocation.Anchor = Anchors.Right;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            nextAnchorLocation.Anchor = Anchors.RightResister;
+                            nextAnchorLocation.Anchor = Anchors.TopCenter;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             // Mirrors the rightward check on the left side: crossing a multi-cell
                             // block from its right edge is refused unless it is selected or this
@@ -138,7 +138,7 @@ namespace NanoProject.UI
                             }
                             break;
                         case Directions.Right:
-                            nextAnchorLocation.Anchor = Anchors.LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopLeft;
                             if (segmentStartPoint.Address.Col == LadderChartContainer.NumberOfCols - 1)
                                 return Segment.Empty;
 
@@ -146,11 +146,11 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.MiddleRight:
+                case Anchors.Right:
                     switch (direction)
                     {
                         case Directions.Up:
-                            nextAnchorLocation.Anchor = Anchors.Right_LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopRight;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
@@ -158,7 +158,7 @@ namespace NanoProject.UI
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            nextAnchorLocation.Anchor = Anchors.TopAnchor;
+                            nextAnchorLocation.Anchor = Anchors.Center;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             // A line cannot come from the right side into a block's top anchor
                             // unless that block is selected and selection is being ignored.
@@ -170,7 +170,7 @@ namespace NanoProject.UI
 
                             break;
                         case Directions.Right:
-                            nextAnchorLocation.Anchor = Anchors.MiddleLeft;
+                            nextAnchorLocation.Anchor = Anchors.Left;
                             if (segmentStartPoint.Address.Col == LadderChartContainer.NumberOfCols - 1)
                                 return Segment.Empty;
 
@@ -178,14 +178,14 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.RightTerminal:
+                case Anchors.BlockRightSide:
                     if (direction == Directions.Right)
                     {
-                        nextAnchorLocation.Anchor = Anchors.MiddleRight;
+                        nextAnchorLocation.Anchor = Anchors.Right;
                         nextAnchorLocation.Address = segmentStartPoint.Address;
                     }
                     break;
-                case Anchors.LeftTerminal:
+                case Anchors.BlockRightBottomSide:
                     if (direction == Directions.Right)
                     {
                         nextAnchorLocation.Anchor = Anchors.BottomRight;
@@ -196,18 +196,18 @@ namespace NanoProject.UI
                     switch (direction)
                     {
                         case Directions.Up:
-                            nextAnchorLocation.Anchor = Anchors.MiddleRight;
+                            nextAnchorLocation.Anchor = Anchors.Right;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            nextAnchorLocation.Anchor = Anchors.Right_LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopRight;
                             if (segmentStartPoint.Address.Row == App.Product.MaxNumberRows - 1)
                                 return Segment.Empty;
 
                             nextAnchorLocation.Address = _Cells.GetCell(segmentStartPoint.Address.Row + 1, segmentStartPoint.Address.Col).Address;
                             break;
                         case Directions.Left:
-                            nextAnchorLocation.Anchor = Anchors.BottomAnchor;
+                            nextAnchorLocation.Anchor = Anchors.BottomCenter;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             // On the bottom edge the check uses the block's last cell, not its
                             // root, since the bottom anchor belongs to the lowest part of a
@@ -230,11 +230,11 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.BottomAnchor:
+                case Anchors.BottomCenter:
                     switch (direction)
                     {
                         case Directions.Up:
-                            nextAnchorLocation.Anchor = Anchors.TopAnchor;
+                            nextAnchorLocation.Anchor = Anchors.Center;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             // Going up from the bottom anchor into an occupied cell would run back
                             // into the block from its outgoing side, so it is refused unless the
@@ -246,7 +246,7 @@ namespace NanoProject.UI
                             }
                             break;
                         case Directions.Down:
-                            nextAnchorLocation.Anchor = Anchors.RightResister;
+                            nextAnchorLocation.Anchor = Anchors.TopCenter;
                             if (segmentStartPoint.Address.Row == App.Product.MaxNumberRows - 1)
                                 return Segment.Empty;
 
@@ -266,11 +266,11 @@ namespace NanoProject.UI
                     switch (direction)
                     {
                         case Directions.Up:
-                            nextAnchorLocation.Anchor = Anchors.MiddleLeft;
+                            nextAnchorLocation.Anchor = Anchors.Left;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            nextAnchorLocation.Anchor = Anchors.LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopLeft;
                             if (segmentStartPoint.Address.Row == App.Product.MaxNumberRows - 1)
                                 return Segment.Empty;
 
@@ -284,7 +284,7 @@ namespace NanoProject.UI
                             nextAnchorLocation.Address = _Cells.GetCell(segmentStartPoint.Address.Row, segmentStartPoint.Address.Col - 1).Address;
                             break;
                         case Directions.Right:
-                            nextAnchorLocation.Anchor = Anchors.BottomAnchor;
+                            nextAnchorLocation.Anchor = Anchors.BottomCenter;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             BlockAddress lastRootAddress = FCEUtil.GetLastCellAddress(_Cells, segmentStartPoint.Address);
                             if (_Cells.ContainsBlock(segmentStartPoint.Address) &&
@@ -297,11 +297,11 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.MiddleLeft:
+                case Anchors.Left:
                     switch (direction)
                     {
                         case Directions.Up:
-                            nextAnchorLocation.Anchor = Anchors.LeftResister;
+                            nextAnchorLocation.Anchor = Anchors.TopLeft;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
@@ -309,14 +309,14 @@ namespace NanoProject.UI
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            nextAnchorLocation.Anchor = Anchors.MiddleRight;
+                            nextAnchorLocation.Anchor = Anchors.Right;
                             if (segmentStartPoint.Address.Col == 0)
                                 return Segment.Empty;
 
                             nextAnchorLocation.Address = _Cells.GetCell(segmentStartPoint.Address.Row, segmentStartPoint.Address.Col - 1).Address;
                             break;
                         case Directions.Right:
-                            nextAnchorLocation.Anchor = Anchors.TopAnchor;
+                            nextAnchorLocation.Anchor = Anchors.Center;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             // Unlike the other checks this refuses whenever the cell holds a
                             // block, unless selection is ignored and that block is selected: a
@@ -329,23 +329,23 @@ namespace NanoProject.UI
                             break;
                     }
                     break;
-                case Anchors.TopAnchor:
+                case Anchors.Center:
                     switch (direction)
                     {
                         case Directions.Up:
-                            nextAnchorLocation.Anchor = Anchors.RightResister;
+                            nextAnchorLocation.Anchor = Anchors.TopCenter;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Down:
-                            nextAnchorLocation.Anchor = Anchors.BottomAnchor;
+                            nextAnchorLocation.Anchor = Anchors.BottomCenter;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Left:
-                            nextAnchorLocation.Anchor = Anchors.MiddleLeft;
+                            nextAnchorLocation.Anchor = Anchors.Left;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                         case Directions.Right:
-                            nextAnchorLocation.Anchor = Anchors.MiddleRight;
+                            nextAnchorLocation.Anchor = Anchors.Right;
                             nextAnchorLocation.Address = segmentStartPoint.Address;
                             break;
                     }
@@ -389,8 +389,8 @@ namespace NanoProject.UI
             // built directly without stepping through cells.
             if (_Direction == Directions.Loop)
             {
-                tmpSegment = new Segment(new SegmentPoint(true, false, Anchors.RightTerminal, _InProcessSegmentStart.Address),
-                    new SegmentPoint(false, true, Anchors.Bypass_TopAnchor, _InProcessSegmentStart.Address), LineTypes.Loop, Directions.Loop, -1);
+                tmpSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, _InProcessSegmentStart.Address),
+                    new SegmentPoint(false, true, Anchors.BlockTop, _InProcessSegmentStart.Address), LineTypes.Loop, Directions.Loop, -1);
                 _IPLError = false;
             }
             else
@@ -553,9 +553,9 @@ namespace NanoProject.UI
         {
             switch (_InProcessLine[0].Start.Anchor)
             {
-                case Anchors.BottomAnchor:
-                case Anchors.RightTerminal:
-                case Anchors.LeftTerminal:
+                case Anchors.BottomCenter:
+                case Anchors.BlockRightSide:
+                case Anchors.BlockRightBottomSide:
                     Segment firstSegment = _InProcessLine[0];
                     Segment lastSegment = _InProcessLine[_InProcessLine.Count - 1];
                     // A hand-drawn path from a two-destination block's right terminal back to its
@@ -563,12 +563,12 @@ namespace NanoProject.UI
                     // loop made in IPL_ExtendbyOne.
                     if (firstSegment.Type != LineTypes.Loop&&
                          firstSegment.Start.Address == lastSegment.End.Address &&
-                         firstSegment.Start.Anchor == Anchors.RightTerminal &&
-                         lastSegment.End.Anchor == Anchors.Bypass_TopAnchor &&
+                         firstSegment.Start.Anchor == Anchors.BlockRightSide &&
+                         lastSegment.End.Anchor == Anchors.BlockTop &&
                          _Cells[firstSegment.Start.Address].Block as TwoDestinationBlock != null)
                     {
-                        Segment loopSegment = new Segment(new SegmentPoint(true, false, Anchors.RightTerminal, firstSegment.Start.Address),
-                            new SegmentPoint(false, true, Anchors.Bypass_TopAnchor, firstSegment.Start.Address), LineTypes.Loop, Directions.Loop, -1);
+                        Segment loopSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, firstSegment.Start.Address),
+                            new SegmentPoint(false, true, Anchors.BlockTop, firstSegment.Start.Address), LineTypes.Loop, Directions.Loop, -1);
                         _InProcessLine.Clear();
                         _InProcessLine.Add(loopSegment);
                     }
@@ -604,7 +604,7 @@ namespace NanoProject.UI
                             }
 
                             _Cells[_InProcessLine[0].Start.Address].Block.UpdateConnection(ConnectionTypes.Out,
-                                _Cells[_InProcessLine[_InProcessLine.Count - 1].End.Address].Block, Anchors.BottomAnchor,
+                                _Cells[_InProcessLine[_InProcessLine.Count - 1].End.Address].Block, Anchors.BottomCenter,
                                 _InProcessLine[_InProcessLine.Count - 1].End.Anchor);
                         }
                         else if (_Cells[_InProcessLine[0].Start.Address].Block as TwoDestinationBlock != null)
@@ -615,13 +615,13 @@ namespace NanoProject.UI
                             // the bottom source.
                             switch (_InProcessLine[0].Start.Anchor)
                             {
-                                case Anchors.RightTerminal:
-                                case Anchors.LeftTerminal:
+                                case Anchors.BlockRightSide:
+                                case Anchors.BlockRightBottomSide:
                                     {
                                         connection = _Cells[_InProcessLine[0].Start.Address].Block.Connections.Find(Connections.RightSideAnchor_Source);
                                         break;
                                     }
-                                case Anchors.BottomAnchor:
+                                case Anchors.BottomCenter:
                                     {
 
                                         connection = _Cells[_InProcessLine[0].Start.Address].Block.Connections.Find(Connections.BottomAnchor_Source);

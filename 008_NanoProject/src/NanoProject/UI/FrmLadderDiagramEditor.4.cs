@@ -34,8 +34,8 @@ namespace NanoProject.UI
             // Same cell, leaving its right side and returning to its left: the wire is drawn as a
             // fixed loop of right, up, left and down, one step each, with no search.
             if ((startFCP.Address == endFCP.Address) &&
-				(startFCP.Anchor == Anchors.LeftRight) && (endFCP.Anchor == Anchors.RightLeft)) {
-                _InProcessSegmentStart = new SegmentPoint(true, false, Anchors.LeftRight, startFCP.Address);
+				(startFCP.Anchor == Anchors.BlockRightSide) && (endFCP.Anchor == Anchors.BlockLeftSide)) {
+                _InProcessSegmentStart = new SegmentPoint(true, false, Anchors.BlockRightSide, startFCP.Address);
 				_Direction = Directions.Right;
 				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag);
 				_Direction = Directions.Up;
@@ -138,11 +138,11 @@ namespace NanoProject.UI
 			// supplies the start.
 			if (_Cells.ContainsBlock(RouteChosen.Segments[0].Start.Address)) {
 				if ((_Cells[RouteChosen.Segments[0].Start.Address].Block is TwoDestinationBlock) &&
-						(RouteChosen.Segments[0].Start.Anchor == Anchors.RightRight) && (_InProcessPrepend == null)) {
+						(RouteChosen.Segments[0].Start.Anchor == Anchors.Right) && (_InProcessPrepend == null)) {
 					BlockAddress blockAddress = RouteChosen.Segments[0].Start.Address;
 					RouteChosen.Segments.Insert(0, new Segment(
-						new SegmentPoint(true, false, Anchors.LeftRight, blockAddress),
-						new SegmentPoint(false, false, Anchors.RightRight, blockAddress),
+						new SegmentPoint(true, false, Anchors.BlockRightSide, blockAddress),
+						new SegmentPoint(false, false, Anchors.Right, blockAddress),
 						LineTypes.Wire, Directions.Right, -1));
 					}}
 			List<Directions> listDirection = new List<Directions>();

@@ -79,7 +79,7 @@ namespace NanoProject.UI
 			// segment started on.
 			if (sourceBlock is OneDestinationBlock)
 				sourceBlock.UpdateConnection(ConnectionTypes.Destination, destinationBlock,
-				                             Anchors.LHS, destinationSegment.End.Anchor);
+				                             Anchors.BottomCenter, destinationSegment.End.Anchor);
 			else if (sourceBlock is TwoDestinationBlock)
 			{
 				//Need to check whether the source block was directly wired, or at the end
@@ -91,21 +91,21 @@ namespace NanoProject.UI
 				// any other anchor leaves its connections unchanged.
 				switch (sourceSegment.Start.Anchor)
 				{
-					case Anchors.RightUp:
-					case Anchors.RightBottom:
+					case Anchors.BlockRightSide:
+					case Anchors.BlockRightBottomSide:
 						// The Find result is used without a null check, so the block must already
 						// have a right-side source connection.
 						sourceConnection = sourceBlock.Connections.Find(Connections.RightSideAnchor_Source);
 						sourceBlock.UpdateConnection(sourceConnection.Type, destinationBlock,
 						                             sourceSegment.Start.Anchor, destinationSegment.End.Anchor);
 						break;
-					case Anchors.LHS:
+					case Anchors.BottomCenter:
 						// The connection type is read from the block at the start of the
 						// in-process line, not from sourceBlock.
 						sourceConnection =
 							_Cells[_InProcessLine[0].Start.Address].Block.Connections.Find(Connections.BottomAnchor_Source);
 						sourceBlock.UpdateConnection(sourceConnection.Type, destinationBlock,
-						                             Anchors.LHS, destinationSegment.End.Anchor);
+						                             Anchors.BottomCenter, destinationSegment.End.Anchor);
 						break;
 				}
 			}
@@ -213,7 +213,7 @@ namespace NanoProject.UI
             _InProcessSegmentStart = new SegmentPoint();
             // NotSet is the marker for "no line being drawn"; the key handlers test it to choose
             // between scrolling and line steering.
-            _InProcessSegmentStart.Anchor = Anchors.NotSet;
+            _InProcessSegmentStart.Anchor = Anchors.None;
             _InProcessMouseLine = new List<Segment>();
             _EditBlockAddress = BlockAddress.None;
             _FCEConnectors = new FCEConnectorList();
@@ -260,7 +260,7 @@ namespace NanoProject.UI
             // The mouse cell starts at row 2, column 2, not at the origin.
             _Mouse.Row = 2;
             _Mouse.Col = 2;
-            _Mouse.Anchor = Anchors.NotSet;
+            _Mouse.Anchor = Anchors.None;
             _Mouse.Segment = MouseSegments.None;
             _Mouse.NoteResizeSide = Sides.None;
             _Mouse.AutoScroll = false;
@@ -456,7 +456,7 @@ namespace NanoProject.UI
             {
                 case GridModes.Drawing:
                     //Keyboard scrolling
-                    if (!_KeyDown[_Key.Control] && _InProcessSegmentStart.Anchor == Anchors.NotSet)
+                    if (!_KeyDown[_Key.Control] && _InProcessSegmentStart.Anchor == Anchors.None)
                         switch (e.KeyCode)
                         {
                             case Keys.Home: LadderChartContainer.ScrollToTop(); break;
@@ -503,7 +503,7 @@ namespace NanoProject.UI
                         if (_InProcessEditConnector != null) ConnectorEdit_Reset();
 
                         //Kill edit of line in process
-                        if (_InProcessSegmentStart.Anchor != Anchors.NotSet) IPL_Reset();
+                        if (_InProcessSegmentStart.Anchor != Anchors.None) IPL_Reset();
 
                         //Kill edit move of blocks selected
                         switch (_Mouse.DragMode)
@@ -530,7 +530,7 @@ namespace NanoProject.UI
                     }
 
                     //In process line handlers
-                    if (_InProcessSegmentStart.Anchor != Anchors.NotSet)
+                    if (_InProcessSegmentStart.Anchor != Anchors.None)
                     {
                         //Backspace to last vertex of drawing line
                         if (_KeyDown[_Key.BackSpace]) 
@@ -569,12 +569,12 @@ namespace NanoProject.UI
                                 // On the first keystroke, a line cannot leave a RightUp anchor to
                                 // the left or a Bottom anchor upward. Such a keystroke cancels the
                                 // whole line.
-                                if (_InProcessSegmentStart.Anchor == Anchors.RightUp && _Direction == Directions.Left)
+                                if (_InProcessSegmentStart.Anchor == Anchors.BlockRightSide && _Direction == Directions.Left)
                                 {
                                     IPL_Reset();
                                     return;
                                 }
-                                else if (_InProcessSegmentStart.Anchor == Anchors.Bottom && _Direction == Directions.Up)
+                                else if (_InProcessSegmentStart.Anchor == Anchors.BottomCenter && _Direction == Directions.Up)
                                 {
                                     IPL_Reset();
                                     return;

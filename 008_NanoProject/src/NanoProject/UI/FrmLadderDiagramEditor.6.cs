@@ -53,7 +53,7 @@ namespace NanoProject.UI {
             foreach (BlockBase block in _Flowchart.Blocks) {
                 // Sticky notes do not occupy grid cells. They are attached to cells later from
                 // _Flowchart.Notes, once the grid and any expansion exist.
-                if (block.Type != BlockTypes.StickyNote) {
+                if (block.Type != BlockTypes.Note) {
                     address = block.Address;
                     _Cells[address] = new Cell(address.Row, address.Col);
                     _Cells[address].Block = block;
@@ -232,7 +232,7 @@ namespace NanoProject.UI {
 
             bool ChangesMade;
             foreach (var block in _Flowchart.Blocks) {
-                if (block.Type != BlockTypes.StickyNote) {
+                if (block.Type != BlockTypes.Note) {
                     // Routing must not leave a block marked as edited, so each block's ChangesMade
                     // value is saved and put back afterwards.
                     ChangesMade = block.ChangesMade;
@@ -258,25 +258,24 @@ namespace NanoProject.UI {
             Connection conn;
             BlockBase DestBlock;
             foreach (var block in _Flowchart.Blocks) {
-                if (block.Type != BlockTypes.StickyNote) {
+                if (block.Type != BlockTypes.Note) {
                     ChangesMade = block.ChangesMade;
                     Address.Col = block.Address.Col;
                     Address.Row = block.Address.Row;
                     switch (block.Type) {
-                        case BlockTypes.SubFunction:
-                        case BlockTypes.RungReturn:
-                        case BlockTypes.Return:
-                        case BlockTypes.CallFunction:
-                        case BlockTypes.SectionEnd:
+                        case BlockTypes.Control:
+                        case BlockTypes.Message:
+                        case BlockTypes.Move:
+                        case BlockTypes.Math:
                             conn = block.FindConnection(ConnectionTypes.In);
                             if ((!conn.Routed)) {
                                 if ((conn.DestBlock.Col == App.Product.MaxColIndex))
                                 IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.Center), false, false, false, false);
                             }
                             break;
-                        case BlockTypes.Label:
-                        case BlockTypes.Goto:
-                        case BlockTypes.ForNext:
+                        case BlockTypes.Decision:
+                        case BlockTypes.Compare:
+                        case BlockTypes.NoOp:
                             conn = block.FindConnection(ConnectionTypes.Out);
                             DestBlock = conn.DestBlock;
                             if (!conn.Routed && block.Row != DestBlock.Row) {
@@ -285,11 +284,11 @@ namespace NanoProject.UI {
                                 IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.Center), false, false, false, false);
                             }
                             break;
-                        case BlockTypes.FunctionStart:
-                        case BlockTypes.MemberStart:
-                        case BlockTypes.SectionStart:
-                        case BlockTypes.SpStart:
-                        case BlockTypes.StickyNote:
+                        case BlockTypes.None:
+                        case BlockTypes.RungEnd:
+                        case BlockTypes.Enable:
+                        case BlockTypes.Wait:
+                        case BlockTypes.Note:
                             break;
                     }
                     block.ChangesMade = ChangesMade;
@@ -349,7 +348,7 @@ namespace NanoProject.UI {
         /// In addition to control + mousewheel up (zoom in) and control + mousewheel down (zoom out)
         /// to be more VS-like.
         /// </summary>
-        protected override void WndProc(ref Message m) {
+        protected override void WndProc(ref System.Windows.Forms.Message m) {
             // This is the mouse wheel message. The signed high word of wParam holds the wheel
             // delta, which is positive away from the user.
             if ((m.Msg == 0x20a)) {
@@ -530,7 +529,7 @@ namespace NanoProject.UI {
             }
             // These are the anchors checked for crossings. The centre anchor is not included.
             var AnchorFiles = new List<Anchors>();
-            AnchorFiles.AddRange(new Anchors[] {Anchors.Left, Anchors.BottomLeft, Anchors.Bottom, Anchors.BottomCenter, Anchors.BottomRight, Anchors.Top, Anchors.TopCenter, Anchors.TopRight, Anchors.Right});
+            AnchorFiles.AddRange(new Anchors[] {Anchors.Left, Anchors.BottomLeft, Anchors.BlockBottom, Anchors.BottomCenter, Anchors.BottomRight, Anchors.TopLeft, Anchors.TopCenter, Anchors.TopRight, Anchors.Right});
             // HopOver Detection
             var Address = new BlockAddress();
             for (int i = 0; i < LadderChartContainer.NumberOfRows; i++) {

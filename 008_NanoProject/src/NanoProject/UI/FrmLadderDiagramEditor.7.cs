@@ -87,18 +87,18 @@ namespace NanoProject.UI
                     switch (firstSegmentPoint.Anchor)
                     {
                         case Anchors.BlockRightSide:
-                        case Anchors.CellRightSide:
+                        case Anchors.BlockRightBottomSide:
                             connection = sourceBlock.Connections.Find(Connections.RightSideAnchor_Source);
                             if ((object)connection == null)
                                 Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1402, string.Format("FCEConnector[{0}]: Source block does not have a RightSide connection.", KeyValueOfFCEConnector.Key));
                             break;
                         case Anchors.BlockBottom:
-                        case Anchors.CellBottom:
+                        case Anchors.BottomCenter:
                             connection = sourceBlock.Connections.Find(Connections.BottomAnchor_Source);
                             if ((object)connection == null)
                                 Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1403, string.Format("FCEConnector[{0}]: Source block does not have a Bottom connection.", KeyValueOfFCEConnector.Key));
                             break;
-                        case Anchors.CellLeftSide:
+                        case Anchors.BlockLeftSide:
                             connection = sourceBlock.Connections.Find(Connections.LeftSideAnchor_Source);
                             if ((object)connection == null)
                                 Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1404, string.Format("FCEConnector[{0}]: Source block does not have a LeftSide connection.", KeyValueOfFCEConnector.Key));
@@ -132,7 +132,7 @@ namespace NanoProject.UI
                             if ((object)connection == null)
                                 Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1410, string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's Top anchor.", KeyValueOfFCEConnector.Key));
                             break;
-                        case Anchors.CellLeftSide:
+                        case Anchors.BlockLeftSide:
                             connection = sourceBlock.Connections.Find(Connections.LeftSideAnchor_Destination);
                             if ((object)connection == null)
                                 Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1411, string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's LeftSide anchor.", KeyValueOfFCEConnector.Key));
@@ -517,7 +517,7 @@ namespace NanoProject.UI
                 switch (pointList[0].Anchor)
                 {
                     case Anchors.BlockRightSide:
-                    case Anchors.CellRightSide:
+                    case Anchors.BlockRightBottomSide:
                         connection = sourceBlock.Connections.Find(Connections.RightSideAnchor_Source);
                         if ((object)connection == null)
                             _Errors.Add("Source block does not have a RightSide connection.");
@@ -527,7 +527,7 @@ namespace NanoProject.UI
                             _Errors.Add("Connection's destination anchor does not match connector's.");
                         break;
                     case Anchors.BlockBottom:
-                    case Anchors.CellBottom:
+                    case Anchors.BottomCenter:
                         connection = sourceBlock.Connections.Find(Connections.BottomAnchor_Source);
                         if ((object)connection == null)
                             _Errors.Add("Source block does not have a Bottom connection.");
@@ -538,7 +538,7 @@ namespace NanoProject.UI
                         else if (connection.DestAnchor != lastPoint.Anchor)
                             _Errors.Add("Connection's destination anchor does not match connector's.");
                         break;
-                    case Anchors.CellLeftSide:
+                    case Anchors.BlockLeftSide:
                         connection = sourceBlock.Connections.Find(Connections.LeftSideAnchor_Source);
                         if ((object)connection == null)
                             _Errors.Add("Source block does not have a LeftSide connection.");
@@ -559,7 +559,7 @@ namespace NanoProject.UI
                         if ((object)connection == null)
                             _Errors.Add("Source block does not connect to the destination block's Top anchor.");
                         break;
-                    case Anchors.CellLeftSide:
+                    case Anchors.BlockLeftSide:
                         connection = sourceBlock.Connections.Find(Connections.LeftSideAnchor_Destination);
                         if ((object)connection == null)
                             _Errors.Add("Source block does not connect to the destination block's LeftSide anchor.");
@@ -693,13 +693,13 @@ namespace NanoProject.UI
             // block type needs its own case added here.
             switch (BlockType)
             {
-                case BlockTypes.DecisionBlock: return new DecisionBlock(_Flowchart);
-                case BlockTypes.CompareBlock: return new CompareBlock(_Flowchart);
-                case BlockTypes.ControlBlock: return new ControlBlock(_Flowchart);
-                case BlockTypes.MathBlock: return new MathBlock(_Flowchart);
-                case BlockTypes.MessageBlock: return new MessageBlock(_Flowchart);
-                case BlockTypes.MoveBlock: return new MoveBlock(_Flowchart);
-                case BlockTypes.NoOpBlock: return new NoOpBlock(_Flowchart);
+                case BlockTypes.Decision: return new DecisionBlock(_Flowchart);
+                case BlockTypes.Compare: return new CompareBlock(_Flowchart);
+                case BlockTypes.Control: return new ControlBlock(_Flowchart);
+                case BlockTypes.Math: return new MathBlock(_Flowchart);
+                case BlockTypes.Message: return new MessageBlock(_Flowchart);
+                case BlockTypes.Move: return new MoveBlock(_Flowchart);
+                case BlockTypes.NoOp: return new NoOpBlock(_Flowchart);
                 default: throw new Exception("FlowChartNano:Product_CreateBlock Unknown block type passed");
             }
         }

@@ -353,8 +353,8 @@ namespace NanoProject.UI
 			// Expression tab; only the compare editor respects initialTab.
 			switch (origBlock.Type)
 			{
-				case BlockTypes.CoilBit_EnableBit:
-				case BlockTypes.CoilBit_Latch:
+				case BlockTypes.Enable:
+				case BlockTypes.Decision:
 					using (DlgEditDecision editor = new DlgEditDecision())
 					{
 						editor.Setup(_IHost, _Project, this, scratchBlock, EditDialogTab.Expression);
@@ -367,7 +367,7 @@ namespace NanoProject.UI
 					}
 					break;
 
-				case BlockTypes.ContactBit_Compare:
+				case BlockTypes.Compare:
 					using (DlgEditCompare editor = new DlgEditCompare())
 					{
 						editor.Setup(_IHost, _Project, this, scratchBlock, initialTab);
@@ -380,7 +380,7 @@ namespace NanoProject.UI
 					}
 					break;
 
-				case BlockTypes.ContactBit_ResetBit:
+				case BlockTypes.Control:
 					using (DlgEditControl editor = new DlgEditControl())
 					{
 						editor.Setup(_IHost, _Project, this, scratchBlock, EditDialogTab.Expression);
@@ -565,15 +565,15 @@ namespace NanoProject.UI
 
             switch (targetCell.Block.Type)
             {
-                case BlockTypes.CoilBit_Latch:
+                case BlockTypes.Decision:
                     Layout_OneDestinationBlockText(targetCell);
                     // Enable-block metrics are recalculated from the height of the laid-out text,
                     // so this has to follow the layout.
                     DrawingMetrics.CalculateEnableBlockMetrics(targetCell.InsideText.TextHeight);
                     break;
 
-                case BlockTypes.ContactBit_Compare:
-                case BlockTypes.CoilBit_EnableBit:
+                case BlockTypes.Compare:
+                case BlockTypes.Enable:
                     // In block paint mode the block-style layout is used; otherwise the ladder
                     // contact or coil layout is used.
                     if (_BlockPaintMode)
@@ -586,7 +586,7 @@ namespace NanoProject.UI
                     }
                     break;
 
-                case BlockTypes.ContactBit_NoOp:
+                case BlockTypes.NoOp:
                     if (_BlockPaintMode)
                     {
                         Layout_TwoDestinationBlockText(targetCell);
@@ -600,7 +600,7 @@ namespace NanoProject.UI
                 case BlockTypes.Math:
                 case BlockTypes.Message:
                 case BlockTypes.Move:
-                case BlockTypes.ContactBit_ResetBit:
+                case BlockTypes.Control:
                     if (_BlockPaintMode)
                     {
                         Layout_OneDestinationBlockText(targetCell);
@@ -612,15 +612,10 @@ namespace NanoProject.UI
                     break;
 
                     // These types are left as they are; their text is not laid out here.
-                    case BlockTypes.CoilReg_Drum:
-                    case BlockTypes.Table:
-                    case BlockTypes.Subroutine:
-                    case BlockTypes.Time:
-                    case BlockTypes.Tmr_Timer1:
-                    case BlockTypes.Tmr_Timer2:
-                    case BlockTypes.Tmr_TimerA:
-                    case BlockTypes.Tmr_TimerW:
-                    case BlockTypes.Tmr_TimerW2:
+                    case BlockTypes.Wait:
+                    case BlockTypes.Note:
+                    case BlockTypes.RungEnd:
+                    case BlockTypes.None:
                         break;
             }
         }

@@ -154,7 +154,7 @@ namespace NanoProject.UI
                     }
                     else
                     {
-                        if (block.Type == BlockTypes.LadderDiagram)
+                        if (block.Type == BlockTypes.NoOp)
                         {
                             // Ladder blocks in column zero sit on the power rail and always start
                             // energized. Every other ladder block starts off and is energized only
@@ -210,14 +210,14 @@ namespace NanoProject.UI
                 // Ladder diagram blocks have no entry in the controller's status array. The index
                 // advances only for other blocks, so the array order must match _DebugBlockList
                 // sorted by block number.
-                if (block.Type != BlockTypes.LadderDiagram)
+                if (block.Type != BlockTypes.NoOp)
                 {
                     block.EasyTracState.FCEState = easyTracStatus.BlockStatus[blockIndex++];
                 }
 
                 switch (block.Type)
                 {
-                    case BlockTypes.Start:
+                    case BlockTypes.Enable:
                         block.EasyTracState.LDEState = true;
                         switch (easyTracStatus.Mode)
                         {
@@ -370,12 +370,12 @@ namespace NanoProject.UI
 
                         ProcessContactEasyTrac(block, prevBlockState);
                         break;
-                    case BlockTypes.LadderDiagram:
+                    case BlockTypes.NoOp:
                         ProcessContactEasyTrac(block, prevBlockState);
                         break;
-                    case BlockTypes.ControlInstruction:
-                    case BlockTypes.MessageInstruction:
-                    case BlockTypes.CounterInstruction:
+                    case BlockTypes.Control:
+                    case BlockTypes.Message:
+                    case BlockTypes.Math:
                         // Instruction blocks report true only once they are done. Until then the
                         // bit is unknown, and any earlier bit state is left as it was.
                         if (block.EasyTracState.BlockState == EasyTracStates.BlockDone)
@@ -449,9 +449,8 @@ namespace NanoProject.UI
             switch (targetBlock.Type)
             {
                 case BlockTypes.Control:
-                case BlockTypes.ControlInstruction:
-                case BlockTypes.MessageInstruction:
-                case BlockTypes.CounterInstruction:
+                case BlockTypes.Message:
+                case BlockTypes.Math:
                 {
                     // Only copy power onto the target when it is not already energized. Several
                     // contacts can feed one target, and a later false contact must not turn off a
@@ -463,7 +462,7 @@ namespace NanoProject.UI
                     }
                 }
                 break;
-                case BlockTypes.LadderDiagram:
+                case BlockTypes.NoOp:
                 {
                     if (targetBlock.EasyTracState.LDEState == false)
                     {
@@ -579,7 +578,7 @@ namespace NanoProject.UI
 
                 // this approach allows us to properly render parallel coil EZT for COILS!
                 if (block.FindConnection(ConnectionTypes.FirstPostConnection).DestBlock.Type !=
-                    BlockTypes.GotoLabelTarget)
+                    BlockTypes.RungEnd)
                 {
                     _Cells[block.Address].Verticals |= RungVerticals.EztLeftDescending;
                 }

@@ -125,7 +125,7 @@ namespace NanoProject.UI
             else // dropping on an empty target cell
             {
                 bool dropBelowOK, dropRightOK;
-                if (!IsContactDropOK(BlockTypes.Contact, targetAddress, out cursorType, out dropBelowOK, out dropRightOK))
+                if (!IsContactDropOK(BlockTypes.Decision, targetAddress, out cursorType, out dropBelowOK, out dropRightOK))
                 {
                     cursorType = CursorTypes.NoDrop;
                     return false;
@@ -535,7 +535,7 @@ namespace NanoProject.UI
             BlockBase destBlock = block.FindConnection(ConnectionTypes.NO).DestBlock;
 
             // A NO link to the rung end means no downstream sub-rung, and null is returned.
-            if (destBlock.Type != BlockTypes.EndOfRung)
+            if (destBlock.Type != BlockTypes.RungEnd)
             {
                 subRung = GetUpwardSubRung(destBlock);
             }
@@ -731,7 +731,7 @@ namespace NanoProject.UI
                 // false because it has already cleared every cell.
                 foreach (BlockBase baseBlock in rung.Blocks)
                 {
-                    if (baseBlock.Type == BlockTypes.EndOfRung)
+                    if (baseBlock.Type == BlockTypes.RungEnd)
                         continue;
 
                     _Cells[baseBlock.Address].Verticals = RungVerticals.None;
@@ -741,19 +741,19 @@ namespace NanoProject.UI
             // ends set by earlier blocks in this loop.
             foreach (BlockBase block in rung.Blocks)
             {
-                if (block.Type == BlockTypes.EndOfRung)
+                if (block.Type == BlockTypes.RungEnd)
                     continue;
 
                 Cell cell = _Cells[block.Address];
 
                 switch (block.Type)
                 {
-                    case BlockTypes.EndOfRung:
+                    case BlockTypes.RungEnd:
                         break;
 
-                    case BlockTypes.Contact:
+                    case BlockTypes.Decision:
                     case BlockTypes.NoOp:
-                    case BlockTypes.Shunt:
+                    case BlockTypes.Compare:
                         // paint vertical (right) bus
                         BlockBase destBlock = block.Connections.FindConnection(ConnectionTypes.YES).DestBlock;
 
@@ -780,7 +780,7 @@ namespace NanoProject.UI
                         BlockBase sourceBlock = block.Connections.FindConnection(ConnectionTypes.NO).DestBlock;
                         // A left bus is drawn only when the NO destination is in the same column.
                         // A rung-end destination gets no bus.
-                        if (sourceBlock.Type != BlockTypes.EndOfRung && block.Col == sourceBlock.Col)
+                        if (sourceBlock.Type != BlockTypes.RungEnd && block.Col == sourceBlock.Col)
                         {
                             cell.Verticals |= RungVerticals.LeftDescending;
                             _Cells[sourceBlock.Address].Verticals |= RungVerticals.LeftAscending;
@@ -788,10 +788,10 @@ namespace NanoProject.UI
                         }
                         break;
 
-                    case BlockTypes.Coil:
-                    case BlockTypes.SCR:
-                    case BlockTypes.BranchJoin:
-                    case BlockTypes.BranchJump:
+                    case BlockTypes.Control:
+                    case BlockTypes.Message:
+                    case BlockTypes.Move:
+                    case BlockTypes.Math:
                         BlockBase leftBlock;
                         // Coils and the other output types link downward through the GUESS
                         // connection. Only a coil-to-coil link draws the left bus between them.
@@ -970,7 +970,7 @@ namespace NanoProject.UI
 
             // Coils are chained through GUESS links in row order. The walk finds the last coil at
             // or above the target row, so the new coil goes between it and the next one.
-            while (blockBelow.Type != BlockTypes.EndOfRung && blockBelow.Row <= targetCell.Row)
+            while (blockBelow.Type != BlockTypes.RungEnd && blockBelow.Row <= targetCell.Row)
             {
                 blockAbove = (CoilBlock)blockBelow;
                 blockBelow = blockAbove.FindConnection(ConnectionTypes.GUESS).DestBlock;

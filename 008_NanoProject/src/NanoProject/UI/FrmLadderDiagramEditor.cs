@@ -330,31 +330,31 @@ namespace NanoProject.UI
 			}
 			switch (blockType)
 			{
-				case BlockTypes.OutputCoil:
-				case BlockTypes.ResetOutputCoil:
-				case BlockTypes.NegatedOutputCoil:
-				case BlockTypes.PulseOutputCoil:
+				case BlockTypes.Control:
+				case BlockTypes.Message:
+				case BlockTypes.Move:
+				case BlockTypes.Math:
 					LDE_DropCoil(cellLocation, blockType, blockRung);
 					break;
 				// An Empty drop on an occupied cell replaces the block, which clears it. On an
 				// empty cell it is handled like a contact drop.
-				case BlockTypes.Empty:
+				case BlockTypes.NoOp:
 					if (_Cells.ContainsBlock(cellLocation))
 					{
-						LDE_ReplaceContactOrCoil(cellLocation, BlockTypes.Empty);
+						LDE_ReplaceContactOrCoil(cellLocation, BlockTypes.NoOp);
 					}
 					else
 					{
 						DropContactInDirection(cellLocation, blockType, blockRung, connectionDirection);
 					}
 					break;
-				case BlockTypes.InputContact:
-				case BlockTypes.NormClosedContact:
+				case BlockTypes.Decision:
+				case BlockTypes.Compare:
 					DropContactInDirection(cellLocation, blockType, blockRung, connectionDirection);
 					break;
-				case BlockTypes.Negated:
+				case BlockTypes.Note:
 					break;
-				case BlockTypes.SetOutputCoil:
+				case BlockTypes.Enable:
 					break;
 				case BlockTypes.RungEnd:
 					break;

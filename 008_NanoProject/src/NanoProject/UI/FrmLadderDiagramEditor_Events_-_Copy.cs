@@ -357,37 +357,37 @@ namespace NanoProject.UI
             switch (ldeItem)
             {
                 case LadderElementTypes.Rung:
-                    _BlockDrawingMode = BlockTypes.Rung;
+                    _BlockDrawingMode = BlockTypes.RungEnd;
                     OnStatusChanged(Resources.Status_RungDrop);
                     break;
 
                 case LadderElementTypes.DecisionContact:
-                    _BlockDrawingMode = BlockTypes.DecisionContact;
+                    _BlockDrawingMode = BlockTypes.Decision;
                     OnStatusChanged(Resources.Status_ContactDrop);
                     break;
 
                 case LadderElementTypes.CompareContact:
-                    _BlockDrawingMode = BlockTypes.CompareContact;
+                    _BlockDrawingMode = BlockTypes.Compare;
                     OnStatusChanged(Resources.Status_ContactDrop);
                     break;
 
                 case LadderElementTypes.ControlCoil:
-                    _BlockDrawingMode = BlockTypes.ControlCoil;
+                    _BlockDrawingMode = BlockTypes.Control;
                     OnStatusChanged(Resources.Status_CoilDrop);
                     break;
 
                 case LadderElementTypes.MathCoil:
-                    _BlockDrawingMode = BlockTypes.MathCoil;
+                    _BlockDrawingMode = BlockTypes.Math;
                     OnStatusChanged(Resources.Status_CoilDrop);
                     break;
 
                 case LadderElementTypes.MessageCoil:
-                    _BlockDrawingMode = BlockTypes.MessageCoil;
+                    _BlockDrawingMode = BlockTypes.Message;
                     OnStatusChanged(Resources.Status_CoilDrop);
                     break;
 
                 case LadderElementTypes.MoveCoil:
-                    _BlockDrawingMode = BlockTypes.MoveCoil;
+                    _BlockDrawingMode = BlockTypes.Move;
                     OnStatusChanged(Resources.Status_CoilDrop);
                     break;
 
@@ -416,28 +416,28 @@ namespace NanoProject.UI
             switch (ldeItem)
             {
                 case LadderElementTypes.DecisionContact:
-                    _BlockDrawingMode = BlockTypes.DecisionContact;
+                    _BlockDrawingMode = BlockTypes.Decision;
                     break;
                 case LadderElementTypes.CompareContact:
-                    _BlockDrawingMode = BlockTypes.CompareContact;
+                    _BlockDrawingMode = BlockTypes.Compare;
                     break;
                 case LadderElementTypes.ControlCoil:
-                    _BlockDrawingMode = BlockTypes.ControlCoil;
+                    _BlockDrawingMode = BlockTypes.Control;
                     break;
                 case LadderElementTypes.MathCoil:
-                    _BlockDrawingMode = BlockTypes.MathCoil;
+                    _BlockDrawingMode = BlockTypes.Math;
                     break;
                 case LadderElementTypes.MessageCoil:
-                    _BlockDrawingMode = BlockTypes.MessageCoil;
+                    _BlockDrawingMode = BlockTypes.Message;
                     break;
                 case LadderElementTypes.MoveCoil:
-                    _BlockDrawingMode = BlockTypes.MoveCoil;
+                    _BlockDrawingMode = BlockTypes.Move;
                     break;
                 case LadderElementTypes.HorzBar:
                     _BlockDrawingMode = BlockTypes.NoOp;
                     break;
                 case LadderElementTypes.Rung:
-                    _BlockDrawingMode = BlockTypes.Rung;
+                    _BlockDrawingMode = BlockTypes.RungEnd;
                     break;
             }
             // Cache current mode
@@ -450,27 +450,27 @@ namespace NanoProject.UI
 
             switch (_BlockDrawingMode)
             {
-                case BlockTypes.DecisionContact:
+                case BlockTypes.Decision:
                     this.Cursor = _ContactCursor;
                     _CursorType = CursorTypes.Contact;
                     break;
-                case BlockTypes.CompareContact:
+                case BlockTypes.Compare:
                     this.Cursor = _CompareContactCursor;
                     _CursorType = CursorTypes.Contact;
                     break;
-                case BlockTypes.ControlCoil:
+                case BlockTypes.Control:
                     this.Cursor = _CoilCursor;
                     _CursorType = CursorTypes.Coil;
                     break;
-                case BlockTypes.MathCoil:
+                case BlockTypes.Math:
                     this.Cursor = _MathCoilCursor;
                     _CursorType = CursorTypes.Coil;
                     break;
-                case BlockTypes.MessageCoil:
+                case BlockTypes.Message:
                     this.Cursor = _MessageCoilCursor;
                     _CursorType = CursorTypes.Coil;
                     break;
-                case BlockTypes.MoveCoil:
+                case BlockTypes.Move:
                     this.Cursor = _MoveCoilCursor;
                     _CursorType = CursorTypes.Coil;
                     break;
@@ -478,7 +478,7 @@ namespace NanoProject.UI
                     this.Cursor = _NoOpCursor;
                     _CursorType = CursorTypes.NoOp;
                     break;
-                case BlockTypes.Rung:
+                case BlockTypes.RungEnd:
                     this.Cursor = _RungCursor;
                     _CursorType = CursorTypes.Rung;
                     break;

@@ -58,7 +58,7 @@ namespace NanoProject.UI
             {
                 //Draw the body->due-to connection
                 Connection c = targetCell.Block.Connections.Find(Connections.OutConnection);
-                if (c.SourceAnchor != Anchors.CenterTop)
+                if (c.SourceAnchor != Anchors.TopCenter)
                 {
                     int connectorInx = ConnectorInx(cells, targetCell, c.SourceAnchor);
                     // -1 means no segment leaves this anchor yet. A short stub is drawn, longer
@@ -803,7 +803,7 @@ namespace NanoProject.UI
                 selected = selection.HasBlock(targetCell.Address);
             }
 
-            if (targetCell.Block.Type == BlockTypes.IFThenElse)
+            if (targetCell.Block.Type == BlockTypes.Decision)
             {
                 DecisionExpression _Expression = (DecisionExpression)targetCell.Block.Expression;
                 if (!_Expression.IsEmpty())
@@ -1127,12 +1127,12 @@ namespace NanoProject.UI
                             _DrawHere);
                     }
                     break;
-                case BlockTypes.MathOpBase:
+                case BlockTypes.Math:
                     {
                         MathCoil(g, targetCell);
                     }
                     break;
-                case BlockTypes.Reverse:
+                case BlockTypes.Compare:
                     {
                         float vert = 15;
                         PointF top = new PointF(DrawingMetrics.ContactRect.Left + DrawingMetrics.ContactRect.Width / 2, DrawingMetrics.ContactRect.Top + vert);

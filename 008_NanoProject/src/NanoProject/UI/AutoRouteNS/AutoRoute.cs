@@ -137,63 +137,63 @@ namespace NanoProject.UI.AutoRouteNS
             // ToTop entry routes
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(1, Anchors.OutRight, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(1, Anchors.TopLeft, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(10, Anchors.OutLeft, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(10, Anchors.TopCenter, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(20, Anchors.InLeft, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(20, Anchors.TopRight, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(30, Anchors.InRight, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(30, Anchors.Right, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Left, Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(40, Anchors.InMiddle, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(40, Anchors.BottomRight, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Left, Directions.Down,
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(50, Anchors.InBottom, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(50, Anchors.BottomCenter, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Up, Directions.Up, Directions.Left, Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(51, Anchors.InBottom, Anchors.BlockTop, AdjacentCellDirections.None, 1),
+                new RouteDescriptor(51, Anchors.BottomCenter, Anchors.BlockTop, AdjacentCellDirections.None, 1),
                 new RouteList
                     {
                         Directions.Left, Directions.Up, Directions.Up, Directions.Right, Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(60, Anchors.OutMiddle, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(60, Anchors.BottomLeft, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Right, Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(70, Anchors.OutBottom, Anchors.BlockTop, AdjacentCellDirections.None, 0),
+                new RouteDescriptor(70, Anchors.Left, Anchors.BlockTop, AdjacentCellDirections.None, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Right, Directions.Down
@@ -220,7 +220,7 @@ namespace NanoProject.UI.AutoRouteNS
             // Routes with the same start anchor and destination differ only in their path and
             // priority value. Here the priorities are 0, 2, 3, 5, 4 and 1.
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(100, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(100, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, 
@@ -230,7 +230,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(101, Anchors.InBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(101, Anchors.BottomCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, 
@@ -240,7 +240,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(102, Anchors.InBottom, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(102, Anchors.BottomCenter, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -250,7 +250,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(103, Anchors.InBottom, Anchors.BlockTop, dest, 5),
+                new RouteDescriptor(103, Anchors.BottomCenter, Anchors.BlockTop, dest, 5),
                 new RouteList
                     {
                         Directions.Left, 
@@ -262,7 +262,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(104, Anchors.InBottom, Anchors.BlockTop, dest, 4),
+                new RouteDescriptor(104, Anchors.BottomCenter, Anchors.BlockTop, dest, 4),
                 new RouteList
                     {
                         Directions.Left, Directions.Up, Directions.Up, Directions.Left, Directions.Left, Directions.Left, Directions.Up, Directions.Up, Directions.Up,
@@ -271,7 +271,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(105, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(105, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -283,7 +283,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(110, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(110, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, 
@@ -292,7 +292,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(111, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(111, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up,
@@ -303,7 +303,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(112, Anchors.InRight, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(112, Anchors.Right, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Up, 
@@ -348,7 +348,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(120, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(120, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, 
@@ -357,7 +357,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(121, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(121, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -367,7 +367,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(130, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(130, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, 
@@ -377,7 +377,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(131, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(131, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -387,7 +387,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(140, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(140, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, Directions.Left, 
@@ -397,7 +397,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(141, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(141, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, 
@@ -408,7 +408,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(150, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(150, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, Directions.Up, 
@@ -417,7 +417,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(151, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(151, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -427,7 +427,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(152, Anchors.InMiddle, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(152, Anchors.BottomRight, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, Directions.Left,
@@ -437,7 +437,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(160, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(160, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, Directions.Up, 
@@ -446,7 +446,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(161, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(161, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left,
@@ -456,7 +456,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(170, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(170, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, 
@@ -465,7 +465,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(171, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(171, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left,
@@ -475,7 +475,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(180, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(180, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Up, Directions.Up, Directions.Up, Directions.Up, 
@@ -484,7 +484,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(181, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(181, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -502,7 +502,7 @@ namespace NanoProject.UI.AutoRouteNS
             AdjacentCellDirections dest = AdjacentCellDirections.North;
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(200, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(200, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, 
@@ -512,7 +512,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(201, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(201, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left,
@@ -522,7 +522,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(202, Anchors.InBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(202, Anchors.BottomCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -532,7 +532,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(203, Anchors.InBottom, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(203, Anchors.BottomCenter, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -542,7 +542,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(210, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(210, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up,
@@ -551,7 +551,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(211, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(211, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -561,7 +561,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(212, Anchors.InRight, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(212, Anchors.Right, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Up, Directions.Left, Directions.Left, 
@@ -571,7 +571,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(213, Anchors.InRight, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(213, Anchors.Right, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Up, Directions.Up,
@@ -625,7 +625,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(220, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(220, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up,
@@ -634,7 +634,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(221, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(221, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -644,7 +644,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(230, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(230, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, 
@@ -654,7 +654,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(231, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(231, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -664,7 +664,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(240, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(240, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, 
@@ -672,7 +672,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(241, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(241, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -682,7 +682,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(250, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(250, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, Directions.Up,
@@ -691,7 +691,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(251, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(251, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -701,7 +701,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(260, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(260, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, Directions.Up,
@@ -710,7 +710,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(261, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(261, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -720,7 +720,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(262, Anchors.OutMiddle, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(262, Anchors.BottomLeft, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, Directions.Up,
@@ -729,7 +729,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(270, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(270, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up,
@@ -738,7 +738,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(271, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(271, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left,
@@ -748,7 +748,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(280, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(280, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Up, Directions.Up, Directions.Up, Directions.Up, 
@@ -757,7 +757,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(281, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(281, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, Directions.Left,
@@ -769,7 +769,7 @@ namespace NanoProject.UI.AutoRouteNS
             // This route has the same priority value, 1, as route 281 for the same start and
             // destination.
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(282, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(282, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right,
@@ -787,7 +787,7 @@ namespace NanoProject.UI.AutoRouteNS
             AdjacentCellDirections dest = AdjacentCellDirections.NorthEast;
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(300, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(300, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right,Directions.Right, 
@@ -798,7 +798,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(301, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(301, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -808,7 +808,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(302, Anchors.InBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(302, Anchors.BottomCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Right, 
@@ -820,7 +820,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(310, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(310, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, 
@@ -830,7 +830,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(311, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(311, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up,
@@ -839,7 +839,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(312, Anchors.InRight, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(312, Anchors.Right, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Up, 
@@ -850,7 +850,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(313, Anchors.InRight, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(313, Anchors.Right, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Up, Directions.Up,
@@ -904,7 +904,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(320, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(320, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right,
@@ -914,7 +914,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(321, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(321, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right,
@@ -924,7 +924,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(330, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(330, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, 
@@ -934,7 +934,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(331, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(331, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -944,7 +944,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(340, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(340, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Right, Directions.Right,
@@ -952,7 +952,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(341, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(341, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -962,7 +962,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(350, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(350, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, Directions.Up,
@@ -971,7 +971,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(351, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(351, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right,
@@ -981,7 +981,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(360, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(360, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -991,7 +991,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(361, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(361, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, Directions.Up,
@@ -1002,7 +1002,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(370, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(370, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right,
@@ -1012,7 +1012,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(371, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(371, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, Directions.Right,
@@ -1022,7 +1022,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(372, Anchors.OutBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(372, Anchors.Left, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, Directions.Up, Directions.Up, 
@@ -1031,7 +1031,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(373, Anchors.OutBottom, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(373, Anchors.Left, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Up, 
@@ -1042,7 +1042,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(374, Anchors.OutBottom, Anchors.BlockTop, dest, 4),
+                new RouteDescriptor(374, Anchors.Left, Anchors.BlockTop, dest, 4),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, 
@@ -1053,7 +1053,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(380, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(380, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1063,7 +1063,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(381, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(381, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right,Directions.Right,
@@ -1081,7 +1081,7 @@ namespace NanoProject.UI.AutoRouteNS
             AdjacentCellDirections dest = AdjacentCellDirections.East;
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(400, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(400, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -1091,7 +1091,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(401, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(401, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right,
@@ -1101,7 +1101,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(402, Anchors.InBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(402, Anchors.BottomCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1112,7 +1112,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(403, Anchors.InBottom, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(403, Anchors.BottomCenter, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Right,
@@ -1122,7 +1122,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(410, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(410, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, 
@@ -1131,7 +1131,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(411, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(411, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, 
@@ -1140,7 +1140,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(412, Anchors.InRight, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(412, Anchors.Right, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Down,
@@ -1151,7 +1151,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(413, Anchors.InRight, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(413, Anchors.Right, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Down, Directions.Down,
@@ -1204,7 +1204,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(420, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(420, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right, Directions.Right,
@@ -1212,7 +1212,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(421, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(421, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, 
@@ -1221,7 +1221,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(430, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(430, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right,
@@ -1229,7 +1229,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(431, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(431, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, 
@@ -1238,7 +1238,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(440, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(440, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -1246,7 +1246,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(441, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(441, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, 
@@ -1255,7 +1255,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(450, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(450, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, 
@@ -1264,7 +1264,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(451, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(451, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1274,7 +1274,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(460, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(460, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -1284,7 +1284,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(461, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(461, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right,Directions.Right,Directions.Right, 
@@ -1294,7 +1294,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(462, Anchors.OutMiddle, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(462, Anchors.BottomLeft, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Up, Directions.Up,
@@ -1303,7 +1303,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(470, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(470, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right,
@@ -1313,7 +1313,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(471, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(471, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up,
@@ -1322,7 +1322,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(472, Anchors.OutBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(472, Anchors.Left, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Down,
@@ -1333,7 +1333,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(480, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(480, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right,
@@ -1343,7 +1343,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(481, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(481, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1361,7 +1361,7 @@ namespace NanoProject.UI.AutoRouteNS
             AdjacentCellDirections dest = AdjacentCellDirections.SouthEast;
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(500, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(500, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -1370,7 +1370,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(501, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(501, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1379,7 +1379,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(510, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(510, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -1387,7 +1387,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(511, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(511, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, Directions.Down,
@@ -1396,7 +1396,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(512, Anchors.InRight, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(512, Anchors.Right, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1434,7 +1434,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(520, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(520, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -1444,7 +1444,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(521, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(521, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right,
@@ -1454,7 +1454,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(530, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(530, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right,
@@ -1464,7 +1464,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(531, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(531, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, 
@@ -1474,7 +1474,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(532, Anchors.OutLeft, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(532, Anchors.TopCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, Directions.Down,
@@ -1485,7 +1485,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(533, Anchors.OutLeft, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(533, Anchors.TopCenter, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Left, Directions.Down, Directions.Down, Directions.Down, 
@@ -1494,7 +1494,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(540, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(540, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, Directions.Down,
@@ -1503,7 +1503,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(541, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(541, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1513,7 +1513,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(550, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(550, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down,
@@ -1522,7 +1522,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(551, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(551, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1532,7 +1532,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(560, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(560, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right,
@@ -1541,7 +1541,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(561, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(561, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1550,7 +1550,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(570, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(570, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right, Directions.Right,
@@ -1558,7 +1558,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(571, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(571, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1567,7 +1567,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(580, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(580, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Right, Directions.Right,
@@ -1575,7 +1575,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(581, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(581, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1592,14 +1592,14 @@ namespace NanoProject.UI.AutoRouteNS
             AdjacentCellDirections dest = AdjacentCellDirections.South;
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(600, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(600, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(601, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(601, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1609,7 +1609,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(602, Anchors.InBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(602, Anchors.BottomCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1619,7 +1619,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(610, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(610, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, 
@@ -1628,7 +1628,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(611, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(611, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1637,7 +1637,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(612, Anchors.InRight, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(612, Anchors.Right, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1647,7 +1647,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(613, Anchors.InRight, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(613, Anchors.Right, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Up,  
@@ -1700,7 +1700,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(620, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(620, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, Directions.Right,
@@ -1708,7 +1708,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(621, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(621, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1717,7 +1717,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(630, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(630, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1726,7 +1726,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(631, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(631, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1736,7 +1736,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(632, Anchors.OutLeft, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(632, Anchors.TopCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1746,7 +1746,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(640, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(640, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, Directions.Down,
@@ -1755,7 +1755,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(641, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(641, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1763,7 +1763,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(642, Anchors.InLeft, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(642, Anchors.TopRight, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -1773,7 +1773,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(650, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(650, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1781,7 +1781,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(651, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(651, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1790,7 +1790,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(660, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(660, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, 
@@ -1798,7 +1798,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(661, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(661, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1807,7 +1807,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(670, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(670, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Down, Directions.Down, 
@@ -1815,7 +1815,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(671, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(671, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1824,7 +1824,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(672, Anchors.OutBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(672, Anchors.Left, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, 
@@ -1833,7 +1833,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(680, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(680, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right, Directions.Down,
@@ -1851,7 +1851,7 @@ namespace NanoProject.UI.AutoRouteNS
             AdjacentCellDirections dest = AdjacentCellDirections.SouthWest;
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(700, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(700, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -1860,7 +1860,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(701, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(701, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1869,7 +1869,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(702, Anchors.InBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(702, Anchors.BottomCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1879,7 +1879,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(703, Anchors.InBottom, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(703, Anchors.BottomCenter, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -1889,7 +1889,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(710, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(710, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, 
@@ -1898,7 +1898,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(711, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(711, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -1907,7 +1907,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(712, Anchors.InRight, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(712, Anchors.Right, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Up, 
@@ -1950,7 +1950,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(720, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(720, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, Directions.Down,
@@ -1959,7 +1959,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(721, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(721, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1969,7 +1969,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(730, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(730, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, 
@@ -1979,7 +1979,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(731, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(731, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -1989,7 +1989,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(740, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(740, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Down, Directions.Down, Directions.Down,
@@ -1998,7 +1998,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(741, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(741, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -2008,7 +2008,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(742, Anchors.InLeft, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(742, Anchors.TopRight, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, Directions.Left, Directions.Left,
@@ -2017,7 +2017,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(750, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(750, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -2026,7 +2026,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(751, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(751, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -2035,7 +2035,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(760, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(760, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -2043,7 +2043,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(761, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(761, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, 
@@ -2052,7 +2052,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(770, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(770, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -2060,7 +2060,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(771, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(771, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down, Directions.Down,
@@ -2069,7 +2069,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(780, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(780, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, Directions.Left,
@@ -2077,7 +2077,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(781, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(781, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Down,
@@ -2094,7 +2094,7 @@ namespace NanoProject.UI.AutoRouteNS
             AdjacentCellDirections dest = AdjacentCellDirections.West;
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(800, Anchors.InBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(800, Anchors.BottomCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Right,
@@ -2104,7 +2104,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(801, Anchors.InBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(801, Anchors.BottomCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -2114,7 +2114,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(802, Anchors.InBottom, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(802, Anchors.BottomCenter, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, Directions.Left,
@@ -2124,7 +2124,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(810, Anchors.InRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(810, Anchors.Right, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, 
@@ -2133,7 +2133,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(811, Anchors.InRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(811, Anchors.Right, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, Directions.Up,
@@ -2162,7 +2162,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(820, Anchors.OutRight, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(820, Anchors.TopLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left,
@@ -2170,7 +2170,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(821, Anchors.OutRight, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(821, Anchors.TopLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, 
@@ -2179,7 +2179,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(830, Anchors.OutLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(830, Anchors.TopCenter, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, Directions.Left,
@@ -2187,7 +2187,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(831, Anchors.OutLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(831, Anchors.TopCenter, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, 
@@ -2196,7 +2196,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(840, Anchors.InLeft, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(840, Anchors.TopRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, Directions.Left, Directions.Left,
@@ -2204,7 +2204,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(841, Anchors.InLeft, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(841, Anchors.TopRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Up, 
@@ -2213,7 +2213,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(850, Anchors.InMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(850, Anchors.BottomRight, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up,
@@ -2222,7 +2222,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(851, Anchors.InMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(851, Anchors.BottomRight, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -2232,7 +2232,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(852, Anchors.InMiddle, Anchors.BlockTop, dest, 2),
+                new RouteDescriptor(852, Anchors.BottomRight, Anchors.BlockTop, dest, 2),
                 new RouteList
                     {
                         Directions.Left, Directions.Left,
@@ -2242,7 +2242,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(853, Anchors.InMiddle, Anchors.BlockTop, dest, 3),
+                new RouteDescriptor(853, Anchors.BottomRight, Anchors.BlockTop, dest, 3),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, Directions.Left,
@@ -2252,7 +2252,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(860, Anchors.OutMiddle, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(860, Anchors.BottomLeft, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, Directions.Up, 
@@ -2261,7 +2261,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(861, Anchors.OutMiddle, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(861, Anchors.BottomLeft, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left, 
@@ -2271,7 +2271,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(870, Anchors.OutBottom, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(870, Anchors.Left, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Up, 
@@ -2280,7 +2280,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(871, Anchors.OutBottom, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(871, Anchors.Left, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left,
@@ -2290,7 +2290,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(880, Anchors.InTop, Anchors.BlockTop, dest, 0),
+                new RouteDescriptor(880, Anchors.Center, Anchors.BlockTop, dest, 0),
                 new RouteList
                     {
                         Directions.Left, Directions.Left, 
@@ -2300,7 +2300,7 @@ namespace NanoProject.UI.AutoRouteNS
                     }));
 
             AdjacentRoutes.Add(new KeyValuePair<RouteDescriptor, RouteList>(
-                new RouteDescriptor(881, Anchors.InTop, Anchors.BlockTop, dest, 1),
+                new RouteDescriptor(881, Anchors.Center, Anchors.BlockTop, dest, 1),
                 new RouteList
                     {
                         Directions.Left,
@@ -2409,15 +2409,15 @@ namespace NanoProject.UI.AutoRouteNS
                     {
                         // The only start anchors accepted are the four Out anchors, the five In
                         // anchors and BlockRightSide.
-                        if ((foo.Key.StartAnchor != Anchors.OutLeft) &&
-                            (foo.Key.StartAnchor != Anchors.OutRight) &&
-                            (foo.Key.StartAnchor != Anchors.OutBottom) &&
-                            (foo.Key.StartAnchor != Anchors.OutMiddle) &&
-                            (foo.Key.StartAnchor != Anchors.InBottom) &&
-                            (foo.Key.StartAnchor != Anchors.InMiddle) &&
-                            (foo.Key.StartAnchor != Anchors.InRight) &&
-                            (foo.Key.StartAnchor != Anchors.InLeft) &&
-                            (foo.Key.StartAnchor != Anchors.InTop) &&
+                        if ((foo.Key.StartAnchor != Anchors.TopCenter) &&
+                            (foo.Key.StartAnchor != Anchors.TopLeft) &&
+                            (foo.Key.StartAnchor != Anchors.Left) &&
+                            (foo.Key.StartAnchor != Anchors.BottomLeft) &&
+                            (foo.Key.StartAnchor != Anchors.BottomCenter) &&
+                            (foo.Key.StartAnchor != Anchors.BottomRight) &&
+                            (foo.Key.StartAnchor != Anchors.Right) &&
+                            (foo.Key.StartAnchor != Anchors.TopRight) &&
+                            (foo.Key.StartAnchor != Anchors.Center) &&
                             (foo.Key.StartAnchor != Anchors.BlockRightSide))
                         {
                             errorDescription = string.Format("Route # {0,4}: Bad start anchor ({1}).", foo.Key.RouteCode, foo.Key.StartAnchor.ToString());

@@ -68,7 +68,7 @@ namespace NanoProject.UI.LogicEditor
             return (TargetAnchor == Anchors.Left ||
                     TargetAnchor == Anchors.Center ||
                     TargetAnchor == Anchors.Right ||
-                    TargetAnchor == Anchors.BlockRight);
+                    TargetAnchor == Anchors.BlockRightSide);
         }
         /// <summary>
         /// BlockTop and BlockBottom count as the centre column, which matches SubCol returning 1
@@ -135,13 +135,13 @@ namespace NanoProject.UI.LogicEditor
                 case Anchors.Center:
                 case Anchors.Right:
                 case Anchors.BlockTop:
-                case Anchors.BlockRight:
-                case Anchors.LoopBack:
+                case Anchors.BlockRightSide:
+                case Anchors.BlockLeftSide:
                     return 1;
                 case Anchors.BottomLeft:
                 case Anchors.BottomCenter:
                 case Anchors.BottomRight:
-                case Anchors.BlockTopLeft:
+                case Anchors.BlockRightBottomSide:
                 case Anchors.BlockBottom:
                     return 2;
 
@@ -167,9 +167,9 @@ namespace NanoProject.UI.LogicEditor
                 case Anchors.BottomCenter:
                 case Anchors.BlockTop:
                 case Anchors.BlockBottom:
-                case Anchors.BlockTopLeft:
-                case Anchors.BlockRight:
-                case Anchors.LoopBack:
+                case Anchors.BlockRightBottomSide:
+                case Anchors.BlockRightSide:
+                case Anchors.BlockLeftSide:
                     return 1;
                 case Anchors.TopRight:
                 case Anchors.Right:
@@ -238,7 +238,7 @@ namespace NanoProject.UI.LogicEditor
                 {
                     return Measurement.NullRoute;
                 }
-                if (startAnchor == Anchors.BottomCenter && endAnchor == Anchors.LoopBack) 
+                if (startAnchor == Anchors.BottomCenter && endAnchor == Anchors.BlockLeftSide) 
                 {
                     return Measurement.NullRoute;
                 }
@@ -553,7 +553,7 @@ namespace NanoProject.UI.LogicEditor
                         break;
                     // Accepts only the BlockRight to Right orientation, unlike the other cases.
                     case MouseSegments.BlockRightSide_Right:
-                        if ((mySegment.Start.Anchor == Anchors.BlockRight &&
+                        if ((mySegment.Start.Anchor == Anchors.BlockRightSide &&
                             mySegment.End.Anchor == Anchors.Right) )
                         {
                             Segments.Add(mySegment);
@@ -671,10 +671,10 @@ namespace NanoProject.UI.LogicEditor
                         case Anchors.Right:
                             // Entering from the right into a cell that holds a block stops at the
                             // block's right side instead of the centre.
-                            return (Occupied ? Anchors.BlockRight : Anchors.Center);
+                            return (Occupied ? Anchors.BlockRightSide : Anchors.Center);
                         case Anchors.BottomRight:
                             return Anchors.BottomCenter;
-                        case Anchors.BlockRight:
+                        case Anchors.BlockRightSide:
                             return Anchors.Center;
                         default:
                             throw new System.Exception("FrmFlowChartEditor.AdjacentAnchor: Invalid Anchor passed");

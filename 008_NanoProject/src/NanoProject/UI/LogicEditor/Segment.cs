@@ -116,7 +116,7 @@ namespace NanoProject.UI.LogicEditor
         /// </summary>
         public static Segment Empty
         {
-            get { return new Segment(new SegmentPoint(false, false, Anchors.MC_B, BlockAddress.None), new SegmentPoint(false, false, Anchors.MC_B, BlockAddress.None), LineTypes.Wire, Directions.None, 0); }
+            get { return new Segment(new SegmentPoint(false, false, Anchors.None, BlockAddress.None), new SegmentPoint(false, false, Anchors.None, BlockAddress.None), LineTypes.Wire, Directions.None, 0); }
         }
 
         #endregion
@@ -132,110 +132,110 @@ namespace NanoProject.UI.LogicEditor
             {
                 switch (Start.Anchor)
                 {
-                    case (Anchors.TC_B):
+                    case (Anchors.TopCenter):
                         switch (End.Anchor)
                         {
-                            case (Anchors.TL_B): return (SegmentID.TL_TC);
-                            case (Anchors.TR_B): return (SegmentID.TC_TR);
-                            case (Anchors.CC_B): return (SegmentID.TC_CC);
-                            case (Anchors.BkT_B): return (SegmentID.TC_BkT);
-                            case (Anchors.BC_B): return (SegmentID.TC_pBC);
+                            case (Anchors.TopLeft): return (SegmentID.TL_TC);
+                            case (Anchors.TopRight): return (SegmentID.TC_TR);
+                            case (Anchors.Center): return (SegmentID.TC_CC);
+                            case (Anchors.BlockTop): return (SegmentID.TC_BkT);
+                            case (Anchors.BottomCenter): return (SegmentID.TC_pBC);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.TL_B):
+                    case (Anchors.TopLeft):
                         switch (End.Anchor)
                         {
-                            case (Anchors.TC_B): return (SegmentID.TL_TC);
-                            case (Anchors.CL_B): return (SegmentID.TL_CL);
-                            case (Anchors.BL_B): return (SegmentID.TL_pBL);
-                            case (Anchors.TR_B): return (SegmentID.TL_pTR);
+                            case (Anchors.TopCenter): return (SegmentID.TL_TC);
+                            case (Anchors.Left): return (SegmentID.TL_CL);
+                            case (Anchors.BottomLeft): return (SegmentID.TL_pBL);
+                            case (Anchors.TopRight): return (SegmentID.TL_pTR);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.CL_B):
+                    case (Anchors.Left):
                         switch (End.Anchor)
                         {
-                            case (Anchors.TL_B): return (SegmentID.TL_CL);
-                            case (Anchors.CC_B): return (SegmentID.CL_CC);
-                            case (Anchors.BL_B): return (SegmentID.CL_BL);
-                            case (Anchors.BkL_B): return (SegmentID.CL_BkL);
-                            case (Anchors.CR_B): return (SegmentID.CL_pCR);
+                            case (Anchors.TopLeft): return (SegmentID.TL_CL);
+                            case (Anchors.Center): return (SegmentID.CL_CC);
+                            case (Anchors.BottomLeft): return (SegmentID.CL_BL);
+                            case (Anchors.BlockLeftSide): return (SegmentID.CL_BkL);
+                            case (Anchors.Right): return (SegmentID.CL_pCR);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.BL_B):
+                    case (Anchors.BottomLeft):
                         switch (End.Anchor)
                         {
-                            case (Anchors.CL_B): return (SegmentID.CL_BL);
-                            case (Anchors.BC_B):
-                            case (Anchors.pBC_B): return (SegmentID.BL_BC);
-                            case (Anchors.TL_B): return (SegmentID.BL_nTL);
-                            case (Anchors.BR_B): return (SegmentID.BL_pBR);
+                            case (Anchors.Left): return (SegmentID.CL_BL);
+                            case (Anchors.BottomCenter):
+                            case (Anchors.BlockBottom): return (SegmentID.BL_BC);
+                            case (Anchors.TopLeft): return (SegmentID.BL_nTL);
+                            case (Anchors.BottomRight): return (SegmentID.BL_pBR);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.BC_B):
-                    case (Anchors.pBC_B):
+                    case (Anchors.BottomCenter):
+                    case (Anchors.BlockBottom):
                         switch (End.Anchor)
                         {
-                            case (Anchors.BL_B): return (SegmentID.BL_BC);
-                            case (Anchors.BR_B): return (SegmentID.BC_BR);
-                            case (Anchors.TC_B): return (SegmentID.BC_nTC);
-                            case (Anchors.BC_B):
+                            case (Anchors.BottomLeft): return (SegmentID.BL_BC);
+                            case (Anchors.BottomRight): return (SegmentID.BC_BR);
+                            case (Anchors.TopCenter): return (SegmentID.BC_nTC);
+                            case (Anchors.BottomCenter):
                             // Both ends on the bottom center form no segment, so this case breaks
                             // out to the bad-ID return below.
-                            case (Anchors.pBC_B): break;
-                            case (Anchors.CC_B): return (SegmentID.CC_BC);
+                            case (Anchors.BlockBottom): break;
+                            case (Anchors.Center): return (SegmentID.CC_BC);
                             default: return SegmentID.BadCellSegmentID;
                         }
                         // Reached only when both ends are bottom-center anchors, because every
                         // other end anchor returns inside the switch above.
                         return SegmentID.BadCellSegmentID;
-                    case (Anchors.BR_B):
+                    case (Anchors.BottomRight):
                         switch (End.Anchor)
                         {
-                            case (Anchors.CR_B): return (SegmentID.CR_BR);
-                            case (Anchors.BC_B):
-                            case (Anchors.pBC_B): return (SegmentID.BC_BR);
-                            case (Anchors.BL_B): return (SegmentID.BR_nBL);
-                            case (Anchors.TR_B): return (SegmentID.BR_nTR);
-                            case (Anchors.BkBR_B): return (SegmentID.BkBR_BR);
+                            case (Anchors.Right): return (SegmentID.CR_BR);
+                            case (Anchors.BottomCenter):
+                            case (Anchors.BlockBottom): return (SegmentID.BC_BR);
+                            case (Anchors.BottomLeft): return (SegmentID.BR_nBL);
+                            case (Anchors.TopRight): return (SegmentID.BR_nTR);
+                            case (Anchors.BlockRightBottomSide): return (SegmentID.BkBR_BR);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.CR_B):
+                    case (Anchors.Right):
                         switch (End.Anchor)
                         {
-                            case (Anchors.TR_B): return (SegmentID.TR_CR);
-                            case (Anchors.CC_B): return (SegmentID.CC_CR);
-                            case (Anchors.CL_B): return (SegmentID.CR_nCL);
-                            case (Anchors.BR_B): return (SegmentID.CR_BR);
-                            case (Anchors.BkR_B): return (SegmentID.BkR_CR);
+                            case (Anchors.TopRight): return (SegmentID.TR_CR);
+                            case (Anchors.Center): return (SegmentID.CC_CR);
+                            case (Anchors.Left): return (SegmentID.CR_nCL);
+                            case (Anchors.BottomRight): return (SegmentID.CR_BR);
+                            case (Anchors.BlockRightSide): return (SegmentID.BkR_CR);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.TR_B):
+                    case (Anchors.TopRight):
                         switch (End.Anchor)
                         {
-                            case (Anchors.TC_B): return (SegmentID.TC_TR);
-                            case (Anchors.TL_B): return (SegmentID.TR_nTL);
-                            case (Anchors.CR_B): return (SegmentID.TR_CR);
-                            case (Anchors.BR_B): return (SegmentID.TR_pBR);
+                            case (Anchors.TopCenter): return (SegmentID.TC_TR);
+                            case (Anchors.TopLeft): return (SegmentID.TR_nTL);
+                            case (Anchors.Right): return (SegmentID.TR_CR);
+                            case (Anchors.BottomRight): return (SegmentID.TR_pBR);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.CC_B):
+                    case (Anchors.Center):
                         switch (End.Anchor)
                         {
-                            case (Anchors.TC_B): return (SegmentID.TC_CC);
-                            case (Anchors.CL_B): return (SegmentID.CL_CC);
-                            case (Anchors.CR_B): return (SegmentID.CC_CR);
-                            case (Anchors.BC_B):
-                            case (Anchors.pBC_B): return (SegmentID.CC_BC);
+                            case (Anchors.TopCenter): return (SegmentID.TC_CC);
+                            case (Anchors.Left): return (SegmentID.CL_CC);
+                            case (Anchors.Right): return (SegmentID.CC_CR);
+                            case (Anchors.BottomCenter):
+                            case (Anchors.BlockBottom): return (SegmentID.CC_BC);
                             default: return SegmentID.BadCellSegmentID;
                         }
-                    case (Anchors.BkT_B):
-                        return (End.Anchor == Anchors.TC_B) ? SegmentID.TC_BkT : (End.Anchor == Anchors.BkR_B) ? SegmentID.BkR_BkT : SegmentID.BadCellSegmentID;
-                    case (Anchors.BkL_B):
-                        return (End.Anchor == Anchors.CL_B) ? SegmentID.CL_BkL : SegmentID.BadCellSegmentID;
-                    case (Anchors.BkR_B):
-                        return (End.Anchor == Anchors.CR_B) ? SegmentID.BkR_CR : (End.Anchor == Anchors.BkT_B) ? SegmentID.BkR_BkT : SegmentID.BadCellSegmentID;
-                    case (Anchors.BkBR_B):
-                        return (End.Anchor == Anchors.BR_B) ? SegmentID.BkBR_BR : SegmentID.BadCellSegmentID;
+                    case (Anchors.BlockTop):
+                        return (End.Anchor == Anchors.TopCenter) ? SegmentID.TC_BkT : (End.Anchor == Anchors.BlockRightSide) ? SegmentID.BkR_BkT : SegmentID.BadCellSegmentID;
+                    case (Anchors.BlockLeftSide):
+                        return (End.Anchor == Anchors.Left) ? SegmentID.CL_BkL : SegmentID.BadCellSegmentID;
+                    case (Anchors.BlockRightSide):
+                        return (End.Anchor == Anchors.Right) ? SegmentID.BkR_CR : (End.Anchor == Anchors.BlockTop) ? SegmentID.BkR_BkT : SegmentID.BadCellSegmentID;
+                    case (Anchors.BlockRightBottomSide):
+                        return (End.Anchor == Anchors.BottomRight) ? SegmentID.BkBR_BR : SegmentID.BadCellSegmentID;
                     default: return SegmentID.BadCellSegmentID;
                 }
             }

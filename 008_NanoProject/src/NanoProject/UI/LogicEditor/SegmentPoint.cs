@@ -69,29 +69,29 @@ namespace NanoProject.UI.LogicEditor
                         case Anchors.TopLeft:
                             newSegmentPoint.Anchor = Anchors.BottomLeft;
                             break;
-                        case Anchors.TopMiddle:
-                            newSegmentPoint.Anchor = Anchors.BottomMiddle;
+                        case Anchors.TopCenter:
+                            newSegmentPoint.Anchor = Anchors.BottomCenter;
                             break;
                         case Anchors.TopRight:
                             newSegmentPoint.Anchor = Anchors.BottomRight;
                             break;
-                        case Anchors.MiddleLeft:
+                        case Anchors.Left:
                             newSegmentPoint.Anchor = Anchors.TopLeft;
                             break;
                         case Anchors.Center:
-                            newSegmentPoint.Anchor = Anchors.TopMiddle;
+                            newSegmentPoint.Anchor = Anchors.TopCenter;
                             break;
-                        case Anchors.MiddleRight:
+                        case Anchors.Right:
                             newSegmentPoint.Anchor = Anchors.TopRight;
                             break;
                         case Anchors.BottomLeft:
-                            newSegmentPoint.Anchor = Anchors.MiddleLeft;
+                            newSegmentPoint.Anchor = Anchors.Left;
                             break;
-                        case Anchors.BottomMiddle:
+                        case Anchors.BottomCenter:
                             newSegmentPoint.Anchor = Anchors.Center;
                             break;
                         case Anchors.BottomRight:
-                            newSegmentPoint.Anchor = Anchors.MiddleRight;
+                            newSegmentPoint.Anchor = Anchors.Right;
                             break;
                         default:
                             // An unrecognised anchor, such as Unspecified, has no neighbour, so
@@ -120,28 +120,28 @@ namespace NanoProject.UI.LogicEditor
                     switch (newSegmentPoint.Anchor)
                     {
                         case Anchors.TopLeft:
-                            newSegmentPoint.Anchor = Anchors.MiddleLeft;
+                            newSegmentPoint.Anchor = Anchors.Left;
                             break;
-                        case Anchors.TopMiddle:
+                        case Anchors.TopCenter:
                             newSegmentPoint.Anchor = Anchors.Center;
                             break;
                         case Anchors.TopRight:
-                            newSegmentPoint.Anchor = Anchors.MiddleRight;
+                            newSegmentPoint.Anchor = Anchors.Right;
                             break;
-                        case Anchors.MiddleLeft:
+                        case Anchors.Left:
                             newSegmentPoint.Anchor = Anchors.BottomLeft;
                             break;
                         case Anchors.Center:
-                            newSegmentPoint.Anchor = Anchors.BottomMiddle;
+                            newSegmentPoint.Anchor = Anchors.BottomCenter;
                             break;
-                        case Anchors.MiddleRight:
+                        case Anchors.Right:
                             newSegmentPoint.Anchor = Anchors.BottomRight;
                             break;
                         case Anchors.BottomLeft:
                             newSegmentPoint.Anchor = Anchors.TopLeft;
                             break;
-                        case Anchors.BottomMiddle:
-                            newSegmentPoint.Anchor = Anchors.TopMiddle;
+                        case Anchors.BottomCenter:
+                            newSegmentPoint.Anchor = Anchors.TopCenter;
                             break;
                         case Anchors.BottomRight:
                             newSegmentPoint.Anchor = Anchors.TopRight;
@@ -170,29 +170,29 @@ namespace NanoProject.UI.LogicEditor
                         case Anchors.TopLeft:
                             newSegmentPoint.Anchor = Anchors.TopRight;
                             break;
-                        case Anchors.TopMiddle:
+                        case Anchors.TopCenter:
                             newSegmentPoint.Anchor = Anchors.TopLeft;
                             break;
                         case Anchors.TopRight:
-                            newSegmentPoint.Anchor = Anchors.TopMiddle;
+                            newSegmentPoint.Anchor = Anchors.TopCenter;
                             break;
-                        case Anchors.MiddleLeft:
-                            newSegmentPoint.Anchor = Anchors.MiddleRight;
+                        case Anchors.Left:
+                            newSegmentPoint.Anchor = Anchors.Right;
                             break;
                         case Anchors.Center:
-                            newSegmentPoint.Anchor = Anchors.MiddleLeft;
+                            newSegmentPoint.Anchor = Anchors.Left;
                             break;
-                        case Anchors.MiddleRight:
+                        case Anchors.Right:
                             newSegmentPoint.Anchor = Anchors.Center;
                             break;
                         case Anchors.BottomLeft:
                             newSegmentPoint.Anchor = Anchors.BottomRight;
                             break;
-                        case Anchors.BottomMiddle:
+                        case Anchors.BottomCenter:
                             newSegmentPoint.Anchor = Anchors.BottomLeft;
                             break;
                         case Anchors.BottomRight:
-                            newSegmentPoint.Anchor = Anchors.BottomMiddle;
+                            newSegmentPoint.Anchor = Anchors.BottomCenter;
                             break;
                         default:
                             return null;
@@ -215,27 +215,27 @@ namespace NanoProject.UI.LogicEditor
                     switch (newSegmentPoint.Anchor)
                     {
                         case Anchors.TopLeft:
-                            newSegmentPoint.Anchor = Anchors.TopMiddle;
+                            newSegmentPoint.Anchor = Anchors.TopCenter;
                             break;
-                        case Anchors.TopMiddle:
+                        case Anchors.TopCenter:
                             newSegmentPoint.Anchor = Anchors.TopRight;
                             break;
                         case Anchors.TopRight:
                             newSegmentPoint.Anchor = Anchors.TopLeft;
                             break;
-                        case Anchors.MiddleLeft:
+                        case Anchors.Left:
                             newSegmentPoint.Anchor = Anchors.Center;
                             break;
                         case Anchors.Center:
-                            newSegmentPoint.Anchor = Anchors.MiddleRight;
+                            newSegmentPoint.Anchor = Anchors.Right;
                             break;
-                        case Anchors.MiddleRight:
-                            newSegmentPoint.Anchor = Anchors.MiddleLeft;
+                        case Anchors.Right:
+                            newSegmentPoint.Anchor = Anchors.Left;
                             break;
                         case Anchors.BottomLeft:
-                            newSegmentPoint.Anchor = Anchors.BottomMiddle;
+                            newSegmentPoint.Anchor = Anchors.BottomCenter;
                             break;
-                        case Anchors.BottomMiddle:
+                        case Anchors.BottomCenter:
                             newSegmentPoint.Anchor = Anchors.BottomRight;
                             break;
                         case Anchors.BottomRight:
@@ -282,29 +282,29 @@ namespace NanoProject.UI.LogicEditor
                             case Anchors.TopLeft:
                                 Anchor = Anchors.BottomLeft;
                                 break;
-                            case Anchors.TopMiddle:
-                                Anchor = Anchors.BottomMiddle;
+                            case Anchors.TopCenter:
+                                Anchor = Anchors.BottomCenter;
                                 break;
                             case Anchors.TopRight:
                                 Anchor = Anchors.BottomRight;
                                 break;
-                            case Anchors.MiddleLeft:
+                            case Anchors.Left:
                                 Anchor = Anchors.TopLeft;
                                 break;
                             case Anchors.Center:
-                                Anchor = Anchors.TopMiddle;
+                                Anchor = Anchors.TopCenter;
                                 break;
-                            case Anchors.MiddleRight:
+                            case Anchors.Right:
                                 Anchor = Anchors.TopRight;
                                 break;
                             case Anchors.BottomLeft:
-                                Anchor = Anchors.MiddleLeft;
+                                Anchor = Anchors.Left;
                                 break;
-                            case Anchors.BottomMiddle:
+                            case Anchors.BottomCenter:
                                 Anchor = Anchors.Center;
                                 break;
                             case Anchors.BottomRight:
-                                Anchor = Anchors.MiddleRight;
+                                Anchor = Anchors.Right;
                                 break;
                             default:
                                 // An unrecognised anchor is left as it is. The address can already
@@ -329,28 +329,28 @@ namespace NanoProject.UI.LogicEditor
                     switch (Anchor)
                     {
                         case Anchors.TopLeft:
-                            Anchor = Anchors.MiddleLeft;
+                            Anchor = Anchors.Left;
                             break;
-                        case Anchors.TopMiddle:
+                        case Anchors.TopCenter:
                             Anchor = Anchors.Center;
                             break;
                         case Anchors.TopRight:
-                            Anchor = Anchors.MiddleRight;
+                            Anchor = Anchors.Right;
                             break;
-                        case Anchors.MiddleLeft:
+                        case Anchors.Left:
                             Anchor = Anchors.BottomLeft;
                             break;
                         case Anchors.Center:
-                            Anchor = Anchors.BottomMiddle;
+                            Anchor = Anchors.BottomCenter;
                             break;
-                        case Anchors.MiddleRight:
+                        case Anchors.Right:
                             Anchor = Anchors.BottomRight;
                             break;
                         case Anchors.BottomLeft:
                             Anchor = Anchors.TopLeft;
                             break;
-                        case Anchors.BottomMiddle:
-                            Anchor = Anchors.TopMiddle;
+                        case Anchors.BottomCenter:
+                            Anchor = Anchors.TopCenter;
                             break;
                         case Anchors.BottomRight:
                             Anchor = Anchors.TopRight;
@@ -375,29 +375,29 @@ namespace NanoProject.UI.LogicEditor
                         case Anchors.TopLeft:
                             Anchor = Anchors.TopRight;
                             break;
-                        case Anchors.TopMiddle:
+                        case Anchors.TopCenter:
                             Anchor = Anchors.TopLeft;
                             break;
                         case Anchors.TopRight:
-                            Anchor = Anchors.TopMiddle;
+                            Anchor = Anchors.TopCenter;
                             break;
-                        case Anchors.MiddleLeft:
-                            Anchor = Anchors.MiddleRight;
+                        case Anchors.Left:
+                            Anchor = Anchors.Right;
                             break;
                         case Anchors.Center:
-                            Anchor = Anchors.MiddleLeft;
+                            Anchor = Anchors.Left;
                             break;
-                        case Anchors.MiddleRight:
+                        case Anchors.Right:
                             Anchor = Anchors.Center;
                             break;
                         case Anchors.BottomLeft:
                             Anchor = Anchors.BottomRight;
                             break;
-                        case Anchors.BottomMiddle:
+                        case Anchors.BottomCenter:
                             Anchor = Anchors.BottomLeft;
                             break;
                         case Anchors.BottomRight:
-                            Anchor = Anchors.BottomMiddle;
+                            Anchor = Anchors.BottomCenter;
                             break;
                         default:
                             break;
@@ -417,27 +417,27 @@ namespace NanoProject.UI.LogicEditor
                     switch (Anchor)
                     {
                         case Anchors.TopLeft:
-                            Anchor = Anchors.TopMiddle;
+                            Anchor = Anchors.TopCenter;
                             break;
-                        case Anchors.TopMiddle:
+                        case Anchors.TopCenter:
                             Anchor = Anchors.TopRight;
                             break;
                         case Anchors.TopRight:
                             Anchor = Anchors.TopLeft;
                             break;
-                        case Anchors.MiddleLeft:
+                        case Anchors.Left:
                             Anchor = Anchors.Center;
                             break;
                         case Anchors.Center:
-                            Anchor = Anchors.MiddleRight;
+                            Anchor = Anchors.Right;
                             break;
-                        case Anchors.MiddleRight:
-                            Anchor = Anchors.MiddleLeft;
+                        case Anchors.Right:
+                            Anchor = Anchors.Left;
                             break;
                         case Anchors.BottomLeft:
-                            Anchor = Anchors.BottomMiddle;
+                            Anchor = Anchors.BottomCenter;
                             break;
-                        case Anchors.BottomMiddle:
+                        case Anchors.BottomCenter:
                             Anchor = Anchors.BottomRight;
                             break;
                         case Anchors.BottomRight:
@@ -573,7 +573,7 @@ namespace NanoProject.UI.LogicEditor
         /// </summary>
         public bool IsEmpty()
         {
-            return ((Address == BlockAddress.None) || (Anchor == Anchors.Unspecified));
+            return ((Address == BlockAddress.None) || (Anchor == Anchors.None));
         }
 
         /// <summary>
