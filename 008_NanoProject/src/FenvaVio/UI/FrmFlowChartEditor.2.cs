@@ -161,7 +161,7 @@ namespace NanoProject.UI
 				if (_fc == null) { continue; }
 				// Condition connectors keep whatever corner and hop flags they already have; a
 				// connector with no segments would make this index throw.
-				if (_fc[0].Type == LineTypes.Condition) { continue; }
+				if (_fc[0].Type == LineTypes.DoLoop) { continue; }
 				foreach (Segment _s in _fc)
 				{
 					_s.Start.Corner = false;
@@ -181,7 +181,7 @@ namespace NanoProject.UI
 				// Only signal connectors get corner flags; a corner is any point where two
 				// consecutive segments change direction, flagged on both the ending and the
 				// starting segment.
-				if (fCEConnector[0].Type == LineTypes.Signal)
+				if (fCEConnector[0].Type == LineTypes.LoopBack)
 				{
 					LastSegment = fCEConnector[0];
 
@@ -269,7 +269,7 @@ namespace NanoProject.UI
 								Repeat = false;
 								foreach (Segment S in SegmentList)
 								{
-									if (S.Type == LineTypes.Diagonal)
+									if (S.Type == LineTypes.Normal)
 									{
 										SegmentList.Remove(S);
 										Repeat = true;
@@ -287,7 +287,7 @@ namespace NanoProject.UI
 								Repeat = false;
 								foreach (Segment S in SegmentList)
 								{
-									if (S.Type == LineTypes.Condition)
+									if (S.Type == LineTypes.DoLoop)
 									{
 										SegmentList.Remove(S);
 										Repeat = true;
@@ -460,7 +460,7 @@ namespace NanoProject.UI
 							}
 						}
 						// route bottom left to right
-						if(RouteAround.OpenRoute == InCellRoutes.None)
+						if(RouteAround.OpenRoute == InCellRoutes.AllBlocked)
 						{
 							if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomLeft, Anchors.Left, Directions.Up))
 							{
@@ -519,7 +519,7 @@ namespace NanoProject.UI
 							}
 						}
 						// route bottom right to left
-						if(RouteAround.OpenRoute == InCellRoutes.None)
+						if(RouteAround.OpenRoute == InCellRoutes.AllBlocked)
 						{
 							if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomRight, Anchors.Right, Directions.Down))
 							{
@@ -578,7 +578,7 @@ namespace NanoProject.UI
 							}
 						}
 						// route right top to bottom
-						if(RouteAround.OpenRoute == InCellRoutes.None)
+						if(RouteAround.OpenRoute == InCellRoutes.AllBlocked)
 						{
 							if(!IPL_SegmentExistsInCell(targetCell, Anchors.TopRight, Anchors.TopCenter, Directions.Left))
 							{
@@ -637,7 +637,7 @@ namespace NanoProject.UI
 							}
 						}
 						// route right bottom to top
-						if(RouteAround.OpenRoute == InCellRoutes.None)
+						if(RouteAround.OpenRoute == InCellRoutes.AllBlocked)
 						{
 							if(!IPL_SegmentExistsInCell(targetCell, Anchors.BottomRight, Anchors.BottomCenter, Directions.Left))
 							{
@@ -674,7 +674,7 @@ namespace NanoProject.UI
 			// returned so the caller applies no reroutes.
 			foreach(InCellRouteAround RouteAround in InCellRouteAroundList)
 			{
-				if(RouteAround.OpenRoute == InCellRoutes.None)
+				if(RouteAround.OpenRoute == InCellRoutes.AllBlocked)
 				{
 					return new List<InCellRouteAround>();
 				}

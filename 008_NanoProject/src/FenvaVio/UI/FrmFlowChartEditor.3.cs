@@ -520,7 +520,7 @@ namespace NanoProject.UI
         /// <param name="notifyTnD">bool</param>
         private void Selection_Delete(EditOpTypes opType, bool recordDeletion, bool validateAfterDelete, bool notifyTnD)
         {
-            Utilities.Tracer.TraceEditEvent(TraceEventType.Verbose, Utilities.EditEventID.FlowDelete, string.Format("Selection_Delete in flowchart '{0}'!", _Flowchart.Name));
+            Utilities.Tracer.TraceEditEvent(TraceEventType.Verbose, Utilities.EditEventID.DeleteEvent, string.Format("Selection_Delete in flowchart '{0}'!", _Flowchart.Name));
             Utilities.Tracer.IndentEditEventsTrace();
 
             // A move deletes from the old place and re-creates the blocks, so Permanent blocks are
@@ -540,7 +540,7 @@ namespace NanoProject.UI
                     // A Loop connector can be deleted only when both its start and end blocks are
                     // in the selection; otherwise the whole delete is refused before anything is
                     // changed or recorded.
-                    if (connector[0].Type == LineTypes.Loop)
+                    if (connector[0].Type == LineTypes.LoopBack)
                     {
                         // At lease one of the endpoints is missing from the connector.
                         if (!_Selection.BlockAddresses.Contains(connector.StartCellAddress) || !_Selection.BlockAddresses.Contains(connector.EndCellAddress))
@@ -577,7 +577,7 @@ namespace NanoProject.UI
             var startedRecording = false;
             // When recordDeletion is false (as during an undo) or the recorder is busy, the steps
             // below still call the recorder but no new operation is started or stopped here.
-            if (recordDeletion == true && _Recorder.State == UndoRedo.RecorderStates.Available)
+            if (recordDeletion == true && _Recorder.State == UndoRedo.RecorderStates.Stopped)
             {
                 //Start a new recording operation, of the correct type.
 
@@ -700,7 +700,7 @@ namespace NanoProject.UI
                     if (exitingBlock is Blocks.OneDestinationBlock)
                     {
                         //This gives block an out connection to null - so that the out connector can be safely deleted within a later recording step
-                        exitingBlock.UpdateConnection(ConnectionTypes.Unconditional, null, Anchors.BottomCenter, Anchors.BlockTop);
+                        exitingBlock.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.BlockTop);
                     }
                     else if (exitingBlock is Blocks.TwoDestinationBlock)
                     {
@@ -769,7 +769,7 @@ namespace NanoProject.UI
 
                         var selectedConnection = deletedBlock.Connections.Find(Connections.OutConnection);
 
-                        deletedBlock.UpdateConnection(ConnectionTypes.Unconditional, selectedConnection.DestBlock, Anchors.BottomCenter, Anchors.BlockTop);
+                        deletedBlock.UpdateConnection(ConnectionTypes.Out, selectedConnection.DestBlock, Anchors.BottomCenter, Anchors.BlockTop);
                         #endregion
                     }
                     else if (deletedBlock is Blocks.TwoDestinationBlock)
@@ -861,7 +861,7 @@ namespace NanoProject.UI
 
                             if (connection.DestBlock != null && connection.DestBlock.Deleted)
                             {
-                                destroyedBlock.UpdateConnection(ConnectionTypes.Unconditional, null, Anchors.BottomCenter, Anchors.BlockTop);
+                                destroyedBlock.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.BlockTop);
                             }
                         }
                         else if (destroyedBlock is Blocks.TwoDestinationBlock)

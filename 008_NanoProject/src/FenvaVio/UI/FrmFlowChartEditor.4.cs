@@ -742,7 +742,7 @@ namespace NanoProject.UI
 
 			// Pass in -1 because this is a _Mouse (simulated) connector
 
-			FCEUtil.StraightLine(-1,this._Cells,this._InProcessMouseLine,_Bearing,LineTypes.InProcessLine,_theOriginalCell,_theOriginalAnchor,
+			FCEUtil.StraightLine(-1,this._Cells,this._InProcessMouseLine,_Bearing,LineTypes.Normal,_theOriginalCell,_theOriginalAnchor,
 				_theModifiedAddress,_theModifiedAnchor);
 
 			// Check if we ran into a block .. and cut off the _Mouse at that point!!!

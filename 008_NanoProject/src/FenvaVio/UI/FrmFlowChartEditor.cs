@@ -86,7 +86,7 @@ namespace NanoProject.UI
                 Tracer.ValidationErrors.Clear();
             }
 
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ValidateFCEStateStarted,
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_Validate,
                 string.Format("Validating FCE State for flowchart '{0}'", _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
 
@@ -94,7 +94,7 @@ namespace NanoProject.UI
             // index _Cells using the container's row and column counts.
             if (!_Cells.ValidateSize(FlowChartContainer.NumberOfRows, FlowChartContainer.NumberOfCols))
             {
-                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ValidateCellArraySize,
+                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.CellsBoundsError,
                     string.Format("FCE _Cells array does not match the expected size"));
                 retVal = false;
             }
@@ -127,14 +127,14 @@ namespace NanoProject.UI
             Tracer.UnIndentEditEventsTrace();
             if (retVal)
             {
-                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ValidateFCEStateSuccessful,
+                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_Validated,
                     string.Format("FCE State Validated for flowchart '{0}'", _Flowchart.Name));            
             }
             else
             {
                 // The failure message reuses the ValidateFCEStateSuccessful event ID; only the
                 // text distinguishes pass from fail in the trace.
-                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ValidateFCEStateSuccessful,
+                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_Validated,
                     string.Format("Invalid FCE State for flowchart '{0}'", _Flowchart.Name));            
             }
 
@@ -165,7 +165,7 @@ namespace NanoProject.UI
             {
                 if (block.Deleted)
                 {
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FC2CACheckStartingBlockMarkedAsDeleted,
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.CellBlockIsDeleted,
                         string.Format("The block at {0} is marked as deleted.", block.Address.ToString()));
                 }
                 // Indexes by the block's own row and column, so a block outside the grid bounds is
@@ -174,20 +174,20 @@ namespace NanoProject.UI
                 if(_Cells[block.Row, block.Col] == null)
                 {
 
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FC2CACheckStartingCellIsNull,
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.CellHasMissingBlock,
                         string.Format("The corresponding cell for the Flowchart block at {0} is null.",
                         block.Address.ToString()));
                 }
                 else if(_Cells[block.Row, block.Col].Block == null)
                 {
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FC2CACheckStartingBlockIsNull,
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.CellHasNullBlock2,
                         string.Format("The corresponding cell for the Flowchart block at {0} contains " +
                         "a null block reference.",
                         block.Address.ToString()));
                 }
                 else if(_Cells[block.Row, block.Col].Block != block)
                 {
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FC2CACheckBlockMismatch,
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.CellHasWrongBlock,
                         string.Format("The corresponding cell for the Flowchart block at {0} contains " +
                         "a reference to block ID-{1} at {2}.",
                         block.Address.ToString(), _Cells[block.Row, block.Col].Block.DAL_ID, 
@@ -223,7 +223,7 @@ namespace NanoProject.UI
                             {
                                 Tracer.EditEventsTrace.TraceEvent(
                                     TraceEventType.Verbose,
-                                    (int)EditEventID.ValC2FCBlockNotInFlowchartBlocksList,
+                                    (int)EditEventID.CellHasWrongBlock,
 
                                     string.Format("Block referenced in Cell {0} was not found in Flowchart.Blocks!",
                                     block.Address.ToString()));
@@ -232,7 +232,7 @@ namespace NanoProject.UI
                             {
                                 Tracer.EditEventsTrace.TraceEvent(
                                     TraceEventType.Verbose,
-                                    (int)EditEventID.ValC2FCBlockDeletedInFlowchartBlocks,
+                                    (int)EditEventID.BlockIsDeleted,
                                     string.Format("Block referenced in Cell {0} is marked as deleted in Flowchart.Blocks!",
                                     block.Address.ToString()));
                             }
@@ -243,7 +243,7 @@ namespace NanoProject.UI
                                     seg.End.Anchor == Anchors.Center)
                                 {
                                     Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                                        EditEventID.ValC2FCCellcontainsBlockAndConnector,
+                                        EditEventID.CellIsNull,
                                         string.Format("The cell at {0}contains both a block and " +
                                         "a center connector segment.",
                                         block.Address.ToString()));
@@ -324,13 +324,13 @@ namespace NanoProject.UI
                 {
                     if (sourceBlock == null)
                     {
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckSourceBlockWasNull,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NullSourceBlock,
                             string.Format("FCEConnector[{0}]: There is no source block in the first anchor's cell.",
                             pair.Key));
                     }
                     if (destBlock == null)
                     {
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckDestinationBlockWasNull,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NullDestBlock,
                             string.Format("FCEConnector[{0}]: There is no destination block in the last anchor's cell.",
                             pair.Key));
                     }
@@ -350,7 +350,7 @@ namespace NanoProject.UI
                             new Predicate<Connection>(Connections.RightSideAnchor_Source));
                         if (blockConn == null)
                         {
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckSourceBlockConnectionRightSideMissing,
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkRightSource,
                                 string.Format("FCEConnector[{0}]: Source block does not have a RightSide connection.",
                             pair.Key));
                         }
@@ -361,7 +361,7 @@ namespace NanoProject.UI
                             new Predicate<Connection>(Connections.BottomAnchor_Source));
                         if (blockConn == null)
                         {
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckSourceBlockConnectionBottomMissing,
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkBottomSource,
                                 string.Format("FCEConnector[{0}]: Source block does not have a Bottom connection.",
                             pair.Key));
                         }
@@ -371,13 +371,13 @@ namespace NanoProject.UI
                             new Predicate<Connection>(Connections.LeftSideAnchor_Source));
                         if (blockConn == null)
                         {
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckSourceBlockConnectionLeftSideMissing,
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkLeftSource,
                                 string.Format("FCEConnector[{0}]: Source block does not have a LeftSide connection.",
                             pair.Key));
                         }
                         break;
                     default:
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckPointAnchorTypeInvalid,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_InvalidSourceAnchor,
                             string.Format("FCEConnector[{0}]: {1} is not a valid start anchor.",
                             pair.Key, start.Anchor));
                         break;
@@ -386,26 +386,26 @@ namespace NanoProject.UI
                 {
                     if (blockConn.DestBlock == null)
                     {
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckBlockConnectionDestIsNull,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestBlockNull,
                             string.Format("FCEConnector[{0}]: Connection's destination block is null.",
                         pair.Key));
                     }
                     else if (blockConn.DestBlock.Deleted)
                     {
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckBlockConnectionDestIsDeleted,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestBlockDeleted,
                             string.Format("FCEConnector[{0}]: Connection's destination block is marked as deleted.",
                         pair.Key));
                     }
 
                     else if (blockConn.DestBlock.Address != end.Address)
                     {
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckBlockConnectionDestAddressMismatch,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestAddressMismatch,
                             string.Format("FCEConnector[{0}]: Connection's destination address does not match connector's.",
                         pair.Key));
                     }
                     else if (blockConn.DestAnchor != end.Anchor)
                     {
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckBlockConnectionDestAnchorMismatch,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestAnchorMismatch,
                             string.Format("FCEConnector[{0}]: Connection's destination anchor does not match connector's.",
                         pair.Key));
                     }
@@ -421,7 +421,7 @@ namespace NanoProject.UI
                             new Predicate<Connection>(Connections.TopAnchor_Destination));
                         if (blockConn == null)
                         {
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckSourceBlockConnectionMissingTopDest,
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkTopDest,
                                 string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's Top anchor.",
                             pair.Key));
                         }
@@ -431,13 +431,13 @@ namespace NanoProject.UI
                             new Predicate<Connection>(Connections.LeftSideAnchor_Destination));
                         if (blockConn == null)
                         {
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckSourceBlockConnectionMissingLeftSideDest,
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkLeftDest,
                                 string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's LeftSide anchor.",
                             pair.Key));
                         }
                         break;
                     default:
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCConCheckPointAnchorTypeInvalid,
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_InvalidSourceAnchor,
                             string.Format("FCEConnector[{0}]: {1} is not a valid end anchor.",
                             pair.Key, end.Anchor));
                         break;
@@ -464,7 +464,7 @@ namespace NanoProject.UI
             {
                 if (block.Deleted)
                 {
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FC2CACheckStartingBlockMarkedAsDeleted,
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.CellBlockIsDeleted,
                         string.Format("The block at {0} is marked as deleted.", block.Address.ToString()));
                 }
                 foreach (Connection blockConn in block.Connections)
@@ -498,7 +498,7 @@ namespace NanoProject.UI
                     if(blockConn.DestAnchor != Anchors.None && !found)
                     {
                         Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                            EditEventID.ValB2FCConnectionNoFCEConnectorMatch,
+                            EditEventID.MissingFCEConnector,
                             string.Format("No FCE connector was found that matches the {0} " +
                             "connection of the block at {1}!",
                             blockConn.Type.ToString(), block.Address.ToString()));
@@ -511,7 +511,7 @@ namespace NanoProject.UI
                             // destination, though the message text is the same as for a missing
                             // connector.
                             Tracer.TraceEditEvent(TraceEventType.Verbose,
-                                EditEventID.ValB2FCAExtraFCEConnectorFound,
+                                EditEventID.ExtraFCEConnector,
                                 string.Format("No FCE connector was found that matches the {0} " +
                                 "connection of the block at {1}!",
                                 blockConn.Type.ToString(), block.Address.ToString()));
@@ -541,7 +541,7 @@ namespace NanoProject.UI
                     if (cell == null)
                     {
                         Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                            EditEventID.FCConCheckSourceCellWasEmpty,
+                            EditEventID.FCECon2Cell_EmptyStartCell,
                             string.Format("The cell where this segment should start is empty."));
                     }
                     else
@@ -560,7 +560,7 @@ namespace NanoProject.UI
                         if (!found)
                         {
                             Tracer.TraceEditEvent(TraceEventType.Verbose,
-                                EditEventID.FCConCheckSourceCellMissingSegment,
+                                EditEventID.FCECon2Cell_NoSegInStartCell,
                                 string.Format("The cell where this segment should start does not contain a reference to this segment."));
                         }
                     }
@@ -569,7 +569,7 @@ namespace NanoProject.UI
                     if (cell == null)
                     {
                         Tracer.TraceEditEvent(TraceEventType.Verbose,
-                            EditEventID.FCConCheckDestinationCellWasEmpty,
+                            EditEventID.FCECon2Cell_EmptyEndCell,
                             string.Format("The cell where this segment should end is empty."));
                     }
                     else
@@ -586,7 +586,7 @@ namespace NanoProject.UI
                         if (!found)
                         {
                             Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                                EditEventID.FCConCheckDestinationCellMissingSegment,
+                                EditEventID.FCECon2Cell_NoSegInEndCell,
                                 string.Format("The cell where this segment should end does not contain a reference to this segment."));
                         }
                     }
@@ -623,7 +623,7 @@ namespace NanoProject.UI
                             if (connectorSegments == null)
                             {
                                 Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                                    EditEventID.ValCS2FCConnectorNotFound,
+                                    EditEventID.CellSegmentNotInFCEConnectors,
                                     string.Format("The cell where this segment should end does not contain a reference to this segment."));
                             }
                             else
@@ -640,7 +640,7 @@ namespace NanoProject.UI
                                 if (!found)
                                 {
                                     Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                                        EditEventID.ValCS2FCSegmentNotInConnector,
+                                        EditEventID.Seg2FCECon_NoSegInStartCell,
                                         string.Format("The cell where this segment should end does not contain a reference to this segment."));
                                 }
                             }
@@ -676,7 +676,7 @@ namespace NanoProject.UI
                 }
                 else
                 {
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ValidateDuplicateConnectorFound,
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.DuplicateConnector,
                         "Duplicate connector found:  " + addrAndAnchor);
                     noDuplicates = false;
                 }
@@ -716,7 +716,7 @@ namespace NanoProject.UI
                     if (Object.ReferenceEquals(allSegmentPoints[i], allSegmentPoints[j]))
                     {
                         Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                            EditEventID.ValidateFCSAreSegmentPointReferencesShared,
+                            EditEventID.SharedSegPointsInFCEConnectors,
                             "Shared SegmentPoint objects found in FCEConnectors collection.");
                         
                     }
@@ -725,7 +725,7 @@ namespace NanoProject.UI
                     if (Object.ReferenceEquals(allSegmentPoints[i].Address, allSegmentPoints[j].Address))
                     {
                         Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                            EditEventID.ValidateFCSBlockAddressReferencesShared,
+                            EditEventID.SharedBlkAddrsInFCEConnectors,
                             "Shared BlockAddress objects found in FCEConnectors collection.");
                     }
                 }
@@ -759,7 +759,7 @@ namespace NanoProject.UI
                             if (!isShared)
                             {
                                 Tracer.TraceEditEvent(TraceEventType.Verbose, 
-                                    EditEventID.ValidateFCSSegmentObjectNotShared,
+                                    EditEventID.SharedSegPointsInFCEConnectors,
                                     "No matching FCEConnectors segment found for segment in Cell.");
                             }
                         }

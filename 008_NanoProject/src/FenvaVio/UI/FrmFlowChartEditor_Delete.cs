@@ -196,7 +196,7 @@ namespace NanoProject.UI
       _Recorder.EraseAll();  
 
       Tracer.TraceEditEvent(TraceEventType.Verbose,
-        EditEventID.CellRowDelete,
+        EditEventID.RowDeleteEvent,
         string.Format("RowDelete(row={1})in flowchart '{0}'!",_Flowchart.Name,deleteRow));
       Tracer.IndentEditEventsTrace();
 

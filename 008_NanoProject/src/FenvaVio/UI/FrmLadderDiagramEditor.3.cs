@@ -539,7 +539,7 @@ namespace NanoProject.UI
                                         _DrawingCache.BlockFillBrush.Color = _DrawingCache.EasyTracNeverBlockFill;
                                         break;
 
-                                    case EasyTracStates.Blocked:
+                                    case EasyTracStates.Disabled:
                                         _DrawingCache.BlockFillBrush.Color = Color.Red;
                                         break;
 
@@ -567,7 +567,7 @@ namespace NanoProject.UI
                                         _DrawingCache.BlockFillBrush.Color = _DrawingCache.EasyTracSometimesBlockFill;
                                         break;
                                     
-                                    case EasyTracStates.Blocked:
+                                    case EasyTracStates.Disabled:
                                         // Blocked uses the same fill as Never for ordinary blocks,
                                         // unlike Enable blocks. Any state not listed keeps the
                                         // fill left by the previous block.
@@ -744,7 +744,7 @@ namespace NanoProject.UI
                             // A right-side link target redirects the bottom anchor to the link's
                             // own connection. This replaces any real bottom connection.
                             if (destBlock.Type == BlockTypes.None)
-                                bottomAnchor = destBlock.Connections.FindConnection(ConnectionTypes.Link);
+                                bottomAnchor = destBlock.Connections.FindConnection(ConnectionTypes.No);
 
                             rightString = string.Format(Resources.Resources.BlockNumberFormat_Nano,
                                 ColumnNames.Items[rightSideAnchor.DestBlock.Address.Col],
@@ -757,7 +757,7 @@ namespace NanoProject.UI
 
                             if (destBlock.Type == BlockTypes.None)
                             {
-                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.Link);
+                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.No);
                                 // The text shows the final destination followed by the
                                 // intermediate link cell in the <RE@...> part. Row numbers are
                                 // shifted by Limits.FirstRow for display.
@@ -816,7 +816,7 @@ namespace NanoProject.UI
 
                             if (destBlock.Type == BlockTypes.None)
                             {
-                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.Link);
+                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.No);
                                 bottomString = string.Format("{0}{1}<RE@{2}{3}>",
                                     ColumnNames.Items[dest.DestBlock.Address.Col],
                                     dest.DestBlock.Address.Row + Limits.FirstRow,
@@ -871,7 +871,7 @@ namespace NanoProject.UI
             if (!_Cells.ValidateSize(LadderChartContainer.NumberOfRows, LadderChartContainer.NumberOfCols))
             {
                 Tracer.TraceEditEvent(System.Diagnostics.TraceEventType.Verbose,
-                    EditEventID.ValidateCellArraySize,
+                    EditEventID.CellsBoundsError,
                     "FCE _Cells array does not match the expected size");
 
                 pass = false;

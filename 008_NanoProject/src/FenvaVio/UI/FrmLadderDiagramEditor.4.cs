@@ -92,7 +92,7 @@ namespace NanoProject.UI
 
                 // An InRange compare shows OutsideBlockDiList[1] under the contact. Every other
                 // operator reads index 2.
-                if (expr.Operator.Type == CompareOperator.OpTypes.InRange)
+                if (expr.Operator.Type == CompareOperator.OpTypes.InStr)
                 {
                     // Line #3
                     string text = targetCell.Block.OutsideBlockDiList[1];
@@ -105,7 +105,7 @@ namespace NanoProject.UI
                 {
                     // A literal second operand is quoted and shown as a single line. A data item
                     // operand gets its data item line and, under that, its tag name.
-                    if (expr.SecondOperand.DiType == DITypes.Literal_String)
+                    if (expr.SecondOperand.DiType == DITypes.DISTRINGCONSTANT)
                     {
                         // Line #3
                         string text = "'" + targetCell.Block.InsideBlockOperandList[2] + "'";
@@ -179,11 +179,11 @@ namespace NanoProject.UI
             string text = null;
             switch (opType)
             {
-                case MathOperator.OpTypes.Add: text = "+"; break;
-                case MathOperator.OpTypes.Subtract: text = "-"; break;
+                case MathOperator.OpTypes.Plus: text = "+"; break;
+                case MathOperator.OpTypes.Minus: text = "-"; break;
                 case MathOperator.OpTypes.Multiply: text = "*"; break;
                 case MathOperator.OpTypes.Divide: text = "/"; break;
-                case MathOperator.OpTypes.Remainder: text = "%"; break;
+                case MathOperator.OpTypes.Modulus: text = "%"; break;
                 // An unlisted operator is drawn as a blank so that a label is still produced.
                 default: text = " "; break;
             }
@@ -204,7 +204,7 @@ namespace NanoProject.UI
 
             BlockText blkText = null;
 
-            if (expr.FirstOperand.DiType == DITypes.Literal_String)
+            if (expr.FirstOperand.DiType == DITypes.DISTRINGCONSTANT)
             {
                 // Operand slots are 0 and 2, with the result at index 4. A literal operand gets
                 // only a quoted outside label and no tag name.
@@ -219,7 +219,7 @@ namespace NanoProject.UI
                 targetCell.InsideText.Add(blkText);
             }
 
-            if (expr.SecondOperand.DiType == DITypes.Literal_String)
+            if (expr.SecondOperand.DiType == DITypes.DISTRINGCONSTANT)
             {
                 blkText = Layout_FormatMathOp2(g, _DrawingCache.LDE_DataItemFont, "'" + targetCell.Block.InsideBlockOperandList[2] + "'", 1.7F);
                 targetCell.OutsideText.Add(blkText);
@@ -314,7 +314,7 @@ namespace NanoProject.UI
 			SizeF textSize = new SizeF();
 			float dataItemYShift=0;
 			PointF address= new PointF();
-			if(expr.OperandFrom.DiType == DITypes.Literal_String)
+			if(expr.OperandFrom.DiType == DITypes.DISTRINGCONSTANT)
 			{
 				text = "'" + targetCell.Block.InsideBlockOperandList[0] + "'";
 				textSize = g.MeasureString(text, _DrawingCache.LDE_DataItemFont);

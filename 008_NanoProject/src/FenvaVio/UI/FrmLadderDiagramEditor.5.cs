@@ -220,15 +220,15 @@ namespace NanoProject.UI
             // is set to white above but is not restored here.
             if (false == _FlowChartDocument.DefaultPageSettings.Color)
             {
-                App.PrefMgr[PrefType.Color].Prefix = @"Nano.FlowChart";
-                _DrawingCache.GridPen.Color = App.PrefMgr[PrefType.Color].GetColor("GridLinesColor");
-                _DrawingCache.DesignerBrush.Color = App.PrefMgr[PrefType.Color].GetColor("BackColor");
-                _DrawingCache.BlockTextBrush.Color = App.PrefMgr[PrefType.Color].GetColor("BlockTextColor");
-                _DrawingCache.BlockSelectedText = App.PrefMgr[PrefType.Color].GetColor("BlockSelectedTextColor");
-                _DrawingCache.BlockEdgePen.Color = App.PrefMgr[PrefType.Color].GetColor("BlockBorder");
-                _DrawingCache.LinePen.Color = App.PrefMgr[PrefType.Color].GetColor("ConnectingLinesColor");
-                _DrawingCache.LinePenSelected.Color = App.PrefMgr[PrefType.Color].GetColor("ConnectingLinesSelectedColor");
-                _DrawingCache.LineBrush.Color = App.PrefMgr[PrefType.Color].GetColor("ConnectingLinesColor");
+                App.PrefMgr[PrefType.Project].Prefix = @"Nano.FlowChart";
+                _DrawingCache.GridPen.Color = App.PrefMgr[PrefType.Project].GetColor("GridLinesColor");
+                _DrawingCache.DesignerBrush.Color = App.PrefMgr[PrefType.Project].GetColor("BackColor");
+                _DrawingCache.BlockTextBrush.Color = App.PrefMgr[PrefType.Project].GetColor("BlockTextColor");
+                _DrawingCache.BlockSelectedText = App.PrefMgr[PrefType.Project].GetColor("BlockSelectedTextColor");
+                _DrawingCache.BlockEdgePen.Color = App.PrefMgr[PrefType.Project].GetColor("BlockBorder");
+                _DrawingCache.LinePen.Color = App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesColor");
+                _DrawingCache.LinePenSelected.Color = App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesSelectedColor");
+                _DrawingCache.LineBrush.Color = App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesColor");
             }
         }
         #endregion
@@ -271,7 +271,7 @@ namespace NanoProject.UI
 
         private bool CCP_Paste()
         {
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.MiscStart, string.Format("CCP_Paste in flowchart '{0}'!", _Flowchart.Name));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.PasteEvent, string.Format("CCP_Paste in flowchart '{0}'!", _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
 
             StringBuilder sbError = new StringBuilder();
@@ -489,10 +489,10 @@ namespace NanoProject.UI
                                         IPL_ExtendbyOne(false, false, false, false, false);
                                     }
 
-                                    if (connectionCopy.LineType == LineTypes.Rectilinear)  // This is because INPL_ExtendByOne default for lines is Rectilinear and must redo for simple line.
+                                    if (connectionCopy.LineType == LineTypes.Normal)  // This is because INPL_ExtendByOne default for lines is Rectilinear and must redo for simple line.
                                     {
                                         foreach (Segment seg in _FCEConnectors[_FCEConnectors.LastConnectorID])
-                                            seg.Type = LineTypes.Rectilinear;
+                                            seg.Type = LineTypes.Normal;
                                     }
 
                                     _Recorder.RecordConnectorStep(UndoRedo.RecorderStepActions.Create, _FCEConnectors.LastConnectorID, false);

@@ -162,7 +162,7 @@ namespace NanoProject.UI
 							}
 						}
 
-						if (routeAround.OpenRoute == InCellRoutes.None &&
+						if (routeAround.OpenRoute == InCellRoutes.AllBlocked &&
 							!IPL_SegmentExistsInCell(targetCell,
 													Anchors.BottomRight,
 													Anchors.Right,
@@ -240,7 +240,7 @@ namespace NanoProject.UI
 							}
 						}
 
-						if (routeAround.OpenRoute == InCellRoutes.None &&
+						if (routeAround.OpenRoute == InCellRoutes.AllBlocked &&
 							!IPL_SegmentExistsInCell(targetCell,
 													 Anchors.BottomLeft,
 													 Anchors.Left,
@@ -318,7 +318,7 @@ namespace NanoProject.UI
 							}
 						}
 
-						if (routeAround.OpenRoute == InCellRoutes.None &&
+						if (routeAround.OpenRoute == InCellRoutes.AllBlocked &&
 							!IPL_SegmentExistsInCell(targetCell,
 													 Anchors.TopLeft,
 													 Anchors.TopCenter,
@@ -396,7 +396,7 @@ namespace NanoProject.UI
 							}
 						}
 
-						if (routeAround.OpenRoute == InCellRoutes.None &&
+						if (routeAround.OpenRoute == InCellRoutes.AllBlocked &&
 							!IPL_SegmentExistsInCell(targetCell,
 													 Anchors.BottomLeft,
 													 Anchors.BottomCenter,
@@ -442,7 +442,7 @@ namespace NanoProject.UI
 			// the partly filled one.
 			foreach (InCellRouteAround routeAround in routeAroundList)
 			{
-				if (routeAround.OpenRoute == InCellRoutes.None)
+				if (routeAround.OpenRoute == InCellRoutes.AllBlocked)
 				{
 					return new List<InCellRouteAround>();
 				}

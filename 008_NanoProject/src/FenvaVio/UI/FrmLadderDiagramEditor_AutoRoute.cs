@@ -974,7 +974,7 @@ namespace NanoProject.UI {
 	    } else if (_Cells[startFCP.Address].Block is OneDestinationBlock) {
 		// A one-destination block records the target on its indirect main-rung connection from the
 		// bottom anchor, so the link is kept even though no wire could be drawn.
-		_Cells[startFCP.Address].Block.UpdateConnection(ConnectionTypes.MainRung_Indirect,
+		_Cells[startFCP.Address].Block.UpdateConnection(ConnectionTypes.Out,
 								_Cells[endFCP.Address].Block,
 								Anchors.BottomCenter,Anchors.None);
             } else if (_Cells[startFCP.Address].Block is TwoDestinationBlock) {

@@ -844,7 +844,7 @@ namespace NanoProject.UI
             {
                 switch (connectorState)
                 {
-                    case NanoProject.EasyTracStates.None:
+                    case NanoProject.EasyTracStates.Unknown:
                         pen1 = _DrawingCache.LinePen;
                         break;
                     case NanoProject.EasyTracStates.Never:
@@ -1313,7 +1313,7 @@ namespace NanoProject.UI
                 lineBrush = _DrawingCache.LineBrush;
                 switch(easyTracState)
                 {
-                    case EasyTracStates.None:
+                    case EasyTracStates.Unknown:
                         if (targetSegment.Type == LineTypes.DoLoop)
                         {
                             if (drawInColor)

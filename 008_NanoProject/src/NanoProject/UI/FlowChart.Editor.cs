@@ -329,10 +329,10 @@ namespace NanoProject.UI
                         case NanoFlowchartModes.Disabled:
                             Text = string.Format(NanoProject.UI.Resources.Resources.Title_EasyTrac, _Flowchart.Name, NanoProject.UI.Resources.Resources.EasyTrac_Disabled);
                             break;
-                        case NanoFlowchartModes.Unconditional:
+                        case NanoFlowchartModes.Enabled:
                             Text = string.Format(NanoProject.UI.Resources.Resources.Title_EasyTrac, _Flowchart.Name, NanoProject.UI.Resources.Resources.EasyTrac_Enabled);
                             break;
-                        case NanoFlowchartModes.Conditional:
+                        case NanoFlowchartModes.Waiting:
                             Text = string.Format(NanoProject.UI.Resources.Resources.Title_EasyTrac, _Flowchart.Name, NanoProject.UI.Resources.Resources.EasyTrac_Waiting);
                             break;
                     }
@@ -364,13 +364,13 @@ namespace NanoProject.UI
                                 switch (s.Mode)
                                 {
                                     case NanoFlowchartModes.Disabled:
-                                        blocky.EasyTracState.SetFlowchartState(EasyTracStates.ConnectorNotEvaluated);
+                                        blocky.EasyTracState.SetFlowchartState(EasyTracStates.Unknown);
                                         break;
-                                    case NanoFlowchartModes.Unconditional:
-                                        blocky.EasyTracState.SetFlowchartState(EasyTracStates.ConnectorIsTrue);
+                                    case NanoFlowchartModes.Enabled:
+                                        blocky.EasyTracState.SetFlowchartState(EasyTracStates.Enabled);
                                         break;
-                                    case NanoFlowchartModes.Conditional:
-                                        blocky.EasyTracState.SetFlowchartState(EasyTracStates.ConnectorEvaluatedTrueSilent);
+                                    case NanoFlowchartModes.Waiting:
+                                        blocky.EasyTracState.SetFlowchartState(EasyTracStates.Waiting);
                                         break;
                                 }
                             }
@@ -387,7 +387,7 @@ namespace NanoProject.UI
                 // up with _FCEConnectors, since CCP_FindConnectorIndex results are used to index
                 // it below.
                 for (foundIndex = 0; foundIndex < _FCEConnectors.Count; ++foundIndex)
-                    _EasyTracConnectorStates.Add(EasyTracStates.ConnectorNotEvaluated);
+                    _EasyTracConnectorStates.Add(EasyTracStates.Unknown);
 
                 // When the flowchart is disabled every connector stays gray, even if blocks carry
                 // a state.
@@ -395,7 +395,7 @@ namespace NanoProject.UI
                 {
                     foreach (var block in _Flowchart.Blocks)
                     {
-                        if (block.EasyTracState.BlockState != EasyTracStates.ConnectorNotEvaluated)
+                        if (block.EasyTracState.BlockState != EasyTracStates.Unknown)
                         {
                             if (block is OneDestinationBlock)
                             {

@@ -23,28 +23,28 @@ namespace NanoProject.UI
             // Prefix scopes every following GetColor/Font/Item lookup. It is switched to the
             // Blocks, EzTrac and Ruler sub-prefixes further down and must end on "Nano.FlowChart"
             // for the option flags at the bottom.
-            App.PrefMgr[PrefType.Prefs].Prefix = "Nano.FlowChart";
-            App.PrefMgr[PrefType.Prefs].Errors.Clear();
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart";
+            App.PrefMgr[PrefType.Project].Errors.Clear();
 
             // Each cached GDI object is disposed before it is replaced, because this method can
             // run again when preferences change.
             if (_DrawingCache.DesignerBrush != null)
                 _DrawingCache.DesignerBrush.Dispose();
             _DrawingCache.DesignerBrush =
-                new SolidBrush(App.PrefMgr[PrefType.Prefs].GetColor("BackColor"));
+                new SolidBrush(App.PrefMgr[PrefType.Project].GetColor("BackColor"));
             FlowChartContainer.FlowChart.BackColor =
-                App.PrefMgr[PrefType.Prefs].GetColor("BackColor");
+                App.PrefMgr[PrefType.Project].GetColor("BackColor");
 
             if (_DrawingCache.DesignerSelectedBrush != null)
             {
                 _DrawingCache.DesignerSelectedBrush.Dispose();
             }
             // Alpha 50 makes the selection tint translucent over the designer background.
-            Color c = Color.FromArgb(50, App.PrefMgr[PrefType.Prefs].GetColor("BackColorSelected"));
+            Color c = Color.FromArgb(50, App.PrefMgr[PrefType.Project].GetColor("BackColorSelected"));
             _DrawingCache.DesignerSelectedBrush =
                 new SolidBrush(c);
 
-            c = App.PrefMgr[PrefType.Prefs].GetColor("HotSpotInColor");
+            c = App.PrefMgr[PrefType.Project].GetColor("HotSpotInColor");
             if (_DrawingCache.HotSpotInBrush != null)
             {
                 _DrawingCache.HotSpotInBrush.Dispose();
@@ -57,7 +57,7 @@ namespace NanoProject.UI
             }
             _DrawingCache.HotSpotInPen = new Pen(c, 2);
 
-            c = App.PrefMgr[PrefType.Prefs].GetColor("HotSpotOutColor");
+            c = App.PrefMgr[PrefType.Project].GetColor("HotSpotOutColor");
             if (_DrawingCache.HotSpotOutBrush != null)
             {
                 _DrawingCache.HotSpotOutBrush.Dispose();
@@ -77,59 +77,59 @@ namespace NanoProject.UI
                 _DrawingCache.BlockEdgePen.Dispose();
             }
             _DrawingCache.BlockEdgePen =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("BlockBorder"), 3);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("BlockBorder"), 3);
             _DrawingCache.BlockEdgePen.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 
             if (_DrawingCache.GridPen != null)
                 _DrawingCache.GridPen.Dispose();
             _DrawingCache.GridPen =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("GridLinesColor"), 1f);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("GridLinesColor"), 1f);
 
             if (_DrawingCache.SegmentAnchorPen != null)
             {
                 _DrawingCache.SegmentAnchorPen.Dispose();
             }
             // Alpha 127 draws segment anchors at about half opacity.
-            c = Color.FromArgb(127, App.PrefMgr[PrefType.Prefs].GetColor("SegmentAnchorColor"));
+            c = Color.FromArgb(127, App.PrefMgr[PrefType.Project].GetColor("SegmentAnchorColor"));
             _DrawingCache.SegmentAnchorPen =
                 new Pen(c, 1);
 
             if (_DrawingCache.LinePen != null)
                 _DrawingCache.LinePen.Dispose();
             _DrawingCache.LinePen =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("ConnectingLinesColor"), 3);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesColor"), 3);
             _DrawingCache.LinePen.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 
             // Arrows use the connecting-line colour at alpha 150. The previous ArrowPen is not
             // disposed here.
-            c = Color.FromArgb(150, App.PrefMgr[PrefType.Prefs].GetColor("ConnectingLinesColor"));
+            c = Color.FromArgb(150, App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesColor"));
             _DrawingCache.ArrowPen = new Pen(c);
 
             if (_DrawingCache.LineBrush != null)
                 _DrawingCache.LineBrush.Dispose();
             _DrawingCache.LineBrush =
-                new SolidBrush(App.PrefMgr[PrefType.Prefs].GetColor("ConnectingLinesColor"));
+                new SolidBrush(App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesColor"));
 
             if (_DrawingCache.LinePenSelected != null)
                 _DrawingCache.LinePenSelected.Dispose();
             _DrawingCache.LinePenSelected =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("ConnectingLinesSelectedColor"), 3);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesSelectedColor"), 3);
             _DrawingCache.LinePenSelected.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 
             if (_DrawingCache.InProcessLinePen != null)
                 _DrawingCache.InProcessLinePen.Dispose();
             _DrawingCache.InProcessLinePen =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("InProcessLineColor"), 3);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("InProcessLineColor"), 3);
 
             if (_DrawingCache.InProcessMouseLinePen != null)
                 _DrawingCache.InProcessMouseLinePen.Dispose();
             _DrawingCache.InProcessMouseLinePen =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("InProcessMouseLineColor"), 3);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("InProcessMouseLineColor"), 3);
 
             if (_DrawingCache.DoLoopLinePen != null)
                 _DrawingCache.DoLoopLinePen.Dispose();
             _DrawingCache.DoLoopLinePen =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("BlockBorder"), 3);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("BlockBorder"), 3);
             _DrawingCache.DoLoopLinePen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot;
 
             if (_DrawingCache.BlockHandlesBrush != null)
@@ -145,9 +145,9 @@ namespace NanoProject.UI
                 _DrawingCache.BlockTextBrush.Dispose();
             }
             _DrawingCache.BlockTextBrush =
-                new SolidBrush(App.PrefMgr[PrefType.Prefs].GetColor("BlockTextColor"));
+                new SolidBrush(App.PrefMgr[PrefType.Project].GetColor("BlockTextColor"));
             _DrawingCache.BlockText = _DrawingCache.BlockTextBrush.Color;
-            _DrawingCache.BlockSelectedText = App.PrefMgr[PrefType.Prefs].GetColor("BlockSelectedTextColor");
+            _DrawingCache.BlockSelectedText = App.PrefMgr[PrefType.Project].GetColor("BlockSelectedTextColor");
 
             if (_DrawingCache.BlockFillBrush != null)
             {
@@ -157,24 +157,24 @@ namespace NanoProject.UI
                 new SolidBrush(Color.White);
 
             _DrawingCache.BlockTitleDescFont =
-                App.PrefMgr[PrefType.Prefs].Font("BlockTitleFont");
+                App.PrefMgr[PrefType.Project].Font("BlockTitleFont");
             // The italic description font copies the family and point size of the title font.
             _DrawingCache.BlockDescItalicFont =
                 new Font(_DrawingCache.BlockTitleDescFont.FontFamily, _DrawingCache.BlockTitleDescFont.SizeInPoints, FontStyle.Italic);
             _DrawingCache.BlockInsideTextFont =
-                App.PrefMgr[PrefType.Prefs].Font("BlockInsideTextFont");
+                App.PrefMgr[PrefType.Project].Font("BlockInsideTextFont");
             _DrawingCache.BlockOutsideTextFont =
-                App.PrefMgr[PrefType.Prefs].Font("BlockOutsideTextFont");
+                App.PrefMgr[PrefType.Project].Font("BlockOutsideTextFont");
             _DrawingCache.BlockNumberFont =
-                App.PrefMgr[PrefType.Prefs].Font("BlockNumberFont");
+                App.PrefMgr[PrefType.Project].Font("BlockNumberFont");
             _DrawingCache.SelectedBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("BlockSelectedColor");
+                App.PrefMgr[PrefType.Project].GetColor("BlockSelectedColor");
             _DrawingCache.LDE_DataItemFont =
                 new Font("Courier New", 20f, FontStyle.Bold);
             _DrawingCache.LDE_TagNameFont =
                 new Font("Courier New", 20f, FontStyle.Bold);
             _DrawingCache.BlockMessageTextFont =
-                App.PrefMgr[PrefType.Prefs].Font("BlockMessageFont");
+                App.PrefMgr[PrefType.Project].Font("BlockMessageFont");
             FontFamily FF = _DrawingCache.BlockMessageTextFont.FontFamily;
             FontStyle FS = _DrawingCache.BlockMessageTextFont.Style;
 
@@ -208,36 +208,36 @@ namespace NanoProject.UI
             _DrawingCache.MessageThumbnailLargeCharSize =
                 new SizeF(2 * CharSize.Width, 2 * CharSize.Height);
 
-            App.PrefMgr[PrefType.Prefs].Prefix = "Nano.FlowChart.Blocks";
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart.Blocks";
             _DrawingCache.ControlBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Control.FillColor");
+                App.PrefMgr[PrefType.Project].GetColor("Control.FillColor");
             _DrawingCache.CompareBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Compare.FillColor");
+                App.PrefMgr[PrefType.Project].GetColor("Compare.FillColor");
             _DrawingCache.DecisionBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Decision.FillColor");
+                App.PrefMgr[PrefType.Project].GetColor("Decision.FillColor");
             _DrawingCache.MessageBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Display.FillColor");
+                App.PrefMgr[PrefType.Project].GetColor("Display.FillColor");
             _DrawingCache.EnableBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Enable.FillColor");
+                App.PrefMgr[PrefType.Project].GetColor("Enable.FillColor");
             _DrawingCache.MoveBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Move.FillColor");
+                App.PrefMgr[PrefType.Project].GetColor("Move.FillColor");
             _DrawingCache.WaitBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Wait.FillColor");
+                App.PrefMgr[PrefType.Project].GetColor("Wait.FillColor");
             _DrawingCache.MathBlockFill =
-                App.PrefMgr[PrefType.Prefs].GetColor("Math.FillColor");
-            App.PrefMgr[PrefType.Prefs].Prefix = "Nano.FlowChart";
+                App.PrefMgr[PrefType.Project].GetColor("Math.FillColor");
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart";
 
             if (_DrawingCache.DesignerEzTracBrush != null)
             {
                 _DrawingCache.DesignerEzTracBrush.Dispose();
             }
-            c = Color.FromArgb(50, App.PrefMgr[PrefType.Prefs].GetColor("BackColorEzTrac"));
+            c = Color.FromArgb(50, App.PrefMgr[PrefType.Project].GetColor("BackColorEzTrac"));
             _DrawingCache.DesignerEzTracBrush =
                 new SolidBrush(c);
 
-            App.PrefMgr[PrefType.Prefs].Prefix = "Nano.FlowChart.Blocks.EzTrac";
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart.Blocks.EzTrac";
 
-            _DrawingCache.EasyTracAlwaysBlockFill = App.PrefMgr[PrefType.Prefs].GetColor("AlwaysFillColor");
+            _DrawingCache.EasyTracAlwaysBlockFill = App.PrefMgr[PrefType.Project].GetColor("AlwaysFillColor");
             if (_DrawingCache.EasyTracAlwaysPen != null)
             {
                 _DrawingCache.EasyTracAlwaysPen.Dispose();
@@ -246,56 +246,56 @@ namespace NanoProject.UI
             // not kept.
             _DrawingCache.EasyTracAlwaysPen = new Pen(new SolidBrush(_DrawingCache.EasyTracAlwaysBlockFill), 3);
 
-            _DrawingCache.EasyTracSometimesBlockFill = App.PrefMgr[PrefType.Prefs].GetColor("SomeTimesFillColor");
+            _DrawingCache.EasyTracSometimesBlockFill = App.PrefMgr[PrefType.Project].GetColor("SomeTimesFillColor");
             if (_DrawingCache.EasyTracSometimesPen != null)
             {
                 _DrawingCache.EasyTracSometimesPen.Dispose();
             }
             _DrawingCache.EasyTracSometimesPen = new Pen(new SolidBrush(_DrawingCache.EasyTracSometimesBlockFill), 3);
 
-            _DrawingCache.EasyTracNeverBlockFill = App.PrefMgr[PrefType.Prefs].GetColor("NeverFillColor");
+            _DrawingCache.EasyTracNeverBlockFill = App.PrefMgr[PrefType.Project].GetColor("NeverFillColor");
             if (_DrawingCache.EasyTracNeverPen != null)
             {
                 _DrawingCache.EasyTracNeverPen.Dispose();
             }
             _DrawingCache.EasyTracNeverPen = new Pen(new SolidBrush(_DrawingCache.EasyTracNeverBlockFill), 3);
 
-            App.PrefMgr[PrefType.Prefs].Prefix = "Nano.FlowChart.Ruler";
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart.Ruler";
             if (_DrawingCache.RulerFillBrush != null)
             {
                 _DrawingCache.RulerFillBrush.Dispose();
             }
             _DrawingCache.RulerFillBrush =
-                new SolidBrush(App.PrefMgr[PrefType.Prefs].GetColor("BackColor"));
+                new SolidBrush(App.PrefMgr[PrefType.Project].GetColor("BackColor"));
             if (_DrawingCache.RulerTextBrush != null)
             {
                 _DrawingCache.RulerTextBrush.Dispose();
             }
             _DrawingCache.RulerTextBrush =
-                new SolidBrush(App.PrefMgr[PrefType.Prefs].GetColor("FontColor"));
+                new SolidBrush(App.PrefMgr[PrefType.Project].GetColor("FontColor"));
             if (_DrawingCache.RulerEdgePen != null)
             {
                 _DrawingCache.RulerEdgePen.Dispose();
             }
             _DrawingCache.RulerEdgePen =
-                new Pen(App.PrefMgr[PrefType.Prefs].GetColor("BorderColor"), 2);
+                new Pen(App.PrefMgr[PrefType.Project].GetColor("BorderColor"), 2);
             _DrawingCache.RulerFont =
-                App.PrefMgr[PrefType.Prefs].Font("Font");
+                App.PrefMgr[PrefType.Project].Font("Font");
 
-            App.PrefMgr[PrefType.Prefs].Prefix = "Nano.FlowChart";
-            _AutoZoom = (App.PrefMgr[PrefType.Prefs].Item("AutoZoom") == "1");
-            _RowColSelectorVisible = (App.PrefMgr[PrefType.Prefs].Item("RowColSelectors") == "1");
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart";
+            _AutoZoom = (App.PrefMgr[PrefType.Project].Item("AutoZoom") == "1");
+            _RowColSelectorVisible = (App.PrefMgr[PrefType.Project].Item("RowColSelectors") == "1");
             RowSelectorPnl.Visible = _RowColSelectorVisible;
             ColSelectorPnl.Visible = _RowColSelectorVisible;
-            _GridLinesVisible = (App.PrefMgr[PrefType.Prefs].Item("GridLines") == "1");
-            _AnchorsVisible = (App.PrefMgr[PrefType.Prefs].Item("ConnectorAnchors") == "1");
-            _ColorBlocks = (App.PrefMgr[PrefType.Prefs].Item("ColorBlocks") == "1");
-            _AutoRenumber = (App.PrefMgr[PrefType.Prefs].Item("AutoNbr") == "1");
-            _DescriptionMode = App.PrefMgr[PrefType.Prefs].Item("TextMode") == "1";
+            _GridLinesVisible = (App.PrefMgr[PrefType.Project].Item("GridLines") == "1");
+            _AnchorsVisible = (App.PrefMgr[PrefType.Project].Item("ConnectorAnchors") == "1");
+            _ColorBlocks = (App.PrefMgr[PrefType.Project].Item("ColorBlocks") == "1");
+            _AutoRenumber = (App.PrefMgr[PrefType.Project].Item("AutoNbr") == "1");
+            _DescriptionMode = App.PrefMgr[PrefType.Project].Item("TextMode") == "1";
             if (_DescriptionMode)
                 mnuViewComments.Checked = true;
             // An unrecognised CrossOver value leaves _CrossOverOption unchanged.
-            switch ((App.PrefMgr[PrefType.Prefs].Item("CrossOver")))
+            switch ((App.PrefMgr[PrefType.Project].Item("CrossOver")))
             {
                 case "0":
                     _CrossOverOption = CrossOverOptions.None;

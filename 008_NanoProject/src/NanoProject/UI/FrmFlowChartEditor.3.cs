@@ -480,15 +480,15 @@ namespace NanoProject.UI
             {
                 // The prefix has to be set before the colour keys are read, because the lookups
                 // depend on it.
-                App.PrefMgr[PrefType.Properties].Prefix = "Nano.FlowChart";
-                _DrawingCache.GridPen.Color = App.PrefMgr[PrefType.Properties].GetColor("GridLinesColor");
-                _DrawingCache.DesignerBrush.Color = App.PrefMgr[PrefType.Properties].GetColor("BackColor");
-                _DrawingCache.BlockTextBrush.Color = App.PrefMgr[PrefType.Properties].GetColor("BlockTextColor");
-                _DrawingCache.BlockSelectedText = App.PrefMgr[PrefType.Properties].GetColor("BlockSelectedTextColor");
-                _DrawingCache.BlockEdgePen.Color = App.PrefMgr[PrefType.Properties].GetColor("BlockBorder");
-                _DrawingCache.LinePen.Color = App.PrefMgr[PrefType.Properties].GetColor("ConnectingLinesColor");
-                _DrawingCache.LinePenSelected.Color = App.PrefMgr[PrefType.Properties].GetColor("ConnectingLinesSelectedColor");
-                _DrawingCache.LineBrush.Color = App.PrefMgr[PrefType.Properties].GetColor("ConnectingLinesColor");
+                App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart";
+                _DrawingCache.GridPen.Color = App.PrefMgr[PrefType.Project].GetColor("GridLinesColor");
+                _DrawingCache.DesignerBrush.Color = App.PrefMgr[PrefType.Project].GetColor("BackColor");
+                _DrawingCache.BlockTextBrush.Color = App.PrefMgr[PrefType.Project].GetColor("BlockTextColor");
+                _DrawingCache.BlockSelectedText = App.PrefMgr[PrefType.Project].GetColor("BlockSelectedTextColor");
+                _DrawingCache.BlockEdgePen.Color = App.PrefMgr[PrefType.Project].GetColor("BlockBorder");
+                _DrawingCache.LinePen.Color = App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesColor");
+                _DrawingCache.LinePenSelected.Color = App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesSelectedColor");
+                _DrawingCache.LineBrush.Color = App.PrefMgr[PrefType.Project].GetColor("ConnectingLinesColor");
             }
             #endregion
         }
@@ -535,10 +535,10 @@ namespace NanoProject.UI
         #region FCE Functions
         private void FCE_Load(System.Object sender, System.EventArgs e)
         {
-            _Mode = CreationMode.Dynamic;
+            _Mode = CreationMode.Uploaded;
             _RedrawMode = RedrawModes.None;
             // While monitoring, the grid starts in simulation mode.
-            _GridMode = this._IHost.IsMonitoring ? GridModes.Simulating_EasyTracPLUC : GridModes.None;
+            _GridMode = this._IHost.IsMonitoring ? GridModes.Debug : GridModes.Drawing;
             // Called after _GridMode is set and before _CachedMode is assigned. _CachedMode is set
             // to Drawing after this call, whatever the reset did.
             OnDrawingModeReset();

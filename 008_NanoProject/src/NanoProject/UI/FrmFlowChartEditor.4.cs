@@ -471,7 +471,7 @@ namespace NanoProject.UI
 					// that was never saved is removed from the project.
 					case CloseOptions.NoSave:
 						// Restore a created chart back to its clean state.
-						if (_Mode == CreationMode.Save)
+						if (_Mode == CreationMode.Existing)
 							_Flowchart.Reload();
 						else
 							_Project.RemoveFlowChart(_Flowchart);
@@ -480,7 +480,7 @@ namespace NanoProject.UI
 					case CloseOptions.SaveAll:
 						// A chart that has never been saved is named first, in a dialog with no
 						// cancel button, so Save always has a name to work with.
-						if (_Mode == CreationMode.Create)
+						if (_Mode == CreationMode.New)
 						{
 							using (DlgFlowChartRename dlg = new DlgFlowChartRename())
 							{
@@ -502,7 +502,7 @@ namespace NanoProject.UI
 				{
 					case CloseOptions.CloseNoSave:
 						// Restore a created chart back to its clean state.
-						if (_Mode == CreationMode.Save)
+						if (_Mode == CreationMode.Existing)
 							_Flowchart.Reload();
 						else
 							_Project.RemoveFlowChart(_Flowchart);
@@ -530,7 +530,7 @@ namespace NanoProject.UI
 
 							case DialogResult.No:
 								// Restore a created chart back to its clean state.
-								if (_Mode == CreationMode.Save)
+								if (_Mode == CreationMode.Existing)
 									_Flowchart.Reload();
 								else
 									_Project.RemoveFlowChart(_Flowchart);
@@ -824,7 +824,7 @@ namespace NanoProject.UI
 
 		private void mnuFileSave_Click(object sender, EventArgs e)
 		{
-			if (_Mode == CreationMode.Create)
+			if (_Mode == CreationMode.New)
 			{
 				// The draw mode is reset before the dialog opens, so it stays reset even if the
 				// name is not changed.
@@ -845,12 +845,12 @@ namespace NanoProject.UI
 			this.Text = _Flowchart.Name;
 			// After the first save, Save no longer asks for a name, and Save As is no longer
 			// routed back through Save.
-			_Mode = CreationMode.Save;
+			_Mode = CreationMode.Existing;
 		}
 		private void mnuFileSaveAs_Click(object sender, EventArgs e)
 		{
 			// A chart that has never been saved goes through Save, so it gets named.
-			if (_Mode == CreationMode.Create)
+			if (_Mode == CreationMode.New)
 				mnuFileSave_Click(sender, e);
 			else
 				SaveAs();

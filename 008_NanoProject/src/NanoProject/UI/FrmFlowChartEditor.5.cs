@@ -77,7 +77,7 @@ namespace NanoProject.UI
 
             ResetDrawMode();
 
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.Undo, string.Format("Undo of {0} in '{1}'!", _Recorder.UnDoStack.Peek().Description, _Flowchart.Name));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.UnDoEvent, string.Format("Undo of {0} in '{1}'!", _Recorder.UnDoStack.Peek().Description, _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
 
             // The cursor change, ResetCornersAndHopOvers and the state validation run for every
@@ -119,7 +119,7 @@ namespace NanoProject.UI
 
             ResetDrawMode();
 
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.Redo, string.Format("Redo of {0} in '{1}'!", _Recorder.ReDoStack.Peek().Description, _Flowchart.Name));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ReDoEvent, string.Format("Redo of {0} in '{1}'!", _Recorder.ReDoStack.Peek().Description, _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
 
             Cursor.Current = Cursors.WaitCursor;
@@ -183,10 +183,10 @@ namespace NanoProject.UI
             _DescriptionMode = (bool)mnuViewComments.Checked;
 
             // Save prefs
-            App.PrefMgr[PrefType.Local].Prefix = _PreferencesPrefix;
-            App.PrefMgr[PrefType.Local].UpdateDataElement("TextMode", _DescriptionMode ? "1" : "0");
+            App.PrefMgr[PrefType.Project].Prefix = _PreferencesPrefix;
+            App.PrefMgr[PrefType.Project].UpdateDataElement("TextMode", _DescriptionMode ? "1" : "0");
 
-            _DescriptionMode = App.PrefMgr[PrefType.Local].Item("TextMode") == "1";
+            _DescriptionMode = App.PrefMgr[PrefType.Project].Item("TextMode") == "1";
 
             Layout_AllText();
         }
@@ -358,8 +358,8 @@ namespace NanoProject.UI
 
             
             // Add the help message...
-            App.PrefMgr[PrefType.Local].Prefix = "Nano.Project";
-            ZoomRatioIndex = Convert.ToInt32(App.PrefMgr[PrefType.Local].ItemEx("NewFlowchartHelpNote", "1"));
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.Project";
+            ZoomRatioIndex = Convert.ToInt32(App.PrefMgr[PrefType.Project].ItemEx("NewFlowchartHelpNote", "1"));
             if (ZoomRatioIndex == 2 || (ZoomRatioIndex == 1 && _Project.FlowChartCount == 1))
             {
                 BlockAddress NoteColRow = new BlockAddress(0, 1);
@@ -390,10 +390,10 @@ namespace NanoProject.UI
             _Recorder.State = RecorderStates.Stopped;
 
             // Preference load errors are collected and shown once, after the editor is built.
-            if (App.PrefMgr[PrefType.Local].Errors.Count > 0)
+            if (App.PrefMgr[PrefType.Project].Errors.Count > 0)
             {
                 StringBuilder Errs = new StringBuilder();
-                foreach (string err in App.PrefMgr[PrefType.Local].Errors)
+                foreach (string err in App.PrefMgr[PrefType.Project].Errors)
                 {
                     Errs.Append(err);
                     Errs.Append(Environment.NewLine);
@@ -408,7 +408,7 @@ namespace NanoProject.UI
         /// </summary>
         public override void Open(ErrorList errors, bool importing)
         {
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCEOpen, string.Format("Opening Flowchart {0}. ", _Flowchart.Name));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_Open, string.Format("Opening Flowchart {0}. ", _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
 
             ErrorList list_errstrings = new ErrorList();
@@ -508,7 +508,7 @@ namespace NanoProject.UI
                         new Segment(
                             new SegmentPoint(true, false, ConnectorPoints[0].Anchor, new BlockAddress(ConnectorPoints[0].Address.Row, ConnectorPoints[0].Address.Col)),
                             new SegmentPoint(false, true, ConnectorPoints[1].Anchor, new BlockAddress(ConnectorPoints[1].Address.Row, ConnectorPoints[1].Address.Col)),
-                         LineTypes.Loop , Directions.Loop, key));
+                         LineTypes.LoopBack , Directions.Loop, key));
                     
                     _FCEConnectors.AddConnector(_Cells, new FCEConnector(FCEPoints));
                 }
@@ -589,7 +589,7 @@ namespace NanoProject.UI
                         for (i = 0; i < list_errstrings.Count; i++)
                         {
                             Writer.WriteLine(list_errstrings[i]);
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FcEditor, list_errstrings[i]);
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_OpenDetails, list_errstrings[i]);
                         }
                     }
                     finally
@@ -618,10 +618,10 @@ namespace NanoProject.UI
             _Recorder = new Recorder(this);
             _Recorder.State = RecorderStates.Stopped;
 
-            if (App.PrefMgr[PrefType.Local].Errors.Count > 0)
+            if (App.PrefMgr[PrefType.Project].Errors.Count > 0)
             {
                 StringBuilder Errs = new StringBuilder();
-                foreach (string err in App.PrefMgr[PrefType.Local].Errors)
+                foreach (string err in App.PrefMgr[PrefType.Project].Errors)
                 {
                     Errs.Append(err);
                     Errs.Append(Environment.NewLine);
@@ -655,7 +655,7 @@ namespace NanoProject.UI
             }
 
             Tracer.UnIndentEditEventsTrace();
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCEOpened, string.Format("Flowchart Opened"));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_Opened, string.Format("Flowchart Opened"));
 
         }
 
@@ -771,7 +771,7 @@ namespace NanoProject.UI
             _Flowchart.LastEditDate = DateTime.Now;
             _Flowchart.NumberOfCols = FlowChartContainer.NumberOfCols;
             _Flowchart.Save(true);
-            _Mode = CreationMode.Edit;
+            _Mode = CreationMode.Existing;
         }
 
         protected override void WndProc(ref System.Windows.Forms.Message m)
@@ -866,7 +866,7 @@ namespace NanoProject.UI
             }
 
             // The final layout uses the note's alignment, anchored to the top.
-            TextAlignments alignment = (note.NoteAlignment == NoteAlignments.Right) ? (TextAlignments.Right | TextAlignments.Top) : (TextAlignments.Left | TextAlignments.Top);
+            TextAlignments alignment = (note.NoteAlignment == NoteAlignments.Center) ? (TextAlignments.TopRight | TextAlignments.TopCenter) : (TextAlignments.Left | TextAlignments.TopCenter);
             layout = Layout_InsideBlockTextEx(g, note.Text, note.Font, ref rect, alignment);
 
             g.Dispose();

@@ -411,7 +411,7 @@ namespace NanoProject.UI
 
         private bool CCP_Paste()
         {
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.Paste, String.Format("CCP_Paste in flowchart '{0}'!", _Flowchart.Name));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.PasteEvent, String.Format("CCP_Paste in flowchart '{0}'!", _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
 
             StringBuilder text = new StringBuilder();
@@ -673,13 +673,13 @@ namespace NanoProject.UI
                                         _Direction = Direction;
                                         IPL_ExtendbyOne(false, false, false, false, false);
                                     }
-                                    if (connectionPasteItem.LineType == LineTypes.Dashed)
+                                    if (connectionPasteItem.LineType == LineTypes.DoLoop)
                                     {
                                         // Dashed style is set on the connector that was just
                                         // built, which is found as LastConnectorID.
                                         foreach (LogicEditor.Segment segment in _FCEConnectors[_FCEConnectors.LastConnectorID])
                                         {
-                                            segment.Type = LineTypes.Dashed;
+                                            segment.Type = LineTypes.DoLoop;
                                         }
                                     }
                                     _Recorder.RecordConnectorStep(RecorderStepActions.Create, _FCEConnectors.LastConnectorID, false);

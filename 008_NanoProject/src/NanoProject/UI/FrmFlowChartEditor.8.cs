@@ -515,7 +515,7 @@ namespace NanoProject.UI
             {
                 _IPLError = false;
                 newSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, _InProcessSegmentStart.Address),
-                    new SegmentPoint(false, true, Anchors.BlockTop, _InProcessSegmentStart.Address), LineTypes.Loop, Directions.Loop, -1);
+                    new SegmentPoint(false, true, Anchors.BlockTop, _InProcessSegmentStart.Address), LineTypes.LoopBack, Directions.Loop, -1);
             }
             else
             {
@@ -658,13 +658,13 @@ namespace NanoProject.UI
                     // A self-connection from a TwoDestinationBlock's RightSource back to its own
                     // Target, drawn as ordinary segments, is replaced by a single Loop segment.
                     // Already-looped lines skip the check so that the Loop type is not rebuilt.
-                    if (connectStart.Type != LineTypes.Loop)
+                    if (connectStart.Type != LineTypes.LoopBack)
                         if (connectStart.Start.Address == connectEnd.End.Address
                             && connectStart.Start.Anchor == Anchors.BlockRightSide && connectEnd.End.Anchor == Anchors.BlockTop
                             && _Cells[connectStart.Start.Address].Block is TwoDestinationBlock)
                         {
                             Segment loopSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, connectStart.Start.Address),
-                                new SegmentPoint(false, true, Anchors.BlockTop, connectStart.Start.Address), LineTypes.Loop, Directions.Loop, -1);
+                                new SegmentPoint(false, true, Anchors.BlockTop, connectStart.Start.Address), LineTypes.LoopBack, Directions.Loop, -1);
                             _InProcessLine.Clear();
                             _InProcessLine.Add(loopSegment);
 
@@ -688,7 +688,7 @@ namespace NanoProject.UI
                         // A recording only starts here when none is running, and operationFlag
                         // remembers whether this method owns it. A caller that already started a
                         // larger operation keeps it open, and this step joins it.
-                        if (_Recorder.State == RecorderStates.Off)
+                        if (_Recorder.State == RecorderStates.Stopped)
                         {
                             _Recorder.Start(RecorderOperationTypes.Create, String.Format(Resources.Resources.Connector, _FCEConnectors.LastConnectorID));
                             operationFlag = true;
@@ -709,7 +709,7 @@ namespace NanoProject.UI
                                 Connection tempConnection = _Cells[_InProcessLine[0].Start.Address].Block.Connections.Find(Connections.OutConnection);
                                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, _Cells[_InProcessLine[0].Start.Address].Block, tempConnection);
                             }
-                            _Cells[_InProcessLine[0].Start.Address].Block.UpdateConnection(ConnectionTypes.SingleOutput,
+                            _Cells[_InProcessLine[0].Start.Address].Block.UpdateConnection(ConnectionTypes.Out,
                                _Cells[_InProcessLine[_InProcessLine.Count - 1].End.Address].Block, Anchors.BottomCenter, _InProcessLine[_InProcessLine.Count - 1].End.Anchor);
                         }
                         else if (_Cells[_InProcessLine[0].Start.Address].Block is TwoDestinationBlock)

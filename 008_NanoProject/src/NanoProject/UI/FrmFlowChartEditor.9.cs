@@ -128,7 +128,7 @@ namespace NanoProject.UI
 			// restores geometry.
 			if (srcBlock is OneDestinationBlock)
 			{
-				srcBlock.UpdateConnection(ConnectionTypes.Unconditional, destBlock, Anchors.BottomCenter, lastSegment.End.Anchor);
+				srcBlock.UpdateConnection(ConnectionTypes.Out, destBlock, Anchors.BottomCenter, lastSegment.End.Anchor);
 			}
 			else if (srcBlock is TwoDestinationBlock)
 			{

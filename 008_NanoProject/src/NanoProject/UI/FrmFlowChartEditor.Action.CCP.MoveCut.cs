@@ -39,7 +39,7 @@ namespace NanoProject.UI
 
 			try
 			{
-				Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.Cut_Move,
+				Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.MoveEvent,
 					string.Format("CCP_Move in flowchart '{0}'!", _Flowchart.Name));
 				Tracer.IndentEditEventsTrace();
 				StringBuilder errors = new StringBuilder();
@@ -316,7 +316,7 @@ namespace NanoProject.UI
 								// source item is expected to exist in the buffer.
 								BlockBase sourceBlock = _Cells[sourceBlockPasteItem.BlockPasteAddress].Block;
 								Connection connection = null;
-								if (connectionPasteItem.ConnectionType == ConnectionTypes.Outbound)
+								if (connectionPasteItem.ConnectionType == ConnectionTypes.Out)
 									connection = sourceBlock.Connections.Find(Connections.OutConnection);
 								else if (connectionPasteItem.ConnectionType == ConnectionTypes.Yes)
 									connection = sourceBlock.Connections.Find(Connections.YesConnection);
@@ -357,10 +357,10 @@ namespace NanoProject.UI
 										}
 										if (!_IPLError)
 										{
-											if (connectionPasteItem.LineType == LineTypes.Dashed)
+											if (connectionPasteItem.LineType == LineTypes.DoLoop)
 											{
 												foreach (Segment segment in _FCEConnectors[_FCEConnectors.LastConnectorID])
-													segment.Type = LineTypes.Dashed;
+													segment.Type = LineTypes.DoLoop;
 											}
 											_Recorder.RecordConnectorStep(RecorderStepActions.Create, _FCEConnectors.LastConnectorID, false);
 										}
@@ -569,12 +569,12 @@ namespace NanoProject.UI
 							}
 
 							// Get the paste item's line type - Use dotted for a two-destination block connecting back to itself.
-							LineTypes lineType = LineTypes.Solid;
+							LineTypes lineType = LineTypes.Normal;
 							TwoDestinationBlock twoDestinationBlock = block as TwoDestinationBlock;
 							// A two-destination block whose connection loops back to itself from
 							// the bottom middle is stored as dotted.
 							if (twoDestinationBlock != null && connection.DestBlock.Address == blockAddress && connection.SourceAnchor == Anchors.BlockRightSide)
-								lineType = LineTypes.Dotted;
+								lineType = LineTypes.DoLoop;
 
 							ConnectionPasteItem connectionPasteItem = new PasteBuffer.ConnectionPasteItem(
 								sourceAddress, connection.DestBlock.Address,

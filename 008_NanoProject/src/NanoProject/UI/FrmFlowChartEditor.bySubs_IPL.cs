@@ -203,7 +203,7 @@ namespace NanoProject.UI
                    // segment inside the same cell, from RightEdge to EastLeft2 heading Right. This
                    // is done only when the line is not a branch continuing a prepended path.
                    BlockAddress twodaddress= recordRoute.Segments[0].Start.Address;
-                   recordRoute.Segments.Insert(0, new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, twodaddress), new SegmentPoint(false, false, Anchors.Right, twodaddress), LineTypes.Solid, Directions.Right, -1));
+                   recordRoute.Segments.Insert(0, new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, twodaddress), new SegmentPoint(false, false, Anchors.Right, twodaddress), LineTypes.Normal, Directions.Right, -1));
                  }
 
          List<Directions> assemblyList = new List<Directions>();

@@ -468,7 +468,7 @@ namespace NanoProject.UI
                 // Deleted blocks are only traced here. Their connections are still checked below.
                 if ( Block.Deleted == true )
                 {
-                    Tracer.TraceEditEvent( TraceEventType.Verbose, EditEventID.Trace, string.Format( "The block at {0} is marked as deleted.", Block.Address.ToString() ) );
+                    Tracer.TraceEditEvent( TraceEventType.Verbose, EditEventID.BlockIsDeleted, string.Format( "The block at {0} is marked as deleted.", Block.Address.ToString() ) );
                 }
                 foreach ( Connection Connection in Block.Connections )
                 {

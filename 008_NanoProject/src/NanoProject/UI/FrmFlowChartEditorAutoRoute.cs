@@ -875,7 +875,7 @@ namespace NanoProject.UI
 				startFCP = new FlowChartPoint(_InProcessPrependStart.Address, _InProcessPrependStart.Anchor);
 			} else if (_Cells[startFCP.Address].Block is OneDestinationBlock) {
 				// force an update by feeding in the same parameters again
-				_Cells[startFCP.Address].Block.UpdateConnection(ConnectionTypes.Connection, _Cells[endFCP.Address].Block, (Anchors)6, (Anchors)1);
+				_Cells[startFCP.Address].Block.UpdateConnection(ConnectionTypes.Out, _Cells[endFCP.Address].Block, (Anchors)6, (Anchors)1);
 			} else if (_Cells[startFCP.Address].Block is TwoDestinationBlock) {
 				Connection updateConnectionRef = null;
 				switch (startFCP.Anchor) {

@@ -25,7 +25,7 @@ namespace NanoProject.UI
 
             try
             {
-                Tracer.TraceEditEvent(System.Diagnostics.TraceEventType.Verbose, EditEventID.EditEvent, string.Format("CCP_Move in flowchart '{0}'!", _Flowchart.Name));
+                Tracer.TraceEditEvent(System.Diagnostics.TraceEventType.Verbose, EditEventID.MoveEvent, string.Format("CCP_Move in flowchart '{0}'!", _Flowchart.Name));
                 Tracer.IndentEditEventsTrace();
 
                 StringBuilder errorBuffer = new StringBuilder();
@@ -303,7 +303,7 @@ namespace NanoProject.UI
                                 // a selected block or its connector start.
                                 BlockBase orgBlock = _Cells[orgItem.BlockPasteAddress].Block;
                                 Connection conn = null;
-                                if (connItem.ConnectionType == ConnectionTypes.Outbound)
+                                if (connItem.ConnectionType == ConnectionTypes.Out)
                                     conn = orgBlock.Connections.Find(Connections.OutConnection);
                                 else if (connItem.ConnectionType == ConnectionTypes.Yes)
                                     conn = orgBlock.Connections.Find(Connections.YesConnection);
@@ -352,9 +352,9 @@ namespace NanoProject.UI
 
                                         if (_IPLError == false)
                                         {
-                                            if (connItem.LineType == LineTypes.Dashed)
+                                            if (connItem.LineType == LineTypes.DoLoop)
                                                 foreach (LogicEditor.Segment seg in _FCEConnectors[_FCEConnectors.LastConnectorID])
-                                                    seg.Type = LineTypes.Dashed;
+                                                    seg.Type = LineTypes.DoLoop;
 
                                             _Recorder.RecordConnectorStep(UndoRedo.RecorderStepActions.Create, _FCEConnectors.LastConnectorID, false);
 
@@ -545,13 +545,13 @@ namespace NanoProject.UI
 
                             }
 
-                            LineTypes lineType = LineTypes.Solid;
+                            LineTypes lineType = LineTypes.Normal;
                             TwoDestinationBlock twoDestBlock = orgBlock as TwoDestinationBlock;
                             // A two-destination block that loops back to itself through
                             // PassThruBottom is tagged InCell, so it can be told apart from a
                             // drawn line.
                             if (twoDestBlock != null && conn.DestBlock.Address == orgAddress && conn.SourceAnchor == Anchors.BlockRightSide)
-                                lineType = LineTypes.InCell;
+                                lineType = LineTypes.Normal;
 
                             PasteBuffer.ConnectionPasteItem connItem
                                 = new PasteBuffer.ConnectionPasteItem(beginSelected, conn.DestBlock.Address, conn.Type, lineType,

@@ -41,7 +41,7 @@ namespace NanoProject.UI
         /// </summary>
         private void LDE_RowDelete(int deleteRow)
         {
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_RowDelete, string.Format("RowDelete(row={1})in flowchart '{0}'!", _Flowchart.Name, _Mouse.Row));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.RowDeleteEvent, string.Format("RowDelete(row={1})in flowchart '{0}'!", _Flowchart.Name, _Mouse.Row));
             Tracer.IndentEditEventsTrace();
 
             // A row below the last rung holds no rung content, so nothing is shifted and no rung
@@ -125,7 +125,7 @@ namespace NanoProject.UI
 		/// </summary>
 		private void LDE_RowInsert(int insertRow)
 		{
-			Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_RowInsertAfter, string.Format("RowInsertAfter(row={1})in flowchart '{0}'!", _Flowchart.Name, insertRow));
+			Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.RowInsertEvent, string.Format("RowInsertAfter(row={1})in flowchart '{0}'!", _Flowchart.Name, insertRow));
 			Tracer.IndentEditEventsTrace();
 
             // get relevant rung if not inserting at the first row of a rung.  If inserting at the first row of a rung,
@@ -520,7 +520,7 @@ namespace NanoProject.UI
 		/// </summary>
 		private void Selection_Delete(EditOpTypes opType, Boolean recordDeletion, Boolean validateAfterDelete)
 		{
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_SelectionDelete, string.Format("Selection_Delete in flowchart '{0}'!", _Flowchart.Name));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.DeleteEvent, string.Format("Selection_Delete in flowchart '{0}'!", _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
 			// whenever selection includes a permanent block (only Jump blocks exist currently)...
 			if (opType != EditOpTypes.Move && !Selection_RemovePermanentBlocks(Resources.Resources.Error_Delete_SelectionHasPermanentBlock))
@@ -533,7 +533,7 @@ namespace NanoProject.UI
                 if (_FCEConnectors.ContainsKey(connId))
                 {
                     FCEConnector connector = _FCEConnectors[connId];
-                    if (connector[0].Type == LineTypes.DO)
+                    if (connector[0].Type == LineTypes.DoLoop)
                     {
                         // A DO loop connector can be deleted only together with both the block it
                         // starts at and the block it ends at. Otherwise the whole delete is
@@ -567,7 +567,7 @@ namespace NanoProject.UI
 
 			// record undo state
 			bool simpleDelete = false;
-			if (recordDeletion && _Recorder.State == UndoRedo.RecorderState.Void)
+			if (recordDeletion && _Recorder.State == UndoRedo.RecorderStates.Stopped)
 			{
 				// The undo label depends on what is selected: one or many of a single kind, or a
 				// generic label for a mix or an empty selection.
@@ -665,7 +665,7 @@ namespace NanoProject.UI
 					BlockBase blk = _Cells[_FCEConnectors[connID].StartCellAddress].Block;
 					if (blk is OneDestinationBlock)
 					{
-						blk.UpdateConnection(ConnectionTypes.Standard, null, Anchors.BottomCenter, Anchors.BlockLeftSide);
+						blk.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.BlockLeftSide);
 					}
 					else if (blk is TwoDestinationBlock)
 					{
@@ -704,7 +704,7 @@ namespace NanoProject.UI
 					{
 						Connection conn1 = blk.Connections.Find(Connections.OutConnection);
 
-						blk.UpdateConnection(ConnectionTypes.Standard, conn1.DestBlock, Anchors.BottomCenter, Anchors.BlockLeftSide);
+						blk.UpdateConnection(ConnectionTypes.Out, conn1.DestBlock, Anchors.BottomCenter, Anchors.BlockLeftSide);
 					}
 					else if (blk is TwoDestinationBlock)
 					{
@@ -773,7 +773,7 @@ namespace NanoProject.UI
                             // connectors.
                             if (outConn.DestBlock != null && outConn.DestBlock.Deleted)
                             {
-                                refBlock.UpdateConnection(ConnectionTypes.Standard, null, Anchors.BottomCenter, Anchors.BlockLeftSide);
+                                refBlock.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.BlockLeftSide);
                             }
                         }
                         else if (refBlock is TwoDestinationBlock)

@@ -355,7 +355,7 @@ namespace NanoProject.UI
             // Reached for every accepted step and for any anchor or direction with no case above;
             // in that case nextAnchorLocation keeps its default values. Both points are copied so
             // later flag changes on the line do not alter the caller's start point.
-            return new Segment(new SegmentPoint(segmentStartPoint), new SegmentPoint(nextAnchorLocation), LineTypes.Regular, direction, -1);
+            return new Segment(new SegmentPoint(segmentStartPoint), new SegmentPoint(nextAnchorLocation), LineTypes.Normal, direction, -1);
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace NanoProject.UI
             if (_Direction == Directions.Loop)
             {
                 tmpSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, _InProcessSegmentStart.Address),
-                    new SegmentPoint(false, true, Anchors.BlockTop, _InProcessSegmentStart.Address), LineTypes.Loop, Directions.Loop, -1);
+                    new SegmentPoint(false, true, Anchors.BlockTop, _InProcessSegmentStart.Address), LineTypes.LoopBack, Directions.Loop, -1);
                 _IPLError = false;
             }
             else
@@ -561,14 +561,14 @@ namespace NanoProject.UI
                     // A hand-drawn path from a two-destination block's right terminal back to its
                     // own top is replaced by one loop segment, so it is stored the same way as a
                     // loop made in IPL_ExtendbyOne.
-                    if (firstSegment.Type != LineTypes.Loop&&
+                    if (firstSegment.Type != LineTypes.LoopBack&&
                          firstSegment.Start.Address == lastSegment.End.Address &&
                          firstSegment.Start.Anchor == Anchors.BlockRightSide &&
                          lastSegment.End.Anchor == Anchors.BlockTop &&
                          _Cells[firstSegment.Start.Address].Block as TwoDestinationBlock != null)
                     {
                         Segment loopSegment = new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, firstSegment.Start.Address),
-                            new SegmentPoint(false, true, Anchors.BlockTop, firstSegment.Start.Address), LineTypes.Loop, Directions.Loop, -1);
+                            new SegmentPoint(false, true, Anchors.BlockTop, firstSegment.Start.Address), LineTypes.LoopBack, Directions.Loop, -1);
                         _InProcessLine.Clear();
                         _InProcessLine.Add(loopSegment);
                     }

@@ -143,7 +143,7 @@ namespace NanoProject.UI
 					RouteChosen.Segments.Insert(0, new Segment(
 						new SegmentPoint(true, false, Anchors.BlockRightSide, blockAddress),
 						new SegmentPoint(false, false, Anchors.Right, blockAddress),
-						LineTypes.Wire, Directions.Right, -1));
+						LineTypes.Normal, Directions.Right, -1));
 					}}
 			List<Directions> listDirection = new List<Directions>();
 

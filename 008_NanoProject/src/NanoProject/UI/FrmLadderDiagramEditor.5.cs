@@ -78,7 +78,7 @@ namespace NanoProject.UI
 			// A one-destination block is always rewired from its LHS, whatever anchor the source
 			// segment started on.
 			if (sourceBlock is OneDestinationBlock)
-				sourceBlock.UpdateConnection(ConnectionTypes.Destination, destinationBlock,
+				sourceBlock.UpdateConnection(ConnectionTypes.Out, destinationBlock,
 				                             Anchors.BottomCenter, destinationSegment.End.Anchor);
 			else if (sourceBlock is TwoDestinationBlock)
 			{
@@ -196,7 +196,7 @@ namespace NanoProject.UI
         private void LDE_Load(object sender, EventArgs e)
         {
             //Class/object global variable initialization
-            _Mode = CreationMode.Assisted;
+            _Mode = CreationMode.Uploaded;
             _RedrawMode = RedrawModes.None;
             // The editor opens in Debug mode when the host is already monitoring; otherwise it
             // opens in Drawing mode.
@@ -508,7 +508,7 @@ namespace NanoProject.UI
                         //Kill edit move of blocks selected
                         switch (_Mouse.DragMode)
                         {
-                            case ObjectDragModes.BlockMove: break;
+                            case ObjectDragModes.SelectionMove: break;
                             case ObjectDragModes.NoteResize:
                                 // Drawing the same reversible frame a second time erases the one
                                 // already on screen; the rectangle is then emptied so it is not

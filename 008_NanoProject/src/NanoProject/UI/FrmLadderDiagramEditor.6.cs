@@ -20,7 +20,7 @@ namespace NanoProject.UI {
         #region File Operations:  Open/Save
 
         public override void Open(ErrorList errors, bool importing) {
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IDPL_OpenEvent, String.Format("Opening Flowchart {0}. ", _Flowchart.Name));
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_Open, String.Format("Opening Flowchart {0}. ", _Flowchart.Name));
             Tracer.IndentEditEventsTrace();
             ErrorList openErrors = new ErrorList();
 
@@ -103,7 +103,7 @@ namespace NanoProject.UI {
                     // When flowchart connector start == end, and no Y changes.
                     Segments.Add(new Segment(
                         new SegmentPoint(true, false, ConnectorPoints[0].Anchor, new BlockAddress(ConnectorPoints[0].Address.Row, ConnectorPoints[0].Address.Col)),
-                        new SegmentPoint(false, true, ConnectorPoints[1].Anchor, new BlockAddress(ConnectorPoints[1].Address.Row, ConnectorPoints[1].Address.Col)), LineTypes.Loop, Directions.Loop, Key));
+                        new SegmentPoint(false, true, ConnectorPoints[1].Anchor, new BlockAddress(ConnectorPoints[1].Address.Row, ConnectorPoints[1].Address.Col)), LineTypes.LoopBack, Directions.Loop, Key));
                     _FCEConnectors.AddConnector(_Cells, new FCEConnector(Segments));
                 } else {
                     // Other connectors are replayed through the interactive drawing path. Each
@@ -157,7 +157,7 @@ namespace NanoProject.UI {
                         sw.WriteLine();
                         for (int i = 0; i < openErrors.Count; i++) {
                             sw.WriteLine(openErrors[i]);
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IDPL_OpenError, openErrors[i]);
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_OpenError, openErrors[i]);
                         }
                     }
                     MessageBox.Show(RichText.Format(String.Format(Resources.Resources.Error_FCEOpenRecoverableErrors, App.PreferencesPath)));
@@ -182,9 +182,9 @@ namespace NanoProject.UI {
             _Recorder = new Recorder(this);
             _Recorder.State = RecorderStates.Stopped;
 
-            if (App.PrefMgr[PrefType.Error].Errors.Count > 0) {
+            if (App.PrefMgr[PrefType.Project].Errors.Count > 0) {
                 var ErrMsg = new StringBuilder();
-                foreach (string s in App.PrefMgr[PrefType.Error].Errors) { ErrMsg.Append(s); ErrMsg.Append(Environment.NewLine); }
+                foreach (string s in App.PrefMgr[PrefType.Project].Errors) { ErrMsg.Append(s); ErrMsg.Append(Environment.NewLine); }
                 MessageBox.Show(Resources.Resources.Preferences_XML_Error_Open + Environment.NewLine + Environment.NewLine + ErrMsg.ToString(), Resources.Resources.MsgBox_ActionIncomplete, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
@@ -211,7 +211,7 @@ namespace NanoProject.UI {
                 ValidateEditorState(_Errors);
 
             Tracer.UnIndentEditEventsTrace();
-            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IDPL_LoadModel, "Flowchart Opened");
+            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCE_OpenDetails, "Flowchart Opened");
         }
 
         #region AutoRoute generator
@@ -267,7 +267,7 @@ namespace NanoProject.UI {
                         case BlockTypes.Message:
                         case BlockTypes.Move:
                         case BlockTypes.Math:
-                            conn = block.FindConnection(ConnectionTypes.In);
+                            conn = block.FindConnection(ConnectionTypes.Out);
                             if ((!conn.Routed)) {
                                 if ((conn.DestBlock.Col == App.Product.MaxColIndex))
                                 IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.Center), false, false, false, false);
@@ -339,7 +339,7 @@ namespace NanoProject.UI {
             // The current column count is saved so the chart reopens at its grown width.
             _Flowchart.NumberOfCols = LadderChartContainer.NumberOfCols;
             _Flowchart.Save(true);
-            _Mode = CreationMode.None;
+            _Mode = CreationMode.Existing;
         }
         #endregion File Operations:  Open/Save
         #endregion File Operations
@@ -415,7 +415,7 @@ namespace NanoProject.UI {
                 // its size.
                 note.LayoutRect = new RectangleF(OffsetPoint.X, OffsetPoint.Y, rect.Width, Math.Max(sf.Height, note.LayoutRect.Height));
             }
-            var Align = (note.NoteAlignment == NoteAlignments.Right) ? TextAlignments.Right : TextAlignments.Left;
+            var Align = (note.NoteAlignment == NoteAlignments.Center) ? TextAlignments.TopRight : TextAlignments.Left;
             // The final layout is redone with the note's own alignment, which overwrites the
             // left-aligned result above.
             Result = Layout_InsideBlockTextEx(g, note.Text, note.Font, ref rect, Align );
@@ -502,7 +502,7 @@ namespace NanoProject.UI {
             foreach (FCEConnector C in _FCEConnectors.Values) {
                 // This clears flags on every connector except those starting with a horizontal
                 // segment.
-                if (C != null && C[0].Type != LineTypes.Horizontal) {
+                if (C != null && C[0].Type != LineTypes.Normal) {
                     foreach (Segment S in C) {
                         S.Start.Corner = false;
                         S.Start.CrossOver = false;
@@ -516,7 +516,7 @@ namespace NanoProject.UI {
                 FCEConnector C = pair.Value;
                 // Corners are recomputed only for connectors whose first segment is vertical. Both
                 // ends of each direction change are marked.
-                if (C != null && C.Count != 0 && C[0].Type == LineTypes.Vertical) {
+                if (C != null && C.Count != 0 && C[0].Type == LineTypes.Normal) {
                     Segment Prev = C[0];
                     for (int j = 1; j < C.Count; j++) {
                         if (C[j].Direction != Prev.Direction) {
@@ -562,7 +562,7 @@ namespace NanoProject.UI {
                             do {
                                 Found = false;
                                 foreach (Segment Seg in CellSegs) {
-                                    if (Seg.Type == LineTypes.Horizontal || Seg.Type == LineTypes.Loop) {
+                                    if (Seg.Type == LineTypes.Normal || Seg.Type == LineTypes.LoopBack) {
                                         CellSegs.Remove(Seg);
                                         Found = true;
                                         break;

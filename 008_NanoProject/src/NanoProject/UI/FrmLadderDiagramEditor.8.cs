@@ -26,7 +26,7 @@ namespace NanoProject.UI
 		{
 			const float SMALL_SCREEN_ELEMENT_TEXT_FONT_SIZE = 14;
 
-			NanoPref pref = App.PrefMgr[PrefType.Flowchart];
+			Preferences pref = App.PrefMgr[PrefType.Project];
 
 
 			// The prefix is changed several times in this method. Every key read depends on the

@@ -118,7 +118,7 @@ namespace NanoProject.UI
                 }
 
                 // update title...
-                if (_IHost.NanoLC.Status.Mode == NanoModes.Undetermined)
+                if (_IHost.NanoLC.Status.Mode == NanoModes.Stopped)
                 {
                     this.Text = String.Format(Resources.Resources.Title_EasyTrac, _Flowchart.Name,
                                               NanoBaseComm.UI.Resources.Resources.NanoStatus_Stopped);
@@ -135,7 +135,7 @@ namespace NanoProject.UI
                             this.Text = String.Format(Resources.Resources.Title_EasyTrac, _Flowchart.Name,
                                                       Resources.Resources.EasyTrac_Enabled);
                             break;
-                        case NanoFlowchartModes.Breakpoint:
+                        case NanoFlowchartModes.Waiting:
                             this.Text = String.Format(Resources.Resources.Title_EasyTrac, _Flowchart.Name,
                                                       Resources.Resources.EasyTrac_Waiting);
                             break;
@@ -148,7 +148,7 @@ namespace NanoProject.UI
                 // reset block easytrac status
                 foreach (BlockBase block in _DebugBlockList)
                 {
-                    if (_IHost.NanoLC.Status.Mode == NanoModes.Undetermined)
+                    if (_IHost.NanoLC.Status.Mode == NanoModes.Stopped)
                     {
                         block.EasyTracState.Clear();
                     }
@@ -172,7 +172,7 @@ namespace NanoProject.UI
                 }
 
                 // do update...
-                if (_IHost.NanoLC.Status.Mode != NanoModes.Undetermined)
+                if (_IHost.NanoLC.Status.Mode != NanoModes.Stopped)
                 {
                     EasyTracBlocks(nanoComm, edgeTracStatus);
                 }
@@ -222,13 +222,13 @@ namespace NanoProject.UI
                         switch (easyTracStatus.Mode)
                         {
                             case NanoFlowchartModes.Disabled:
-                                block.EasyTracState.SetFlowchartState(EasyTracStates.FlowchartDisabled);
+                                block.EasyTracState.SetFlowchartState(EasyTracStates.Disabled);
                                 break;
-                            case NanoFlowchartModes.Breakpoint:
-                                block.EasyTracState.SetFlowchartState(EasyTracStates.FlowchartBreakpoint);
+                            case NanoFlowchartModes.Waiting:
+                                block.EasyTracState.SetFlowchartState(EasyTracStates.Waiting);
                                 break;
                             case NanoFlowchartModes.Enabled:
-                                block.EasyTracState.SetFlowchartState(EasyTracStates.FlowchartEnabled);
+                                block.EasyTracState.SetFlowchartState(EasyTracStates.Enabled);
                                 break;
                         }
 
@@ -243,7 +243,7 @@ namespace NanoProject.UI
                         {
                             block.EasyTracState.BitState = nanoComm.GetLastBitState(decisionItem.Operand);
 
-                            if (decisionItem.Condition == DecisionItem.TestCondition.False)
+                            if (decisionItem.Condition == DecisionItem.TestCondition.OFF)
                             {
                                 // The trace shows whether the contact passes, not the raw bit, so
                                 // a test for False inverts the bit state.
@@ -255,20 +255,20 @@ namespace NanoProject.UI
                             // evaluate other types...
                             int accumulatedValue = nanoComm.GetLastValue(decisionItem.Operand.DiType,
                                                                          decisionItem.Operand.LogicalIndex,
-                                                                         TCFields.Accumulated);
+                                                                         TCFields.Accumulator);
                             int presetValue = nanoComm.GetLastValue(decisionItem.Operand.DiType,
                                                                     decisionItem.Operand.LogicalIndex, TCFields.Preset);
 
                             switch (decisionItem.Condition)
                             {
-                                case DecisionItem.TestCondition.TimerHasExpired:
+                                case DecisionItem.TestCondition.ON:
                                     block.EasyTracState.BitState = (accumulatedValue >= presetValue);
                                     break;
-                                case DecisionItem.TestCondition.TimerHasNotExpired:
+                                case DecisionItem.TestCondition.OFF:
                                     block.EasyTracState.BitState = (accumulatedValue < presetValue);
                                     break;
-                                case DecisionItem.TestCondition.TimerIsRunning:
-                                case DecisionItem.TestCondition.TimerIsNotRunning:
+                                case DecisionItem.TestCondition.EnableON:
+                                case DecisionItem.TestCondition.EnableOFF:
                                     // examine last 2 values to see if it's moving...
                                     DateTime now = DateTime.Now;
                                     // Running and not running are decided by whether the
@@ -279,7 +279,7 @@ namespace NanoProject.UI
                                     // 60 Hz: one second is 60 sweeps
                                     // NOTE: our timers can only resolve down to THIS fidelity...
                                     Boolean OkayToCheck = false;
-                                    if (decisionItem.Operand.DiSubType == DISubTypes.RTOTimerType)
+                                    if (decisionItem.Operand.DiSubType == DISubTypes.HrsMinSec)
                                     {
                                         // RTO timers are sampled at most once per second; other
                                         // timers are sampled once at least one millisecond has
@@ -293,7 +293,7 @@ namespace NanoProject.UI
                                     }
                                     if (OkayToCheck)
                                     {
-                                        if (decisionItem.Condition == DecisionItem.TestCondition.TimerIsRunning)
+                                        if (decisionItem.Condition == DecisionItem.TestCondition.EnableON)
                                         {
                                             block.EasyTracState.BitState =
                                                 !(accumulatedValue == block.EasyTracState.LastTimerValue);
@@ -331,7 +331,7 @@ namespace NanoProject.UI
                         int secondOperandValue = 0;
                         // AHL instance operands cannot be evaluated here. The bit is shown as
                         // unknown rather than false.
-                        if (compareExpression.FirstOperand.DiType == DITypes.AHLInstance)
+                        if (compareExpression.FirstOperand.DiType == DITypes.DITIMER)
                         {
                             block.EasyTracState.BitState = false;
                             block.EasyTracState.BitUnknown = true;
@@ -346,12 +346,12 @@ namespace NanoProject.UI
                                                                     _IHost.NanoLC.NanoDateTime);
                             }
 
-                            if (compareExpression.Operator.Type == CompareOperator.OpTypes.Valid)
+                            if (compareExpression.Operator.Type == CompareOperator.OpTypes.IsEven)
                             {
                                 // unary comparison
                                 secondOperandValue = 0;
                             }
-                            else if (compareExpression.SecondOperand.DiType == DITypes.Constant)
+                            else if (compareExpression.SecondOperand.DiType == DITypes.DICONSTANT)
                             {
                                 // convert to 32-bit
                                 secondOperandValue =
@@ -378,7 +378,7 @@ namespace NanoProject.UI
                     case BlockTypes.Math:
                         // Instruction blocks report true only once they are done. Until then the
                         // bit is unknown, and any earlier bit state is left as it was.
-                        if (block.EasyTracState.BlockState == EasyTracStates.BlockDone)
+                        if (block.EasyTracState.BlockState == EasyTracStates.Always)
                         {
                             block.EasyTracState.BitState = true;
                             block.EasyTracState.BitUnknown = false;
@@ -404,7 +404,7 @@ namespace NanoProject.UI
                             // evaluate other types...
                             int accumulatedValue = nanoComm.GetLastValue(controlItem.Operand.DiType,
                                                                          controlItem.Operand.LogicalIndex,
-                                                                         TCFields.Accumulated);
+                                                                         TCFields.Accumulator);
                             int presetValue = nanoComm.GetLastValue(controlItem.Operand.DiType,
                                                                     controlItem.Operand.LogicalIndex, TCFields.Preset);
 
@@ -427,24 +427,24 @@ namespace NanoProject.UI
             // update LDE state...
             switch (prevBlockState)
             {
-                case EasyTracStates.BlockFalse:
+                case EasyTracStates.Never:
                     // A contact is energized only when its block is no longer false and its bit
                     // evaluates true. For any other previous state the LDE state keeps whatever
                     // value was set earlier in this update.
-                    block.EasyTracState.LDEState = ((block.EasyTracState.BlockState != EasyTracStates.BlockFalse) &&
+                    block.EasyTracState.LDEState = ((block.EasyTracState.BlockState != EasyTracStates.Never) &&
                                                     (block.EasyTracState.BitState != false));
                     break;
-                case EasyTracStates.BlockDone:
+                case EasyTracStates.Always:
                     // After a done state, the contact stays energized only while the block is
                     // still done and its bit is true.
-                    block.EasyTracState.LDEState = ((block.EasyTracState.BlockState == EasyTracStates.BlockDone) &&
+                    block.EasyTracState.LDEState = ((block.EasyTracState.BlockState == EasyTracStates.Always) &&
                                                     (block.EasyTracState.BitState != false));
 
                     break;
             }
 
             BlockBase targetBlock =
-                block.FindConnection(ConnectionTypes.SecondPostConnection).DestBlock;
+                block.FindConnection(ConnectionTypes.Yes).DestBlock;
 
             switch (targetBlock.Type)
             {
@@ -549,16 +549,16 @@ namespace NanoProject.UI
             // update LDE state...
             switch (prevBlockState)
             {
-                case EasyTracStates.BlockFalse:
-                    block.EasyTracState.LDEState = (block.EasyTracState.BlockState != EasyTracStates.BlockFalse);
+                case EasyTracStates.Never:
+                    block.EasyTracState.LDEState = (block.EasyTracState.BlockState != EasyTracStates.Never);
                     break;
-                case EasyTracStates.BlockDone:
-                    block.EasyTracState.LDEState = (block.EasyTracState.BlockState == EasyTracStates.BlockDone);
+                case EasyTracStates.Always:
+                    block.EasyTracState.LDEState = (block.EasyTracState.BlockState == EasyTracStates.Always);
                     break;
             }
 
             BlockBase targetBlock =
-                block.FindConnection(ConnectionTypes.FirstPostConnection).DestBlock;
+                block.FindConnection(ConnectionTypes.Out).DestBlock;
 
             if (targetBlock is CoilBlock)
             {
@@ -577,7 +577,7 @@ namespace NanoProject.UI
                 }
 
                 // this approach allows us to properly render parallel coil EZT for COILS!
-                if (block.FindConnection(ConnectionTypes.FirstPostConnection).DestBlock.Type !=
+                if (block.FindConnection(ConnectionTypes.Out).DestBlock.Type !=
                     BlockTypes.RungEnd)
                 {
                     _Cells[block.Address].Verticals |= RungVerticals.EztLeftDescending;

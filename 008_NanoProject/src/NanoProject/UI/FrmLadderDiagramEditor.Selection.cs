@@ -532,7 +532,7 @@ namespace NanoProject.UI
         {
             SubRung subRung = null;
 
-            BlockBase destBlock = block.FindConnection(ConnectionTypes.NO).DestBlock;
+            BlockBase destBlock = block.FindConnection(ConnectionTypes.No).DestBlock;
 
             // A NO link to the rung end means no downstream sub-rung, and null is returned.
             if (destBlock.Type != BlockTypes.RungEnd)
@@ -622,7 +622,7 @@ namespace NanoProject.UI
                     // A two-destination block whose NO link goes to the rung end has no downward
                     // bus.
                     if (block is TwoDestinationBlock &&
-                        block.FindConnection(ConnectionTypes.NO).DestBlock == block.Rung.RungEnd)
+                        block.FindConnection(ConnectionTypes.No).DestBlock == block.Rung.RungEnd)
                         return -1;
 
                     searchVertical = horzDirection == Directions.Left ? RungVerticals.LeftDescending : RungVerticals.RightDescending;
@@ -755,7 +755,7 @@ namespace NanoProject.UI
                     case BlockTypes.NoOp:
                     case BlockTypes.Compare:
                         // paint vertical (right) bus
-                        BlockBase destBlock = block.Connections.FindConnection(ConnectionTypes.YES).DestBlock;
+                        BlockBase destBlock = block.Connections.FindConnection(ConnectionTypes.Yes).DestBlock;
 
                         // A YES destination on another row means a right bus. Its top end goes in
                         // the cell left of the destination, and the rows between get both right
@@ -777,7 +777,7 @@ namespace NanoProject.UI
                         }
 
                         // paint vertical (left) bus
-                        BlockBase sourceBlock = block.Connections.FindConnection(ConnectionTypes.NO).DestBlock;
+                        BlockBase sourceBlock = block.Connections.FindConnection(ConnectionTypes.No).DestBlock;
                         // A left bus is drawn only when the NO destination is in the same column.
                         // A rung-end destination gets no bus.
                         if (sourceBlock.Type != BlockTypes.RungEnd && block.Col == sourceBlock.Col)
@@ -795,7 +795,7 @@ namespace NanoProject.UI
                         BlockBase leftBlock;
                         // Coils and the other output types link downward through the GUESS
                         // connection. Only a coil-to-coil link draws the left bus between them.
-                        leftBlock = block.Connections.FindConnection(ConnectionTypes.GUESS).DestBlock;	// get coil
+                        leftBlock = block.Connections.FindConnection(ConnectionTypes.No).DestBlock;	// get coil
 
                         if (leftBlock is CoilBlock)
                         {
@@ -966,14 +966,14 @@ namespace NanoProject.UI
             }
 
             CoilBlock blockAbove = rung.FirstCoil;
-            BlockBase blockBelow = blockAbove.FindConnection(ConnectionTypes.GUESS).DestBlock;
+            BlockBase blockBelow = blockAbove.FindConnection(ConnectionTypes.No).DestBlock;
 
             // Coils are chained through GUESS links in row order. The walk finds the last coil at
             // or above the target row, so the new coil goes between it and the next one.
             while (blockBelow.Type != BlockTypes.RungEnd && blockBelow.Row <= targetCell.Row)
             {
                 blockAbove = (CoilBlock)blockBelow;
-                blockBelow = blockAbove.FindConnection(ConnectionTypes.GUESS).DestBlock;
+                blockBelow = blockAbove.FindConnection(ConnectionTypes.No).DestBlock;
             }
 
             // A coil dropped on the rung-end row pushes the rung one row down.
@@ -994,14 +994,14 @@ namespace NanoProject.UI
 
             _Cells[newCoil.Address].Block = newCoil;
 
-            Connection conn = blockAbove.FindConnection(ConnectionTypes.GUESS);
+            Connection conn = blockAbove.FindConnection(ConnectionTypes.No);
             _Recorder.RecordConnectionStep(RecorderStepActions.Change, blockAbove, conn);
             {
                 conn.DestBlock = newCoil;
             }
 
             // connect coils
-            conn = newCoil.FindConnection(ConnectionTypes.GUESS);
+            conn = newCoil.FindConnection(ConnectionTypes.No);
             _Recorder.RecordConnectionStep(RecorderStepActions.Change, newCoil, conn);
             {
                 conn.DestBlock = blockBelow;
@@ -1026,7 +1026,7 @@ namespace NanoProject.UI
             }
 
             BlockBase blockAbove = rung.FindBlockAbove(targetCell.Address);
-            Connection conn = blockAbove.FindConnection(ConnectionTypes.NO);
+            Connection conn = blockAbove.FindConnection(ConnectionTypes.No);
 
             ContactBlock newContact = (ContactBlock)Product_CreateBlock(contactType);
             // The new contact is flipped so that its links, once copied from the block above,

@@ -83,7 +83,7 @@ namespace NanoProject.UI
 		{
 			// The description is read from the top of the stack before UnDo pops it, so the trace
 			// names the operation being reversed.
-			Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.EditUnDoCommand, string.Format("Undo of {0} in '{1}'!", _Recorder.UnDoStack.Peek().Description, _Flowchart.Name));
+			Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.UnDoEvent, string.Format("Undo of {0} in '{1}'!", _Recorder.UnDoStack.Peek().Description, _Flowchart.Name));
 			Tracer.IndentEditEventsTrace();
 			Cursor.Current = Cursors.WaitCursor;
 
@@ -111,7 +111,7 @@ namespace NanoProject.UI
 		{
 			// As with undo, the description is read before ReDo moves the entry off the redo
 			// stack.
-			Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.EditReDoCommand, string.Format("Redo of {0} in '{1}'!", _Recorder.ReDoStack.Peek().Description, _Flowchart.Name));
+			Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ReDoEvent, string.Format("Redo of {0} in '{1}'!", _Recorder.ReDoStack.Peek().Description, _Flowchart.Name));
 			Tracer.IndentEditEventsTrace();
 
 			Cursor.Current = Cursors.WaitCursor;
@@ -565,8 +565,8 @@ namespace NanoProject.UI
 			_Flowchart.AddBlock(rungEnd, false);
 			// The new RungEnd takes over the prior rung's Next link, so the rung chain stays in
 			// order with the new rung placed after the prior one.
-			BlockBase nextBlock = priorRung.RungEnd.FindConnection(ConnectionTypes.Next).DestBlock;
-			rungEnd.UpdateConnection(ConnectionTypes.Next, nextBlock);
+			BlockBase nextBlock = priorRung.RungEnd.FindConnection(ConnectionTypes.Out).DestBlock;
+			rungEnd.UpdateConnection(ConnectionTypes.Out, nextBlock);
 			Rung newRung = new Rung(rungEnd);
 			_Flowchart.AddRung(newRung);
 		}

@@ -183,7 +183,7 @@ namespace NanoProject.UI
                     case CloseOptions.NoSave:
                         // Discarding changes reloads a chart that came from a file. A chart never
                         // saved is removed from the project entirely.
-                        if(_Mode == CreationMode.FromFile)
+                        if(_Mode == CreationMode.Existing)
                         {
                             _Flowchart.Reload();
                         }
@@ -196,7 +196,7 @@ namespace NanoProject.UI
                         {
                             // A new chart has no real name yet, so the rename dialog is shown
                             // before saving. Cancel is hidden, so the save always goes ahead.
-                            if(_Mode == CreationMode.Created)
+                            if(_Mode == CreationMode.New)
                             {
                                 using(DlgFlowChartRename diag = new DlgFlowChartRename())
                                 {
@@ -220,7 +220,7 @@ namespace NanoProject.UI
                 switch (_CloseOption)
                 {
                     case CloseOptions.CloseNoSave:
-                        if (_Mode == CreationMode.FromFile)
+                        if (_Mode == CreationMode.Existing)
                         {
                             _Flowchart.Reload();
                         }
@@ -254,7 +254,7 @@ namespace NanoProject.UI
                                     break;
 
                                 case DialogResult.No:
-                                    if (_Mode == CreationMode.FromFile)
+                                    if (_Mode == CreationMode.Existing)
                                     {
                                         _Flowchart.Reload();
                                     }
@@ -595,7 +595,7 @@ namespace NanoProject.UI
         /// </summary>
         private void mnuFileSave_Click(object sender, EventArgs e)
         {
-            if (_Mode == CreationMode.Created)
+            if (_Mode == CreationMode.New)
             {
                 using (DlgFlowChartRename diag = new DlgFlowChartRename())
                 {
@@ -608,13 +608,13 @@ namespace NanoProject.UI
             // Call Save
             OnChartSaved();
             this.Text = _Flowchart.Name;
-            _Mode = CreationMode.FromFile;
+            _Mode = CreationMode.Existing;
         }
 
         private void mnuFileSaveAs_Click(object sender, EventArgs e)
         {
             // A chart never saved has no file to copy from, so Save As acts as the first Save.
-            if (_Mode == CreationMode.Created)
+            if (_Mode == CreationMode.New)
             {
                 // Created reverts back to Normal Save
                 mnuFileSave_Click(sender, e);
@@ -1137,7 +1137,7 @@ namespace NanoProject.UI
         public override void New()
         {
             // Set the may FCE creation mode
-            _Mode = CreationMode.Created;
+            _Mode = CreationMode.New;
 
             // Setup the Controls
             int row = 5;

@@ -76,18 +76,18 @@ namespace NanoProject.UI
                 // The block above the last placed column has its J3 sent to the upward block of
                 // destBlock's subrung.
                 sourceBlock = rung.FindBlockAbove(blockM.Address);
-                c = sourceBlock.FindConnection(ConnectionTypes.J3);
+                c = sourceBlock.FindConnection(ConnectionTypes.No);
                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, sourceBlock, c);
                 c.DestBlock = bnew_upwardBlock;
 
-                c = dummies[i].FindConnection(ConnectionTypes.J3);
+                c = dummies[i].FindConnection(ConnectionTypes.No);
                
                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, dummies[i], c);
                 c.DestBlock = exitBlock;               
                
                 
 
-                Connection con2 = dummies[i].FindConnection(ConnectionTypes.J2);
+                Connection con2 = dummies[i].FindConnection(ConnectionTypes.Yes);
                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, dummies[i], con2);
                 // The J2 links chain the placed blocks left to right. The final one takes over the
                 // J2 target of the block above.
@@ -97,7 +97,7 @@ namespace NanoProject.UI
                 }
                 else
                 {
-                    con2.DestBlock = sourceBlock.FindConnection(ConnectionTypes.J2).DestBlock;
+                    con2.DestBlock = sourceBlock.FindConnection(ConnectionTypes.Yes).DestBlock;
                 }
             }
             //link with all the blocks connected to the source block
@@ -112,7 +112,7 @@ namespace NanoProject.UI
 
                 }
             }
-            Connection connCC = destBlock.FindConnection(ConnectionTypes.J2);
+            Connection connCC = destBlock.FindConnection(ConnectionTypes.Yes);
             // The change is recorded only when the link actually changes, so undo holds no empty
             // steps.
             if (connCC.DestBlock != blockLastM)
@@ -134,8 +134,8 @@ namespace NanoProject.UI
                 // A two-destination block passes its J2 target on to its sources, a one-output
                 // block passes its J1 target. Only two-destination blocks have a J3 right-hand
                 // target.
-                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.J2).DestBlock : delBlock.FindConnection(ConnectionTypes.J1).DestBlock;
-                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.J3).DestBlock : null;
+                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.Yes).DestBlock : delBlock.FindConnection(ConnectionTypes.Out).DestBlock;
+                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.No).DestBlock : null;
                 // Outgoing links are cleared and recorded first, so undo can put them back before
                 // the sources are moved away.
                 foreach (Connection d in delBlock.Connections) {
@@ -145,13 +145,13 @@ namespace NanoProject.UI
                 foreach (BlockConnPair blockConnPair in sourceBlocks) {
                     _Recorder.RecordConnectionStep(RecorderStepActions.Change, blockConnPair.Block, blockConnPair.Connection);
                     switch (blockConnPair.Connection.Type) {
-                        case ConnectionTypes.J1:
+                        case ConnectionTypes.Out:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.J2:
+                        case ConnectionTypes.Yes:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.J3:
+                        case ConnectionTypes.No:
                             // For a J3 into a block in the subrung's first column, a source to the
                             // right of it goes to the pass-through target; any other source goes
                             // to the right-hand branch.
@@ -176,7 +176,7 @@ namespace NanoProject.UI
                     //I am the last contact on a multicontact subrung
                     ContactBlock upwardBlock = rung.FindBlockAbove(delBlock.Address) as ContactBlock;
                     if (upwardBlock != null) {
-                        c = upwardBlock.FindConnection(ConnectionTypes.J3);
+                        c = upwardBlock.FindConnection(ConnectionTypes.No);
                         _Recorder.RecordConnectionStep(RecorderStepActions.Change, upwardBlock, c);
                         c.DestBlock = rightBlock;
                     }
@@ -188,8 +188,8 @@ namespace NanoProject.UI
             }
             if (delBlock is CoilBlock) {
                 List<BlockConnPair> sourceBlocks = rung.FindAllSources(delBlock);
-                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.J2).DestBlock : delBlock.FindConnection(ConnectionTypes.J1).DestBlock;
-                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.J3).DestBlock : null;
+                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.Yes).DestBlock : delBlock.FindConnection(ConnectionTypes.Out).DestBlock;
+                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.No).DestBlock : null;
                 foreach (Connection d in delBlock.Connections) {
                     _Recorder.RecordConnectionStep(RecorderStepActions.Change, delBlock, d);
                     d.DestBlock = null;
@@ -197,13 +197,13 @@ namespace NanoProject.UI
                 foreach (BlockConnPair blockConnPair in sourceBlocks) {
                     _Recorder.RecordConnectionStep(RecorderStepActions.Change, blockConnPair.Block, blockConnPair.Connection);
                     switch (blockConnPair.Connection.Type) {
-                        case ConnectionTypes.J1:
+                        case ConnectionTypes.Out:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.J2:
+                        case ConnectionTypes.Yes:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.J3:
+                        case ConnectionTypes.No:
                             blockConnPair.Connection.DestBlock = rightBlock;
                             break;
                     }
@@ -487,13 +487,13 @@ namespace NanoProject.UI
             }
 
             // Connect it up!
-            beforeEnd.UpdateConnection(ConnectionTypes.J1, newRung.FirstContact);
-            newRung.RungEnd.UpdateConnection(ConnectionTypes.J1, afterFirst);
+            beforeEnd.UpdateConnection(ConnectionTypes.Out, newRung.FirstContact);
+            newRung.RungEnd.UpdateConnection(ConnectionTypes.Out, afterFirst);
 
             // Reconnect any block to the enable block
             if (row == 1) {
                 EnableBlock enableBlock = _Flowchart.Blocks[0] as EnableBlock;
-                enableBlock.UpdateConnection(ConnectionTypes.J1, newRung.FirstContact);
+                enableBlock.UpdateConnection(ConnectionTypes.Out, newRung.FirstContact);
             }
             return newRung;
         }
@@ -504,10 +504,10 @@ namespace NanoProject.UI
             Rung beforeRung = ((deleteRung == _Flowchart.FirstRung) ? _Flowchart.LastRung : _Flowchart.GetPriorRung(deleteRung.FirstRow));
 
             // Determine who goes after the drop
-            BlockBase afterFirst = deleteRung.RungEnd.Connections.FindConnection(ConnectionTypes.J1).DestBlock;
+            BlockBase afterFirst = deleteRung.RungEnd.Connections.FindConnection(ConnectionTypes.Out).DestBlock;
 
             // Connect
-            beforeRung.RungEnd.UpdateConnection(ConnectionTypes.J1, afterFirst);
+            beforeRung.RungEnd.UpdateConnection(ConnectionTypes.Out, afterFirst);
 
             // Remove from _Cells
             foreach (BlockBase b in deleteRung.Blocks) {
@@ -524,7 +524,7 @@ namespace NanoProject.UI
                 beforeRung.LastRow = deleteRung.LastRow;
             }
             else {
-                _Flowchart.Blocks[0].UpdateConnection(ConnectionTypes.J1, _Flowchart.FirstRung.FirstContact);
+                _Flowchart.Blocks[0].UpdateConnection(ConnectionTypes.Out, _Flowchart.FirstRung.FirstContact);
             }
 
             // Trailing empty rows are trimmed from the last rung.
@@ -626,15 +626,15 @@ namespace NanoProject.UI
             }
 
             // Reconnect rung
-            beforeEnd.UpdateConnection(ConnectionTypes.J1, newRung.FirstContact);
-            _Recorder.RecordConnectionStep(RecorderStepActions.Create, beforeEnd, beforeEnd.FindConnection(ConnectionTypes.J1));
-            newRung.RungEnd.UpdateConnection(ConnectionTypes.J1, afterFirst);
+            beforeEnd.UpdateConnection(ConnectionTypes.Out, newRung.FirstContact);
+            _Recorder.RecordConnectionStep(RecorderStepActions.Create, beforeEnd, beforeEnd.FindConnection(ConnectionTypes.Out));
+            newRung.RungEnd.UpdateConnection(ConnectionTypes.Out, afterFirst);
 
             // Reconnect any block to the enable block
             if (row == 1)
             {
                 EnableBlock enableBlock = _Flowchart.Blocks[0] as EnableBlock;
-                enableBlock.UpdateConnection(ConnectionTypes.J1, newRung.FirstContact);
+                enableBlock.UpdateConnection(ConnectionTypes.Out, newRung.FirstContact);
             }
         }
 

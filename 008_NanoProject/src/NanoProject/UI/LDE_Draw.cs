@@ -402,7 +402,7 @@ namespace NanoProject.UI
             //The 'body->due-to' lines
             foreach (Segment seg in targetCell.Segments)
             {
-                if (seg.Type == LineTypes.Loop)
+                if (seg.Type == LineTypes.LoopBack)
                 {
                     hasLoopBack = true;
                     break;
@@ -818,19 +818,19 @@ namespace NanoProject.UI
                     // and returns.
                     switch (_Expression.DecisionItems[0].Condition)
                     {
-                        case DecisionItem.TestCondition.True:
+                        case DecisionItem.TestCondition.ON:
                             {
                                 return;
                             }
-                        case DecisionItem.TestCondition.False:
-                        case DecisionItem.TestCondition.FalsePositive:
+                        case DecisionItem.TestCondition.OFF:
+                        case DecisionItem.TestCondition.EnableOFF:
                             {
                                 g.DrawLine(_DrawingCache.LDE_ElementPen,
                                     DrawingMetrics.Contact_NC_Start,
                                     DrawingMetrics.Contact_NC_End);
                             }
                             break;
-                        case DecisionItem.TestCondition.RisingEdge:
+                        case DecisionItem.TestCondition.RISING:
                             {
                                 if (selected)
                                 {
@@ -861,7 +861,7 @@ namespace NanoProject.UI
                                 }
                             }
                             break;
-                        case DecisionItem.TestCondition.FallingEdge:
+                        case DecisionItem.TestCondition.FALLING:
                             {
                                 if (selected)
                                 {
@@ -979,11 +979,11 @@ namespace NanoProject.UI
                 // operands, and C for a counter preset or T otherwise. Other types draw no letter.
                 switch (_Expression.ControlItems[0].Operand.DiType)
                 {
-                    case DITypes.State:
-                    case DITypes.BoolTable:
+                    case DITypes.DIFLAG:
+                    case DITypes.DIOUTPUT:
                         {
                             //Set Name
-                            if (_Expression.ControlItems[0].Action == ControlItem.ActionTypes.Set)
+                            if (_Expression.ControlItems[0].Action == ControlItem.ActionTypes.LDE_Set)
                             {
                                 _Name = "S";
                             }
@@ -993,9 +993,9 @@ namespace NanoProject.UI
                             }
                         }
                         break;
-                    case DITypes.Counter:
+                    case DITypes.DICOUNTER:
                         {
-                            if (_Expression.ControlItems[0].Operand.DiSubType == DISubTypes.Preset)
+                            if (_Expression.ControlItems[0].Operand.DiSubType == DISubTypes.Counter)
                             {
                                 _Name = "C";
                             }
@@ -1024,7 +1024,7 @@ namespace NanoProject.UI
                 if (!_Expression.IsEmpty())
                 {
                     // ResetThenCount adds the normally-closed stroke across the coil.
-                    if (_Expression.ControlItems[0].Action == ControlItem.ActionTypes.ResetThenCount)
+                    if (_Expression.ControlItems[0].Action == ControlItem.ActionTypes.Restart)
                     {
                         g.DrawLine(_DrawingCache.LDE_ElementPen,
                             DrawingMetrics.Contact_NC_Start,
@@ -1045,12 +1045,12 @@ namespace NanoProject.UI
             StringBuilder _MathOpName = new StringBuilder();
             switch (_MathExp.Operator.Type)
             {
-                case MathOperator.OpTypes.Add:
+                case MathOperator.OpTypes.Plus:
                     {
                         _MathOpName.Append(Resources.Resources.MathOp_Add);
                     }
                     break;
-                case MathOperator.OpTypes.Subtract:
+                case MathOperator.OpTypes.Minus:
                     {
                         _MathOpName.Append(Resources.Resources.MathOp_Subtract);
                     }
@@ -1264,14 +1264,14 @@ namespace NanoProject.UI
 
                 for (int i = 0; i < easyTracCellSegments.Length; i++)
                 {
-                    easyTracCellSegments[i] = EasyTracStates.None;
+                    easyTracCellSegments[i] = EasyTracStates.Unknown;
                 }
 
                 for (int paintedSegments = 0; paintedSegments < segments.Count; paintedSegments++)
                 {
                     Segment item = (Segment)segments[paintedSegments];
 
-                    EasyTracStates segmentEasyTrac = EasyTracStates.None;
+                    EasyTracStates segmentEasyTrac = EasyTracStates.Unknown;
                     Directions nextSegmentDirection = Directions.None;
                     // Finds the segment on the same connector that starts where this one ends, so
                     // that Segment can bend the corner toward its direction. If none matches, the
@@ -1335,7 +1335,7 @@ namespace NanoProject.UI
             {
                 switch (connectorState)
                 {
-                    case EasyTracStates.None:
+                    case EasyTracStates.Unknown:
                         blockOutPen = _DrawingCache.LinePen;
                         break;
                     case EasyTracStates.Always:
@@ -1747,11 +1747,11 @@ namespace NanoProject.UI
                             {
                                 switch (targetSegment.Type)
                                 {
-                                    case LineTypes.Connector:
+                                    case LineTypes.Normal:
                                         drawPen = _DrawingCache.LinePen;
                                         lineBrush = _DrawingCache.LineBrush;
                                         break;
-                                    case LineTypes.Loop:
+                                    case LineTypes.LoopBack:
                                         drawPen = _DrawingCache.LinePen;
                                         lineBrush = _DrawingCache.LineBrush;
                                         break;
@@ -1771,7 +1771,7 @@ namespace NanoProject.UI
                 lineBrush = _DrawingCache.LineBrush;
                 switch (easyTracState)
                 {
-                    case EasyTracStates.None:
+                    case EasyTracStates.Unknown:
                         {
                             if (targetSegment.Type == LineTypes.DoLoop)
                             {
@@ -1798,7 +1798,7 @@ namespace NanoProject.UI
             // Loop segments ignore start, stop and hops entirely and always draw the fixed
             // LoopBack polyline. Points 2 and 3 are deliberately not joined. The loop ends with a
             // downward cap at the end anchor.
-            if (targetSegment.Type == LineTypes.Loop)
+            if (targetSegment.Type == LineTypes.LoopBack)
             {
                 //draw the loop back, the loop line type shapes are copied from the rest of the code
                 g.DrawLine(drawPen,

@@ -200,7 +200,7 @@ namespace NanoProject.UI.LogicEditor
                     Measurement measured = FCEUtil.MeasureDistance(this[i].Start.Address, this[i].Start.Anchor,
                                                 this[i].End.Address, this[i].End.Anchor);
                     // Check for each segment if start and end point are in line
-                    if (measured.Direction == Directions.NoDirection) {
+                    if (measured.Direction == Directions.None) {
                         // Within one segment, only the first failing check in this chain is
                         // traced.
                         Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1905, "Start and end point in a segment are not in a line.");

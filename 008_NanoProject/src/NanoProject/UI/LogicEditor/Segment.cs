@@ -116,7 +116,7 @@ namespace NanoProject.UI.LogicEditor
         /// </summary>
         public static Segment Empty
         {
-            get { return new Segment(new SegmentPoint(false, false, Anchors.None, BlockAddress.None), new SegmentPoint(false, false, Anchors.None, BlockAddress.None), LineTypes.Wire, Directions.None, 0); }
+            get { return new Segment(new SegmentPoint(false, false, Anchors.None, BlockAddress.None), new SegmentPoint(false, false, Anchors.None, BlockAddress.None), LineTypes.Normal, Directions.None, 0); }
         }
 
         #endregion
