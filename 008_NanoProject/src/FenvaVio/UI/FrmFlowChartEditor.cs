@@ -985,7 +985,7 @@ namespace NanoProject.UI
                 {
                     Measurement measurement = FCEUtil.MeasureDistance(pointList[i].Address, pointList[i].Anchor, 
                         pointList[i + 1].Address, pointList[i + 1].Anchor);
-                    if (measurement.Direction == Direction.None)
+                    if (measurement.Direction == Directions.None)
                     {
                         _Errors.Add("Consecutive anchors are not in a line.");
                     }

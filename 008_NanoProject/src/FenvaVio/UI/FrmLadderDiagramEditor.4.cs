@@ -202,7 +202,7 @@ namespace NanoProject.UI
         {
             MathExpression expr = (MathExpression)targetCell.Block.Expression;
 
-            BlockText blkText = null;
+            BlockText blkText = new BlockText();
 
             if (expr.FirstOperand.DiType == DITypes.DISTRINGCONSTANT)
             {

@@ -570,7 +570,7 @@ namespace NanoProject.UI
 
         private bool CCP_PasteRung(int targetRow, NanoProject.UI.PasteBuffer.RungPasteItem rungPasteItem)
         {
-            if (_Flowchart.Type != ChartTypes.LadderRung)
+            if (_Flowchart.Type != ChartTypes.LadderChart)
                 return false;
 
             _Recorder.Start(UndoRedo.RecorderOperationTypes.Paste, Resources.Resources.UnDo_Item_Rung);

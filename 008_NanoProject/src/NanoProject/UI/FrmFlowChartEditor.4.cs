@@ -558,7 +558,7 @@ namespace NanoProject.UI
 			// Painting is switched off before the drawing cache is disposed, so no late paint uses
 			// it.
 			this._NoPaint = true;
-			_DrawingCache.Dispose();
+			((IDisposable)_DrawingCache).Dispose();
 
 			if (_RowSelectorPopUpMenu != null) _RowSelectorPopUpMenu.Dispose();
 			if (_BlockPopUpMenu != null) _BlockPopUpMenu.Dispose();

@@ -591,7 +591,7 @@ namespace NanoProject.UI
                 nothingClicked = true;
             }
             else if (!_Cells.IsEmpty(_Mouse.Row, _Mouse.Col) && !_Mouse.CellHasBlock &&
-                     _Mouse.Segment == Connections.ConnectorSegments.None && _Mouse.NoteNumber == -1 &&
+                     _Mouse.Segment == MouseSegments.None && _Mouse.NoteNumber == -1 &&
                      _Mouse.NoteResizeSide == Sides.None && Selection_ItemsSelected)
             {
                 nothingClicked = true;
@@ -697,7 +697,7 @@ namespace NanoProject.UI
             {
                 // A press on a connector segment is left for the mouse-up, which selects the
                 // connector.
-                if ((_Mouse.Segment != Connections.ConnectorSegments.None) && !_Cells.IsEmpty(_Mouse.Row, _Mouse.Col) &&
+                if ((_Mouse.Segment != MouseSegments.None) && !_Cells.IsEmpty(_Mouse.Row, _Mouse.Col) &&
                     _Mouse.NoteResizeSide == Sides.None && _Mouse.NoteNumber == -1) return;
 
                 SelectCellItem(out nonSelectableBlockClicked);

@@ -628,8 +628,8 @@ namespace NanoProject.UI
                       if (testForNotRoot.Row + _Cells[testForNotRoot].Block.Height -1 != bestPath.End.Address.Row)
                       {
                          // we are more than one row from the root cell - and the end point is on the desitination
-                         if ((bestPath.End.Anchor.OnTheLeft() && bestPath.End.Address.Col < endPoint.Address.Col)
-                          || (bestPath.End.Anchor.OnTheRight() && bestPath.End.Address.Col > endPoint.Address.Col))
+                         if ((FCEUtil.OnTheLeft(bestPath.End.Anchor) && bestPath.End.Address.Col < endPoint.Address.Col)
+                          || (FCEUtil.OnTheRight(bestPath.End.Anchor) && bestPath.End.Address.Col > endPoint.Address.Col))
                          {
                             // and the block part of the route end is on the destination side of the block we are going to
 

@@ -584,7 +584,7 @@ namespace NanoProject.UI
                     bool serialRecordingStart = false;
                     // Opens a recording only if none is active, and closes it below only if it was
                     // opened here; a caller already recording keeps its own batch.
-                    if (recordFlag && _Recorder.State == UndoRedoStates.Ready)
+                    if (recordFlag && _Recorder.State == RecorderStates.Stopped)
                     {
                         _Recorder.Start(RecorderOperationTypes.Create, String.Format(Resources.Resources.Connector, _FCEConnectors.LastConnectorID));
                         serialRecordingStart = true;

@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using NanoProject.UI;
+using Utilities;
 using NanoProject.Blocks;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.LogicEditor;
@@ -72,10 +73,10 @@ namespace NanoProject.UI
                 if ((object)sourceBlock == null || (object)destBlock == null)
                 {
                     if ((object)sourceBlock == null)
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1400, string.Format("FCEConnector[{0}]: There is no source block in the first anchor's cell.", KeyValueOfFCEConnector.Key));
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NullSourceBlock, string.Format("FCEConnector[{0}]: There is no source block in the first anchor's cell.", KeyValueOfFCEConnector.Key));
 
                     if ((object)destBlock == null)
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1401, string.Format("FCEConnector[{0}]: There is no destination block in the last anchor's cell.", KeyValueOfFCEConnector.Key));
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NullDestBlock, string.Format("FCEConnector[{0}]: There is no destination block in the last anchor's cell.", KeyValueOfFCEConnector.Key));
                 }
                 else
                 {
@@ -90,21 +91,21 @@ namespace NanoProject.UI
                         case Anchors.BlockRightBottomSide:
                             connection = sourceBlock.Connections.Find(Connections.RightSideAnchor_Source);
                             if ((object)connection == null)
-                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1402, string.Format("FCEConnector[{0}]: Source block does not have a RightSide connection.", KeyValueOfFCEConnector.Key));
+                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkRightSource, string.Format("FCEConnector[{0}]: Source block does not have a RightSide connection.", KeyValueOfFCEConnector.Key));
                             break;
                         case Anchors.BlockBottom:
                         case Anchors.BottomCenter:
                             connection = sourceBlock.Connections.Find(Connections.BottomAnchor_Source);
                             if ((object)connection == null)
-                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1403, string.Format("FCEConnector[{0}]: Source block does not have a Bottom connection.", KeyValueOfFCEConnector.Key));
+                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkBottomSource, string.Format("FCEConnector[{0}]: Source block does not have a Bottom connection.", KeyValueOfFCEConnector.Key));
                             break;
                         case Anchors.BlockLeftSide:
                             connection = sourceBlock.Connections.Find(Connections.LeftSideAnchor_Source);
                             if ((object)connection == null)
-                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1404, string.Format("FCEConnector[{0}]: Source block does not have a LeftSide connection.", KeyValueOfFCEConnector.Key));
+                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkLeftSource, string.Format("FCEConnector[{0}]: Source block does not have a LeftSide connection.", KeyValueOfFCEConnector.Key));
                             break;
                         default:
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1405, string.Format("FCEConnector[{0}]: {1} is not a valid start anchor.", KeyValueOfFCEConnector.Key, firstSegmentPoint.Anchor));
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_InvalidSourceAnchor, string.Format("FCEConnector[{0}]: {1} is not a valid start anchor.", KeyValueOfFCEConnector.Key, firstSegmentPoint.Anchor));
                             break;
                     }
 
@@ -113,13 +114,13 @@ namespace NanoProject.UI
                     if ((object)connection != null)
                     {
                         if ((object)connection.DestBlock == null)
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1406, string.Format("FCEConnector[{0}]: Connection's destination block is null.", KeyValueOfFCEConnector.Key));
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestBlockNull, string.Format("FCEConnector[{0}]: Connection's destination block is null.", KeyValueOfFCEConnector.Key));
                         else if (connection.DestBlock.Deleted)
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1407, string.Format("FCEConnector[{0}]: Connection's destination block is marked as deleted.", KeyValueOfFCEConnector.Key));
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestBlockDeleted, string.Format("FCEConnector[{0}]: Connection's destination block is marked as deleted.", KeyValueOfFCEConnector.Key));
                         else if (connection.DestBlock.Address != lastSegmentPoint.Address)
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1408, string.Format("FCEConnector[{0}]: Connection's destination address does not match connector's.", KeyValueOfFCEConnector.Key));
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestAddressMismatch, string.Format("FCEConnector[{0}]: Connection's destination address does not match connector's.", KeyValueOfFCEConnector.Key));
                         else if (connection.DestAnchor != lastSegmentPoint.Anchor)
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1409, string.Format("FCEConnector[{0}]: Connection's destination anchor does not match connector's.", KeyValueOfFCEConnector.Key));
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_DestAnchorMismatch, string.Format("FCEConnector[{0}]: Connection's destination anchor does not match connector's.", KeyValueOfFCEConnector.Key));
                     }
 
                     // The end-anchor lookups are done on the source block, not the destination
@@ -130,15 +131,15 @@ namespace NanoProject.UI
                         case Anchors.BlockTop:
                             connection = sourceBlock.Connections.Find(Connections.TopAnchor_Destination);
                             if ((object)connection == null)
-                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1410, string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's Top anchor.", KeyValueOfFCEConnector.Key));
+                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkTopDest, string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's Top anchor.", KeyValueOfFCEConnector.Key));
                             break;
                         case Anchors.BlockLeftSide:
                             connection = sourceBlock.Connections.Find(Connections.LeftSideAnchor_Destination);
                             if ((object)connection == null)
-                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1411, string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's LeftSide anchor.", KeyValueOfFCEConnector.Key));
+                                Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_NoBlkLeftDest, string.Format("FCEConnector[{0}]: Source block does not connect to the destination block's LeftSide anchor.", KeyValueOfFCEConnector.Key));
                             break;
                         default:
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstBlockConnections_1412, string.Format("FCEConnector[{0}]: {1} is not a valid end anchor.", KeyValueOfFCEConnector.Key, lastSegmentPoint.Anchor));
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_InvalidDestAnchor, string.Format("FCEConnector[{0}]: {1} is not a valid end anchor.", KeyValueOfFCEConnector.Key, lastSegmentPoint.Anchor));
                             break;
                     }
                 }
@@ -196,11 +197,11 @@ namespace NanoProject.UI
                     // connection with no destination anchor must not have one. Both cases log the
                     // same message text but under different event IDs.
                     if (connection.DestAnchor != Anchors.None && !matchFound)
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateBlockConnectionsAgainstFCEConnectors_1500, string.Format("No FCE connector was found that matches the {0} connection of the block at {1}!", connection.Type.ToString(), block.Address.ToString()));
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.MissingFCEConnector, string.Format("No FCE connector was found that matches the {0} connection of the block at {1}!", connection.Type.ToString(), block.Address.ToString()));
                     else if (connection.DestAnchor == Anchors.None)
                     {
                         if (matchFound)
-                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateBlockConnectionsAgainstFCEConnectors_1501, string.Format("No FCE connector was found that matches the {0} connection of the block at {1}!", connection.Type.ToString(), block.Address.ToString()));
+                            Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.ExtraFCEConnector, string.Format("No FCE connector was found that matches the {0} connection of the block at {1}!", connection.Type.ToString(), block.Address.ToString()));
                     }
                 }
             }
@@ -228,7 +229,7 @@ namespace NanoProject.UI
 					firstSegmentPointCell = _Cells[segment.Start.Address];
 
 					if (firstSegmentPointCell == null)
-						Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstCellsSegments_1600, "The cell where this segment should start is empty.");
+						Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon2Cell_EmptyStartCell, "The cell where this segment should start is empty.");
 
 					else
 					{
@@ -246,13 +247,13 @@ namespace NanoProject.UI
 						}
 
 						if (!validSegment)
-							Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstCellsSegments_1601, "The cell where this segment should start does not contain a reference to this segment.");
+							Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon2Cell_NoSegInStartCell, "The cell where this segment should start does not contain a reference to this segment.");
 					}
 
 					lastSegmentPointCell = _Cells[segment.End.Address];
 
 					if (lastSegmentPointCell == null)
-						Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstCellsSegments_1602, "The cell where this segment should end is empty.");
+						Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon2Cell_EmptyEndCell, "The cell where this segment should end is empty.");
 
 					else
 					{
@@ -268,7 +269,7 @@ namespace NanoProject.UI
 						}
 
 						if (!validSegment)
-							Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateFCEConnectorsAgainstCellsSegments_1603, "The cell where this segment should end does not contain a reference to this segment.");
+							Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon2Cell_NoSegInEndCell, "The cell where this segment should end does not contain a reference to this segment.");
 					}
 				}
 			}
@@ -298,7 +299,7 @@ namespace NanoProject.UI
 							List<Segment> FCEConnector = _FCEConnectors[segment.ConnectorID];
 
 							if (FCEConnector == null)
-								Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateCellSegmentsAgainstFCEConnectors_1700, "The cell where this segment should end does not contain a reference to this segment.");
+								Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.Seg2FCECon_NoSegInStartCell, "The cell where this segment should end does not contain a reference to this segment.");
 
 							else
 							{
@@ -314,7 +315,7 @@ namespace NanoProject.UI
 								}
 
 								if (!validSegment)
-									Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateCellSegmentsAgainstFCEConnectors_1701, "The cell where this segment should end does not contain a reference to this segment.");
+									Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.Seg2FCECon_NoSegInEndCell, "The cell where this segment should end does not contain a reference to this segment.");
 							}
 						}
 					}
@@ -349,7 +350,7 @@ namespace NanoProject.UI
                     connectorKey.Add(key, key);
                 else
                 {
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateDuplicateConnectors_1450, "Duplicate connector found:  " + key);
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.DuplicateConnector, "Duplicate connector found:  " + key);
                     testResults = false;
                 }
             }
@@ -384,12 +385,12 @@ namespace NanoProject.UI
                 for (int index2 = index + 1; index2 < segmentPoints.Count; index2++)
                 {
                     if (object.ReferenceEquals(segmentPoints[index], segmentPoints[index2]))
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateUniqueFCEObjects_1800, "Shared SegmentPoint objects found in FCEConnectors collection.");
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.SharedSegPointsInFCEConnectors, "Shared SegmentPoint objects found in FCEConnectors collection.");
 
                     // A shared address object is reported separately, because changing one point's
                     // address in place would also move the other point.
                     if (object.ReferenceEquals(segmentPoints[index].Address, segmentPoints[index2].Address))
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateUniqueFCEObjects_1801, "Shared BlockAddress objects found in FCEConnectors collection.");
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.SharedBlkAddrsInFCEConnectors, "Shared BlockAddress objects found in FCEConnectors collection.");
                 }
             }
 
@@ -423,7 +424,7 @@ namespace NanoProject.UI
 							}
 
 							if (!found)
-								Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FrmLadderDiagramEditor_ValidateUniqueFCEObjects_1802, "No matching FCEConnectors segment found for segment in Cell.");
+								Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.CellSegmentNotInFCEConnectors, "No matching FCEConnectors segment found for segment in Cell.");
 						}
 					}
 				}

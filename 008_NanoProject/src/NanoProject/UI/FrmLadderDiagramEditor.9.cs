@@ -373,7 +373,7 @@ namespace NanoProject.UI
                     case BlockTypes.NoOp:
                         ProcessContactEasyTrac(block, prevBlockState);
                         break;
-                    case BlockTypes.Control:
+                    case BlockTypes.Move:
                     case BlockTypes.Message:
                     case BlockTypes.Math:
                         // Instruction blocks report true only once they are done. Until then the
@@ -448,7 +448,7 @@ namespace NanoProject.UI
 
             switch (targetBlock.Type)
             {
-                case BlockTypes.Control:
+                case BlockTypes.Move:
                 case BlockTypes.Message:
                 case BlockTypes.Math:
                 {

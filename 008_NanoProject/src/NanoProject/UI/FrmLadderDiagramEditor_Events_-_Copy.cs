@@ -13,7 +13,6 @@ using NanoProject;
 using NanoProject.Blocks;
 using NanoProject.UI.Commands;
 using NanoProject.UI.LogicEditor;
-using Resources = NanoProject.UI.Resources.Resources;
 
 #endregion Using Directives
 
@@ -240,8 +239,8 @@ namespace NanoProject.UI
                             // prompt is about. The window title is also added to the caption.
                             Activate();
 
-                            switch (MessageBox.Show(Resources.ChangesMade,
-                                Resources.MsgBox_ChangesMade + " (" + this.Text + ")",
+                            switch (MessageBox.Show(Resources.Resources.ChangesMade,
+                                Resources.Resources.MsgBox_ChangesMade + " (" + this.Text + ")",
                                 MessageBoxButtons.YesNoCancel,
                                 MessageBoxIcon.Warning))
                             {
@@ -358,37 +357,37 @@ namespace NanoProject.UI
             {
                 case LadderElementTypes.Rung:
                     _BlockDrawingMode = BlockTypes.RungEnd;
-                    OnStatusChanged(Resources.Status_RungDrop);
+                    OnStatusChanged(Resources.Resources.Status_RungDrop);
                     break;
 
                 case LadderElementTypes.DecisionContact:
                     _BlockDrawingMode = BlockTypes.Decision;
-                    OnStatusChanged(Resources.Status_ContactDrop);
+                    OnStatusChanged(Resources.Resources.Status_ContactDrop);
                     break;
 
                 case LadderElementTypes.CompareContact:
                     _BlockDrawingMode = BlockTypes.Compare;
-                    OnStatusChanged(Resources.Status_ContactDrop);
+                    OnStatusChanged(Resources.Resources.Status_ContactDrop);
                     break;
 
                 case LadderElementTypes.ControlCoil:
                     _BlockDrawingMode = BlockTypes.Control;
-                    OnStatusChanged(Resources.Status_CoilDrop);
+                    OnStatusChanged(Resources.Resources.Status_CoilDrop);
                     break;
 
                 case LadderElementTypes.MathCoil:
                     _BlockDrawingMode = BlockTypes.Math;
-                    OnStatusChanged(Resources.Status_CoilDrop);
+                    OnStatusChanged(Resources.Resources.Status_CoilDrop);
                     break;
 
                 case LadderElementTypes.MessageCoil:
                     _BlockDrawingMode = BlockTypes.Message;
-                    OnStatusChanged(Resources.Status_CoilDrop);
+                    OnStatusChanged(Resources.Resources.Status_CoilDrop);
                     break;
 
                 case LadderElementTypes.MoveCoil:
                     _BlockDrawingMode = BlockTypes.Move;
-                    OnStatusChanged(Resources.Status_CoilDrop);
+                    OnStatusChanged(Resources.Resources.Status_CoilDrop);
                     break;
 
                 case LadderElementTypes.HorzBar:
@@ -631,8 +630,8 @@ namespace NanoProject.UI
             // before Close, so the form stays open.
             if (_CloseOption == CloseOptions.Normal && _Flowchart.ChangesMade)
             {
-                switch (MessageBox.Show( Resources.ChangesMade,
-                    Resources.MsgBox_ChangesMade + " (" + this.Text + ")",
+                switch (MessageBox.Show( Resources.Resources.ChangesMade,
+                    Resources.Resources.MsgBox_ChangesMade + " (" + this.Text + ")",
                     MessageBoxButtons.YesNoCancel,
                     MessageBoxIcon.Warning))
                 {
@@ -689,12 +688,12 @@ namespace NanoProject.UI
             if ((_Recorder.UnDoStack.Count == 0) ||
                 _ConnectMode == ConnectModes.InProcess)
             {
-                mnuEditUnDo.Text = Resources.UnDo_Menu_NothingToUndo;
+                mnuEditUnDo.Text = Resources.Resources.UnDo_Menu_NothingToUndo;
                 EditMenuItemEnable(false, EditMenuItems.UnDo);
             }
             else
             {
-                mnuEditUnDo.Text = string.Format(Resources.UnDo_Menu,
+                mnuEditUnDo.Text = string.Format(Resources.Resources.UnDo_Menu,
                     _Recorder.UnDoStack.Peek().Description);
                 EditMenuItemEnable(true, EditMenuItems.UnDo);
             }
@@ -703,12 +702,12 @@ namespace NanoProject.UI
             if ((_Recorder.ReDoStack.Count == 0) ||
                 _ConnectMode == ConnectModes.InProcess)
             {
-                mnuEditReDo.Text = Resources.ReDo_Menu_NothingToRedo;
+                mnuEditReDo.Text = Resources.Resources.ReDo_Menu_NothingToRedo;
                 EditMenuItemEnable(false, EditMenuItems.ReDo);
             }
             else
             {
-                mnuEditReDo.Text = string.Format(Resources.ReDo_Menu,
+                mnuEditReDo.Text = string.Format(Resources.Resources.ReDo_Menu,
                     _Recorder.ReDoStack.Peek().Description);
                 EditMenuItemEnable(true, EditMenuItems.ReDo);
             }
@@ -1023,7 +1022,7 @@ namespace NanoProject.UI
 
         public override void FlowChartRenamed()
         {
-            this.Text = string.Format(Resources.Title_Open,
+            this.Text = string.Format(Resources.Resources.Title_Open,
                 _Flowchart.Name);
         }
 
@@ -1199,8 +1198,8 @@ namespace NanoProject.UI
                     b.Append(Environment.NewLine);
                 }
                 MessageBox.Show(string.Format(
-                    Resources.Preferences_XML_Error_New, b.ToString()),
-                    Resources.MsgBox_ActionIncomplete, MessageBoxButtons.OK,
+                    Resources.Resources.Preferences_XML_Error_New, b.ToString()),
+                    Resources.Resources.MsgBox_ActionIncomplete, MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
             }
         }

@@ -179,22 +179,22 @@ namespace NanoProject.UI.LogicEditor
                 // Connection block:
                 if (this[0].Type != LineTypes.LoopBack) {
                     // Single segment should be flagged as a loop back
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1900, "Connector with only one segment is not flagged as a loopback segment.");
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_1SegNotLoopback, "Connector with only one segment is not flagged as a loopback segment.");
                 } else if (this[0].Start.Address != this[0].End.Address) {
                     // Single segment, loop back - both points are on the same block
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1901, "Start and end points of a loopback segment have different addresses.");
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_LoopbackToDiffBlock, "Start and end points of a loopback segment have different addresses.");
                 } else if (this[0].Start.Anchor != Anchors.BlockRightSide) {
                     // Single segment, loop back, first anchor is right side
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1902, "First point in loopback connector not anchored at BlockRightSide.");
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_LoopbackStartNotRight, "First point in loopback connector not anchored at BlockRightSide.");
                 } else if (this[0].End.Anchor != Anchors.BlockTop) {
                     // Single segment, loop back, second anchor is top
-                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1903, "Second point in loopback connector anchored at BlockTop.");
+                    Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_LoopbackEndNotTop, "Second point in loopback connector anchored at BlockTop.");
                 }
             } else {
                 // Validate all segments
                 for (int i = 0; i < Count; i++) {
                     // Check for each segment if one or the other is a loopback or doloop
-                    if (this[i].Type == LineTypes.Normal || this[i].Type == LineTypes.LoopBack) Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1904, "Normal or DoLoop segment marked as a LoopBack.");
+                    if (this[i].Type == LineTypes.Normal || this[i].Type == LineTypes.LoopBack) Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_LoopbackNot1Seg, "Normal or DoLoop segment marked as a LoopBack.");
                     // A valid segment measures as a straight line in its own direction, exactly
                     // one segment long.
                     Measurement measured = FCEUtil.MeasureDistance(this[i].Start.Address, this[i].Start.Anchor,
@@ -203,23 +203,23 @@ namespace NanoProject.UI.LogicEditor
                     if (measured.Direction == Directions.None) {
                         // Within one segment, only the first failing check in this chain is
                         // traced.
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1905, "Start and end point in a segment are not in a line.");
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_SegPointsNotInLine, "Start and end point in a segment are not in a line.");
                     } else if (measured.Direction != this[i].Direction) {
                         // Check for each segment if the measured direction is correct
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1906, "Segment direction does not match actual direction.");
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_SegDirectionWrong, "Segment direction does not match actual direction.");
                     } else if (measured.Segments == 0) {
                         // Measure if start address is same as end address
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1907, "Start and end point in a segment are the same point.");
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_SegPointsSame, "Start and end point in a segment are the same point.");
                     } else if (measured.Segments != 1) {
                         // Measure if start and end point are more then one segment apart
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1908, "Start and end points are further apart then one segment.");
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_SegTooLong, "Start and end points are further apart then one segment.");
                     }
 
                     // Validate that all segments are contiguous
                     if (i < Count - 1 && this[i].End != this[i + 1].Start) {
                         // The contiguity check runs on its own, so a segment can trace both a
                         // shape error and a gap to the next segment.
-                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.IntegrityCheckError_1910, "End point of a segment is not the same as the start point of the next segment.");
+                        Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_SegLinkBroken, "End point of a segment is not the same as the start point of the next segment.");
                     }
                 } // for all segments
             }     // not one-segment
