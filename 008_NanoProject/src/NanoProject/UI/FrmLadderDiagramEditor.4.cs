@@ -37,13 +37,13 @@ namespace NanoProject.UI
 				(startFCP.Anchor == Anchors.BlockRightSide) && (endFCP.Anchor == Anchors.BlockLeftSide)) {
                 _InProcessSegmentStart = new SegmentPoint(true, false, Anchors.BlockRightSide, startFCP.Address);
 				_Direction = Directions.Right;
-				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag);
+				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag, false, true);
 				_Direction = Directions.Up;
-				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag);
+				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag, false, true);
 				_Direction = Directions.Left;
-				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag);
+				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag, false, true);
 				_Direction = Directions.Down;
-				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag);
+				IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag, false, true);
                 return;
             }
             // The current top-left cell of the view is saved here and restored after the line is

@@ -508,7 +508,7 @@ namespace NanoProject.UI
                         //Kill edit move of blocks selected
                         switch (_Mouse.DragMode)
                         {
-                            case ObjectDragModes.SelectionMove: break;
+                            case ObjectDragModes.Selection: break;
                             case ObjectDragModes.NoteResize:
                                 // Drawing the same reversible frame a second time erases the one
                                 // already on screen; the rectangle is then emptied so it is not

@@ -95,7 +95,7 @@ namespace NanoProject.UI
                 // Show state
                 if(_Cells.ContainsBlock(_DebugCellFocusAddress))
                 {
-                    int dalId = _Cells[_DebugCellFocusAddress].Block.DAL_ID;
+                    long dalId = _Cells[_DebugCellFocusAddress].Block.DAL_ID;
                     // Passing null for an empty cell tells listeners there is no block to show
                     // state for.
                     OnDebugBlockChanged(_Cells[_DebugCellFocusAddress].Block);
@@ -560,10 +560,10 @@ namespace NanoProject.UI
             int targetH = LadderChartContainer.HorizontalScrollBar.HostBar;
             int topTick = LadderChartContainer.TopTick;
             int bottomTick = LadderChartContainer.BottomTick;
-            int vertLocation = _Mouse.VertLocation;
+            float vertLocation = _Mouse.VertLocation;
             int leftTick = LadderChartContainer.LeftTick;
             int rightTick = LadderChartContainer.RightTick;
-            int horzLocation = _Mouse.HorzLocation;
+            float horzLocation = _Mouse.HorzLocation;
             // Set Flowchart and Panel Zoom
             float zoom = _ZoomFactors[zoomFactor].ZoomFactor;
             // Both axes are always set to the same value, so comparing sx alone is enough.

@@ -60,6 +60,36 @@ namespace NanoProject.UI.LogicEditor
 		public static readonly float BlockDescTextWidth = 232;
 
 		/// <summary>
+		/// Represents the Y coordinate where the lines of text outside the block end (the block bottom)
+		/// </summary>
+		public static readonly float BlockHeight = BlockBottomY;
+
+		/// <summary>
+		/// Represents the Y coordinate below which no more inside text is laid out (the block bottom)
+		/// </summary>
+		public static readonly float TopBottomInOut = BlockBottomY;
+
+		/// <summary>
+		/// Represents the X coordinate where the operator column of the block text starts
+		/// </summary>
+		public static readonly float OperatorLeftIndent = 35;
+
+		/// <summary>
+		/// Represents the offset from the operator column to the outside text of a row
+		/// </summary>
+		public static readonly float TrueFalseOffset = BlockOutsideTextStartX - OperatorLeftIndent;
+
+		/// <summary>
+		/// Represents the Y coordinate of the "is" label at the top of a compare or decision block
+		/// </summary>
+		public static readonly float YesNoMoreInset = 53;
+
+		/// <summary>
+		/// Represents how far above the block bottom the question label of a compare or decision block sits
+		/// </summary>
+		public static readonly float YesNoQuetionInset = 30;
+
+		/// <summary>
 		/// Represents the length of the connector if there is no connection on
 		/// the bottom of the rung.
 		/// </summary>

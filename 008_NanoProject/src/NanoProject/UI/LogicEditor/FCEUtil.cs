@@ -288,6 +288,27 @@ namespace NanoProject.UI.LogicEditor
         /// <summary>
         /// None and any other value map to None.
         /// </summary>
+        /// <summary>
+        /// The anchor within reach of a point of a cell, in unzoomed cell units: a block's
+        /// connection anchors when the cell holds a block, else the nine lattice anchors. A point
+        /// on the block body away from its anchors gives Center; anywhere else gives None.
+        /// </summary>
+        public static Anchors AnchorAt(PointF point, bool occupied)
+        {
+            const float reach = 20;
+            Anchors[] candidates = occupied
+                ? new Anchors[] { Anchors.BottomCenter, Anchors.BlockRightSide, Anchors.BlockRightBottomSide, Anchors.BlockTop, Anchors.BlockLeftSide }
+                : new Anchors[] { Anchors.TopCenter, Anchors.TopLeft, Anchors.Left, Anchors.BottomLeft, Anchors.BottomCenter,
+                                  Anchors.BottomRight, Anchors.Right, Anchors.TopRight, Anchors.Center };
+            foreach (Anchors anchor in candidates)
+            {
+                PointF p = DrawingMetrics.AnchorPoints[(int)anchor];
+                if (Math.Abs(p.X - point.X) <= reach && Math.Abs(p.Y - point.Y) <= reach)
+                    return anchor;
+            }
+            return (occupied && DrawingMetrics.BlockRect.Contains(point)) ? Anchors.Center : Anchors.None;
+        }
+
         public static Directions ReverseDirection(Directions Direction)
         {
             switch (Direction)
