@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Utilities;
 
 using NanoProject.Blocks;
-using NanoProject.DALs;
 
 
 namespace NanoProject

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Net.Mail;
 
 using NanoProject.Blocks;
 using NanoProject.DAL;
@@ -22,6 +21,10 @@ namespace NanoProject
     public enum MsgDestination : byte
     {
         /// <summary>
+        /// No destination chosen
+        /// </summary>
+        None =            0x00,
+        /// <summary>
         /// The message is associated with the LCD screen
         /// </summary>
         LCDisplay =       0x01,
@@ -35,6 +38,11 @@ namespace NanoProject
         /// module.
         /// </summary>
         SerialModule =    0x04,
+        /// <summary>
+        /// The message cell (past the 80 display cells) whose MessageField row holds the
+        /// destination; before schema 4 its text was a destination name.
+        /// </summary>
+        Q253InternalScreen = 0xFD,
     }
 
     /// <summary>
@@ -112,7 +120,7 @@ namespace NanoProject
     /// <summary>
     /// Basic project interface
     /// </summary>
-    public interface IProject
+    public interface IProject : IDisposable
     {
         #region Events
         /// <summary>

@@ -1,5 +1,3 @@
-using Scripting;
-using Scripting.Objects;
 
 namespace NanoProject
 {
@@ -21,6 +19,11 @@ namespace NanoProject
         public static readonly int Max_FKeys = 16;
         public static readonly int Max_FlowchartNameLength = 12;
         public static readonly int Max_ProjectNameLength = 12;
+
+        /// <summary>
+        /// Function key that signals a message's data entry is ready; the last key of a 16-key pad.
+        /// </summary>
+        public const int MESSAGE_INPUT_FKEY = 15;
         
         /// <summary>
         /// Mutable, unlike the limits above, so any code can change it at run time.

@@ -17,9 +17,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 using Utilities;
-using LadderElements;
-using LadderSupport;
-using Utilities.OsInterface;
 using NanoProject.Resources;
 
 #endregion

@@ -1,6 +1,4 @@
 using System;
-using MCGUI.Core.Services;
-using NanoProject.Messages;
 
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using NanoProject.Blocks;
-using NanoProject.Util;
 
 namespace NanoProject
 {

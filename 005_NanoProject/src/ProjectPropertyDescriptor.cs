@@ -1,4 +1,3 @@
-using Microsoft.VisualStudio.DistributedSystems.Tools.Extenders;
 using System;
 using System.ComponentModel;
 using NanoProject.Resources;

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using NanoProject.Util;
+using NanoProject.Blocks;
 
 namespace NanoProject
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Utilities;
-using NanoProject.DALs;
 
 
 namespace NanoProject.Blocks

@@ -6,7 +6,6 @@ using System.Text;
 using System.Xml.Serialization;
 using NanoProject.Resources;
 using NanoProject.Rules;
-using Microsoft.VisualStudio.DistributedSystems.Tools.Extenders;
 using Utilities;
 
 namespace NanoProject.Blocks

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using NanoProject.Util;
 using NanoProject.Resources;
 
 namespace NanoProject.Blocks

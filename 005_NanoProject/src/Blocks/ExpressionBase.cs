@@ -1,12 +1,8 @@
 using System;
 using Utilities;
-using Scripting.Objects;
-using Scripting.Icons;
 using System.Drawing.Drawing2D;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using Scripting.Blocks;
-using Scripting;
 using System.Diagnostics;
 
 namespace NanoProject.Blocks

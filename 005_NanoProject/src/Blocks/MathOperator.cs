@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Microsoft.VisualStudio.DistributedSystems.Tools.Extenders;
 using NanoProject.Resources;
 using Utilities;
 

@@ -1,5 +1,4 @@
 using System;
-using NanoProject.Util;
 using NanoProject.Resources;
 
 namespace NanoProject.Blocks

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing.Drawing2D;
 
-using NanoProject.Messages;
 
 namespace NanoProject.Blocks
 {

@@ -1,4 +1,3 @@
-using NanoProject.DALs;
 
 
 namespace NanoProject.Blocks

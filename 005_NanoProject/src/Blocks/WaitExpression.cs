@@ -1,6 +1,5 @@
 using System;
 
-using NanoProject.DALs;
 
 
 namespace NanoProject.Blocks

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-namespace FenvaVio
+namespace NanoProject
 {
     public class EasyTracBlockState
     {
