@@ -950,7 +950,6 @@ namespace NanoProject.DAL {
         /// <summary>
         ///Represents strongly named DataRow class.
         ///</summary>
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
         public partial class ConnectionRow : global::System.Data.DataRow {
             
             private ProjectDataSet.ConnectionDataTable tableConnection;
