@@ -3116,19 +3116,14 @@ namespace NanoProject.DAL {
 
             private global::System.Data.DataColumn columnID;
             private global::System.Data.DataColumn columnFlowChart_ID;
-            private global::System.Data.DataColumn columnNumber;
+            private global::System.Data.DataColumn columnNote_ID;
+            private global::System.Data.DataColumn columnText;
             private global::System.Data.DataColumn columnRow;
             private global::System.Data.DataColumn columnCol;
-            private global::System.Data.DataColumn columnText;
             private global::System.Data.DataColumn columnBorder;
             private global::System.Data.DataColumn columnAlignment;
-            private global::System.Data.DataColumn columnFont_Name;
-            private global::System.Data.DataColumn columnFont_Size;
-            private global::System.Data.DataColumn columnFont_Style;
-            private global::System.Data.DataColumn columnLayout_X;
-            private global::System.Data.DataColumn columnLayout_Y;
-            private global::System.Data.DataColumn columnLayout_Width;
-            private global::System.Data.DataColumn columnLayout_Height;
+            private global::System.Data.DataColumn columnFont;
+            private global::System.Data.DataColumn columnLayoutRect;
 
             public event FlowChart_NotesRowChangeEventHandler FlowChart_NotesRowChanging;
             public event FlowChart_NotesRowChangeEventHandler FlowChart_NotesRowChanged;
@@ -3158,9 +3153,16 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn NumberColumn {
+            public global::System.Data.DataColumn Note_IDColumn {
                 get {
-                    return this.columnNumber;
+                    return this.columnNote_ID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn TextColumn {
+                get {
+                    return this.columnText;
                 }
             }
 
@@ -3179,13 +3181,6 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn TextColumn {
-                get {
-                    return this.columnText;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public global::System.Data.DataColumn BorderColumn {
                 get {
                     return this.columnBorder;
@@ -3200,51 +3195,16 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn Font_NameColumn {
+            public global::System.Data.DataColumn FontColumn {
                 get {
-                    return this.columnFont_Name;
+                    return this.columnFont;
                 }
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn Font_SizeColumn {
+            public global::System.Data.DataColumn LayoutRectColumn {
                 get {
-                    return this.columnFont_Size;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn Font_StyleColumn {
-                get {
-                    return this.columnFont_Style;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn Layout_XColumn {
-                get {
-                    return this.columnLayout_X;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn Layout_YColumn {
-                get {
-                    return this.columnLayout_Y;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn Layout_WidthColumn {
-                get {
-                    return this.columnLayout_Width;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public global::System.Data.DataColumn Layout_HeightColumn {
-                get {
-                    return this.columnLayout_Height;
+                    return this.columnLayoutRect;
                 }
             }
 
@@ -3295,19 +3255,14 @@ namespace NanoProject.DAL {
             internal void InitVars() {
                 this.columnID = base.Columns["ID"];
                 this.columnFlowChart_ID = base.Columns["FlowChart_ID"];
-                this.columnNumber = base.Columns["Number"];
+                this.columnNote_ID = base.Columns["Note_ID"];
+                this.columnText = base.Columns["Text"];
                 this.columnRow = base.Columns["Row"];
                 this.columnCol = base.Columns["Col"];
-                this.columnText = base.Columns["Text"];
                 this.columnBorder = base.Columns["Border"];
                 this.columnAlignment = base.Columns["Alignment"];
-                this.columnFont_Name = base.Columns["Font_Name"];
-                this.columnFont_Size = base.Columns["Font_Size"];
-                this.columnFont_Style = base.Columns["Font_Style"];
-                this.columnLayout_X = base.Columns["Layout_X"];
-                this.columnLayout_Y = base.Columns["Layout_Y"];
-                this.columnLayout_Width = base.Columns["Layout_Width"];
-                this.columnLayout_Height = base.Columns["Layout_Height"];
+                this.columnFont = base.Columns["Font"];
+                this.columnLayoutRect = base.Columns["LayoutRect"];
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -3316,32 +3271,22 @@ namespace NanoProject.DAL {
                 base.Columns.Add(this.columnID);
                 this.columnFlowChart_ID = new global::System.Data.DataColumn("FlowChart_ID", typeof(long), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnFlowChart_ID);
-                this.columnNumber = new global::System.Data.DataColumn("Number", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnNumber);
+                this.columnNote_ID = new global::System.Data.DataColumn("Note_ID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnNote_ID);
+                this.columnText = new global::System.Data.DataColumn("Text", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnText);
                 this.columnRow = new global::System.Data.DataColumn("Row", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnRow);
                 this.columnCol = new global::System.Data.DataColumn("Col", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnCol);
-                this.columnText = new global::System.Data.DataColumn("Text", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnText);
                 this.columnBorder = new global::System.Data.DataColumn("Border", typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnBorder);
                 this.columnAlignment = new global::System.Data.DataColumn("Alignment", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnAlignment);
-                this.columnFont_Name = new global::System.Data.DataColumn("Font_Name", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnFont_Name);
-                this.columnFont_Size = new global::System.Data.DataColumn("Font_Size", typeof(float), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnFont_Size);
-                this.columnFont_Style = new global::System.Data.DataColumn("Font_Style", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnFont_Style);
-                this.columnLayout_X = new global::System.Data.DataColumn("Layout_X", typeof(float), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnLayout_X);
-                this.columnLayout_Y = new global::System.Data.DataColumn("Layout_Y", typeof(float), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnLayout_Y);
-                this.columnLayout_Width = new global::System.Data.DataColumn("Layout_Width", typeof(float), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnLayout_Width);
-                this.columnLayout_Height = new global::System.Data.DataColumn("Layout_Height", typeof(float), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnLayout_Height);
+                this.columnFont = new global::System.Data.DataColumn("Font", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnFont);
+                this.columnLayoutRect = new global::System.Data.DataColumn("LayoutRect", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnLayoutRect);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
                                 this.columnID}, true));
                 this.columnID.AutoIncrement = true;
@@ -3964,17 +3909,32 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public int Number {
+            public int Note_ID {
                 get {
                     try {
-                        return ((int)(this[this.tableFlowChart_Notes.NumberColumn]));
+                        return ((int)(this[this.tableFlowChart_Notes.Note_IDColumn]));
                     }
                     catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Number\' in table \'FlowChart_Notes\' is DBNull.", e);
+                        throw new global::System.Data.StrongTypingException("The value for column \'Note_ID\' in table \'FlowChart_Notes\' is DBNull.", e);
                     }
                 }
                 set {
-                    this[this.tableFlowChart_Notes.NumberColumn] = value;
+                    this[this.tableFlowChart_Notes.Note_IDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public string Text {
+                get {
+                    try {
+                        return ((string)(this[this.tableFlowChart_Notes.TextColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Text\' in table \'FlowChart_Notes\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableFlowChart_Notes.TextColumn] = value;
                 }
             }
 
@@ -4009,21 +3969,6 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public string Text {
-                get {
-                    try {
-                        return ((string)(this[this.tableFlowChart_Notes.TextColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Text\' in table \'FlowChart_Notes\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableFlowChart_Notes.TextColumn] = value;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public bool Border {
                 get {
                     try {
@@ -4054,107 +3999,32 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public string Font_Name {
+            public string Font {
                 get {
                     try {
-                        return ((string)(this[this.tableFlowChart_Notes.Font_NameColumn]));
+                        return ((string)(this[this.tableFlowChart_Notes.FontColumn]));
                     }
                     catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Font_Name\' in table \'FlowChart_Notes\' is DBNull.", e);
+                        throw new global::System.Data.StrongTypingException("The value for column \'Font\' in table \'FlowChart_Notes\' is DBNull.", e);
                     }
                 }
                 set {
-                    this[this.tableFlowChart_Notes.Font_NameColumn] = value;
+                    this[this.tableFlowChart_Notes.FontColumn] = value;
                 }
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public float Font_Size {
+            public string LayoutRect {
                 get {
                     try {
-                        return ((float)(this[this.tableFlowChart_Notes.Font_SizeColumn]));
+                        return ((string)(this[this.tableFlowChart_Notes.LayoutRectColumn]));
                     }
                     catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Font_Size\' in table \'FlowChart_Notes\' is DBNull.", e);
+                        throw new global::System.Data.StrongTypingException("The value for column \'LayoutRect\' in table \'FlowChart_Notes\' is DBNull.", e);
                     }
                 }
                 set {
-                    this[this.tableFlowChart_Notes.Font_SizeColumn] = value;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public int Font_Style {
-                get {
-                    try {
-                        return ((int)(this[this.tableFlowChart_Notes.Font_StyleColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Font_Style\' in table \'FlowChart_Notes\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableFlowChart_Notes.Font_StyleColumn] = value;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public float Layout_X {
-                get {
-                    try {
-                        return ((float)(this[this.tableFlowChart_Notes.Layout_XColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Layout_X\' in table \'FlowChart_Notes\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableFlowChart_Notes.Layout_XColumn] = value;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public float Layout_Y {
-                get {
-                    try {
-                        return ((float)(this[this.tableFlowChart_Notes.Layout_YColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Layout_Y\' in table \'FlowChart_Notes\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableFlowChart_Notes.Layout_YColumn] = value;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public float Layout_Width {
-                get {
-                    try {
-                        return ((float)(this[this.tableFlowChart_Notes.Layout_WidthColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Layout_Width\' in table \'FlowChart_Notes\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableFlowChart_Notes.Layout_WidthColumn] = value;
-                }
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public float Layout_Height {
-                get {
-                    try {
-                        return ((float)(this[this.tableFlowChart_Notes.Layout_HeightColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Layout_Height\' in table \'FlowChart_Notes\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableFlowChart_Notes.Layout_HeightColumn] = value;
+                    this[this.tableFlowChart_Notes.LayoutRectColumn] = value;
                 }
             }
 
@@ -4169,13 +4039,23 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsNumberNull() {
-                return this.IsNull(this.tableFlowChart_Notes.NumberColumn);
+            public bool IsNote_IDNull() {
+                return this.IsNull(this.tableFlowChart_Notes.Note_IDColumn);
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetNumberNull() {
-                this[this.tableFlowChart_Notes.NumberColumn] = global::System.Convert.DBNull;
+            public void SetNote_IDNull() {
+                this[this.tableFlowChart_Notes.Note_IDColumn] = global::System.Convert.DBNull;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public bool IsTextNull() {
+                return this.IsNull(this.tableFlowChart_Notes.TextColumn);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public void SetTextNull() {
+                this[this.tableFlowChart_Notes.TextColumn] = global::System.Convert.DBNull;
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -4199,16 +4079,6 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsTextNull() {
-                return this.IsNull(this.tableFlowChart_Notes.TextColumn);
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetTextNull() {
-                this[this.tableFlowChart_Notes.TextColumn] = global::System.Convert.DBNull;
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public bool IsBorderNull() {
                 return this.IsNull(this.tableFlowChart_Notes.BorderColumn);
             }
@@ -4229,73 +4099,23 @@ namespace NanoProject.DAL {
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsFont_NameNull() {
-                return this.IsNull(this.tableFlowChart_Notes.Font_NameColumn);
+            public bool IsFontNull() {
+                return this.IsNull(this.tableFlowChart_Notes.FontColumn);
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetFont_NameNull() {
-                this[this.tableFlowChart_Notes.Font_NameColumn] = global::System.Convert.DBNull;
+            public void SetFontNull() {
+                this[this.tableFlowChart_Notes.FontColumn] = global::System.Convert.DBNull;
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsFont_SizeNull() {
-                return this.IsNull(this.tableFlowChart_Notes.Font_SizeColumn);
+            public bool IsLayoutRectNull() {
+                return this.IsNull(this.tableFlowChart_Notes.LayoutRectColumn);
             }
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetFont_SizeNull() {
-                this[this.tableFlowChart_Notes.Font_SizeColumn] = global::System.Convert.DBNull;
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsFont_StyleNull() {
-                return this.IsNull(this.tableFlowChart_Notes.Font_StyleColumn);
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetFont_StyleNull() {
-                this[this.tableFlowChart_Notes.Font_StyleColumn] = global::System.Convert.DBNull;
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsLayout_XNull() {
-                return this.IsNull(this.tableFlowChart_Notes.Layout_XColumn);
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetLayout_XNull() {
-                this[this.tableFlowChart_Notes.Layout_XColumn] = global::System.Convert.DBNull;
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsLayout_YNull() {
-                return this.IsNull(this.tableFlowChart_Notes.Layout_YColumn);
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetLayout_YNull() {
-                this[this.tableFlowChart_Notes.Layout_YColumn] = global::System.Convert.DBNull;
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsLayout_WidthNull() {
-                return this.IsNull(this.tableFlowChart_Notes.Layout_WidthColumn);
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetLayout_WidthNull() {
-                this[this.tableFlowChart_Notes.Layout_WidthColumn] = global::System.Convert.DBNull;
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public bool IsLayout_HeightNull() {
-                return this.IsNull(this.tableFlowChart_Notes.Layout_HeightColumn);
-            }
-
-            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            public void SetLayout_HeightNull() {
-                this[this.tableFlowChart_Notes.Layout_HeightColumn] = global::System.Convert.DBNull;
+            public void SetLayoutRectNull() {
+                this[this.tableFlowChart_Notes.LayoutRectColumn] = global::System.Convert.DBNull;
             }
         }
 
