@@ -163,7 +163,7 @@ namespace NanoProject
             rows.Add(new object[] { DITypes.DITMRCNTR, DataDisplayEscape, DataItem.DIPrefixLocalized[DITypes.DITMRCNTR] + Resources.Project_Resources.MessageField_DD_TC, 8, DataItem.DITypeLocalized[DITypes.DITMRCNTR] });
             // HSC[0] and HSC[1] are read directly, so a non-null project must have at least two
             // HSC entries.
-            if (project == null || (project.Configuration.HSC[0].Mode != HSCModes.Normal || project.Configuration.HSC[1].Mode != HSCModes.Normal))
+            if (project == null || (project.Configuration.HSC[0].Mode != NanoConfig.HSCModes.Disabled || project.Configuration.HSC[1].Mode != NanoConfig.HSCModes.Disabled))
             {
                 rows.Add(new object[] { DITypes.DIHSC, DataDisplayEscape, DataItem.DIPrefixLocalized[DITypes.DIHSC] + Resources.Project_Resources.MessageField_DD_HSC, 8, DataItem.DITypeLocalized[DITypes.DIHSC] });
             }

@@ -1821,7 +1821,7 @@ namespace NanoProject {
                 writer.WriteEndElement();
 
                 writer.WriteStartElement("OperatorPanel");
-                writer.WriteAttributeString("ID", Convert.ToString(_Configuration.ModuleConfigList[ModuleTypes.OperatorPanel].HardwareID));
+                writer.WriteAttributeString("ID", Convert.ToString(_Configuration.ModuleConfigList[ModuleTypes.Display].HardwareID));
                 writer.WriteEndElement();
             }
 
@@ -2149,7 +2149,7 @@ namespace NanoProject {
                                     break;
 
                                 case "OperatorPanel":
-                                    this._Configuration.ModuleConfigList[ModuleTypes.OperatorPanel].HardwareID = Convert.ToUInt32(reader.GetAttribute("ID"));
+                                    this._Configuration.ModuleConfigList[ModuleTypes.Display].HardwareID = Convert.ToUInt32(reader.GetAttribute("ID"));
                                     break;
                             }
                         }
@@ -2445,7 +2445,7 @@ namespace NanoProject {
             allModuleConfig[4] = this._Configuration.ModuleConfigList[ModuleTypes.BaseSlot1];
             allModuleConfig[5] = this._Configuration.ModuleConfigList[ModuleTypes.BaseSlot2];
             allModuleConfig[6] = this._Configuration.ModuleConfigList[ModuleTypes.ComSlot];
-            allModuleConfig[7] = this._Configuration.ModuleConfigList[ModuleTypes.OperatorPanel];
+            allModuleConfig[7] = this._Configuration.ModuleConfigList[ModuleTypes.Display];
 
             int moduleIndex = (int) newModuleConfig.Type;
             this.DataItemColumnEventsEnable = false;

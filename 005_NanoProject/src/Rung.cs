@@ -186,8 +186,8 @@ namespace NanoProject
                    || controlAction == ControlItem.ActionTypes.TurnOff)
                {
                   this.RungEnd.Expression.ControlItems[rungEndIndex].Action = (controlAction == ControlItem.ActionTypes.TurnOn) ?
-                        ControlItem.ActionTypes.On :
-                        ControlItem.ActionTypes.Off;
+                        ControlItem.ActionTypes.TurnOn :
+                        ControlItem.ActionTypes.TurnOff;
                   this.RungEnd.Expression.ControlItems[rungEndIndex].Operand.DiType = controlExpression.ControlItems[0].Operand.DiType;
                   this.RungEnd.Expression.ControlItems[rungEndIndex].Operand.LogicalIndex = controlExpression.ControlItems[0].Operand.LogicalIndex;
                   // The rung end must have at least as many control items as there are such

@@ -78,12 +78,12 @@ namespace NanoProject.Blocks
 			{
 				// This returns rather than skips. Items after the first one with no type are not
 				// displayed, while earlier ones stay.
-				if (item.Operand.DiType == DITypes.None)
+				if (item.Operand.DiType == DITypes.DINULL)
 					return;
 
 				// DOW flowcharts show every action text. Elsewhere TurnOn and TurnOff get an empty
 				// operator entry, keeping the lists the same length.
-				if (_Flowchart.Type == FlowChartType.DOW)
+				if (_Flowchart.Type == ChartTypes.Flowchart)
 					_InsideBlockOperatorList.Add(item.ActionDisplayText);
 				else if (item.Action == ControlItem.ActionTypes.TurnOn || item.Action == ControlItem.ActionTypes.TurnOff)
 					_InsideBlockOperatorList.Add(string.Empty);
@@ -108,7 +108,7 @@ namespace NanoProject.Blocks
 			{
 				// Unlike UpdateBlockText, an item with no type is skipped here and later items
 				// still get entries.
-				if (!item.Operand.IsDeleted && item.Operand.DiType != DITypes.None)
+				if (!item.Operand.IsDeleted && item.Operand.DiType != DITypes.DINULL)
 				{
 					DataItem di = GetDataItem(item.Operand);
 					FlowChart.Project.XRef.AddBlockXRefItem(di, this, FlowChart.DAL_ID,

@@ -100,7 +100,7 @@ namespace NanoProject.Blocks
         {
             int errCount = _Errors.Count;
 
-            if(Operand.DiType == DITypes.DINOTUSED)
+            if(Operand.DiType == DITypes.DINULL)
                 return true;
 
             // Missing action is reported only when the operand itself is valid, so one bad step
@@ -212,8 +212,8 @@ namespace NanoProject.Blocks
                 switch(_Action)
                 {
                 case ActionTypes.None:      return String.Empty;
-                case ActionTypes.TurnOn:    return (_Block.FlowChart.Type == FlowChart.TYPE.Basic)? FlowChart_Resources.BlockDisplay_TurnOn :    FlowChart_Resources.BlockText_LDE_On;
-                case ActionTypes.TurnOff:   return (_Block.FlowChart.Type == FlowChart.TYPE.Basic)? FlowChart_Resources.BlockDisplay_TurnOff :   FlowChart_Resources.BlockText_LDE_Off;
+                case ActionTypes.TurnOn:    return (_Block.FlowChart.Type == ChartTypes.Flowchart)? FlowChart_Resources.BlockDisplay_TurnOn :    FlowChart_Resources.BlockText_LDE_On;
+                case ActionTypes.TurnOff:   return (_Block.FlowChart.Type == ChartTypes.Flowchart)? FlowChart_Resources.BlockDisplay_TurnOff :   FlowChart_Resources.BlockText_LDE_Off;
                 case ActionTypes.Pulse:     return FlowChart_Resources.BlockDisplay_Pulse;
                 case ActionTypes.Flash:     return FlowChart_Resources.BlockDisplay_Flash;
                 case ActionTypes.Reset:     return FlowChart_Resources.BlockDisplay_Reset;
@@ -287,7 +287,7 @@ namespace NanoProject.Blocks
             case DITypes.DIFLAG:
                 // Basic charts offer only on and off; other chart types add set and reset, and use
                 // the LDE texts for on and off.
-                if(_Block.FlowChart.Type == FlowChart.TYPE.Basic)
+                if(_Block.FlowChart.Type == ChartTypes.Flowchart)
                 {
                     rows.Add(new object[] {index++, ActionTypes.TurnOn,        FlowChart_Resources.BlockText_TurnOn});
                     rows.Add(new object[] {index++, ActionTypes.TurnOff,       FlowChart_Resources.BlockText_TurnOff});
@@ -302,7 +302,7 @@ namespace NanoProject.Blocks
                 break;
 
             case DITypes.DIOUTPUT:
-                if(_Block.FlowChart.Type == FlowChart.TYPE.Basic)
+                if(_Block.FlowChart.Type == ChartTypes.Flowchart)
                 {
                     rows.Add(new object[] {index++, ActionTypes.TurnOn,        FlowChart_Resources.BlockText_TurnOn});
                     rows.Add(new object[] {index++, ActionTypes.TurnOff,       FlowChart_Resources.BlockText_TurnOff});

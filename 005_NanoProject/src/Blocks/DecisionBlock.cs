@@ -99,7 +99,7 @@ namespace NanoProject.Blocks
 
                 // Stops at the first Unknown operand, so items after it are never shown. Entries
                 // already added for earlier items remain.
-                if (di.Operand.DiType == DITypes.Unknown)
+                if (di.Operand.DiType == DITypes.DINULL)
                     return;
 
                 // Each item adds two operand/operator pairs: the tag name with an empty operator,
@@ -116,7 +116,7 @@ namespace NanoProject.Blocks
 
                 // The operator is joined only when a known item follows, because the loop stops at
                 // an Unknown one. This avoids a dangling operator at the end.
-                if ((i < Expression.DecisionItems.Length - 1) && (Expression.DecisionItems[i + 1].Operand.DiType != DITypes.Unknown))
+                if ((i < Expression.DecisionItems.Length - 1) && (Expression.DecisionItems[i + 1].Operand.DiType != DITypes.DINULL))
                 {
                     // The last item in the Items array does NOT have an operator
                     _OutsideBlockDiList.Add(di.OperatorDisplayText);
@@ -128,7 +128,7 @@ namespace NanoProject.Blocks
                 // Flowchart-type charts always show the condition text inside the block. Other
                 // chart types show it only for timer/counter items or for conditions other than ON
                 // and OFF.
-                if (_Flowchart.Type == FlowChartTypes.FlowChart)
+                if (_Flowchart.Type == ChartTypes.Flowchart)
                 {
                     _InsideBlockOperatorList.Add(outsideBlockString.ToString());
                 }
@@ -162,7 +162,7 @@ namespace NanoProject.Blocks
             {
                 // Unlike UpdateBlockText, this skips Unknown or deleted items and carries on with
                 // the rest.
-                if (!di.Operand.IsDeleted && (di.Operand.DiType != DITypes.Unknown))
+                if (!di.Operand.IsDeleted && (di.Operand.DiType != DITypes.DINULL))
                 {
                     DataItem diTrue;
                     diTrue = GetDataItem(di.Operand);

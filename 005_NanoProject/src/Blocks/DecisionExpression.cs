@@ -93,7 +93,7 @@ namespace NanoProject.Blocks
                 _DecisionItems[itemIndex].Operand.ParseToken(token);
 
                 //special case for internal timers...
-                if (_DecisionItems[itemIndex].Operand.TimerField == TimerFields.Enable)
+                if (_DecisionItems[itemIndex].Operand.TimerField == TCFields.Enable)
                 {
                     //now change to the corresponding Enable...
                     switch (_DecisionItems[itemIndex].Condition)

@@ -160,7 +160,7 @@ namespace NanoProject.Blocks
         /// </summary>
         public override string ToString()
         {
-            if (_Operand.DiType == DITypes.DINONE)
+            if (_Operand.DiType == DITypes.DINULL)
             {
                 return "-empty-";
             }
@@ -191,7 +191,7 @@ namespace NanoProject.Blocks
         {
             //Check its valid
             int initialErrorCount = _Errors.Count;
-            if (Operand.DiType != DITypes.DINONE)
+            if (Operand.DiType != DITypes.DINULL)
             {
                 if (!_Operand.IsValid())
                     _Errors.Add(string.Format(FlowChart_Resources.BlockErrorDecision_InvalidOperand, itemNumber));

@@ -80,7 +80,7 @@ namespace NanoProject.Blocks
 
          // An unused first item means the block shows only PowerOn; otherwise it shows PowerOnAnd
          // followed by the conditions.
-         if (Expression.DecisionItems[0].Operand.DiType == DITypes.DINOTUSED)
+         if (Expression.DecisionItems[0].Operand.DiType == DITypes.DINULL)
          {
             _InsideBlockOperatorList.Add(FlowChart_Resources.BlockDisplay_PowerOn);
          }
@@ -97,7 +97,7 @@ namespace NanoProject.Blocks
             // same length. Example: two used items give 5 operands and 5 operators.
             DecisionItem item = Expression.DecisionItems[index];
 
-            if (item.Operand.DiType == DITypes.DINOTUSED)
+            if (item.Operand.DiType == DITypes.DINULL)
             {
                break;
             }
@@ -121,7 +121,7 @@ namespace NanoProject.Blocks
             // The joining operator is added only when a next item exists and is used. This keeps
             // any trailing AND/OR off the last condition.
             if (index < Expression.DecisionItems.Length - 1
-                && Expression.DecisionItems[index + 1].Operand.DiType != DITypes.DINOTUSED)
+                && Expression.DecisionItems[index + 1].Operand.DiType != DITypes.DINULL)
             {
                _OutsideBlockDiList.Add(item.OperatorDisplayText);
                sb.Append(" ");
@@ -156,7 +156,7 @@ namespace NanoProject.Blocks
          {
             // Check to see if there is actually a DI in this expression item
             if (!item.Operand.IsDeleted
-                && item.Operand.DiType != DITypes.DINOTUSED)
+                && item.Operand.DiType != DITypes.DINULL)
             {
                di = this.GetDataItem(item.Operand);
 

@@ -239,7 +239,7 @@ namespace NanoProject.Blocks
       // The result operand is not part of this test, so an expression holding only a result still
       // counts as empty.
       return ((FirstOperand.DiType == DITypes.DINULL) &&
-              (Operator.Type == MathOperatorTypes.DIMathNull) &&
+              (Operator.Type == MathOperator.OpTypes.None) &&
               (SecondOperand.DiType == DITypes.DINULL));
     }
 

@@ -138,7 +138,7 @@ namespace NanoProject.Rules
             // Levels are cumulative: None < FirstOperand < Operator < SecondOperand. Each early
             // return reports the last stage that passed.
             StringBuilder filter = new StringBuilder();
-            if (expression.FirstOperand.DiType == DITypes.None || expression.FirstOperand.DiSubType == DISubTypes.None)
+            if (expression.FirstOperand.DiType == DITypes.DINULL || expression.FirstOperand.DiSubType == DISubTypes.None)
                 return ValidityLevel.None;
 
             // A real DI operand whose logical index is negative counts as unset, even when its
@@ -170,7 +170,7 @@ namespace NanoProject.Rules
             if (validExpressions == null || validExpressions.Length <= 0)
                 return ValidityLevel.FirstOperand;
 
-            if (expression.SecondOperand.DiType == DITypes.None || expression.SecondOperand.DiSubType == DISubTypes.None)
+            if (expression.SecondOperand.DiType == DITypes.DINULL || expression.SecondOperand.DiSubType == DISubTypes.None)
                 return ValidityLevel.Operator;
 
             if (expression.SecondOperand.IsRealDI() && expression.SecondOperand.LogicalIndex < 0)
@@ -202,7 +202,7 @@ namespace NanoProject.Rules
         /// <returns><b>true</b> if the expression operands and operator are compatible, <b>false</b> otherwise.</returns>
         public bool IsExpressionValid(CompareExpression expression)
         {
-            if (expression.FirstOperand.DiType == DITypes.None || expression.FirstOperand.DiSubType == DISubTypes.None)
+            if (expression.FirstOperand.DiType == DITypes.DINULL || expression.FirstOperand.DiSubType == DISubTypes.None)
                 return false;
 
             string op1Type = GetOperandMathType(expression.FirstOperand.DiTypeWithTCField, expression.FirstOperand.DiSubType);
@@ -223,7 +223,7 @@ namespace NanoProject.Rules
             }
             else
             {
-                if (expression.SecondOperand.DiType == DITypes.None || expression.SecondOperand.DiSubType == DISubTypes.None)
+                if (expression.SecondOperand.DiType == DITypes.DINULL || expression.SecondOperand.DiSubType == DISubTypes.None)
                     return false;
 
                 // Same pair exception rule as in GetExpressionValidityLevel, applied before the

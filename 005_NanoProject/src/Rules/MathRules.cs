@@ -231,7 +231,7 @@ namespace NanoProject.Rules
             StringBuilder queryString = new StringBuilder();
             // there had better be at least a first operand data item type
             // and subtype for anything to work
-            if ((expression.FirstOperand.DiType == DITypes.NONE) ||
+            if ((expression.FirstOperand.DiType == DITypes.DINULL) ||
                 (expression.FirstOperand.DiSubType == DISubTypes.None))
             {
                 return (ValidityLevel.None);
@@ -270,7 +270,7 @@ namespace NanoProject.Rules
             if (Rows == null || Rows.Length < 1) return (ValidityLevel.FirstOperand);
 
             // now try to find a match for the second operand
-            if ((expression.SecondOperand.DiType == DITypes.NONE) ||
+            if ((expression.SecondOperand.DiType == DITypes.DINULL) ||
                 (expression.SecondOperand.DiSubType == DISubTypes.None))
             {
                 return (ValidityLevel.Operator);
@@ -310,7 +310,7 @@ namespace NanoProject.Rules
             if (Rows == null || Rows.Length < 1) return (ValidityLevel.Operator);
 
             // now try to find a match for the result
-            if ((expression.ResultDataItem.DiType == DITypes.NONE) ||
+            if ((expression.ResultDataItem.DiType == DITypes.DINULL) ||
                 (expression.ResultDataItem.DiSubType == DISubTypes.None))
             {
                 return (ValidityLevel.SecondOperand);
@@ -460,13 +460,13 @@ namespace NanoProject.Rules
         /// </summary>
         public bool IsExpressionValid(MathExpression expression)
         {
-            if ((expression.FirstOperand.DiType == DITypes.NONE) ||
+            if ((expression.FirstOperand.DiType == DITypes.DINULL) ||
                 (expression.FirstOperand.DiSubType == DISubTypes.None) ||
 
-                (expression.SecondOperand.DiType == DITypes.NONE) ||
+                (expression.SecondOperand.DiType == DITypes.DINULL) ||
                 (expression.SecondOperand.DiSubType == DISubTypes.None) ||
 
-                (expression.ResultDataItem.DiType == DITypes.NONE) ||
+                (expression.ResultDataItem.DiType == DITypes.DINULL) ||
                 (expression.ResultDataItem.DiSubType == DISubTypes.None))
             {
                 return (false);
