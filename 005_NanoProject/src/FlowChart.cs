@@ -332,8 +332,9 @@ namespace NanoProject
 
         /// <summary>
         /// Reads the chart's blocks with their connections, its connectors with their points and
-        /// its notes from the DataSet rows of the given FlowChart row ID. Blocks whose type or
-        /// expression can't be read are reported in ErrorList. A ladder chart also gets its rungs.
+        /// its notes from the DataSet rows of the given FlowChart row ID, and adds the blocks'
+        /// cross-references. Blocks whose type or expression can't be read are reported in
+        /// ErrorList. A ladder chart also gets its rungs.
         /// </summary>
         public void Load(long flowchartID, ProjectDataSet projectDS)
         {
@@ -416,6 +417,11 @@ namespace NanoProject
             }
 
             OriginalChartSize = new BlockAddress(maxRow, maxCol);
+            if (_Project != null)
+            {
+                // Nothing else builds the references of a loaded chart.
+                UpdateXRef();
+            }
             ResetChangesMade();
         }
 
