@@ -143,7 +143,7 @@ namespace NanoFlashUpdater
     #region Tracing
 
     System.Diagnostics.TraceSource
-      _TraceSrc = Utilities.Diagnostics.TraceSrc;
+      _TraceSrc = NanoFlashUpdater.Diagnostics.TraceSrc;
 
     void TraceEvent(System.Diagnostics.TraceEventType type, int id, string msg)
           {
@@ -773,7 +773,7 @@ namespace NanoFlashUpdater
               // The power-cycle prompt is shown only while the stage is in progress and not
               // cancelled. Other events of this stage do not repeat it.
               if ((currStageStatus != FlashUpdater.StatusT.CANCELLED) &&
-                  (currRunState == FlashUpdater.RunStateT.IN_PROGRESS))
+                  (currRunState == FlashUpdater.RunStateT.RUNNING))
               {
                 DialogResult
                   promptResult = MessageBox.Show(
@@ -790,7 +790,7 @@ namespace NanoFlashUpdater
               break;
 
             case FlashUpdater.StageT.WAIT_FOR_INPUT_BASE_ID_MISMATCH:
-              if (currRunState == FlashUpdater.RunStateT.IN_PROGRESS)
+              if (currRunState == FlashUpdater.RunStateT.RUNNING)
               {
                  MessageBox.Show(
                   Resources.NanoMaintenance.BaseIDMismatchPrompt,
@@ -808,7 +808,7 @@ namespace NanoFlashUpdater
               break;
 
             case FlashUpdater.StageT.WAIT_FOR_INPUT_BOOTLOADER_ALREADY_RUNNING:
-              if (currRunState == FlashUpdater.RunStateT.IN_PROGRESS)
+              if (currRunState == FlashUpdater.RunStateT.RUNNING)
               {
                   DialogResult
                     dlgResult;
@@ -835,7 +835,7 @@ namespace NanoFlashUpdater
               break;
 
             case FlashUpdater.StageT.WAIT_FOR_INPUT_QUERY_IF_UPDATE_BASE:
-              if (currRunState == FlashUpdater.RunStateT.IN_PROGRESS)
+              if (currRunState == FlashUpdater.RunStateT.RUNNING)
               {
                     String
                       currBaseRev = currFlashState._BaseRevision == null ? "Unknown" : currFlashState._BaseRevision.ToString();
@@ -867,7 +867,7 @@ namespace NanoFlashUpdater
               break;
 
             case FlashUpdater.StageT.WAIT_FOR_INPUT_QUERY_IF_UPDATE_DISPLAY:
-              if (currRunState == FlashUpdater.RunStateT.IN_PROGRESS)
+              if (currRunState == FlashUpdater.RunStateT.RUNNING)
               {
                     String
                       currDisplayRev = currFlashState._DisplayRevision == null ? "Unknown" : currFlashState._DisplayRevision.ToString();
@@ -1004,14 +1004,14 @@ namespace NanoFlashUpdater
 
     private void DlgNanoFlashManager_HelpButtonClicked(object sender, CancelEventArgs e)
     {
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.HID_NANO_FLASH_MANAGER]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_FlashManager]);
       // Cancelling stops the form from entering the question-mark cursor mode after help is shown.
       e.Cancel = true;
     }
 
     private void DlgNanoFlashManager_HelpRequested(object sender, HelpEventArgs hlpevent)
     {
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.HID_NANO_FLASH_MANAGER]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_FlashManager]);
     }
 
     #endregion

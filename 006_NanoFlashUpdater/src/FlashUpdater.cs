@@ -1225,7 +1225,7 @@ namespace NanoFlashUpdater
       TraceInfo("  Oscillator Frequency : " + _OscFreq);
       TraceInfo("  SFX Pathname         : " + _SfxPathname);
 
-      _NanoLC = baseCommService.CreateComm(null, NanoDeviceTypes.COM_IP);
+      _NanoLC = baseCommService.CreateComm(null, NanoDeviceTypes.nanoLC);
 
       _SerialPort = new SerialPort(connectionString);
       _SerialPort.Parity = Parity.None;
@@ -2578,7 +2578,7 @@ namespace NanoFlashUpdater
             {
               TraceInfo("Set base bootload mode: starting");
               _State.BootLoaderMode = BootloaderModeT.ENTERING_BOOTLOADER_MODE;
-              _NanoLC.SetRunMode(NanoBaseComm.NanoModes.Bootloader);
+              _NanoLC.SetRunMode(NanoBaseComm.NanoModes.Stopped);
               if (_NanoLC.SetBootLoadMode())
               {
                 TraceInfo("Set base bootload mode: success");
@@ -3280,7 +3280,7 @@ namespace NanoFlashUpdater
         modMajorRev = _NanoLC.Revision.BaseFW_MajorRev;
         // Needs the configuration from a successful GetDeviceConfiguration, with a BASE entry in
         // ModuleConfigList.
-        hardwareId = _NanoLC.Configuration.ModuleConfigList[ModuleTypes.BASE].HardwareID;
+        hardwareId = _NanoLC.Configuration.ModuleConfigList[ModuleTypes.NanoBase].HardwareID;
       }
       bool bSuccess = ProcessFileInSfxPackage(
         sfxExtractLocation,
@@ -3295,7 +3295,7 @@ namespace NanoFlashUpdater
         if (validate)
         {
           modMajorRev = _NanoLC.Revision.DisplayFW_MajorRev;
-          hardwareId = _NanoLC.Configuration.ModuleConfigList[ModuleTypes.DISPLAY].HardwareID;
+          hardwareId = _NanoLC.Configuration.ModuleConfigList[ModuleTypes.Display].HardwareID;
         }
         bSuccess = ProcessFileInSfxPackage(
           sfxExtractLocation,

@@ -1343,7 +1343,7 @@ namespace NanoBaseComm.UI
 			loadFilePath = System.IO.Path.Combine(parent_dir.FullName, Utilities.App.FirmwareSubDirectory);
 
 			// Do flash updating dialog, via flash updater IC and return result
-			_UploadResults = _FlashUpdaterService.ShowFlashUpdaterDialog(this, portString, Convert.ToUInt32(portNum), NanoFlashUpdater.BaudRate.Baud19200, 11.0592, loadFilePath, string.Empty);
+			_UploadResults = _FlashUpdaterService.ShowFlashUpdaterDialog(this, portString, Convert.ToUInt32(portNum), NanoFlashUpdater.BaudRate.BAUD_RATE_19200, 11.0592, loadFilePath, string.Empty);
 
 			return _UploadResults;
 
