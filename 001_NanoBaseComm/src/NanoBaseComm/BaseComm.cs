@@ -4,19 +4,11 @@ using System.Runtime.InteropServices;
 using System.Data;
 using Win32SerialPortInterop;
 using Utilities;
-using NanoProject.NanoProjectEvents;
-using NanoProject.Concerns;
 
-using NanoProject.ExportConcerns;
-using NanoProject.ProjectUpdate;
 
 using NanoProject;
-using NanoProject.Documents;
-using NanoProject.Documents.HandlerInterfaces;
 
-using NanoProject.Documents.ProxyDocuments.Models;
 
-using NanoResources = NanoProject.Properties.Resources;
 using CysaTor;
 
 namespace NanoBaseComm 
@@ -346,7 +338,8 @@ namespace NanoBaseComm {
         nanoLC,
         nanoMM,
         Flowpro,
-        nanoSimulator
+        nanoSimulator,
+        YourControllerBeam
     }
 
     public enum NanoFlowchartModes
@@ -354,6 +347,9 @@ namespace NanoBaseComm {
         Disabled,
         Enabled,
         Waiting,
+        Breakpoint,
+        Conditional,
+        Unconditional,
     }
 
     public struct NanoFlowchartStatus
@@ -369,6 +365,11 @@ namespace NanoBaseComm {
         RunningNoProj,
         Stopped,
         Edit,
+        Debug,
+        RunTimeEdit,
+        Monitor,
+        Undetermined,
+        Bootloader,
     }
 
     /// <summary>
@@ -407,6 +408,7 @@ namespace NanoBaseComm {
         WrongOpPanel,
         WrongComMod,
         BadRetMem,
+        Unknown,
     }
 }
 namespace Win32SerialPortInterop

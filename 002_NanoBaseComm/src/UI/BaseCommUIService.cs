@@ -79,7 +79,7 @@ namespace NanoBaseComm.UI
         /// <param name="currentPassword">Current password used to unlock the Nano.</param>
         /// <param name="reason">The reason we where asking for the password.</param>
         /// <returns>The DialogResult.</returns>
-        public DialogResult ShowGetPasswordDialog(Control parent, ushort currentPassword, NanoBaseComm.AccessPasswordReasons reason)
+        public DialogResult ShowGetPasswordDialog(Control parent, ushort currentPassword, AccessPasswordReasons reason)
         {
             DialogResult results = DialogResult.Cancel;
             using (DlgGetNanoPassword dlg = new DlgGetNanoPassword())
