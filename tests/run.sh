@@ -10,6 +10,7 @@ command -v gcc >/dev/null || need="$need gcc"
 if [ -n "$need" ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi
+bash stubs/build.sh
 dotnet build tests/nanoNavigator.Tests/nanoNavigator.Tests.csproj -c Release -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_IOMAP=all

@@ -1,0 +1,52 @@
+/* ptyserial.c - STAND-IN helper (LD_PRELOAD library) so Mono's System.IO.Ports.SerialPort can open a
+ * pseudo-terminal such as the one nanodevice.py links as /dev/ttyUSB<n>.
+ * A pty has no modem-control lines: the ioctls TIOCMGET, TIOCMSET, TIOCMBIS and TIOCMBIC fail there
+ * with ENOTTY, and SerialPort.Open gives up. This library answers those four for a pty from a
+ * per-process copy of the line bits and passes every other ioctl on unchanged.
+ * Build: gcc -shared -fPIC -O2 -o libptyserial.so ptyserial.c -ldl (see stubs/build.sh)
+ * Use:   LD_PRELOAD=/path/to/libptyserial.so mono nanoNavigator.exe */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <errno.h>
+#include <stdarg.h>
+#include <sys/ioctl.h>
+#include <termios.h>
+
+static int line_bits = TIOCM_DTR | TIOCM_RTS | TIOCM_CTS | TIOCM_DSR | TIOCM_CD;
+
+int ioctl(int fd, unsigned long request, ...)
+{
+    static int (*real_ioctl)(int, unsigned long, ...);
+    va_list ap;
+    void *arg;
+    int result, saved;
+
+    va_start(ap, request);
+    arg = va_arg(ap, void *);
+    va_end(ap);
+    if (!real_ioctl)
+        real_ioctl = (int (*)(int, unsigned long, ...))dlsym(RTLD_NEXT, "ioctl");
+
+    result = real_ioctl(fd, request, arg);
+    saved = errno;
+    if (result == -1 && (saved == ENOTTY || saved == EINVAL) && arg != 0 &&
+        (request == TIOCMGET || request == TIOCMSET || request == TIOCMBIS || request == TIOCMBIC))
+    {
+        struct termios t;
+        if (tcgetattr(fd, &t) != 0) {   /* not a terminal at all: keep the real error */
+            errno = saved;
+            return result;
+        }
+        if (request == TIOCMGET)
+            *(int *)arg = line_bits;
+        else if (request == TIOCMSET)
+            line_bits = *(int *)arg;
+        else if (request == TIOCMBIS)
+            line_bits |= *(int *)arg;
+        else
+            line_bits &= ~*(int *)arg;
+        return 0;
+    }
+    errno = saved;
+    return result;
+}
