@@ -10,6 +10,7 @@ command -v gcc >/dev/null || need="$need gcc"
 if [ -n "$need" ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi
+bash stubs/build.sh
 dotnet build tests/nanoNavigator.Tests/nanoNavigator.Tests.csproj -c Release -nologo -v q
 # The runner sits beside the tests, so that the program finds its data files (Product.cfg,
 # preferences, catalogue) in the executable's folder as it does when it runs.
