@@ -3,3 +3,4 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 gcc -shared -fPIC -O2 -o ptyserial/libptyserial.so ptyserial/ptyserial.c -ldl
+gcc -shared -fPIC -O2 -o flashmagic/libflashmagic.so flashmagic/flashmagic.c

@@ -254,13 +254,13 @@ namespace NanoFlashUpdater
     /// <summary>
     /// Must run before StartUpdate; these values are passed to every FlashUpdater created.
     /// connectionString must not be null, since ToUpper is called on it, and it is upper-cased
-    /// using the current culture.
+    /// using the current culture unless it is a device path.
     /// </summary>
     internal void Setup( Control parent, string connectionString, uint comPortNumber, BaudRate baudRate, double oscillatorFrequency, string defaultFwDirectory, string sfxPathname )
     {
       _Parent = parent;
 
-      _ConnectionString = connectionString.ToUpper();
+      _ConnectionString = connectionString.StartsWith("/") ? connectionString : connectionString.ToUpper();
       _ComPortNumber = comPortNumber;
       _BaudRate = baudRate;
       _OscFreq = oscillatorFrequency;

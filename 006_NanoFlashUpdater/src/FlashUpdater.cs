@@ -1211,8 +1211,8 @@ namespace NanoFlashUpdater
       _State = new State(_StateChangeEventProcessor, _Progress);
 
       // The uppercased string goes to _NanoLC.Connect, while the serial port below gets the string
-      // as passed.
-      _ConnectionString = connectionString.ToUpper();
+      // as passed. A device path ("/dev/ttyUSB9") keeps its case.
+      _ConnectionString = connectionString.StartsWith("/") ? connectionString : connectionString.ToUpper();
       _ComPortNumber = comPortNumber;
       _BaudRate = baudRate;
       _OscFreq = oscillatorFrequency;
@@ -3184,7 +3184,7 @@ namespace NanoFlashUpdater
           try
           {
             // Attempt to extract the .sfx file.
-            string pars = " -d" + "\"" + _SfxExtractLocation;
+            string pars = " -d" + "\"" + _SfxExtractLocation + "\"";
             TraceInfo("FlashUpdater: Creating SFX process.");
             Process procSfx = Process.Start(_SfxPathname, pars);
 
