@@ -72,7 +72,7 @@ namespace NanoBaseComm
 			cboPort.SelectedIndex = 0;
 
 			{
-				var pref = App.PrefMgr[PrefType.Application];
+				var pref = App.PrefMgr[PrefType.User];
 				
 				// The shared preference object's prefix is set before the key is read, and again
 				// before it is written in OK.
@@ -110,7 +110,7 @@ namespace NanoBaseComm
 			}
 		
 			{
-				var pref = App.PrefMgr[PrefType.Application];
+				var pref = App.PrefMgr[PrefType.User];
 				
 				pref.Prefix = "User.Communications";
 				if (_Device == NanoDeviceTypes.Primary)

@@ -138,12 +138,12 @@ namespace NanoBaseComm
 		private void DlgSetNanoDateTime_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// The owner is the parent passed to Setup.
-			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[Utilities.HelpID.DlgSetNanoDateTime]);
+			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[Utilities.HelpID.Dialog_SetDateTime]);
 		}
 		
 		private void DlgSetNanoDateTime_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[Utilities.HelpID.DlgSetNanoDateTime]);
+			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[Utilities.HelpID.Dialog_SetDateTime]);
 		}
 		
 #endregion

@@ -246,9 +246,9 @@ namespace NanoBaseComm.UI
             {
                 port2 = App.PrefMgr[PrefType.User].Item("Memory") + PortUnavailableSuffix;
                 ports2.Add(port2);
-                // For the Memory port, the warning label is shown at load only for the
-                // LegacyConsole client.
-                if (App.Product.Client == Clients.LegacyConsole)
+                // For the Memory port, the warning label is shown at load only for a client
+                // other than Nano.
+                if (App.Product.Client != Clients.Nano)
                     lblComPortUnavailable.Visible = true;
             }
 
@@ -332,11 +332,11 @@ namespace NanoBaseComm.UI
         private void DlgConnectionSettings_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Help is shown over the control passed to Setup.
-            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.UIDialog_CommSettings]);
+            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ConnectionSettings]);
         }
         private void DlgConnectionSettings_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.UIDialog_CommSettings]);
+            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ConnectionSettings]);
         }
 
         #endregion

@@ -537,7 +537,7 @@ namespace NanoBaseComm.UI
 			_Results = DialogResult.Cancel;
 
 			// Create comm module
-			Utilities.App.PrefMgr[Utilities.PrefType.Application].Prefix = "User.Communications";
+			Utilities.App.PrefMgr[Utilities.PrefType.User].Prefix = "User.Communications";
 			// The comm object is created here, not in Load, so it exists before any form event
 			// fires.
 			_NanoComm = _BaseCommService.CreateComm(null, NanoDeviceTypes.nanoLC);
@@ -574,10 +574,10 @@ namespace NanoBaseComm.UI
 			}
 
 			// Check prefernce for primary connection
-			Utilities.App.PrefMgr[Utilities.PrefType.Application].Prefix = "User.Communications";
+			Utilities.App.PrefMgr[Utilities.PrefType.User].Prefix = "User.Communications";
 			// With no stored port the wizard starts at port selection. Otherwise it tries the
 			// stored port at once.
-			if (Utilities.App.PrefMgr[Utilities.PrefType.Application].Item("Primary") == "None")
+			if (Utilities.App.PrefMgr[Utilities.PrefType.User].Item("Primary") == "None")
 			{
 				// Default so we should try subnet, default
 				cboPort.SelectedIndex = 0;
@@ -588,7 +588,7 @@ namespace NanoBaseComm.UI
 			{
 				// Check 'connect to last known good location first' checkbox
 				// Otherwise go to Connection dialog to get a port and check for nano
-				int iLocation = cboPort.FindString(Utilities.App.PrefMgr[Utilities.PrefType.Application].Item("Primary"));
+				int iLocation = cboPort.FindString(Utilities.App.PrefMgr[Utilities.PrefType.User].Item("Primary"));
 				if ((iLocation == -1))
 				{
 					iLocation = 0;
@@ -619,7 +619,7 @@ namespace NanoBaseComm.UI
 				if (!_NanoComm.Connected)
 				{
 					// Uses the stored port preference, not the combo box selection.
-					_NanoComm.Connect(Utilities.App.PrefMgr[Utilities.PrefType.Application].Item("Primary"));
+					_NanoComm.Connect(Utilities.App.PrefMgr[Utilities.PrefType.User].Item("Primary"));
 				}
 				_NanoComm.QueryStatus();
 				// The device is stopped before it is switched to boot-load mode.
@@ -664,7 +664,7 @@ namespace NanoBaseComm.UI
 
 					// Upper-cased so the COM3/COM4 comparison below matches however the preference
 					// was stored.
-					string iPort = Utilities.App.PrefMgr[Utilities.PrefType.Application].Item("Primary").ToUpper();
+					string iPort = PortName(Utilities.App.PrefMgr[Utilities.PrefType.User].Item("Primary"));
 					if (_NanoComm.Connect(iPort))
 					{
 						// Connected, continue on with querying the device
@@ -879,6 +879,13 @@ namespace NanoBaseComm.UI
 			btnFinish.Text = iButtonLabels[2];
 		}
 
+		// Windows port names are upper-cased (so "com3" matches COM3); device paths such as
+		// /dev/ttyUSB0 are case-sensitive and stay as they are.
+		private static string PortName(string port)
+		{
+			return port.StartsWith("/") ? port : port.ToUpper();
+		}
+
 		// Takes a "|" delimited string and gets the individual labels
 		// Will always return 3 buttons and trims whitespace
 		private string[] GetButtonLabels(string labelString)
@@ -942,7 +949,7 @@ namespace NanoBaseComm.UI
 				lblDisplayRevTxt.Text = string.Format("{0}{1:d02}", _NanoComm.Revision.DisplayFW_MajorRev, (_NanoComm.Revision.DisplayFW_MinorRev % 100));
 
 				// Check for COM module
-				if ((_NanoComm.Configuration.ModuleConfigList[ModuleTypes.Interface].HardwareID == 1))
+				if ((_NanoComm.Configuration.ModuleConfigList[ModuleTypes.ComSlot].HardwareID == 1))
 				{
 					grpIPConfig.Visible = true;
 					lblIPAddress.Visible = true;
@@ -1125,7 +1132,7 @@ namespace NanoBaseComm.UI
 							}
 
 							// Unlock Nano so we can upload
-							_NanoComm.SetLockMode((int)dlg.EnteredPassword, 0, NanoStatus.LockMode.Unlock);
+							_NanoComm.SetLockMode((int)dlg.EnteredPassword, 0, NanoStatus.LockMode.UnLock);
 						}
 					}
 
@@ -1195,10 +1202,10 @@ namespace NanoBaseComm.UI
 			}
 
 			// Update our port preferences, so main window can use them
-			Utilities.App.PrefMgr[Utilities.PrefType.Application].Prefix = "User.Communications";
+			Utilities.App.PrefMgr[Utilities.PrefType.User].Prefix = "User.Communications";
 			// Saved as soon as the selection is committed, before Next. ConnectToNano reads the
 			// port back from this preference, not from the combo box.
-			Utilities.App.PrefMgr[Utilities.PrefType.Application].UpdateDataElement("Primary", Convert.ToString(cboPort.SelectedItem));
+			Utilities.App.PrefMgr[Utilities.PrefType.User].UpdateDataElement("Primary", Convert.ToString(cboPort.SelectedItem));
 		}
 
 		// Close comm link if we were open
@@ -1222,13 +1229,13 @@ namespace NanoBaseComm.UI
 		{
 
 			// Create a new project that all our info will be uploaded into (not to be uncompiled yet into PC mem)
-			IProject backupProject = _ProjectService.CreateProject(CreationMode.LocalDebug);
+			IProject backupProject = _ProjectService.CreateProject(CreationMode.Uploaded);
 
 			// Fill in some general property information
 			backupProject.New();
 			backupProject.CreatedBy = Utilities.App.UserName;
 			backupProject.EditedBy = Utilities.App.UserName;
-			backupProject.Preferences = Utilities.App.PrefMgr[Utilities.PrefType.Application].GetPreferencesContent(Utilities.App.PreferencesPath, Utilities.App.DefaultProjectPreferencesFile);
+			backupProject.Preferences = Utilities.App.PrefMgr[Utilities.PrefType.User].GetPreferencesContent(Utilities.App.PreferencesPath, Utilities.App.DefaultProjectPreferencesFile);
 
 			//  Make a copy of the current hardware prefences and put it into the Project
 			if ((Utilities.App.PrefMgr[Utilities.PrefType.Project] != null))
@@ -1248,7 +1255,7 @@ namespace NanoBaseComm.UI
 
 			// Connect to Nano and get project
 			_NanoComm.Errors.ResetErrors();
-			if (_NanoComm.Connect(Utilities.App.PrefMgr[Utilities.PrefType.Application].Item("Primary")))
+			if (_NanoComm.Connect(Utilities.App.PrefMgr[Utilities.PrefType.User].Item("Primary")))
 			{
 				// Only nanoLC devices are backed up. Memory modules and other devices return
 				// false.
@@ -1267,7 +1274,7 @@ namespace NanoBaseComm.UI
 								_CompilerService.UncompileProject(backupProject, uploadBuffer, true);
 								// Save project
 								backupProject.SaveAs(Utilities.App.PreferencesPath + "\\flashprojbackup.nano");
-								backupProject.Dispose();
+								((IDisposable)backupProject).Dispose();
 								return true;
 							}
 						}
@@ -1277,7 +1284,7 @@ namespace NanoBaseComm.UI
 
 			// Clean up Nano Comm
 			_NanoComm.Disconnect();
-			backupProject.Dispose();
+			((IDisposable)backupProject).Dispose();
 			return false;
 		}
 
@@ -1331,11 +1338,9 @@ namespace NanoBaseComm.UI
 
 
 			// Fill in com settings
-			string portString = Utilities.App.PrefMgr[Utilities.PrefType.Application].Item("Primary").ToUpper();
-			// Precondition: the Primary preference must be "COM" followed by digits. For example
-			// "COM12" gives 12. Any other text makes ushort.Parse throw, and numbers above 65535
-			// overflow it.
-			uint portNum = ushort.Parse(portString.Substring(3));
+			string portString = PortName(Utilities.App.PrefMgr[Utilities.PrefType.User].Item("Primary"));
+			// The port number is the name's trailing digits: "COM12" gives 12, "/dev/ttyUSB9" gives 9.
+			uint portNum = ushort.Parse(System.Text.RegularExpressions.Regex.Match(portString, @"\d+$").Value);
 
 			// Get subdirectory in this application's root directory
 			string loadFilePath = System.IO.Path.GetDirectoryName(global::System.Windows.Forms.Application.ExecutablePath);
@@ -1343,7 +1348,7 @@ namespace NanoBaseComm.UI
 			loadFilePath = System.IO.Path.Combine(parent_dir.FullName, Utilities.App.FirmwareSubDirectory);
 
 			// Do flash updating dialog, via flash updater IC and return result
-			_UploadResults = _FlashUpdaterService.ShowFlashUpdaterDialog(this, portString, Convert.ToUInt32(portNum), NanoFlashUpdater.BaudRate.Baud19200, 11.0592, loadFilePath, string.Empty);
+			_UploadResults = _FlashUpdaterService.ShowFlashUpdaterDialog(this, portString, Convert.ToUInt32(portNum), NanoFlashUpdater.BaudRate.BAUD_RATE_19200, 11.0592, loadFilePath, string.Empty);
 
 			return _UploadResults;
 
@@ -1371,7 +1376,7 @@ namespace NanoBaseComm.UI
 			if (!(_NanoComm.Connected))
 			{
 				_NanoComm.Errors.ResetErrors();
-				string iPort = Utilities.App.PrefMgr[Utilities.PrefType.Application].Item("Primary").ToUpper();
+				string iPort = PortName(Utilities.App.PrefMgr[Utilities.PrefType.User].Item("Primary"));
 				if (!(_NanoComm.Connect(iPort)))
 				{
 					// Error code = Unsupported BaseFW
@@ -1413,13 +1418,13 @@ namespace NanoBaseComm.UI
 		private void DlgNanoConnectionManager_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// _Parent comes from Setup and is used as the owner of the help window.
-			Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[(Utilities.HelpID.ToolBar_Connect)]);
+			Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[(Utilities.HelpID.Dialog_ConnectionWizard)]);
 		}
 
 
 		private void DlgNanoConnectionManager_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[(Utilities.HelpID.ToolBar_Connect)]);
+			Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[(Utilities.HelpID.Dialog_ConnectionWizard)]);
 		}
 
 		/// <summary>

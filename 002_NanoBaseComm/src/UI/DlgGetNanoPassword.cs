@@ -270,7 +270,7 @@ namespace NanoBaseComm.UI
             Help.ShowHelp(_Parent,
                 ProductHelp.HelpFile,
                 HelpNavigator.TopicId,
-                ProductHelp.Keywords[HelpID.GetLockUnlockPassword]);
+                ProductHelp.Keywords[HelpID.Dialog_Password]);
         }
 
         private void DlgGetNanoPassword_HelpRequested(object sender, HelpEventArgs hlpevent)
@@ -278,7 +278,7 @@ namespace NanoBaseComm.UI
             Help.ShowHelp(_Parent,
                 ProductHelp.HelpFile,
                 HelpNavigator.TopicId,
-                ProductHelp.Keywords[HelpID.GetLockUnlockPassword]);
+                ProductHelp.Keywords[HelpID.Dialog_Password]);
         }
         #endregion
 

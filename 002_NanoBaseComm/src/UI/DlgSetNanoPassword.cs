@@ -68,7 +68,7 @@ namespace NanoBaseComm.UI
 				  _Parent,
 				  ProductHelp.HelpFile,
 				  HelpNavigator.TopicId,
-				  ProductHelp.Keywords[HelpID.nanoLC]);
+				  ProductHelp.Keywords[HelpID.Dialog_Password]);
 		}
 
 		private void DlgSetNanoPassword_HelpRequested(
@@ -79,7 +79,7 @@ namespace NanoBaseComm.UI
 				  _Parent,
 				  ProductHelp.HelpFile,
 				  HelpNavigator.TopicId,
-				  ProductHelp.Keywords[HelpID.nanoLC]);
+				  ProductHelp.Keywords[HelpID.Dialog_Password]);
 		}
 
 		private void DlgSetNanoPassword_KeyDown(
@@ -163,7 +163,7 @@ namespace NanoBaseComm.UI
 				_NewPassword > 9999)
 			{
 				MessageBox.Show(
-					Resources.Resources.nanoLC_InvalidPassword.Format(),
+					Utilities.RichText.Format(Resources.Resources.nanoLC_InvalidPassword),
 					Resources.Resources.MsgBox_nanoLCPassword,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
@@ -185,7 +185,7 @@ namespace NanoBaseComm.UI
 				_NewPasswordConfirm > 9999)
 			{
 				MessageBox.Show(
-					Resources.Resources.nanoLC_InvalidPassword.Format(),
+					Utilities.RichText.Format(Resources.Resources.nanoLC_InvalidPassword),
 					Resources.Resources.MsgBox_nanoLCPassword,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
@@ -199,7 +199,7 @@ namespace NanoBaseComm.UI
 			if (_NewPassword != _NewPasswordConfirm)
 			{
 				MessageBox.Show(
-					Resources.Resources.nanoLC_PasswordMismatch.Format(),
+					Utilities.RichText.Format(Resources.Resources.nanoLC_PasswordMismatch),
 					Resources.Resources.MsgBox_nanoLCPassword,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
@@ -217,7 +217,7 @@ namespace NanoBaseComm.UI
 			if (_NewPassword == 0 && this.txtNewPassword.Text != string.Empty)
 			{
 				MessageBox.Show(
-					Resources.Resources.nanoLC_InvalidPassword.Format(),
+					Utilities.RichText.Format(Resources.Resources.nanoLC_InvalidPassword),
 					Resources.Resources.MsgBox_nanoLCPassword,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
@@ -269,7 +269,7 @@ namespace NanoBaseComm.UI
 				_EnteredPassword > 9999)
 			{
 				MessageBox.Show(
-					Resources.Resources.nanoLC_InvalidPassword.Format(),
+					Utilities.RichText.Format(Resources.Resources.nanoLC_InvalidPassword),
 					Resources.Resources.MsgBox_nanoLCPassword,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
@@ -282,7 +282,7 @@ namespace NanoBaseComm.UI
 			if (_EnteredPassword != _CurrentPassword)
 			{
 				MessageBox.Show(
-					Resources.Resources.nanoLC_PasswordMismatch.Format(),
+					Utilities.RichText.Format(Resources.Resources.nanoLC_PasswordMismatch),
 					Resources.Resources.MsgBox_nanoLCPassword,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
