@@ -18,4 +18,5 @@ out=tests/nanoNavigator.Tests/bin/Release/net48
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* "$out/"
 export MONO_IOMAP=all
 export XDG_CONFIG_HOME=$(mktemp -d)
-xvfb-run -a mono "$out/xunit.console.exe" "$out/nanoNavigator.Tests.dll" -parallel none -noshadow
+# libptyserial lets Mono's SerialPort open the device stand-in's pty (stubs/ptyserial).
+xvfb-run -a env LD_PRELOAD="$PWD/stubs/ptyserial/libptyserial.so" mono "$out/xunit.console.exe" "$out/nanoNavigator.Tests.dll" -parallel none -noshadow
