@@ -72,10 +72,10 @@ namespace CysaTor
                 // flags, timers/counters, registers. Each area starts where the previous one ends,
                 // sized in bytes by GetBitBufferSize for its item maximum.
                 AOutOffset = OutputOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.DIOUTPUT]);
-                FlagOffset = AOutOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.AOUTPUT]);
-                TmrCntrOffset = FlagOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.FLAG]);
-                RegisterOffset = TmrCntrOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.TMCNTR]);
-                BufSize = RegisterOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.REGISTER]);
+                FlagOffset = AOutOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.DIAOUT]);
+                TmrCntrOffset = FlagOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.DIFLAG]);
+                RegisterOffset = TmrCntrOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.DITMRCNTR]);
+                BufSize = RegisterOffset + Cmplr.GetBitBufferSize(Cmplr.MaxDataItems[NanoProject.DITypes.DIREGISTER]);
 
                 // Capacity is set before filling so the loop adds exactly BufSize zero bytes. The
                 // indexer only reaches items already added, not spare capacity.
@@ -151,9 +151,9 @@ namespace CysaTor
                         break;
                     }
                 case
-                    NanoProject.DITypes.AOUTPUT:
+                    NanoProject.DITypes.DIAOUT:
                     {
-                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.AOUTPUT])
+                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.DIAOUT])
                         {
                             throw new Exception("RetentiveBuffer:SetBit - DIOUTPUT index too big.");
                         }
@@ -161,9 +161,9 @@ namespace CysaTor
                         break;
                     }
                 case
-                    NanoProject.DITypes.FLAG:
+                    NanoProject.DITypes.DIFLAG:
                     {
-                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.FLAG])
+                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.DIFLAG])
                         {
                             throw new Exception("RetentiveBuffer:SetBit - DIOUTPUT index too big.");
                         }
@@ -171,9 +171,9 @@ namespace CysaTor
                         break;
                     }
                 case
-                    NanoProject.DITypes.TMCNTR:
+                    NanoProject.DITypes.DITMRCNTR:
                     {
-                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.TMCNTR])
+                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.DITMRCNTR])
                         {
                             throw new Exception("RetentiveBuffer:SetBit - DIOUTPUT index too big.");
                         }
@@ -181,9 +181,9 @@ namespace CysaTor
                         break;
                     }
                 case
-                    NanoProject.DITypes.REGISTER:
+                    NanoProject.DITypes.DIREGISTER:
                     {
-                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.REGISTER])
+                        if (index >= Cmplr.MaxDataItems[NanoProject.DITypes.DIREGISTER])
                         {
                             throw new Exception("RetentiveBuffer:SetBit - DIOUTPUT index too big.");
                         }

@@ -2,7 +2,7 @@ using System;
 
 using NanoProject;
 using NanoProject.Blocks;
-using NanoProject.NanoConfig;
+using static NanoProject.NanoConfig;
 using NanoProject.Rules;
 
 namespace CysaTor
@@ -47,7 +47,7 @@ namespace CysaTor
 				case BlockTypes.Message:
 					result = CompileMessage(block as MessageBlock, compileBuffer);
 					break;
-				case BlockTypes.MoveData:
+				case BlockTypes.Move:
 					result = CompileMove(block as MoveBlock, compileBuffer);
 					break;
 				case BlockTypes.Wait:
@@ -55,9 +55,6 @@ namespace CysaTor
 					break;
 				case BlockTypes.RungEnd:
 					result = CompileRungEnd(block as RungEndBlock, compileBuffer);
-					break;
-				case BlockTypes.TimerCounter:
-					result = CompileTwoDestination(block as TwoDestinationBlock, compileBuffer);
 					break;
 			}
 			return result;
@@ -83,7 +80,7 @@ namespace CysaTor
 				case BlockTypes.Message:
 					result = UncompileMessage(block as MessageBlock, uploadBuffer, blockLength, destinations);
 					break;
-				case BlockTypes.MoveData:
+				case BlockTypes.Move:
 					result = UncompileMove(block as MoveBlock, uploadBuffer, blockLength, destinations);
 					break;
 				case BlockTypes.Wait:
@@ -94,9 +91,6 @@ namespace CysaTor
 					break;
 				case BlockTypes.Math:
 					result = UncompileMath(block as MathBlock, uploadBuffer, blockLength, destinations);
-					break;
-				case BlockTypes.TimerCounter:
-					result = UncompileTwoDestination(block as TwoDestinationBlock, uploadBuffer, blockLength, destinations);
 					break;
 			}
 
@@ -142,7 +136,7 @@ namespace CysaTor
 				foreach (DecisionItem item in block.Expression.DecisionItems)
 				{
 					// Don't compile empty items
-					if (item.Operand.DiType != DITypes.None)
+					if (item.Operand.DiType != DITypes.DINULL)
 					{
 						// Generate the logic token that gets anded onto the test condition
 						byte opMask = (byte)(item.Operator == DecisionItem.OpTypes.And ? 0x40 : 0);
@@ -269,16 +263,15 @@ namespace CysaTor
 					return false;
 				}
 
-				// An HSC that has no match configured may only be tested with ResetContinue. Any
-				// other condition is an error.
-				if (di.Operand.DiType == DITypes.Counter)
+				// An HSC that resets and continues at its match is done only for a moment, so it may
+				// only be tested for a rising done. Any other condition is an error.
+				if (di.Operand.DiType == DITypes.DIHSC)
 				{
-					// Make sure the reset/continue test condition is used with a configured HSC.
 					int hscId = di.Operand.LogicalIndex;
 					HighSpeedCounter hsc = block.FlowChart.Project.Configuration.HSC[hscId];
 					// HSC is indexed by the operand's logical index. An index outside the
 					// configured counters would throw here.
-					if (hsc.Match == HSCMatches.None && di.Condition != DecisionItem.TestCondition.ResetContinue)
+					if (hsc.Match == HSCMatches.ResetContinue && di.Condition != DecisionItem.TestCondition.RISING)
 					{
 						string errMsg = String.Format(CysaTor.Resources.Resources.CompileError_HSCDecisionResetContinue, hscId);
 						_CompileMsgTable.AddMessage(CompileMessageTable.MsgTypes.FlowblockMsg, CompileMessageTable.MsgLevels.Error, errMsg, block); 
@@ -297,7 +290,7 @@ namespace CysaTor
 			foreach (DecisionItem item in block.Expression.DecisionItems)
 			{
 				// Don't compile empty items
-				if (item.Operand.DiType != DITypes.None)
+				if (item.Operand.DiType != DITypes.DINULL)
 				{
 					// Generate the logic token that gets anded onto the test condition
 					byte opMask = (byte)(item.Operator == DecisionItem.OpTypes.And ? 0x40 : 0);
@@ -314,7 +307,7 @@ namespace CysaTor
 					compileBuffer.Add(tokenByte);
 
 					// Add the desired DI value.
-					if (item.Operand.DiType == DITypes.Key)
+					if (item.Operand.DiType == DITypes.DIFKEY)
 					{
 						// Key inputs are encoded as internal flags shifted up by DIFKeyOffset.
 						// UncompileDecision relies on that offset to tell keys apart from flags.
@@ -354,9 +347,9 @@ namespace CysaTor
 
 			// Special case: InternalFlag includes Key inputs, so we need to change this back to Key if
 			// the operand index is at or above the key offset
-			if ((item.Operand.DiType == DITypes.InternalFlag) && (item.Operand.LogicalIndex >= Cmplr.DIFKeyOffset))
+			if ((item.Operand.DiType == DITypes.DIFLAG) && (item.Operand.LogicalIndex >= Cmplr.DIFKeyOffset))
 			{
-				item.Operand.DiType = DITypes.Key;
+				item.Operand.DiType = DITypes.DIFKEY;
 				item.Operand.LogicalIndex -= Cmplr.DIFKeyOffset;
 			}
 
@@ -369,21 +362,21 @@ namespace CysaTor
 			item.Operand.DiSubType = di.SubType;
 
 			// Special case: timer/counters
-			if (item.Operand.DiType == DITypes.TimerCounter)
+			if (item.Operand.DiType == DITypes.DITMRCNTR)
 			{
-				if ((item.Condition == DecisionItem.TestCondition.TimerEnabled)
-					|| (item.Condition == DecisionItem.TestCondition.TimerDisabled)
-					|| (item.Condition == DecisionItem.TestCondition.CounterEnabled)
-					|| (item.Condition == DecisionItem.TestCondition.CounterDisabled))
+				if ((item.Condition == DecisionItem.TestCondition.EnableON)
+					|| (item.Condition == DecisionItem.TestCondition.EnableOFF)
+					|| (item.Condition == DecisionItem.TestCondition.EnableRISING)
+					|| (item.Condition == DecisionItem.TestCondition.EnableFALLING))
 				{
 					// This comes from an earlier FW version which had no .Checkbox field in the DI.
 					// Use the old interpretation.
-					item.Operand.TimerField = TCFields.Checkbox;
+					item.Operand.TimerField = TCFields.Enable;
 				}
 				else
 				{
 					// Else default to the overflow status flag
-					item.Operand.TimerField = TCFields.Overflow;
+					item.Operand.TimerField = TCFields.Done;
 				}
 			}
 
@@ -411,9 +404,9 @@ namespace CysaTor
 
 				// Special case: InternalFlag includes Key inputs, so we need to change this back to Key if
 				// the operand index is at or above the key offset
-				if ((item.Operand.DiType == DITypes.InternalFlag) && (item.Operand.LogicalIndex >= Cmplr.DIFKeyOffset))
+				if ((item.Operand.DiType == DITypes.DIFLAG) && (item.Operand.LogicalIndex >= Cmplr.DIFKeyOffset))
 				{
-					item.Operand.DiType = DITypes.Key;
+					item.Operand.DiType = DITypes.DIFKEY;
 					item.Operand.LogicalIndex -= Cmplr.DIFKeyOffset;
 				}
 
@@ -462,9 +455,9 @@ namespace CysaTor
 			{
 				return false;
 			}
-			// An Input comparison has just one operand, so the second operand is neither checked
+			// An IsEven comparison has just one operand, so the second operand is neither checked
 			// nor emitted. UncompileCompare applies the same rule when reading.
-			if (block.Expression.Operator.Type != CompareOperator.OpTypes.Input)
+			if (block.Expression.Operator.Type != CompareOperator.OpTypes.IsEven)
 			{
 				if (!IsHSCOperandValid(block, block.Expression.SecondOperand))
 				{
@@ -482,7 +475,7 @@ namespace CysaTor
 
 			EmitOperand(compileBuffer, block, block.Expression.FirstOperand);
 
-			if (block.Expression.Operator.Type != CompareOperator.OpTypes.Input)
+			if (block.Expression.Operator.Type != CompareOperator.OpTypes.IsEven)
 			{
 				EmitOperand(compileBuffer, block, block.Expression.SecondOperand);
 			}
@@ -498,11 +491,11 @@ namespace CysaTor
 		/// <returns>true if HSC operand is valid.</returns>
 		private bool IsHSCOperandValid(BlockBase block, ExpressionOperand operand)
 		{
-			if (operand.DiType == DITypes.Counter)
+			if (operand.DiType == DITypes.DIHSC)
 			{
 				int hscId = operand.LogicalIndex;
 				HighSpeedCounter hsc = block.FlowChart.Project.Configuration.HSC[hscId];
-				if (hsc.Mode == HSCModes.Off)
+				if (hsc.Mode == HSCModes.Disabled)
 				{
 					string errMsg = String.Format(CysaTor.Resources.Resources.CompileError_HSCDisabled, hscId);
 					_CompileMsgTable.AddMessage(CompileMessageTable.MsgTypes.FlowblockMsg, CompileMessageTable.MsgLevels.Error, errMsg, block);
@@ -528,7 +521,7 @@ namespace CysaTor
 
 			UncompileOperand(block, uploadBuffer, firstOperand);
 
-			if (block.Expression.Operator.Type != CompareOperator.OpTypes.Input)
+			if (block.Expression.Operator.Type != CompareOperator.OpTypes.IsEven)
 			{
 				UncompileOperand(block, uploadBuffer, secondOperand);
 			}
@@ -568,7 +561,7 @@ namespace CysaTor
 			// Don't do anything for empty items
 			foreach (ControlItem item in block.Expression.ControlItems)
 			{
-				if (item.Operand.DiType != DITypes.None)
+				if (item.Operand.DiType != DITypes.DINULL)
 				{
 					// Generate the control action token
 					byte actionMask = Cmplr.ControlActionToToken[item.Action];
@@ -624,28 +617,28 @@ namespace CysaTor
 				int ctrlCode = ((curByte >> 3) & 0x7);
 				switch (operand.DiType)
 				{
-					case DITypes.Input:
+					case DITypes.DIINPUT:
 						break;
-					case DITypes.InternalFlag:
-					case DITypes.InternalStatusFlag:
-					case DITypes.DigitalOutput:
+					case DITypes.DIFLAG:
+					case DITypes.DISYSFLAG:
+					case DITypes.DIOUTPUT:
 						switch (ctrlCode)
 						{
 							case 0:
-								item.Action = ControlItem.ActionTypes.Set;
+								item.Action = ControlItem.ActionTypes.TurnOn;
 								break;
 							case 1:
-								item.Action = ControlItem.ActionTypes.Reset;
+								item.Action = ControlItem.ActionTypes.TurnOff;
 								break;
 							case 2:
-								item.Action = ControlItem.ActionTypes.Flip;
+								item.Action = ControlItem.ActionTypes.Pulse;
 								break;
 							case 3:
-								item.Action = ControlItem.ActionTypes.Continue;
+								item.Action = ControlItem.ActionTypes.Flash;
 								break;
 						}
 						break;
-					case DITypes.TimerCounter:
+					case DITypes.DITMRCNTR:
 						// Counters and timers share a type, and the subtype decides which action
 						// table applies. Code 3 is mapped only for timers.
 						if (operand.DiSubType == DISubTypes.Counter)
@@ -653,13 +646,13 @@ namespace CysaTor
 							switch (ctrlCode)
 							{
 								case 0:
-									item.Action = ControlItem.ActionTypes.CounterUp;
+									item.Action = ControlItem.ActionTypes.Increment;
 									break;
 								case 1:
-									item.Action = ControlItem.ActionTypes.CounterDown;
+									item.Action = ControlItem.ActionTypes.Reset;
 									break;
 								case 2:
-									item.Action = ControlItem.ActionTypes.CounterPause;
+									item.Action = ControlItem.ActionTypes.Decrement;
 									break;
 							}
 						}
@@ -668,34 +661,34 @@ namespace CysaTor
 							switch (ctrlCode)
 							{
 								case 0:
-									item.Action = ControlItem.ActionTypes.TimerStart;
+									item.Action = ControlItem.ActionTypes.Start;
 									break;
 								case 1:
-									item.Action = ControlItem.ActionTypes.TimerReset;
+									item.Action = ControlItem.ActionTypes.Reset;
 									break;
 								case 2:
-									item.Action = ControlItem.ActionTypes.CounterPause;
+									item.Action = ControlItem.ActionTypes.Restart;
 									break;
 								case 3:
-									item.Action = ControlItem.ActionTypes.TimerStop;
+									item.Action = ControlItem.ActionTypes.Stop;
 									break;
 							}
 						}
 						break;
-					case DITypes.Counter:
+					case DITypes.DIHSC:
 						switch (ctrlCode)
 						{
 							case 0:
-								item.Action = ControlItem.ActionTypes.HSCContinue;
+								item.Action = ControlItem.ActionTypes.Enable;
 								break;
 							case 1:
-								item.Action = ControlItem.ActionTypes.HSCReset;
+								item.Action = ControlItem.ActionTypes.Reset;
 								break;
 							case 2:
-								item.Action = ControlItem.ActionTypes.CounterPause;
+								item.Action = ControlItem.ActionTypes.Disable;
 								break;
 							case 3:
-								item.Action = ControlItem.ActionTypes.HSCAdjust;
+								item.Action = ControlItem.ActionTypes.Reenable;
 								break;
 						}
 						break;
@@ -728,7 +721,7 @@ namespace CysaTor
 			compileBuffer.Add(0x7A);
 
 			// Need a bogus token to fill in the extra ".Count" byte in the expression
-			compileBuffer.Add(Cmplr.DiTypeToToken[NanoProject.DITypes.Message]);
+			compileBuffer.Add(Cmplr.DiTypeToToken[NanoProject.DITypes.DIMESSAGE]);
 
 			compileBuffer.Add((byte)block.Expression.Operand.LogicalIndex);
 
@@ -747,14 +740,11 @@ namespace CysaTor
 
 			uploadBuffer.GetByte();
 			byte diType = uploadBuffer.GetByte();
-			// Type values other than 0 and 6 leave the operand type unset.
+			// Type values other than 0 leave the operand type unset.
 			switch (diType)
 			{
 				case 0:  // regular message like WP/WN/AN
-					block.Expression.Operand.DiType = DITypes.Message;
-					break;
-				case 6:  // animated message that doesn't hang off the edge
-					block.Expression.Operand.DiType = DITypes.AnimatedMessage;
+					block.Expression.Operand.DiType = DITypes.DIMESSAGE;
 					break;
 			}
 			block.Expression.Operand.LogicalIndex = uploadBuffer.GetByte();
@@ -859,10 +849,10 @@ namespace CysaTor
 
 			// Timer/counter results are always targets of a value write, so the TCField is forced
 			// to Value in place of the Overflow default.
-			if ((block.Expression.ResultDataItem.DiType == DITypes.TimerCounter) ||
-				(block.Expression.ResultDataItem.DiType == DITypes.Counter))
+			if ((block.Expression.ResultDataItem.DiType == DITypes.DITMRCNTR) ||
+				(block.Expression.ResultDataItem.DiType == DITypes.DIHSC))
 			{
-				block.Expression.ResultDataItem.TCField = TCFields.Value;
+				block.Expression.ResultDataItem.TCField = TCFields.Accumulator;
 			}
 
 			// NOW uncompile this block's specific data.
@@ -903,7 +893,7 @@ namespace CysaTor
 			compileBuffer.Add(Cmplr.DiTypeToToken[block.Expression.OperandTo.DiType]);
 
 			int indexValue = block.Expression.OperandTo.LogicalIndex;
-			if (block.Expression.OperandTo.DiType == DITypes.AnalogOutput)
+			if (block.Expression.OperandTo.DiType == DITypes.DIAOUT)
 			{
 				// Analog outputs share the Output token, so they are told apart by adding
 				// DIAOUTOffset to the index. UncompileOperand reverses this.
@@ -929,9 +919,9 @@ namespace CysaTor
 
 			// Try to figure out if this is a constant.  These are sent with the type of "Constant,"
 			// but the Decision Item operand must be either the current DI constant or a math constant.
-			if (Cmplr.TokenToDiType[curByte & 0xf] == DITypes.Constant)
+			if (Cmplr.TokenToDiType[curByte & 0xf] == DITypes.DICONSTANT)
 			{
-				operand.DiType = DITypes.Constant;
+				operand.DiType = DITypes.DICONSTANT;
 			}
 			else
 			{
@@ -940,31 +930,40 @@ namespace CysaTor
 
 			// By default, fill in some values. Sending flashes would not otherwise work because
 			// we need to know what toggle rate to use.
-			operand.DiSubType = DISubTypes.Local;
-			operand.TCField = TCFields.Overflow;
+			operand.DiSubType = DISubTypes.None;
+			operand.TCField = TCFields.Done;
 
 			switch (operand.DiType)
 			{
 				// Locals
-				case DITypes.Output:
-				case DITypes.Counter:
-				case DITypes.AnimatedMessage:
-				case DITypes.TimerCounter:
-				case DITypes.Message:
+				case DITypes.DIOUTPUT:
+				case DITypes.DIHSC:
+				case DITypes.DIREGISTER:
+				case DITypes.DITMRCNTR:
+				case DITypes.DIMESSAGE:
+				case DITypes.DIINPUT:
+				case DITypes.DIFLAG:
+				case DITypes.DIAIN:
 					// Get the 2nd byte of the operand.
 					operand.LogicalIndex = uploadBuffer.GetByte();
 					DataItem di = new DataItem(block.FlowChart.Project, operand.LogicalID);
 					operand.DiSubType = di.SubType;
 
 					// Special case:  AOUTs and outputs use the same mask in the token.
-					if ((operand.DiType == DITypes.Output) && (operand.LogicalIndex >= Cmplr.DIAOUTOffset))
+					if ((operand.DiType == DITypes.DIOUTPUT) && (operand.LogicalIndex >= Cmplr.DIAOUTOffset))
 					{
-						operand.DiType = DITypes.AnalogOutput;
+						operand.DiType = DITypes.DIAOUT;
 						operand.LogicalIndex -= Cmplr.DIAOUTOffset;
+					}
+					// Keys share the flag token the same way, above DIFKeyOffset.
+					else if ((operand.DiType == DITypes.DIFLAG) && (operand.LogicalIndex >= Cmplr.DIFKeyOffset))
+					{
+						operand.DiType = DITypes.DIFKEY;
+						operand.LogicalIndex -= Cmplr.DIFKeyOffset;
 					}
 					break;
 
-				case DITypes.Constant:
+				case DITypes.DICONSTANT:
 					constBuf[0] = uploadBuffer.GetByte();
 					constBuf[1] = uploadBuffer.GetByte();
 					constBuf[2] = uploadBuffer.GetByte();
@@ -974,18 +973,18 @@ namespace CysaTor
 					operand.SetConstantValue(Cmplr.TokenToMathConstant[curByte], constBuf);
 					break;
 
-				case DITypes.DateCode:
-					operand.DiSubType = DISubTypes.MDY;
+				case DITypes.DICURRENTDATE:
+					operand.DiSubType = DISubTypes.Date;
 					break;
-				case DITypes.CurrentTimeOfDay:
-					operand.DiSubType = DISubTypes.HMS;
+				case DITypes.DICURRENTTIME:
+					operand.DiSubType = DISubTypes.Time;
 					break;
-				case DITypes.DayOfWeek:
+				case DITypes.DICURRENTDOW:
 					operand.DiSubType = DISubTypes.DayOfWeek;
 					break;
-				case DITypes.ElapsedSeconds:
-				case DITypes.CurrentY2kTime:
-					operand.DiSubType = DISubTypes.Numeric;
+				case DITypes.DICURRENTDOM:
+				case DITypes.DICURRENTDOY:
+					operand.DiSubType = DISubTypes.Integer;
 					break;
 
 				// An unknown operand token stops the upload with an exception instead of producing
@@ -1018,9 +1017,9 @@ namespace CysaTor
 
 			// The move target is written to, so timer and counter destinations are read back as
 			// the Value field.
-			if ((operandTo.DiType == DITypes.TimerCounter) || (operandTo.DiType == DITypes.Counter))
+			if ((operandTo.DiType == DITypes.DITMRCNTR) || (operandTo.DiType == DITypes.DIHSC))
 			{
-				operandTo.TCField = TCFields.Value;
+				operandTo.TCField = TCFields.Accumulator;
 			}
 
 			// NOW uncompile this block's specific data.
@@ -1063,7 +1062,7 @@ namespace CysaTor
 				foreach (ControlItem ctrlItem in block.Expression.ControlItems)
 				{
 					// Don't do anything for empty items
-					if (ctrlItem.Operand.DiType != DITypes.None)
+					if (ctrlItem.Operand.DiType != DITypes.DINULL)
 					{
 						// Generate the control action token
 						byte actionMask = Cmplr.ControlActionToToken[ctrlItem.Action];
@@ -1115,40 +1114,40 @@ namespace CysaTor
 				int ctrlCode = ((curByte >> 3) & 0x7);
 				switch (operand.DiType)
 				{
-					case DITypes.Input:
+					case DITypes.DIINPUT:
 						break;
-					case DITypes.InternalFlag:
-					case DITypes.InternalStatusFlag:
-					case DITypes.DigitalOutput:
+					case DITypes.DIFLAG:
+					case DITypes.DISYSFLAG:
+					case DITypes.DIOUTPUT:
 						switch (ctrlCode)
 						{
 							case 0:
-								item.Action = ControlItem.ActionTypes.Set;
+								item.Action = ControlItem.ActionTypes.TurnOn;
 								break;
 							case 1:
-								item.Action = ControlItem.ActionTypes.Reset;
+								item.Action = ControlItem.ActionTypes.TurnOff;
 								break;
 							case 2:
-								item.Action = ControlItem.ActionTypes.Flip;
+								item.Action = ControlItem.ActionTypes.Pulse;
 								break;
 							case 3:
-								item.Action = ControlItem.ActionTypes.Continue;
+								item.Action = ControlItem.ActionTypes.Flash;
 								break;
 						}
 						break;
-					case DITypes.TimerCounter:
+					case DITypes.DITMRCNTR:
 						if (operand.DiSubType == DISubTypes.Counter)
 						{
 							switch (ctrlCode)
 							{
 								case 0:
-									item.Action = ControlItem.ActionTypes.CounterUp;
+									item.Action = ControlItem.ActionTypes.Increment;
 									break;
 								case 1:
-									item.Action = ControlItem.ActionTypes.CounterDown;
+									item.Action = ControlItem.ActionTypes.Reset;
 									break;
 								case 2:
-									item.Action = ControlItem.ActionTypes.CounterPause;
+									item.Action = ControlItem.ActionTypes.Decrement;
 									break;
 							}
 						}
@@ -1157,34 +1156,34 @@ namespace CysaTor
 							switch (ctrlCode)
 							{
 								case 0:
-									item.Action = ControlItem.ActionTypes.TimerStart;
+									item.Action = ControlItem.ActionTypes.Start;
 									break;
 								case 1:
-									item.Action = ControlItem.ActionTypes.TimerReset;
+									item.Action = ControlItem.ActionTypes.Reset;
 									break;
 								case 2:
-									item.Action = ControlItem.ActionTypes.CounterPause;
+									item.Action = ControlItem.ActionTypes.Restart;
 									break;
 								case 3:
-									item.Action = ControlItem.ActionTypes.TimerStop;
+									item.Action = ControlItem.ActionTypes.Stop;
 									break;
 							}
 						}
 						break;
-					case DITypes.Counter:
+					case DITypes.DIHSC:
 						switch (ctrlCode)
 						{
 							case 0:
-								item.Action = ControlItem.ActionTypes.HSCContinue;
+								item.Action = ControlItem.ActionTypes.Enable;
 								break;
 							case 1:
-								item.Action = ControlItem.ActionTypes.HSCReset;
+								item.Action = ControlItem.ActionTypes.Reset;
 								break;
 							case 2:
-								item.Action = ControlItem.ActionTypes.CounterPause;
+								item.Action = ControlItem.ActionTypes.Disable;
 								break;
 							case 3:
-								item.Action = ControlItem.ActionTypes.HSCAdjust;
+								item.Action = ControlItem.ActionTypes.Reenable;
 								break;
 						}
 						break;
@@ -1211,7 +1210,7 @@ namespace CysaTor
 			// destination.
 			switch (operand.DiType)
 			{
-				case DITypes.Constant:
+				case DITypes.DICONSTANT:
 					// Constant wait
 					switch (operand.DiSubType)
 					{
@@ -1243,7 +1242,7 @@ namespace CysaTor
 					}
 					break;
 
-				case DITypes.AnimatedMessage:
+				case DITypes.DIREGISTER:
 					// DI wait
 					if (operand.IsDeleted)
 					{
@@ -1297,14 +1296,14 @@ namespace CysaTor
 			{
 				// Little-endian hrs/min/sec
 				case 0x7D:
-					block.Expression.WaitTimeOperand.DiType = DITypes.Constant;
+					block.Expression.WaitTimeOperand.DiType = DITypes.DICONSTANT;
 					block.Expression.WaitTimeOperand.DiSubType = DISubTypes.HrsMinSec;
 					block.Expression.WaitTimeOperand.SetHrsMinSecValue(opBytes);
 					break;
 
 				// Little-endian msec
 				case 0x7C:
-					block.Expression.WaitTimeOperand.DiType = DITypes.Constant;
+					block.Expression.WaitTimeOperand.DiType = DITypes.DICONSTANT;
 					block.Expression.WaitTimeOperand.DiSubType = DISubTypes.MSec;
 					block.Expression.WaitTimeOperand.SetMSecValue(opBytes);
 					break;
@@ -1407,15 +1406,10 @@ namespace CysaTor
 			// this call so the placeholder can be found again at hotIndex + 2.
 			CompileBlockBase(block, compileBuffer);
 			Connection primaryConn = block.Connections[0];
-			if ((primaryConn.SourceAnchor == Anchors.Done
-				&& primaryConn.Type == ConnectionTypes.PrimaryTimeout)
-				|| (primaryConn.SourceAnchor == Anchors.Overflow
-				&& primaryConn.Type == ConnectionTypes.PrimaryOverflow))
+			if (primaryConn.Type == ConnectionTypes.No)
 			{
-				// Overwrites the next-block offset placeholder, the second-to-last byte so far,
-				// with the column plus 0x10 when the primary connection leaves from a Done or
-				// Overflow anchor. FinishCompileBlockBase later overwrites that same byte with the
-				// real length, so only that call's value reaches the buffer.
+				// Sets bit 4 of the column byte, the second-to-last byte so far, when the Yes and
+				// No connections are swapped. ChartCompiler.Uncompile swaps them back on this bit.
 				compileBuffer[compileBuffer.Count - 2] = (byte)(block.Col + 0x10);
 			}
 			return true;
@@ -1563,7 +1557,7 @@ namespace CysaTor
 		/// <param name="operand"></param>
 		private void EmitOperand(CompileBuffer compileBuffer, BlockBase block, ExpressionOperand operand)
 		{
-			if (operand.DiType == DITypes.Constant)
+			if (operand.DiType == DITypes.DICONSTANT)
 			{
 				EmitOperandConstant(compileBuffer, operand);
 			}
@@ -1576,13 +1570,13 @@ namespace CysaTor
 				// type token.
 				if (operand.IsRealDI())
 				{
-					if (operand.DiType == DITypes.AnalogOutput)
+					if (operand.DiType == DITypes.DIAOUT)
 					{
 						// Analog outputs and keys have offsets added to their indexes, because
 						// they share tokens with outputs and internal flags.
 						compileBuffer.Add((byte)(operand.LogicalIndex + Cmplr.DIAOUTOffset));
 					}
-					else if (operand.DiType == DITypes.Key)
+					else if (operand.DiType == DITypes.DIFKEY)
 					{
 						compileBuffer.Add((byte)(operand.LogicalIndex + Cmplr.DIFKeyOffset));
 					}
@@ -1610,7 +1604,7 @@ namespace CysaTor
 
 			switch (operand.DiSubType)
 			{
-				case DISubTypes.Numeric:
+				case DISubTypes.Integer:
 					int intValue = operand.GetIntegerValue();
 					for (int i = 0; i < 4; i++)
 					{
@@ -1618,7 +1612,7 @@ namespace CysaTor
 						intValue >>= 8;
 					}
 					break;
-				case DISubTypes.MDY:
+				case DISubTypes.Date:
 					{
 						DateTime dt = operand.GetDateTimeValue();
 
@@ -1654,11 +1648,11 @@ namespace CysaTor
 						compileBuffer.Add(0);
 					}
 					break;
-				case DISubTypes.HMS:
+				case DISubTypes.Time:
 					{
 						DateTime dt = operand.GetDateTimeValue();
 
-						if (operand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Seconds))
+						if (operand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Second))
 						{
 							compileBuffer.Add(0xff);
 						}
@@ -1667,7 +1661,7 @@ namespace CysaTor
 							compileBuffer.Add((byte)dt.Second);
 						}
 
-						if (operand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Minutes))
+						if (operand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Minute))
 						{
 							compileBuffer.Add(0xff);
 						}
@@ -1676,7 +1670,7 @@ namespace CysaTor
 							compileBuffer.Add((byte)dt.Minute);
 						}
 
-						if (operand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Hours))
+						if (operand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Hour))
 						{
 							compileBuffer.Add(0xff);
 						}

@@ -29,7 +29,7 @@ namespace CysaTor
         {
             bool result;
 
-            if (flowchart.Type == NanoProject.ChartTypes.LadderDiagram)
+            if (flowchart.Type == NanoProject.ChartTypes.LadderChart)
                 result = CompileLadderDiagram(flowchart, compiledOutput, forceCompile);
             else
                 result = CompileFlowchart(flowchart, compiledOutput, forceCompile);
@@ -253,7 +253,7 @@ namespace CysaTor
                 {
                     // Ladder links are not emitted; LadderDiagramBlockPreprocessing routes
                     // connections past them, so no destination may resolve to a link.
-                    if (block2.Type != NanoProject.BlockTypes.LadderLink)
+                    if (block2.Type != NanoProject.BlockTypes.NoOp)
                     {
                         // The returned block may be a copy with rewritten destinations; its
                         // Address keys the offset table, but the error check and the
@@ -356,8 +356,8 @@ namespace CysaTor
                         linkTarget = conn.DestBlock;
                         // Follows a chain of ladder links until a real block is reached; a link
                         // chain must end in a non-link block or this never stops.
-                        while (linkTarget.Type == NanoProject.BlockTypes.LadderLink)
-                            linkTarget = linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.YesNo).DestBlock;
+                        while (linkTarget.Type == NanoProject.BlockTypes.NoOp)
+                            linkTarget = linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Yes).DestBlock;
                         conn.DestBlock = linkTarget;
                     }
                     break;
@@ -366,14 +366,14 @@ namespace CysaTor
                     foreach (NanoProject.Connection conn in processingBlock.Connections)
                     {
                         linkTarget = conn.DestBlock;
-                        while (linkTarget.Type == NanoProject.BlockTypes.LadderLink)
-                            linkTarget = linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.YesNo).DestBlock;
+                        while (linkTarget.Type == NanoProject.BlockTypes.NoOp)
+                            linkTarget = linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Yes).DestBlock;
                         conn.DestBlock = linkTarget;
                     }
                     break;
                 case NanoProject.BlockTypes.Control:
                     // Special preprocessing in case the control block does not have a physical destination
-                    linkTarget = block.Connections.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock;
+                    linkTarget = block.Connections.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock;
                     // A rung end is not compiled, so the copy jumps straight to the rung end's own
                     // destination.
                     if (linkTarget.Type == NanoProject.BlockTypes.RungEnd)
@@ -381,35 +381,35 @@ namespace CysaTor
                         // Make a copy of the block
                         processingBlock = new NanoProject.Blocks.ControlBlock(block);
                         // Point the copied block to the target of the rung end
-                        processingBlock.UpdateConnection(NanoProject.ConnectionTypes.Control,
-                            linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock);
+                        processingBlock.UpdateConnection(NanoProject.ConnectionTypes.Out,
+                            linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock);
                     }
                     break;
                 case NanoProject.BlockTypes.Message:
                     // Special preprocessing in case the message block does not have a physical destination
-                    linkTarget = block.Connections.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock;
+                    linkTarget = block.Connections.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock;
                     if (linkTarget.Type == NanoProject.BlockTypes.RungEnd)
                     {
                         // Make a copy of the block
                         processingBlock = new NanoProject.Blocks.MessageBlock(block);
                         // Point the copied block to the target of the rung end
-                        processingBlock.UpdateConnection(NanoProject.ConnectionTypes.Control,
-                            linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock);
+                        processingBlock.UpdateConnection(NanoProject.ConnectionTypes.Out,
+                            linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock);
                     }
                     break;
                 case NanoProject.BlockTypes.Math:
                     // Special preprocessing in case the math block does not have a physical destination
-                    linkTarget = block.Connections.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock;
+                    linkTarget = block.Connections.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock;
                     if (linkTarget.Type == NanoProject.BlockTypes.RungEnd)
                     {
                         // Make a copy of the block
                         processingBlock = new NanoProject.Blocks.MathBlock(block);
                         // Point the copied block to the target of the rung end
-                        processingBlock.UpdateConnection(NanoProject.ConnectionTypes.Control,
-                            linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock);
+                        processingBlock.UpdateConnection(NanoProject.ConnectionTypes.Out,
+                            linkTarget.Connections.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock);
                     }
                     break;
-                case NanoProject.BlockTypes.LadderLink:
+                case NanoProject.BlockTypes.NoOp:
                 case NanoProject.BlockTypes.RungEnd:
                     // Nothing to do
                     break;
@@ -454,7 +454,7 @@ namespace CysaTor
             if (flowchart.ExecutionID >= 128)
             {
                 flowchart.ExecutionID -= 128;
-                flowchart.Type = NanoProject.ChartTypes.LadderDiagram;
+                flowchart.Type = NanoProject.ChartTypes.LadderChart;
                 // This flowchart was created in the CM. Remove the previously created rung.
                 flowchart.Rungs = new List<NanoProject.Rung>();
             }
@@ -616,7 +616,7 @@ namespace CysaTor
                 }
             }
 
-            if ((flowchart.Project != null) && (flowchart.Type == NanoProject.ChartTypes.LadderDiagram))
+            if ((flowchart.Project != null) && (flowchart.Type == NanoProject.ChartTypes.LadderChart))
                 // Create LadderDiagram rung other stuff that is done in the PlaceBlock portion of the standard block editor
                 // Remove rows and columns without blocks
                 LadderDiagramPostUnCompileProcess(flowchart);
@@ -685,8 +685,8 @@ namespace CysaTor
                     // Use the control blocks address for the rung end
                     temp.Address = block.Address;
                     temp.Expression = (NanoProject.Blocks.ControlExpression)block.Expression;
-                    temp.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock = 
-                        block.FindConnection(NanoProject.ConnectionTypes.Control).DestBlock;
+                    temp.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock = 
+                        block.FindConnection(NanoProject.ConnectionTypes.Out).DestBlock;
                     // Need to support multiple source blocks for 1 control item rung ends created from binary controls
                     List<NanoProject.Connection> connList = flowchart.FindAllSourceConnections(block);
                     // Every block that pointed at the control block now points at the new rung
@@ -716,7 +716,7 @@ namespace CysaTor
                     case NanoProject.BlockTypes.Decision:
                         // fill the gap to a destination that is not in the next column with nops
                         NanoProject.Blocks.BlockBase workingBlock = block;
-                        NanoProject.Connection conn = block.FindConnection(NanoProject.ConnectionTypes.YesNo);
+                        NanoProject.Connection conn = block.FindConnection(NanoProject.ConnectionTypes.Yes);
                         // Each loop step adds one no-op one column further right until the
                         // destination sits in the next column; a destination at or left of the
                         // current column would never stop this loop.
@@ -726,12 +726,12 @@ namespace CysaTor
                             NanoProject.Blocks.NoOpBlock nop = new NanoProject.Blocks.NoOpBlock(flowchart);
                             nop.SwapYesNo();
                             nop.Address = new NanoProject.Blocks.BlockAddress(workingBlock.Row, workingBlock.Col + 1);
-                            nop.UpdateConnection(NanoProject.ConnectionTypes.YesNo, conn.DestBlock);
+                            nop.UpdateConnection(NanoProject.ConnectionTypes.Yes, conn.DestBlock);
                             conn.DestBlock = nop;
                             flowchart.AddBlock(nop, false);
                             // Continue from the nop
                             workingBlock = conn.DestBlock;
-                            conn = workingBlock.FindConnection(NanoProject.ConnectionTypes.YesNo);
+                            conn = workingBlock.FindConnection(NanoProject.ConnectionTypes.Yes);
                         }
                         break;
                     case NanoProject.BlockTypes.Control:
@@ -740,7 +740,7 @@ namespace CysaTor
                     case NanoProject.BlockTypes.Math:
                         // Check for controls or messages chained to the right
                         // along connections to the right must become rung ends
-                        NanoProject.Connection tempConn = block.FindConnection(NanoProject.ConnectionTypes.Control);
+                        NanoProject.Connection tempConn = block.FindConnection(NanoProject.ConnectionTypes.Out);
                         // Output blocks not ending at MaxColIndex take the next rung end in
                         // creation order; the queue throws if more blocks need a rung end than
                         // were created.
@@ -754,7 +754,7 @@ namespace CysaTor
                         break;
                     case NanoProject.BlockTypes.Wait:
                         break;
-                    case NanoProject.BlockTypes.LadderLink:
+                    case NanoProject.BlockTypes.NoOp:
                         break;
                     default:
                         break;
@@ -807,7 +807,7 @@ namespace CysaTor
                     case NanoProject.BlockTypes.Move:
                     case NanoProject.BlockTypes.Math:
                     case NanoProject.BlockTypes.Note:
-                    case NanoProject.BlockTypes.LadderLink:
+                    case NanoProject.BlockTypes.NoOp:
                     default:
                         break;
                 }
@@ -847,10 +847,10 @@ namespace CysaTor
                         if (!destIndependentOfControlCondition)
                         {
                             // No rung end connection, apply a latch or unlatch action
-                            if (controlItem.Action == NanoProject.Blocks.ControlItem.ActionTypes.Cleared)
-                                controlItem.Action = NanoProject.Blocks.ControlItem.ActionTypes.ClearLatched;
-                            else if (controlItem.Action == NanoProject.Blocks.ControlItem.ActionTypes.Set)
-                                controlItem.Action = NanoProject.Blocks.ControlItem.ActionTypes.SetLatched;
+                            if (controlItem.Action == NanoProject.Blocks.ControlItem.ActionTypes.TurnOff)
+                                controlItem.Action = NanoProject.Blocks.ControlItem.ActionTypes.LDE_Reset;
+                            else if (controlItem.Action == NanoProject.Blocks.ControlItem.ActionTypes.TurnOn)
+                                controlItem.Action = NanoProject.Blocks.ControlItem.ActionTypes.LDE_Set;
                         }
                     }
                 }

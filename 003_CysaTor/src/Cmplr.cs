@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using CysaTor.Resources;
-using FenvaVio;
-using FenvaVio.Blocks;
+using NanoProject;
+using NanoProject.Blocks;
 
 namespace CysaTor
 {
@@ -43,12 +43,12 @@ namespace CysaTor
     #region CompareOperatorToToken
     internal static readonly SortedList<CompareOperator.OpTypes, byte> CompareOperatorToToken = new SortedList<CompareOperator.OpTypes, byte>()
 		{
-			{CompareOperator.OpTypes.GT, 112},
-			{CompareOperator.OpTypes.EQ, 113},
-			{CompareOperator.OpTypes.LT, 114},
-			{CompareOperator.OpTypes.NotEQ, 115},
-			{CompareOperator.OpTypes.GTEQ, 116},
-			{CompareOperator.OpTypes.LTEQ, 117}
+			{CompareOperator.OpTypes.Greater, 112},
+			{CompareOperator.OpTypes.Equal, 113},
+			{CompareOperator.OpTypes.Less, 114},
+			{CompareOperator.OpTypes.NotEqual, 115},
+			{CompareOperator.OpTypes.GreaterOrEqual, 116},
+			{CompareOperator.OpTypes.LessOrEqual, 117}
 		};
     #endregion
 
@@ -59,12 +59,12 @@ namespace CysaTor
     /// </summary>
     internal static readonly SortedList<byte, CompareOperator.OpTypes> TokenToCompareOperator = new SortedList<byte, CompareOperator.OpTypes>()
 		{
-			{112, CompareOperator.OpTypes.GT},
-			{113, CompareOperator.OpTypes.EQ},
-			{114, CompareOperator.OpTypes.LT},
-			{115, CompareOperator.OpTypes.NotEQ},
-			{116, CompareOperator.OpTypes.GTEQ},
-			{117, CompareOperator.OpTypes.LTEQ}
+			{112, CompareOperator.OpTypes.Greater},
+			{113, CompareOperator.OpTypes.Equal},
+			{114, CompareOperator.OpTypes.Less},
+			{115, CompareOperator.OpTypes.NotEqual},
+			{116, CompareOperator.OpTypes.GreaterOrEqual},
+			{117, CompareOperator.OpTypes.LessOrEqual}
 		};
     #endregion
 
@@ -75,11 +75,11 @@ namespace CysaTor
     /// </summary>
     internal static readonly SortedList<MathOperator.OpTypes, byte> MathOpToToken = new SortedList<MathOperator.OpTypes, byte>()
 		{
-			{MathOperator.OpTypes.Addition, 144},
-			{MathOperator.OpTypes.Subtraction, 145},
-			{MathOperator.OpTypes.Multiplication, 146},
-			{MathOperator.OpTypes.Division, 147},
-			{MathOperator.OpTypes.Remainder, 148},
+			{MathOperator.OpTypes.Plus, 144},
+			{MathOperator.OpTypes.Minus, 145},
+			{MathOperator.OpTypes.Multiply, 146},
+			{MathOperator.OpTypes.Divide, 147},
+			{MathOperator.OpTypes.Modulus, 148},
 			{MathOperator.OpTypes.Negate, 149}
 		};
     #endregion
@@ -87,38 +87,39 @@ namespace CysaTor
     #region TokenToMathOp
     internal static readonly SortedList<byte, MathOperator.OpTypes> TokenToMathOp = new SortedList<byte, MathOperator.OpTypes>()
 		{
-			{144, MathOperator.OpTypes.Addition},
-			{145, MathOperator.OpTypes.Subtraction},
-			{146, MathOperator.OpTypes.Multiplication},
-			{147, MathOperator.OpTypes.Division},
-			{148, MathOperator.OpTypes.Remainder},
+			{144, MathOperator.OpTypes.Plus},
+			{145, MathOperator.OpTypes.Minus},
+			{146, MathOperator.OpTypes.Multiply},
+			{147, MathOperator.OpTypes.Divide},
+			{148, MathOperator.OpTypes.Modulus},
 			{149, MathOperator.OpTypes.Negate}
 		};
     #endregion
 
     #region ControlActionToToken
     /// <summary>
-    /// Values are steps of 8 and are shared across action kinds, for example SetON, RS_SET,
-    /// TG_FALSE, FL_EN and Clock_RST are all 0. A token therefore cannot be decoded to an action
-    /// without knowing the item kind.
+    /// Values are steps of 8 and are shared across action kinds, for example TurnOn, Start,
+    /// Increment and Enable are all 0. A token therefore cannot be decoded to an action
+    /// without knowing the item kind. Reset is 8 for timers, counters and HSCs alike. The latch
+    /// actions share the codes of TurnOn and TurnOff; the upload tells them apart by the rung end.
     /// </summary>
     internal static readonly SortedList<ControlItem.ActionTypes, byte> ControlActionToToken = new SortedList<ControlItem.ActionTypes, byte>()
 		{
-			{ControlItem.ActionTypes.SetON, 0},
-			{ControlItem.ActionTypes.SetOFF, 8},
-			{ControlItem.ActionTypes.TimedON, 16},
-			{ControlItem.ActionTypes.TimedOFF, 24},
-			{ControlItem.ActionTypes.OneShotON, 16},
-			{ControlItem.ActionTypes.OneShotOFF, 24},
-			{ControlItem.ActionTypes.RS_SET, 0},
-			{ControlItem.ActionTypes.RS_RESET, 8},
-			{ControlItem.ActionTypes.TG_FALSE, 0},
-			{ControlItem.ActionTypes.TG_TRUE, 8},
-			{ControlItem.ActionTypes.FL_EN, 0},
-			{ControlItem.ActionTypes.FL_DIS, 8},
-			{ControlItem.ActionTypes.FL_OFF, 24},
-			{ControlItem.ActionTypes.Clock_RST, 0},
-			{ControlItem.ActionTypes.Clock_STBY, 8}
+			{ControlItem.ActionTypes.TurnOn, 0},
+			{ControlItem.ActionTypes.TurnOff, 8},
+			{ControlItem.ActionTypes.Pulse, 16},
+			{ControlItem.ActionTypes.Flash, 24},
+			{ControlItem.ActionTypes.Reset, 8},
+			{ControlItem.ActionTypes.Restart, 16},
+			{ControlItem.ActionTypes.Start, 0},
+			{ControlItem.ActionTypes.Stop, 24},
+			{ControlItem.ActionTypes.Increment, 0},
+			{ControlItem.ActionTypes.Decrement, 16},
+			{ControlItem.ActionTypes.Enable, 0},
+			{ControlItem.ActionTypes.Disable, 16},
+			{ControlItem.ActionTypes.Reenable, 24},
+			{ControlItem.ActionTypes.LDE_Set, 0},
+			{ControlItem.ActionTypes.LDE_Reset, 8}
 		};
     #endregion
 
@@ -128,14 +129,14 @@ namespace CysaTor
     /// </summary>
     internal static readonly SortedList<DecisionItem.TestCondition, byte> TestConditionToToken = new SortedList<DecisionItem.TestCondition, byte>(8)
 		{
-			{DecisionItem.TestCondition.LoTruePedge, 0},
-			{DecisionItem.TestCondition.LoTrueNedge, 8},
-			{DecisionItem.TestCondition.LoTrueLEVEL, 16},
-			{DecisionItem.TestCondition.LoFalsePedge, 24},
-			{DecisionItem.TestCondition.LoFalseNedge, 32},
-			{DecisionItem.TestCondition.LoFalseLEVEL, 40},
-			{DecisionItem.TestCondition.OverridePWM, 48},
-			{DecisionItem.TestCondition.OverrideData, 56}
+			{DecisionItem.TestCondition.ON, 0},
+			{DecisionItem.TestCondition.OFF, 8},
+			{DecisionItem.TestCondition.RISING, 16},
+			{DecisionItem.TestCondition.FALLING, 24},
+			{DecisionItem.TestCondition.EnableON, 32},
+			{DecisionItem.TestCondition.EnableOFF, 40},
+			{DecisionItem.TestCondition.EnableRISING, 48},
+			{DecisionItem.TestCondition.EnableFALLING, 56}
 		};
     #endregion
 
@@ -196,68 +197,74 @@ namespace CysaTor
     /// </summary>
     internal static readonly SortedList<DITypes, int> MaxDataItems = new SortedList<DITypes, int>()
 		{
-			{DITypes.DigitalInput, 0},
-			{DITypes.AnalogInput, 0},
-			{DITypes.DigitalOutput, 0},
-			{DITypes.PWM, 0},
-			{DITypes.DAC, 0},
-			{DITypes.DigitalInputOutput, 0},
-			{DITypes.CounterTimer, 0},
-			{DITypes.DAOUT, 0},
-			{DITypes.AnalogOutput, 0},
-			{DITypes.HBCI, 0}
+			{DITypes.DIINPUT, 0},
+			{DITypes.DIAIN, 0},
+			{DITypes.DIOUTPUT, 0},
+			{DITypes.DIAOUT, 0},
+			{DITypes.DIHSC, 0},
+			{DITypes.DITMRCNTR, 0},
+			{DITypes.DIREGISTER, 0},
+			{DITypes.DIFLAG, 0},
+			{DITypes.DIMESSAGE, 0},
+			{DITypes.DIFKEY, 0}
 		};
     #endregion
 
     #region DiTypeToToken
     /// <summary>
-    /// Some types share a token: DigitalInput and CounterTimer both use 1, and PWM and AnalogOutput
-    /// both use 5. Decoding through TokenToDiType yields DigitalInput and PWM.
+    /// Some types share a token: DIOUTPUT and DIAOUT both use 4 (analog outputs have DIAOUTOffset
+    /// added to the index), and DIFLAG and DIFKEY both use 2 (keys have DIFKeyOffset added).
+    /// Decoding through TokenToDiType yields DIOUTPUT and DIFLAG. The bit types tested and set by
+    /// enable, decision and control blocks fit the 3-bit field (0-7); 8 is the constant token.
     /// </summary>
     internal static readonly SortedList<DITypes, byte> DiTypeToToken = new SortedList<DITypes, byte>()
 		{
-			{DITypes.HBCI, 0},
-			{DITypes.DigitalInput, 1},
-			{DITypes.CounterTimer, 1},
-			{DITypes.AnalogInput, 2},
-			{DITypes.DAOUT, 3},
-			{DITypes.DigitalOutput, 4},
-			{DITypes.PWM, 5},
-			{DITypes.AnalogOutput, 5},
-			{DITypes.DAC, 6},
-			{DITypes.DigitalInputOutput, 7},
-			{DITypes.COMM, 8},
-			{DITypes.ErrorSetting, 11},
-			{DITypes.ComTimeout, 12},
-			{DITypes.CotextName, 13},
-			{DITypes.CotextState, 14},
-			{DITypes.Datalogger, 15}
+			{DITypes.DIMESSAGE, 0},
+			{DITypes.DIINPUT, 1},
+			{DITypes.DIFLAG, 2},
+			{DITypes.DIFKEY, 2},
+			{DITypes.DISYSFLAG, 3},
+			{DITypes.DIOUTPUT, 4},
+			{DITypes.DIAOUT, 4},
+			{DITypes.DITMRCNTR, 5},
+			{DITypes.DIHSC, 6},
+			{DITypes.DIREGISTER, 7},
+			{DITypes.DICONSTANT, 8},
+			{DITypes.DIAIN, 9},
+			{DITypes.DISYSREGISTER, 10},
+			{DITypes.DIMSGIN, 11},
+			{DITypes.DICURRENTDATE, 12},
+			{DITypes.DICURRENTTIME, 13},
+			{DITypes.DICURRENTDOW, 14},
+			{DITypes.DICURRENTDOM, 15},
+			{DITypes.DICURRENTDOY, 16}
 		};
     #endregion
 
     #region TokenToDiType
     /// <summary>
-    /// Indexed by token value, so position n must be the type encoded as n. Slots 9 and 10 have no
-    /// type and hold None. A token above 15 is out of range.
+    /// Indexed by token value, so position n must be the type encoded as n. Token 16 is not taken
+    /// for a constant, as its low four bits are 0, not 8. A token above 16 is out of range.
     /// </summary>
     internal static readonly DITypes[] TokenToDiType = new DITypes[]
 		{
-			DITypes.HBCI,
-			DITypes.DigitalInput,
-			DITypes.AnalogInput,
-			DITypes.DAOUT,
-			DITypes.DigitalOutput,
-			DITypes.PWM,
-			DITypes.DAC,
-			DITypes.DigitalInputOutput,
-			DITypes.COMM,
-			DITypes.None,
-			DITypes.None,
-			DITypes.ErrorSetting,
-			DITypes.ComTimeout,
-			DITypes.CotextName,
-			DITypes.CotextState,
-			DITypes.Datalogger
+			DITypes.DIMESSAGE,
+			DITypes.DIINPUT,
+			DITypes.DIFLAG,
+			DITypes.DISYSFLAG,
+			DITypes.DIOUTPUT,
+			DITypes.DITMRCNTR,
+			DITypes.DIHSC,
+			DITypes.DIREGISTER,
+			DITypes.DICONSTANT,
+			DITypes.DIAIN,
+			DITypes.DISYSREGISTER,
+			DITypes.DIMSGIN,
+			DITypes.DICURRENTDATE,
+			DITypes.DICURRENTTIME,
+			DITypes.DICURRENTDOW,
+			DITypes.DICURRENTDOM,
+			DITypes.DICURRENTDOY
 		};
     #endregion
 
@@ -267,24 +274,24 @@ namespace CysaTor
     /// </summary>
     internal static readonly SortedList<byte, DISubTypes> TokenToMathConstant = new SortedList<byte, DISubTypes>()
 		{
-			{8, DISubTypes.ConstPi},
-			{24, DISubTypes.ConstE},
-			{40, DISubTypes.ConstDEG},
-			{56, DISubTypes.ConstInf},
-			{72, DISubTypes.ConstNaN},
-			{88, DISubTypes.ConstFLTP}
+			{8, DISubTypes.Integer},
+			{24, DISubTypes.Date},
+			{40, DISubTypes.Time},
+			{56, DISubTypes.DayOfWeek},
+			{72, DISubTypes.HrsMinSec},
+			{88, DISubTypes.MSec}
 		};
     #endregion
     internal static readonly int DIFKeyOffset = 0x40; // 64;
     #region MathConstantToToken
     internal static readonly SortedList<DISubTypes, byte> MathConstantToToken = new SortedList<DISubTypes, byte>()
 		{
-			{DISubTypes.ConstPi, 8},
-			{DISubTypes.ConstE, 24},
-			{DISubTypes.ConstDEG, 40},
-			{DISubTypes.ConstInf, 56},
-			{DISubTypes.ConstNaN, 72},
-			{DISubTypes.ConstFLTP, 88}
+			{DISubTypes.Integer, 8},
+			{DISubTypes.Date, 24},
+			{DISubTypes.Time, 40},
+			{DISubTypes.DayOfWeek, 56},
+			{DISubTypes.HrsMinSec, 72},
+			{DISubTypes.MSec, 88}
 		};
     #endregion
 
@@ -293,9 +300,9 @@ namespace CysaTor
     internal static byte GetTypeIndex(DITypes diType, int logicalIndex)
     {
       byte index = (byte)0; ;
-      if (diType == DITypes.AnalogOutput)
+      if (diType == DITypes.DIAOUT)
       {
-        // AnalogOutput indices are shifted by 16. For example, logical index 3 gives 19. The cast
+        // Analog output indices are shifted by 16. For example, logical index 3 gives 19. The cast
         // to byte wraps any result above 255.
         index = (byte)(logicalIndex + DIAOUTOffset);
       }
@@ -304,6 +311,122 @@ namespace CysaTor
         index = (byte)(logicalIndex);
       }
       return index;
+    }
+
+    /// <summary>
+    /// Reads a configuration written by NanoConfig.ToByteBuf back into config, field by field in
+    /// the same order, and leaves offset after the reserved area. A restricted write mode written
+    /// as read-only (when the application setting for it is off) reads back as read-only.
+    /// </summary>
+    internal static void FromByteBuf(NanoConfig config, byte[] buf, ref int offset, byte schema)
+    {
+      config.BaseID = (uint)(buf[offset] | (buf[offset + 1] << 8) | (buf[offset + 2] << 16) | (buf[offset + 3] << 24));
+      offset += 4;
+
+      byte faultOptions = buf[offset++];
+      config.RealTimeClock.FaultAction = (NanoConfig.FaultOptions)(faultOptions & 0x03);
+      config.Modbus.FaultAction = (NanoConfig.FaultOptions)((faultOptions >> 2) & 0x03);
+      config.OperatorPanelFault = (NanoConfig.FaultOptions)((faultOptions >> 4) & 0x03);
+      config.CommModuleFault = (NanoConfig.FaultOptions)((faultOptions >> 6) & 0x03);
+
+      config.RealTimeClock.Locale = (NanoConfig.RunTimeLocales)(buf[offset] & 0x0F);
+      config.RealTimeClock.DaylightSavings = (NanoConfig.DaylightSavingsOptions)(buf[offset++] >> 4);
+      config.RealTimeClock.TimeZone = (sbyte)buf[offset++];
+
+      for (int ii = 0; ii < Limits.Max_HSCs; ++ii)
+      {
+        byte hsc = buf[offset++];
+        config.HSC[ii].Mode = (NanoConfig.HSCModes)(hsc & 0x03);
+        config.HSC[ii].Match = (NanoConfig.HSCMatches)((hsc >> 2) & 0x01);
+        config.HSC[ii].Output = (NanoConfig.HSCOutputs)((hsc >> 3) & 0x03);
+      }
+
+      for (int ii = 0; ii < Limits.Max_AnalogIns; ii += 2)
+      {
+        config.AIN[ii] = (NanoConfig.AINModes)(buf[offset] & 0x0F);
+        config.AIN[ii + 1] = (NanoConfig.AINModes)(buf[offset++] >> 4);
+      }
+      for (int ii = 0; ii < Limits.Max_AnalogIns; ++ii)
+      {
+        config.AINLowerScaleFactor[ii] = (short)(buf[offset] | (buf[offset + 1] << 8));
+        config.AINUpperScaleFactor[ii] = (short)(buf[offset + 2] | (buf[offset + 3] << 8));
+        offset += 4;
+      }
+
+      config.Modbus.Node = buf[offset++];
+      ushort baudReg = (ushort)(buf[offset] | (buf[offset + 1] << 8));
+      offset += 2;
+      foreach (KeyValuePair<NanoConfig.BaudRates, ushort> baud in NanoConfig.BaudRateRegSettings)
+      {
+        if (baud.Value == baudReg)
+          config.Modbus.BaudRate = baud.Key;
+      }
+      byte serialSettings = buf[offset++];
+      config.Modbus.StopBits = ((serialSettings & 0x04) != 0) ? NanoConfig.StopBitsSettings.Two : NanoConfig.StopBitsSettings.One;
+      if ((serialSettings & 0x10) != 0)
+        config.Modbus.Parity = NanoConfig.ParitySettings.Even;
+      else if ((serialSettings & 0x08) != 0)
+        config.Modbus.Parity = NanoConfig.ParitySettings.Odd;
+      else
+        config.Modbus.Parity = NanoConfig.ParitySettings.None;
+      if ((serialSettings & 0x40) != 0)
+        config.Modbus.WriteMode = NanoConfig.ModbusWriteModes.RestrictedWrite;
+      else if ((serialSettings & 0x20) != 0)
+        config.Modbus.WriteMode = NanoConfig.ModbusWriteModes.ReadOnly;
+      else
+        config.Modbus.WriteMode = NanoConfig.ModbusWriteModes.ReadWrite;
+      config.Modbus.WatchDog = buf[offset++];
+
+      // The base is not included, as in ToByteBuf.
+      for (int ii = 1; ii < NanoConfig.ModuleTypeList.Length; ++ii)
+      {
+        config.ModuleConfigList[NanoConfig.ModuleTypeList[ii]].HardwareID = (uint)(buf[offset] | (buf[offset + 1] << 8));
+        offset += 2;
+      }
+
+      ushort enetSettings = (ushort)(buf[offset] | (buf[offset + 1] << 8));
+      offset += 2;
+      if ((enetSettings & 0x02) != 0)
+        config.Ethernet.ModbusWriteMode = NanoConfig.ModbusWriteModes.RestrictedWrite;
+      else if ((enetSettings & 0x01) != 0)
+        config.Ethernet.ModbusWriteMode = NanoConfig.ModbusWriteModes.ReadOnly;
+      else
+        config.Ethernet.ModbusWriteMode = NanoConfig.ModbusWriteModes.ReadWrite;
+      if ((enetSettings & 0x08) != 0)
+        config.Ethernet.IPMode = NanoConfig.ENetModes.DHCP;
+      else if ((enetSettings & 0x10) != 0)
+        config.Ethernet.IPMode = NanoConfig.ENetModes.BootP;
+      else
+        config.Ethernet.IPMode = NanoConfig.ENetModes.Static;
+
+      // Addresses are stored as byte2, byte3, byte0, byte1.
+      config.Ethernet.IPAddress = GetSwappedUInt32(buf, ref offset);
+      config.Ethernet.SubnetMask = GetSwappedUInt32(buf, ref offset);
+      config.Ethernet.Gateway = GetSwappedUInt32(buf, ref offset);
+      config.Ethernet.WatchDog = (ushort)(buf[offset] | (buf[offset + 1] << 8));
+      offset += 2;
+      config.Ethernet.FaultAction = (NanoConfig.FaultOptions)buf[offset++];
+
+      for (int ii = 0; ii < Limits.Max_AnalogOuts; ii += 2)
+      {
+        config.AOUT[ii] = (NanoConfig.AINModes)(buf[offset] & 0x0F);
+        config.AOUT[ii + 1] = (NanoConfig.AINModes)(buf[offset++] >> 4);
+      }
+      for (int ii = 0; ii < Limits.Max_AnalogOuts; ++ii)
+      {
+        config.AOUTLowerScaleFactor[ii] = (short)(buf[offset] | (buf[offset + 1] << 8));
+        config.AOUTUpperScaleFactor[ii] = (short)(buf[offset + 2] | (buf[offset + 3] << 8));
+        offset += 4;
+      }
+
+      offset += NanoConfig.ReservedSize;
+    }
+
+    private static uint GetSwappedUInt32(byte[] buf, ref int offset)
+    {
+      uint value = (uint)((buf[offset] << 16) | (buf[offset + 1] << 24) | buf[offset + 2] | (buf[offset + 3] << 8));
+      offset += 4;
+      return value;
     }
 
     /// <summary>

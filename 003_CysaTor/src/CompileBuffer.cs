@@ -605,10 +605,10 @@ namespace CysaTor
 
                         // Stops the whole dump at an unrecognized token, leaving the file
                         // truncated.
-                        if(blockType == BlockTypes.NoBlock)
+                        if(blockType == BlockTypes.None)
                             return;
 
-                        if (blockType == BlockTypes.YesNo || blockType == BlockTypes.Decision) 
+                        if (blockType == BlockTypes.Decision || blockType == BlockTypes.Compare) 
                             dataLength -= 2;
 
                         sw.Write(string.Format("{0,5:x4} {1,4:x3}  ", this._ReadIndex, _ReadIndex - fcStartIndex));
@@ -620,8 +620,8 @@ namespace CysaTor
                         sw.WriteLine(string.Format("  ({0})", blockType));
 
                         sw.Write(string.Format("{0,5:x4} {1,4:x3}  ", this._ReadIndex, _ReadIndex - fcStartIndex));
-                        if (blockType == BlockTypes.YesNo ||
-                             blockType == BlockTypes.Decision)
+                        if (blockType == BlockTypes.Decision ||
+                             blockType == BlockTypes.Compare)
                         {
                             sw.Write(string.Format("       Yes:    ", blockLength));
                             sw.Write(string.Format("{0,02:x2} ", this.GetByte())); // skip over size
@@ -655,51 +655,46 @@ namespace CysaTor
 
         /// <summary>
         /// The first block of every flowchart is treated as the entry block regardless of its
-        /// token. Token ranges map to block types, and tokens 0x80 and above are all YesNo.
+        /// token. Token ranges map to block types, and tokens 0x80 and above are all decisions.
         /// </summary>
         private BlockTypes GetBlockTypeFromToken(int blockIndex, int col, byte blockToken)
         {
             if (blockIndex == 0)
             {
-                return (BlockTypes.EntryBlock);
+                return (BlockTypes.Enable);
             }
 
             if (blockToken >= 0x40 && blockToken <= 0x5F)
             {
-                // Tokens 0x40..0x5F in column 5 are Set blocks; in any other column they are IO
-                // blocks.
-                if (col == 5)
-                {
-                    return (BlockTypes.SetBlock);
-                }
-                return (BlockTypes.IOBlock);
+                // Tokens 0x40..0x5F are control blocks in any column.
+                return (BlockTypes.Control);
             }
 
             if (blockToken >= 0x70 && blockToken <= 0x75)
             {
-                return (BlockTypes.Decision);
+                return (BlockTypes.Compare);
             }
 
             if (blockToken == 0x78)
             {
-                return (BlockTypes.Expression);
+                return (BlockTypes.Move);
             }
 
             if (blockToken == 0x7A)
             {
-                return (BlockTypes.Output);
+                return (BlockTypes.Message);
             }
 
             if (blockToken >= 0x7C && blockToken <= 0x7E)
             {
-                return (BlockTypes.HSCTimer);
+                return (BlockTypes.Wait);
             }
 
             if (blockToken >= 0x80)
             {
-                return (BlockTypes.YesNo);
+                return (BlockTypes.Decision);
             }
-            return (BlockTypes.NoBlock);
+            return (BlockTypes.None);
         }
     }
 }

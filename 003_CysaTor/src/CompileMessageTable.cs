@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using FenvaVio;
-using FenvaVio.Blocks;
+using NanoProject;
+using NanoProject.Blocks;
 
 namespace CysaTor
 {

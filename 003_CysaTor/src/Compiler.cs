@@ -7,7 +7,6 @@ using System.Text;
 using NanoProject;
 using NanoProject.Blocks;
 using Utilities;
-using Cmplr=NanoProject.Compiler;
 
 namespace CysaTor
 {
@@ -43,16 +42,16 @@ namespace CysaTor
 		void SetCompilerLimits(NanoConfig configuration)
 		{
 			// Set the limits on number of data items first...
-			Cmplr.MaxDataItems[DITypes.Input] = Limits.Max_Inputs;
-			Cmplr.MaxDataItems[DITypes.Output] = Limits.Max_Outputs;
-			Cmplr.MaxDataItems[DITypes.AIn] = Limits.Max_AnalogIns;
-			Cmplr.MaxDataItems[DITypes.AOut] = Limits.Max_AnalogOuts;
-			Cmplr.MaxDataItems[DITypes.HSC] = Limits.Max_HSCs;
-			Cmplr.MaxDataItems[DITypes.TmrCntr] = configuration.GetMaxDICount(DITypes.TmrCntr);
-			Cmplr.MaxDataItems[DITypes.Register] = configuration.GetMaxDICount(DITypes.Register);
-			Cmplr.MaxDataItems[DITypes.Flag] = configuration.GetMaxDICount(DITypes.Flag);
-			Cmplr.MaxDataItems[DITypes.Message] = configuration.GetMaxDICount(DITypes.Message);
-			Cmplr.MaxDataItems[DITypes.SendMessage] = configuration.GetMaxDICount(DITypes.SendMessage);
+			Cmplr.MaxDataItems[DITypes.DIINPUT] = Limits.Max_Inputs;
+			Cmplr.MaxDataItems[DITypes.DIOUTPUT] = Limits.Max_Outputs;
+			Cmplr.MaxDataItems[DITypes.DIAIN] = Limits.Max_AnalogIns;
+			Cmplr.MaxDataItems[DITypes.DIAOUT] = Limits.Max_AnalogOuts;
+			Cmplr.MaxDataItems[DITypes.DIHSC] = Limits.Max_HSCs;
+			Cmplr.MaxDataItems[DITypes.DITMRCNTR] = configuration.GetMaxDICount(DITypes.DITMRCNTR);
+			Cmplr.MaxDataItems[DITypes.DIREGISTER] = configuration.GetMaxDICount(DITypes.DIREGISTER);
+			Cmplr.MaxDataItems[DITypes.DIFLAG] = configuration.GetMaxDICount(DITypes.DIFLAG);
+			Cmplr.MaxDataItems[DITypes.DIMESSAGE] = configuration.GetMaxDICount(DITypes.DIMESSAGE);
+			Cmplr.MaxDataItems[DITypes.DIFKEY] = configuration.GetMaxDICount(DITypes.DIFKEY);
 
 			// Now set the size limit on the project
 			Cmplr.MaxProjectCompileSize = configuration.GetMaxCompileSize();
@@ -155,7 +154,7 @@ namespace CysaTor
 					fc = _Project.FlowchartRefForExecutionOrder(i);
 					
 					string msg =
-						(fc.Type == ChartTypes.Ladder) ?
+						(fc.Type == ChartTypes.LadderChart) ?
 							Resources.Resources.CompilerMsg_LadderChart :
 							Resources.Resources.CompilerMsg_Flowchart;
 
@@ -261,12 +260,12 @@ namespace CysaTor
 
 				// Only hardware ID 2 in slot 2 writes a config record. The upload side rejects any
 				// other target or ID, so the two must change together.
-				if (_Project.Configuration.ModuleConfigList[ModuleTypes.Slot2].HardwareID == 2) //communication (cellular)
+				if (_Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot].HardwareID == 2) //communication (cellular)
 				{
 					_CompileBuffer.Add(1); //true= a record in the list exists
 
 					//record 1's target
-					_CompileBuffer.Add((byte)ModuleTypes.Slot2);
+					_CompileBuffer.Add((byte)ModuleTypes.ComSlot);
 
 					//begin record 1:
 					List<byte> byteList = _GSMConfigCompiler.ToByteBuf(_Project.GSMConfiguration, _Project);
@@ -328,9 +327,9 @@ namespace CysaTor
 			if (Cmplr.Schema == 2)	// small binary schema
 			{
 				// Check for AIN
-				if ((_Project.Configuration.ModuleConfigList[ModuleTypes.Base].HardwareID == 3) ||
-					(_Project.Configuration.ModuleConfigList[ModuleTypes.Slot0].HardwareID == 3) ||
-					(_Project.Configuration.ModuleConfigList[ModuleTypes.Slot1].HardwareID == 3))
+				if ((_Project.Configuration.ModuleConfigList[ModuleTypes.NanoBase].HardwareID == 3) ||
+					(_Project.Configuration.ModuleConfigList[ModuleTypes.BaseSlot1].HardwareID == 3) ||
+					(_Project.Configuration.ModuleConfigList[ModuleTypes.BaseSlot2].HardwareID == 3))
 				{
 					_CompileMsgTable.AddMessage(CompileMessageTable.MsgTypes.ProjectMsg, CompileMessageTable.MsgLevels.Error,
 						Resources.Resources.CompileError_Schema_AIN, null);
@@ -394,11 +393,47 @@ namespace CysaTor
 		}
 
 		//_______________________________________________________________________________________
+		/// <summary>
+		/// Reads the project header written by CompileProjectHeader. A new project takes the
+		/// name, GUID and version from the image; every project takes the configuration. The read
+		/// index is left on the header CRC.
+		/// </summary>
+		bool UnCompileProjectHeader(CompileBuffer compileBuffer, bool isNewProject, ref int fcCount)
+		{
+			byte schema = compileBuffer.GetByte();
+
+			byte[] guidBytes = new byte[16];
+			for (int i = 0; i < guidBytes.Length; i++)
+				guidBytes[i] = compileBuffer.GetByte();
+
+			byte[] nameBytes = new byte[Cmplr.ProjectNameLength];
+			for (int i = 0; i < nameBytes.Length; i++)
+				nameBytes[i] = compileBuffer.GetByte();
+
+			ushort minor = compileBuffer.GetByte();
+			minor |= (ushort)(compileBuffer.GetByte() << 8);
+			byte major = compileBuffer.GetByte();
+
+			fcCount = compileBuffer.GetByte();
+
+			if (isNewProject)
+			{
+				_Project.GUID = new Guid(guidBytes);
+				_Project.Name = new ASCIIEncoding().GetString(nameBytes).TrimEnd();
+				_Project.MinorVersion = minor.ToString(NumberFormatInfo.InvariantInfo);
+				_Project.MajorVersion = major.ToString(NumberFormatInfo.InvariantInfo);
+			}
+
+			FromCompileBuffer(_Project.Configuration, compileBuffer, schema);
+			return true;
+		}
+
+		//_______________________________________________________________________________________
 		void CompileInitialValues()
 		{
 			// Custom Initial Values data item data definition is 1 byte
 			
-			DataView dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Register),
+			DataView dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIREGISTER),
 				"Logical_ID", DataViewRowState.CurrentRows);
 
 			DataItem di;
@@ -420,24 +455,24 @@ namespace CysaTor
 			BitBuffer bitBuf = new BitBuffer(BitBuffer.Mode.RetentiveFlags);
 			
 			// First output retention flags
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Output),
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIOUTPUT),
 				"Logical_ID", DataViewRowState.CurrentRows);
 
 			foreach (DataRowView drv in dataItemView)
 			{
 				if (Convert.ToBoolean(drv["Retentive"]))
-					bitBuf.SetBit(DITypes.Output, DataItem.GetLogicalIndex(drv));
+					bitBuf.SetBit(DITypes.DIOUTPUT, DataItem.GetLogicalIndex(drv));
 			}
 			
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.AOut),
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIAOUT),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
 				if (Convert.ToBoolean(drv["Retentive"]))
-					bitBuf.SetBit(DITypes.AOut, DataItem.GetLogicalIndex(drv));
+					bitBuf.SetBit(DITypes.DIAOUT, DataItem.GetLogicalIndex(drv));
 			}
 
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Flag),
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIFLAG),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			DataItem di;
 			foreach (DataRowView drv in dataItemView)
@@ -448,18 +483,18 @@ namespace CysaTor
 				if (di.LogicalIndex >= _Project.FirstSystemFlagIndex)
 					break;	// Skip system flags
 				if (Convert.ToBoolean(drv["Retentive"]))
-					bitBuf.SetBit(DITypes.Flag, DataItem.GetLogicalIndex(drv));
+					bitBuf.SetBit(DITypes.DIFLAG, DataItem.GetLogicalIndex(drv));
 			}
 
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.TmrCntr),
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DITMRCNTR),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
 				if (Convert.ToBoolean(drv["Retentive"]))
-					bitBuf.SetBit(DITypes.TmrCntr, DataItem.GetLogicalIndex(drv));
+					bitBuf.SetBit(DITypes.DITMRCNTR, DataItem.GetLogicalIndex(drv));
 			}
 
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Register),
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIREGISTER),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
@@ -467,7 +502,7 @@ namespace CysaTor
 				if (di.LogicalIndex >= _Project.FirstSystemRegisterIndex)
 					break;	// Skip system registers
 				if (Convert.ToBoolean(drv["Retentive"]))
-					bitBuf.SetBit(DITypes.Register, DataItem.GetLogicalIndex(drv));
+					bitBuf.SetBit(DITypes.DIREGISTER, DataItem.GetLogicalIndex(drv));
 			}
 			// BitBuffer packs all the types in the order they were set: outputs, analog outs,
 			// flags, timers/counters, registers. The upload reads them back in that same order.
@@ -531,11 +566,11 @@ namespace CysaTor
 			{
 				DataRowView drv = diView[row];
 				byte subtype = 0;
-				if (DataItem.GetSubType(drv) == DISubTypes.DecimalPresetInt)
+				if (DataItem.GetSubType(drv) == DISubTypes.MSec)
 					subtype = 1;
-				else if (DataItem.GetSubType(drv) == DISubTypes.Preset_DInt)
+				else if (DataItem.GetSubType(drv) == DISubTypes.HrsMinSec)
 					subtype = 2;
-				else if (DataItem.GetSubType(drv) == DISubTypes.Preset_Int)
+				else if (DataItem.GetSubType(drv) == DISubTypes.Counter)
 					subtype = 3;
 
 				// Four 2-bit subtypes are packed per byte, the lowest bits first. For example, row
@@ -559,7 +594,7 @@ namespace CysaTor
 		//_______________________________________________________________________________________
 		void CompileOutputPresets(List<DataItem> invalidList)
 		{
-			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Output),
+			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIOUTPUT),
 				"Logical_ID", DataViewRowState.CurrentRows);
 
 			CompilePresetTypes(diView, Limits.Max_Outputs);
@@ -605,7 +640,7 @@ namespace CysaTor
 		//_______________________________________________________________________________________
 		void CompileTimerCounterPresets(List<DataItem> invalidList)
 		{
-			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.TmrCntr),
+			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DITMRCNTR),
 				"Logical_ID", DataViewRowState.CurrentRows);
 
 			CompilePresetTypes(diView, Limits.Max_TmrCntrs);
@@ -622,8 +657,8 @@ namespace CysaTor
 				int preset = di.ConvertDataItemValueStringToInt32();
 				if (preset == 0)
 				{	// ZERO presets on prescaled timers are invalid if the timer is referenced by a flowchart
-					if (  DataItem.GetSubType(drv) == DISubTypes.T_PrescaleMillisecond
-					   || DataItem.GetSubType(drv) == DISubTypes.T_PrescaleSecond)
+					if (  DataItem.GetSubType(drv) == DISubTypes.MSec
+					   || DataItem.GetSubType(drv) == DISubTypes.HrsMinSec)
 					{
 						DataRow[] refs = _Project.XRef.Select(string.Format("DataItem_ID={0}", di.ID),
 							string.Empty, DataViewRowState.CurrentRows);
@@ -649,7 +684,7 @@ namespace CysaTor
 		//_______________________________________________________________________________________
 		void CompileHSCPresets(List<DataItem> invalidList)
 		{
-			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.HSC),
+			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIHSC),
 				"Logical_ID", DataViewRowState.CurrentRows);
 
 			int row = 0;
@@ -700,14 +735,14 @@ namespace CysaTor
 				foreach (DataItem di in invalidList)
 				{
 					string format =
-						(di.Type == DITypes.Output) ?
+						(di.Type == DITypes.DIOUTPUT) ?
 							Resources.Resources.CompileError_ZeroValueDuration :
 							Resources.Resources.CompileError_ZeroValuePreset;
 
 					CompileMessageTable.MsgLevels level = CompileMessageTable.MsgLevels.Error;
 
 					// Special case HSCs as a warning
-					if (di.Type == DITypes.HSC)
+					if (di.Type == DITypes.DIHSC)
 						level = CompileMessageTable.MsgLevels.Warning;
 
 					_CompileMsgTable.AddMessage(CompileMessageTable.MsgTypes.DataItemMsg, level,
@@ -807,7 +842,7 @@ namespace CysaTor
 
 			// Seek To Message
 			compileBuffer.SeekSection(CompileBuffer.Sections.Messages);
-			int max = Cmplr.MaxDataItems[DITypes.Message];
+			int max = Cmplr.MaxDataItems[DITypes.DIMESSAGE];
 			for (int i = 0; i < max; i++)
 			{
 
@@ -832,7 +867,7 @@ namespace CysaTor
 			for (int i = 0; i < x; i++)
 			{
 				int localIndex = compileBuffer.ReadIndex;
-				FlowChart f = _ProjectService.CreateFlowChart(string.Empty, ChartTypes.FlowChart, _Project);
+				FlowChart f = _ProjectService.CreateFlowChart(string.Empty, ChartTypes.Flowchart, _Project);
 				f.New(false);		// Don't add default block
 				f.ExecutionOrder = i;
 
@@ -898,8 +933,8 @@ namespace CysaTor
 				ModuleTypes moduleTarget = (ModuleTypes)compileBuffer.GetByte();
 				switch (moduleTarget)
 				{
-					case ModuleTypes.Slot2:
-						uint hardwareID = _Project.Configuration.ModuleConfigList[ModuleTypes.Slot2].HardwareID;
+					case ModuleTypes.ComSlot:
+						uint hardwareID = _Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot].HardwareID;
 						if (hardwareID == 2)	// cellular
 						{
 							_GSMConfigCompiler.FromByteBuf(_Project.GSMConfiguration, _Project, compileBuffer);
@@ -944,17 +979,17 @@ namespace CysaTor
 
 
 			// Initial Values
-			int numRegs = Cmplr.MaxDataItems[DITypes.Register];
+			int numRegs = Cmplr.MaxDataItems[DITypes.DIREGISTER];
 			// One subtype byte per register slot, matching the byte count CompileInitialValues
 			// writes when the project has exactly this many user registers.
 			int n_InitialValues = numRegs	// custom initial values
 					              + 2;				// CRC
 
 			// Retentive Masks
-			int numOutputs = Cmplr.MaxDataItems[DITypes.Output];
-			int numAOuts = Cmplr.MaxDataItems[DITypes.AOut];
-			int numFlags = Cmplr.MaxDataItems[DITypes.Flag];
-			int numTmrCntrs = Cmplr.MaxDataItems[DITypes.TmrCntr];
+			int numOutputs = Cmplr.MaxDataItems[DITypes.DIOUTPUT];
+			int numAOuts = Cmplr.MaxDataItems[DITypes.DIAOUT];
+			int numFlags = Cmplr.MaxDataItems[DITypes.DIFLAG];
+			int numTmrCntrs = Cmplr.MaxDataItems[DITypes.DITMRCNTR];
 
 			// One bit per item, rounded down to whole bytes. For example, 64 outputs give 8 bytes.
 			// Each count must be a multiple of 8 or the offsets drift from what BitBuffer writes.
@@ -967,7 +1002,7 @@ namespace CysaTor
 			// Data Item Presets
 			int n_Presets = ((numOutputs / 4) + (numOutputs * 4))		// Output Presets & dt indicators
 							+ (numTmrCntrs / 4) + (numTmrCntrs * 4)		// TmrCntr Presets & dt indicators
-									+ (Cmplr.MaxDataItems[DITypes.HSC] * 4)		// HSC Presets
+									+ (Cmplr.MaxDataItems[DITypes.DIHSC] * 4)		// HSC Presets
 								+ 2;									// CRC
 
 
@@ -1007,7 +1042,7 @@ namespace CysaTor
 				int localIndex = compileBuffer.ReadIndex;
 				// These flowcharts are parsed only to advance the read index and check each CRC.
 				// They are created without a project and then discarded.
-				FlowChart f = _ProjectService.CreateFlowChart(string.Empty, ChartTypes.FlowChart, null);
+				FlowChart f = _ProjectService.CreateFlowChart(string.Empty, ChartTypes.Flowchart, null);
 				
 				if (!_ChartCompiler.Uncompile(f, compileBuffer))
 				{
@@ -1027,7 +1062,7 @@ namespace CysaTor
 			compileBuffer.SetSectionStart(compileBuffer.ReadIndex, CompileBuffer.Sections.Messages);
 			// Every message slot up to the configured maximum is parsed, blank or not, so the read
 			// index ends exactly at the module config section.
-			for (int i = 0; i < _Project.Configuration.GetMaxDICount(DITypes.Message); i++)
+			for (int i = 0; i < _Project.Configuration.GetMaxDICount(DITypes.DIMESSAGE); i++)
 			{
 				Message md = new Message();
 				if (!_MessageCompiler.UncompileMessage(md, compileBuffer))
@@ -1051,7 +1086,7 @@ namespace CysaTor
 		//_______________________________________________________________________________________
 		private bool UnCompileInitialValues(IProject project, CompileBuffer uploadBuffer)
 		{
-			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Register),
+			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIREGISTER),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			DataItem di;
 			foreach (DataRowView drv in diView)
@@ -1069,8 +1104,8 @@ namespace CysaTor
 		{
 			int i = 0;
 			DataView dataItemView;
-			BitBuffer bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.Output] / 8);
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Output),
+			BitBuffer bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.DIOUTPUT] / 8);
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIOUTPUT),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
@@ -1078,8 +1113,8 @@ namespace CysaTor
 			}
 			
 			i = 0;
-			bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.AOut] / 8);
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.AOut),
+			bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.DIAOUT] / 8);
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIAOUT),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
@@ -1087,21 +1122,20 @@ namespace CysaTor
 			}
 
 			i = 0;
-			bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.Flag] / 8);
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Flag),
+			bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.DIFLAG] / 8);
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIFLAG),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
-				// Only the first MaxDataItems[AOut]/8 flag rows have their Retentive bit read from
-				// the flag mask; later flag rows keep their current value. The flag mask size
-				// itself comes from MaxDataItems[Flag]/8.
-				if (i < (Cmplr.MaxDataItems[DITypes.AOut] / 8))		// Skip system flags
+				// Only the user flags have their Retentive bit read from the flag mask; system
+				// flags keep their current value, as CompileRetentiveMasks never sets them.
+				if (i < _Project.FirstSystemFlagIndex)		// Skip system flags
                     drv["Retentive"] = bitBuf.GetBit(i++);
 			}
 
 			i = 0;
-            bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.TmrCntr] / 8);
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.TmrCntr),
+            bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.DITMRCNTR] / 8);
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DITMRCNTR),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
@@ -1109,8 +1143,8 @@ namespace CysaTor
 			}
 
 			i = 0;
-            bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.Register] / 8);
-			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Register),
+            bitBuf = new BitBuffer(uploadBuffer, Cmplr.MaxDataItems[DITypes.DIREGISTER] / 8);
+			dataItemView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIREGISTER),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in dataItemView)
 			{
@@ -1127,19 +1161,19 @@ namespace CysaTor
 			// with itemIndex 2 gives 0b01, which maps to DecimalPresetInt.
 			typesByte &= (byte)(3 << (itemIndex * 2));  // get two type bits
 			typesByte >>= (itemIndex * 2);				// shift to front
-			DISubTypes newSt = DISubTypes.DecimalPresetDint;
+			DISubTypes newSt = DISubTypes.None;
 			switch (typesByte)
 			{
 				case 1:
-					newSt = DISubTypes.DecimalPresetInt;
+					newSt = DISubTypes.MSec;
 					break;
 
 				case 2:
-					newSt = DISubTypes.Preset_DInt;
+					newSt = DISubTypes.HrsMinSec;
 					break;
 
 				case 3:
-					newSt = DISubTypes.Preset_Int;
+					newSt = DISubTypes.Counter;
 					break;
 			}
 			if (di.SubType != newSt)
@@ -1222,7 +1256,7 @@ namespace CysaTor
 			int oldPreset;
 			int i = 0;
 
-			diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.HSC),
+			diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIHSC),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			foreach (DataRowView drv in diView)
 			{
@@ -1239,7 +1273,7 @@ namespace CysaTor
 				i++;
 			}
 			// Consume the unused HSC slots so the read index ends at the presets CRC.
-			while (i++ < Cmplr.MaxDataItems[DITypes.HSC])
+			while (i++ < Cmplr.MaxDataItems[DITypes.DIHSC])
 			{	// Skip the unused presets
 				uploadBuffer.GetByte();
 				uploadBuffer.GetByte();
@@ -1252,11 +1286,11 @@ namespace CysaTor
 		//_______________________________________________________________________________________
 		bool UnCompilePresets(IProject project, CompileBuffer uploadBuffer)
 		{
-			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.Output),
+			DataView diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DIOUTPUT),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			UnCompileTypedPresets(uploadBuffer, diView, Limits.Max_Outputs);
 
-			diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.TmrCntr),
+			diView = new DataView(_Project.ProjectDS.DataItem, "DataType_ID=" + Convert.ToString((short)DITypes.DITMRCNTR),
 				"Logical_ID", DataViewRowState.CurrentRows);
 			UnCompileTypedPresets(uploadBuffer, diView, Limits.Max_TmrCntrs);
 
@@ -1341,18 +1375,18 @@ namespace CysaTor
 						byte blockSize = buffer.GetByte();
 						sw.WriteLine(string.Format("       Length: {0}", blockSize));
 
-						// blockSize includes 2 link bytes. Control and Assignment blocks carry 2
+						// blockSize includes 2 link bytes. Decision and Compare blocks carry 2
 						// more (Yes and No links), so those are taken off the data length.
 						int dataSize = blockSize - 2;
 
 						BlockTypes type = GetBlockTypeFromToken(j, col, buffer.PeekByte());
-						if (type == BlockTypes.Unknown)
+						if (type == BlockTypes.None)
 						{	// Not known, stop dumping
 							// Without a known token the block layout cannot be walked, so the dump
 							// stops rather than misread the rest.
 							return;
 						}
-						if (type == BlockTypes.Control || type == BlockTypes.Assignment)
+						if (type == BlockTypes.Decision || type == BlockTypes.Compare)
 							dataSize -= 2;
 
 						sw.Write(string.Format("{0,5:x4} {1,4:x3}  ", buffer.ReadIndex, buffer.ReadIndex - localIndex));
@@ -1364,7 +1398,7 @@ namespace CysaTor
 						sw.WriteLine(string.Format("  ({0})", type));
 
 						sw.Write(string.Format("{0,5:x4} {1,4:x3}  ", buffer.ReadIndex, buffer.ReadIndex - localIndex));
-						if (type == BlockTypes.Control || type == BlockTypes.Assignment)
+						if (type == BlockTypes.Decision || type == BlockTypes.Compare)
 						{
 							sw.Write(string.Format("       Yes:    ", blockSize));
 							sw.Write(string.Format("{0,02:x2} ", buffer.GetByte()));
@@ -1394,38 +1428,34 @@ namespace CysaTor
 		{
 			// The first block of a chart is always reported as Start, whatever its token.
 			if (blockIndex == 0)
-				return BlockTypes.Start;
+				return BlockTypes.Enable;
 
 			if (blockToken >= 0x40 && blockToken <= 0x5f)
 			{
-				// Tokens 0x40-0x5f in column 5 are reported as Loop, and in any other column as
-				// Decision.
-				if (col == 5)
-					return BlockTypes.Loop;
-				else
-					return BlockTypes.Decision;
+				// Tokens 0x40-0x5f are control blocks in any column.
+				return BlockTypes.Control;
 			}
 			if (blockToken >= 0x70 && blockToken <= 0x75)
 			{
-				return BlockTypes.Assignment;
+				return BlockTypes.Compare;
 			}
 			if (blockToken == 0x78)
 			{
-				return BlockTypes.SubroutineCall;
+				return BlockTypes.Move;
 			}
 			if (blockToken == 0x7a)
 			{
-				return BlockTypes.Comment;
+				return BlockTypes.Message;
 			}
 			if (blockToken >= 0x7c && blockToken <= 0x7e)
 			{
-				return BlockTypes.MessageFormat;
+				return BlockTypes.Wait;
 			}
 			if (blockToken >= 0x80 && blockToken <= 0xff)
 			{
-				return BlockTypes.Control;
+				return BlockTypes.Decision;
 			}
-			return BlockTypes.Unknown;
+			return BlockTypes.None;
 		}
 
 		//_______________________________________________________________________________________

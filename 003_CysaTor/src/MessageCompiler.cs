@@ -52,7 +52,7 @@ namespace CysaTor
                     compileBuffer.Add(0x00);
                     break;
 
-                case DISubTypes.CountDownTimer:
+                case DISubTypes.Counter:
                     compileBuffer.Add(0x01);
                     break;
 
@@ -138,7 +138,7 @@ namespace CysaTor
                 // to not display things, but now with an automatic human
                 // entry location at the first line, it doesn't work.
                 //
-                if (message.DataEntryType == DISubTypes.CountDownTimer)
+                if (message.DataEntryType == DISubTypes.Counter)
                 {
                     compileBuffer.Add((byte)message.MessageFields.Count);
                 }
@@ -191,7 +191,7 @@ namespace CysaTor
             }
             else if (temp == 0x01)
             {
-                message.DataEntryType = DISubTypes.CountDownTimer;
+                message.DataEntryType = DISubTypes.Counter;
             }
             else
             {
@@ -230,7 +230,7 @@ namespace CysaTor
                     msgParams >>= 1;
                 }
 
-                if (message.DataEntryType != DISubTypes.CountDownTimer)
+                if (message.DataEntryType != DISubTypes.Counter)
                 {
                     //
                     // Now, if we're doing a double, change the data
@@ -272,11 +272,11 @@ namespace CysaTor
                         startFld = "&dedow;";
                         break;
 
-                    case DISubTypes.HrMinSec:
+                    case DISubTypes.HrsMinSec:
                         startFld = "&dehms;";
                         break;
 
-                    case DISubTypes.Second:
+                    case DISubTypes.MSec:
                         startFld = "&desec;";
                         break;
 
@@ -326,9 +326,9 @@ namespace CysaTor
                         // coinside with settings, let's get it back to it's
                         // regular area here.
                         //
-                        if ((diType == DITypes.AIN) && (diIdx >= Cmplr.DIAOUTOffset))
+                        if ((diType == DITypes.DIOUTPUT) && (diIdx >= Cmplr.DIAOUTOffset))
                         {
-                            diType = DITypes.AOUT;
+                            diType = DITypes.DIAOUT;
                             diIdx -= Cmplr.DIAOUTOffset;
                         }
 
@@ -471,7 +471,7 @@ namespace CysaTor
 
             switch (field.Type)
             {
-            case MessageField.Types.DataEntry:
+            case MessageField.Types.DataDisplay:
                 //
                 // Add the starting cell.
                 //
@@ -513,7 +513,7 @@ namespace CysaTor
 
                 // AOUT indexes are moved up by DIAOUTOffset and stored under the AOUT token's
                 // slot. UncompileMessage reverses this by subtracting the offset.
-                if (di.Type == DITypes.AOUT)
+                if (di.Type == DITypes.DIAOUT)
                 {
                     compiledValue += Cmplr.DIAOUTOffset;
                 }
@@ -521,7 +521,7 @@ namespace CysaTor
                 compileBuffer.Add((byte)compiledValue);
                 break;
 
-            case MessageField.Types.String:
+            case MessageField.Types.StaticText:
                 compileBuffer.Add((byte)(field.StartCell + startCellOfs));
                 int byteIdx = 0;
                 // The length byte is written as a placeholder and patched after the loop, once the
