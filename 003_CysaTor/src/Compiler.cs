@@ -425,7 +425,47 @@ namespace CysaTor
 			}
 
 			FromCompileBuffer(_Project.Configuration, compileBuffer, schema);
+
+			// A blank project has no controller yet: it takes the one named in the image.
+			if (isNewProject && _Project.Configuration.BaseConfigRow == null)
+			{
+				LoadHardwareFromImage();
+			}
 			return true;
+		}
+
+		//_______________________________________________________________________________________
+		/// <summary>
+		/// Gives a blank project the base unit and modules of the image, as for a project made for
+		/// the connected controller: the base unit's data items first, then each module's counts
+		/// from the configuration catalog.
+		/// </summary>
+		void LoadHardwareFromImage()
+		{
+			_Project.LoadBaseUnitConfiguration(true);
+			foreach (ModuleTypes type in NanoConfig.ModuleTypeList)
+			{
+				NanoConfig.ModuleConfig moduleConfig = new NanoConfig.ModuleConfig(_Project.Configuration.ModuleConfigList[type]);
+				if (moduleConfig.HardwareID == 0)
+					continue;
+				DataRow[] rows = _Project.ConfigurationDS.Tables["NanoModule"].Select(string.Format("TypeID={0} AND HardwareID={1}",
+					NanoConfig.ModuleTypeID[type], moduleConfig.HardwareID));
+				if (rows.Length != 1)
+					continue;
+				moduleConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(rows[0]["DINCount"]);
+				moduleConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(rows[0]["DOUTCount"]);
+				moduleConfig.Count[DITypes.DIAIN] = Convert.ToInt32(rows[0]["AINCount"]);
+				moduleConfig.Count[DITypes.DIAOUT] = Convert.ToInt32(rows[0]["AOUTCount"]);
+				moduleConfig.Count[DITypes.DIHSC] = Convert.ToInt32(rows[0]["HSCCount"]);
+				moduleConfig.Count[DITypes.DIFLAG] = Convert.ToInt32(rows[0]["FlagCount"]);
+				moduleConfig.Count[DITypes.DIREGISTER] = Convert.ToInt32(rows[0]["RegisterCount"]);
+				moduleConfig.Count[DITypes.DITMRCNTR] = Convert.ToInt32(rows[0]["TmrCntrCount"]);
+				moduleConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(rows[0]["SystemFlagCount"]);
+				moduleConfig.Count[DITypes.DISYSREGISTER] = Convert.ToInt32(rows[0]["SystemRegCount"]);
+				moduleConfig.Count[DITypes.DIMESSAGE] = Convert.ToInt32(rows[0]["MessageCount"]);
+				_Project.ChangeModuleConfig(moduleConfig, true);
+			}
+			_Project.Configuration.InitializeIOStats(_Project.ConfigurationDS);
 		}
 
 		//_______________________________________________________________________________________
