@@ -1041,7 +1041,7 @@ namespace CysaTor
 
 			// Data Item Presets
 			int n_Presets = ((numOutputs / 4) + (numOutputs * 4))		// Output Presets & dt indicators
-							+ (numTmrCntrs / 4) + (numTmrCntrs * 4)		// TmrCntr Presets & dt indicators
+							+ (Limits.Max_TmrCntrs / 4) + (Limits.Max_TmrCntrs * 4)		// TmrCntr Presets & dt indicators, always Max_TmrCntrs slots
 									+ (Cmplr.MaxDataItems[DITypes.DIHSC] * 4)		// HSC Presets
 								+ 2;									// CRC
 
