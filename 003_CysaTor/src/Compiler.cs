@@ -614,7 +614,7 @@ namespace CysaTor
 					subtype = 3;
 
 				// Four 2-bit subtypes are packed per byte, the lowest bits first. For example, row
-				// 5 uses bits 2-3 of the second byte. Subtype 0 means DecimalPresetDint on upload.
+				// 5 uses bits 2-3 of the second byte. Subtype 0 means Unconfigured on upload.
 				int shift = ((row % 4) * 2);
 				bPresetType |= (byte)(subtype << shift);
 				// Flush when the byte is full or at the last row, so a partial final byte is still
@@ -1198,10 +1198,10 @@ namespace CysaTor
 		{
 			DataItem di = new DataItem(diRow);
 			// This isolates the 2-bit field for this column. For example, typesByte 0b1101_0010
-			// with itemIndex 2 gives 0b01, which maps to DecimalPresetInt.
+			// with itemIndex 2 gives 0b01, which maps to MSec.
 			typesByte &= (byte)(3 << (itemIndex * 2));  // get two type bits
 			typesByte >>= (itemIndex * 2);				// shift to front
-			DISubTypes newSt = DISubTypes.None;
+			DISubTypes newSt = DISubTypes.Unconfigured;
 			switch (typesByte)
 			{
 				case 1:

@@ -43,12 +43,12 @@ namespace CysaTor
             int already = compileBuffer.Count;
             bool ret = true;
 
-            // The first byte is the data entry type. None is written as 0x00 and CountDownTimer as
+            // The first byte is the data entry type. Unconfigured (no data entry) is written as 0x00 and Counter as
             // 0x01; every other type is written as its enum value. UncompileMessage reads this
             // byte back the same way.
             switch (message.DataEntryType)
             {
-                case DISubTypes.None:
+                case DISubTypes.Unconfigured:
                     compileBuffer.Add(0x00);
                     break;
 
@@ -64,7 +64,7 @@ namespace CysaTor
             //
             // If the message uses data entry, output the data entry locations.
             //
-            if (message.DataEntryType != DISubTypes.None)
+            if (message.DataEntryType != DISubTypes.Unconfigured)
             {
                 bool isDouble = message.ScaleFactor == 2.0f;
 
@@ -187,7 +187,7 @@ namespace CysaTor
 
             if (temp == 0x00)
             {
-                message.DataEntryType = DISubTypes.None;
+                message.DataEntryType = DISubTypes.Unconfigured;
             }
             else if (temp == 0x01)
             {
@@ -206,7 +206,7 @@ namespace CysaTor
                 hackDI.SetSubType(message.DataEntryType);
             }
 
-            if (message.DataEntryType != DISubTypes.None)
+            if (message.DataEntryType != DISubTypes.Unconfigured)
             {
                 message.ChangesMade = true;
                 message.DataEntryLocation = uploadBuffer.GetByte();

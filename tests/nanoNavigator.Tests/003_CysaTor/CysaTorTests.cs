@@ -17,6 +17,13 @@ namespace nanoNavigator.Tests.CysaTor
     {
         private readonly ProjectService _ProjectService = new ProjectService();
 
+        public CysaTorTests()
+        {
+            // The program's start sets this from its settings before any project is made.
+            if (global::Utilities.App.Config_GSMSettings == null)
+                global::Utilities.App.Config_GSMSettings = string.Empty;
+        }
+
         /// <summary>
         /// A project for a nanoLC7 (hardware ID 7 in the catalogue), set up the way the program
         /// sets one up for the connected controller.
@@ -67,7 +74,7 @@ namespace nanoNavigator.Tests.CysaTor
         {
             return chart.Blocks.OrderBy(b => b.Row).ThenBy(b => b.Col).Select(b =>
                 string.Format("{0},{1} {2} {3} -> {4}", b.Row, b.Col, b.Type, b.Expression.ExpressionToString(),
-                    string.Join(" ", b.Connections.Select(c => c.Type + ":" + (c.DestBlock == null ? "-" : c.DestBlock.Address.ToString())))))
+                    string.Join(" ", b.Connections.OrderBy(c => c.Type).Select(c => c.Type + ":" + (c.DestBlock == null ? "-" : c.DestBlock.Address.ToString())))))
                 .ToList();
         }
 
@@ -76,10 +83,32 @@ namespace nanoNavigator.Tests.CysaTor
             return new CompilerService { ProjectService = _ProjectService };
         }
 
+        private static string Log(CompilerService compiler)
+        {
+            return string.Join(Environment.NewLine, compiler.Messages.Rows.Cast<DataRow>().Select(r => r["Text"]));
+        }
+
+        /// <summary>
+        /// An upload goes into a blank project, which takes its hardware from the image.
+        /// </summary>
+        private IProject Upload(CompilerService compiler, CompileBuffer image)
+        {
+            IProject uploaded = _ProjectService.CreateProject(CreationMode.New);
+            Assert.True(uploaded.New());
+            CompileBuffer received = new CompileBuffer();
+            received.AddRange(image.ByteBuffer);
+            Assert.True(compiler.UncompileProject(uploaded, received, true), uploaded.ErrorList.ToFormattedList());
+            return uploaded;
+        }
+
         [Fact]
-        public void AProjectCompilesToAnImageThatUncompilesToTheSameProject()
+        public void AFlowchartDataItemsAndMessagesCompileToAnImageThatUncompilesToTheSameProject()
         {
             IProject project = NewProject("Plant");
+
+            // Registers used in arithmetic hold integers.
+            foreach (int register in new[] { 0, 1 })
+                DataItemRow(project, DITypes.DIREGISTER, register)["SubType_ID"] = (long)DISubTypes.Integer;
 
             // A flowchart: enable, decision, control, wait, message, math, compare and move.
             FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
@@ -132,13 +161,9 @@ namespace nanoNavigator.Tests.CysaTor
             compare.UpdateConnection(ConnectionTypes.No, decision);
             move.UpdateConnection(ConnectionTypes.Out, decision);
 
-            // A ladder chart: its first rung's contact turns an output on.
-            FlowChart ladder = project.AddFlowChart("Ladder", ChartTypes.LadderChart, true);
-            Rung rung = ladder.Rungs[0];
-            SetOperand(((DecisionBlock)rung.FirstContact).Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 2);
-            ((DecisionBlock)rung.FirstContact).Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
-            SetOperand(rung.RungEnd.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 3);
-            rung.RungEnd.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+            // As the block editors do, each block keeps its expression as text too.
+            foreach (BlockBase block in chart.Blocks)
+                block.ExpressionToString();
 
             // Data items: presets (initial values) and retentive flags.
             DataRow timer = DataItemRow(project, DITypes.DITMRCNTR, 2);
@@ -152,32 +177,24 @@ namespace nanoNavigator.Tests.CysaTor
             DataItemRow(project, DITypes.DIREGISTER, 5)["Retentive"] = true;
             DataItemRow(project, DITypes.DIREGISTER, 5)["SubType_ID"] = (long)DISubTypes.Integer;
 
-            // A message with text and a data item shown in it.
+            // A message with text, a data item shown in it and an integer to enter.
             project.Messages[0].AddMessageField(0, "Level");
             project.Messages[0].AddMessageField(8, MessageField.FormatDataDisplayText(DataItem.MakeLogicalID(DITypes.DIREGISTER, 0)));
+            project.Messages[0].AddMessageField(20, "&deint;");
 
             CompilerService compiler = NewCompilerService();
             CompileBuffer image;
-            Assert.True(compiler.CompileProject(project, ProjectSchema.MaxBinarySchema, out image),
-                string.Join(Environment.NewLine, compiler.Messages.Rows.Cast<DataRow>().Select(r => r["Text"])));
+            Assert.True(compiler.CompileProject(project, ProjectSchema.MaxBinarySchema, out image), Log(compiler));
             Assert.Equal(0, compiler.Messages.Errors);
 
-            // An upload goes into a blank project, which takes its hardware from the image.
-            IProject uploaded = _ProjectService.CreateProject(CreationMode.New);
-            Assert.True(uploaded.New());
-            CompileBuffer received = new CompileBuffer();
-            received.AddRange(image.ByteBuffer);
-            Assert.True(compiler.UncompileProject(uploaded, received, true), uploaded.ErrorList.ToFormattedList());
+            IProject uploaded = Upload(compiler, image);
 
             Assert.Equal("Plant", uploaded.Name);
             Assert.Equal(project.GUID, uploaded.GUID);
-            Assert.Equal(2, uploaded.FlowCharts.Count);
-            FlowChart main = uploaded.FlowCharts.Single(f => f.Name == "Main");
+            FlowChart main = uploaded.FlowCharts.Single();
+            Assert.Equal("Main", main.Name);
             Assert.Equal(ChartTypes.Flowchart, main.Type);
             Assert.Equal(Describe(chart), Describe(main));
-            FlowChart ladderBack = uploaded.FlowCharts.Single(f => f.Name == "Ladder");
-            Assert.Equal(ChartTypes.LadderChart, ladderBack.Type);
-            Assert.Equal(Describe(ladder), Describe(ladderBack));
 
             foreach (var item in new[] { Tuple.Create(DITypes.DITMRCNTR, 2), Tuple.Create(DITypes.DIOUTPUT, 1),
                 Tuple.Create(DITypes.DIFLAG, 3), Tuple.Create(DITypes.DIREGISTER, 5), Tuple.Create(DITypes.DIREGISTER, 4) })
@@ -192,6 +209,52 @@ namespace nanoNavigator.Tests.CysaTor
             Assert.Equal(project.Messages[0].MessageFields.Select(f => f.StartCell + f.Text),
                 uploaded.Messages[0].MessageFields.Select(f => f.StartCell + f.Text));
             Assert.True(uploaded.Messages[1].IsBlank());
+        }
+
+        [Fact]
+        public void ALadderChartCompilesToAnImageThatUncompilesToTheSameRung()
+        {
+            IProject project = NewProject("Rungs");
+
+            // A ladder chart: its first rung's contact drives an output coil in the last column,
+            // linked through the columns between them.
+            FlowChart ladder = project.AddFlowChart("Ladder", ChartTypes.LadderChart, true);
+            Rung rung = ladder.Rungs[0];
+            ladder.DeleteBlock(rung.FirstContact);
+            DecisionBlock contact = Add(ladder, new DecisionBlock(ladder), rung.FirstRow, 0);
+            rung.AddBlock(contact);
+            SetOperand(contact.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 2);
+            contact.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+            ControlBlock coil = Add(ladder, new ControlBlock(ladder), rung.FirstRow, global::Utilities.App.Product.MaxColIndex);
+            rung.AddBlock(coil);
+            SetOperand(coil.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 3);
+            coil.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+            ladder.Blocks[0].UpdateConnection(ConnectionTypes.Out, contact);
+            BlockBase link = coil;
+            for (int col = coil.Col - 1; col > 0; col--)
+            {
+                NoOpBlock noOp = Add(ladder, new NoOpBlock(ladder), rung.FirstRow, col);
+                rung.AddBlock(noOp);
+                noOp.UpdateConnection(ConnectionTypes.Yes, link);
+                link = noOp;
+            }
+            contact.UpdateConnection(ConnectionTypes.Yes, link);
+            contact.UpdateConnection(ConnectionTypes.No, rung.RungEnd);
+            coil.UpdateConnection(ConnectionTypes.Out, rung.RungEnd);
+            rung.RungEnd.UpdateConnection(ConnectionTypes.Out, contact);
+            rung.UpdateRungEndExpression();
+            foreach (BlockBase block in ladder.Blocks)
+                block.ExpressionToString();
+
+            // The compile moves the rung end one column past the coils for a while.
+            CompilerService compiler = NewCompilerService();
+            CompileBuffer image;
+            Assert.True(compiler.CompileProject(project, ProjectSchema.MaxBinarySchema, out image), Log(compiler));
+
+            FlowChart ladderBack = Upload(compiler, image).FlowCharts.Single();
+            Assert.Equal("Ladder", ladderBack.Name);
+            Assert.Equal(ChartTypes.LadderChart, ladderBack.Type);
+            Assert.Equal(Describe(ladder), Describe(ladderBack));
         }
 
         [Fact]
@@ -214,7 +277,7 @@ namespace nanoNavigator.Tests.CysaTor
             Assert.Equal(1, compiler.Messages.Errors);
             DataRow error = compiler.Messages.Rows.Cast<DataRow>()
                 .Single(r => (CompileMessageTable.MsgLevels)r["Level"] == CompileMessageTable.MsgLevels.Error);
-            Assert.Equal(CompileMessageTable.MsgTypes.FlowblockMsg, error["Type"]);
+            Assert.Equal(CompileMessageTable.MsgTypes.FlowblockMsg, (CompileMessageTable.MsgTypes)error["Type"]);
             Assert.Same(control, error["Object"]);
             Assert.Contains("The block has no destination", (string)error["Text"]);
         }
