@@ -49,7 +49,7 @@ class NanoDevice:
         self.revision = bytes([base[0], base[1], disp[0], disp[1], args.schema_max])
         self.schema_max = args.schema_max
         self.config = bytearray(CONFIG_LEN)
-        self.config[0:4] = struct.pack('<I', 1)          # Base ID
+        self.config[0:4] = struct.pack('<I', 7)          # Base ID: a nanoLC7
         if args.config:
             self.config = bytearray(open(args.config, 'rb').read()[:CONFIG_LEN].ljust(CONFIG_LEN, b'\0'))
         self.mode, self.stop_reason = STOPPED, STOP_NO_PROJECT

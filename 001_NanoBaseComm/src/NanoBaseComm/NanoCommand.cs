@@ -118,7 +118,7 @@ namespace NanoBaseComm
             MissingModuleList.Clear();
             ClearMatchState();
             NanoProjectInfo projInfo = new NanoProjectInfo();
-            uploadBuffer.SeekSection(CompileBuffer.Sections.CONFIG);
+            uploadBuffer.SeekSection(CompileBuffer.Sections.ProjectInfo);
             projInfo.FromCompileBuf(compileBuffer);
             nanoLC.Configuration.InitializeIOStats(_Project.ConfigurationDS);
 
@@ -140,12 +140,12 @@ namespace NanoBaseComm
             IOCounts = nanoLC.Configuration.IsEqualIOCount(_Project.Configuration);
             nanoLC.Configuration.GetMissingModules(_Project.Configuration, MissingModuleList);
             Project = uploadBuffer.ProjectMatchTest(compileBuffer);
-            ProjectConfig = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.CONFIG);
-            InitialVals = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.INITIAL_VALS);
-            Retentives = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.RETENTIVES);
-            Presets = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.PRESET);
-            Flowcharts = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.FLOWCHARTS);
-            Messages = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.MESSAGES);
+            ProjectConfig = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.ProjectInfo);
+            InitialVals = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.InitialData);
+            Retentives = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.RetentiveMasks);
+            Presets = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.DataItemPresets);
+            Flowcharts = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.Flowcharts);
+            Messages = uploadBuffer.SectionMatchTest(compileBuffer, binarySchema, CompileBuffer.Sections.Messages);
             // Logic is true only when both the flowchart and message sections match.
             Logic = Flowcharts && Messages;
         }

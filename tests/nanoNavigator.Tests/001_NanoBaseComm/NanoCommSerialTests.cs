@@ -83,7 +83,7 @@ namespace nanoNavigator.Tests.NanoBaseCommTests
                 Assert.Equal(NanoDeviceTypes.nanoLC, comm.ConnectedDevice);
                 Assert.True(comm.QueryConfig() && comm.QueryStatus() && comm.QueryRevision());
                 Assert.True(comm.ProjectInfo.IsNullProject);
-                Assert.Equal(1u, comm.Configuration.BaseID);
+                Assert.Equal(7u, comm.Configuration.BaseID);
                 Assert.Equal(NanoModes.Stopped, comm.Status.Mode);
                 Assert.Equal(NanoStoppedModes.NoProject, comm.Status.StoppedMode);
                 Assert.Equal(1, comm.Revision.BaseFW_MajorRev);
@@ -131,11 +131,30 @@ namespace nanoNavigator.Tests.NanoBaseCommTests
         [Fact]
         public void ADownloadedImageUploadsWithTheSameBytes()
         {
+            // A project for a nanoLC7 (hardware ID 7 in the catalogue), as the program sets one up.
+            if (App.Config_GSMSettings == null)
+                App.Config_GSMSettings = string.Empty;
             IProject project = Projects.CreateProject(CreationMode.New);
-            project.New();
+            Assert.True(project.New());
             project.Name = "Conveyor";
+            project.Configuration.BaseID = 7;
+            project.LoadBaseUnitConfiguration(true);
+            System.Data.DataRow row = project.ConfigurationDS.Tables["NanoModule"].Select("TypeID=0 AND HardwareID=7")[0];
+            var baseConfig = new NanoConfig.ModuleConfig(project.Configuration.ModuleConfigList[ModuleTypes.NanoBase]);
+            baseConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(row["DINCount"]);
+            baseConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(row["DOUTCount"]);
+            project.ChangeModuleConfig(baseConfig, true);
+            project.Configuration.InitializeIOStats(project.ConfigurationDS);
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            var control = new NanoProject.Blocks.ControlBlock(chart) { Address = new NanoProject.Blocks.BlockAddress(1, 0) };
+            chart.AddBlock(control, true);
+            control.Expression.ControlItems[0].Operand.DiType = DITypes.DIOUTPUT;
+            control.Expression.ControlItems[0].Action = NanoProject.Blocks.ControlItem.ActionTypes.Pulse;
+            chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, control);
+            control.UpdateConnection(ConnectionTypes.Out, control);
             CompileBuffer image;
-            Assert.True(Compiler.CompileProject(project, 4, out image));
+            Assert.True(Compiler.CompileProject(project, 4, out image),
+                string.Join("; ", Compiler.Messages.Rows.Cast<System.Data.DataRow>().Select(r => r["Text"])));
             Assert.True(image.Count > NanoCommSerial.RecordSize);
 
             using (var device = new NanoDevice())
