@@ -49,7 +49,7 @@ namespace NanoBaseComm
 		
 		private void DlgConnectionSettings_Load(object sender, System.EventArgs e)
 		{
-			if (_Device == NanoDeviceTypes.Primary)
+			if (_Device == NanoDeviceTypes.nanoLC)
 			{
 				lblInfoLine1.Text = String.Format(Resource.ConnectionSettings_SelectPortMessage, Resource.ConnectionSettings_DeviceName_NanoLC);
 			}
@@ -77,7 +77,7 @@ namespace NanoBaseComm
 				// The shared preference object's prefix is set before the key is read, and again
 				// before it is written in OK.
 				pref.Prefix = "User.Communications";
-				if (_Device == NanoDeviceTypes.Primary)
+				if (_Device == NanoDeviceTypes.nanoLC)
 					SetCbo(cboPort, pref.Item("Primary"));
 				else
 					SetCbo(cboPort, pref.Item("Memory"));
@@ -113,7 +113,7 @@ namespace NanoBaseComm
 				var pref = App.PrefMgr[PrefType.User];
 				
 				pref.Prefix = "User.Communications";
-				if (_Device == NanoDeviceTypes.Primary)
+				if (_Device == NanoDeviceTypes.nanoLC)
 					pref.UpdateDataElement("Primary", NewPort);
 				else
 					pref.UpdateDataElement("Memory", NewPort);

@@ -704,7 +704,7 @@ namespace NanoBaseComm.UI
 							_CurrentTab = Tabs.CommError;
 						}
 					}
-					else if (_NanoComm.ConnectedDevice == NanoDeviceTypes.MemoryModule)
+					else if (_NanoComm.ConnectedDevice == NanoDeviceTypes.nanoMM)
 					{
 						// Get a little more info from the MM
 						// If comms fails, flag a comm error
@@ -797,7 +797,7 @@ namespace NanoBaseComm.UI
 					}
 					else
 					{
-						if (_NanoComm.ConnectedDevice == NanoDeviceTypes.MemoryModule)
+						if (_NanoComm.ConnectedDevice == NanoDeviceTypes.nanoMM)
 						{
 							iMessage = Resources.Resources.ConnectionManager_3a_Message_NoProject;
 						}
@@ -814,7 +814,7 @@ namespace NanoBaseComm.UI
 					}
 					else
 					{
-						if (_NanoComm.ConnectedDevice == NanoDeviceTypes.MemoryModule)
+						if (_NanoComm.ConnectedDevice == NanoDeviceTypes.nanoMM)
 						{
 							iMessage = Resources.Resources.ConnectionManager_4a_Message_HasProject;
 						}
@@ -923,7 +923,7 @@ namespace NanoBaseComm.UI
 			lblLockStatus.Enabled = _NanoComm.ConnectedDevice == NanoDeviceTypes.nanoLC ? true : false;
 			lblLocalDebugStatus.Enabled = _NanoComm.ConnectedDevice == NanoDeviceTypes.nanoLC ? true : false;
 
-			if (_NanoComm.ConnectedDevice == NanoDeviceTypes.MemoryModule)
+			if (_NanoComm.ConnectedDevice == NanoDeviceTypes.nanoMM)
 			{
 				grpNanoDevice.Text = Resources.Resources.ConnectionSettings_DeviceName_MemoryModule;
 
