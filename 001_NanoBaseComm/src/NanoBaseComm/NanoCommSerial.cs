@@ -89,6 +89,9 @@ namespace NanoBaseComm
         public override bool Connect(string connectionString)
         {
             base.Connect(connectionString);
+            // A second Connect without Disconnect starts over on a freshly opened port.
+            StopHeartBeat();
+            ClosePort();
             _Errors.Clear();
             _HeartBeatFault = false;
             _ConnectedDevice = NanoDeviceTypes.None;
