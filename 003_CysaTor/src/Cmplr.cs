@@ -321,6 +321,7 @@ namespace CysaTor
     internal static void FromByteBuf(NanoConfig config, byte[] buf, ref int offset, byte schema)
     {
       config.BaseID = (uint)(buf[offset] | (buf[offset + 1] << 8) | (buf[offset + 2] << 16) | (buf[offset + 3] << 24));
+      config.ModuleConfigList[ModuleTypes.NanoBase].HardwareID = config.BaseID;
       offset += 4;
 
       byte faultOptions = buf[offset++];
