@@ -17,7 +17,14 @@ namespace NanoSimulatorNS
         /// Combined masks: 17 is BitVal plus ForceVal, and 24 is Forced plus ForceVal.
         /// </summary>
         ForceOrBitVal = 17,
-        ForcingBits = 24
+        ForcingBits = 24,
+        /// <summary>
+        /// Names the decision tests use: a timer's or counter's ON is its Done bit, its Enable
+        /// conditions test Enabled, and a flashing output toggles while FlashOn is set.
+        /// </summary>
+        Transition = Done,
+        Filter = Enabled,
+        PWMOn = FlashOn
     }
 
     [Flags]

@@ -56,20 +56,8 @@ namespace NanoSimulatorNS
                 case BlockTypes.Math:
                     result = EvaluateMath(block as MathBlock, simulator);
                     break;
-                case BlockTypes.TwoDestination:
+                case BlockTypes.NoOp:
                     result = EvaluateTwoDestination(block as TwoDestinationBlock, simulator);
-                    break;
-
-                //
-                // These blocks do nothing else during evaluation.
-                //
-                case BlockTypes.Blank:
-                    break;
-                case BlockTypes.Destination:
-                    break;
-                case BlockTypes.Jump:
-                    break;
-                case BlockTypes.Subroutine:
                     break;
             }
 
@@ -124,14 +112,14 @@ namespace NanoSimulatorNS
             bool bRegularIntegers = true;
             // Only the second operand's type and its ignore flags decide whether both values are
             // treated as bit-strings. The first operand's own type is not consulted here.
-            if (op2.DiType == DITypes.Word &&
-                (op2.DiSubType == DISubTypes.Date || op2.DiSubType == DISubTypes.TimeOfDay))
+            if (op2.DiType == DITypes.DICONSTANT &&
+                (op2.DiSubType == DISubTypes.Date || op2.DiSubType == DISubTypes.Time))
             {
                 // Don't convert whole numbers...
                 bRegularIntegers = false;
 
                 // Must BitWise-AND up to 32-bit limit because the values are 64-bit (could be negative)...
-                if ((op2.Ignores & Ignore.Byte_0) != 0 || (op2.Ignores & Ignore.Char_0) != 0)   // Ignore left-most byte (mask it out) if requested
+                if ((op2.Ignores & ExpressionOperand.IgnoreFields.Day) != 0 || (op2.Ignores & ExpressionOperand.IgnoreFields.Second) != 0)   // Ignore left-most byte (mask it out) if requested
                 {
                     // Each mask is applied to both operands so a byte ignored on the second
                     // operand also drops out of the first. The (int) cast keeps only the low 32
@@ -139,12 +127,12 @@ namespace NanoSimulatorNS
                     operand1Value = (int)(operand1Value & 0x00000000FFFFFF00);
                     operand2Value = (int)(operand2Value & 0x00000000FFFFFF00);
                 }
-                if ((op2.Ignores & Ignore.Byte_1) != 0 || (op2.Ignores & Ignore.Char_1) != 0)   // Ignore 2nd byte (mask it out) if requested
+                if ((op2.Ignores & ExpressionOperand.IgnoreFields.Month) != 0 || (op2.Ignores & ExpressionOperand.IgnoreFields.Minute) != 0)   // Ignore 2nd byte (mask it out) if requested
                 {
                     operand1Value = (int)(operand1Value & 0x00000000FFFF00FF);
                     operand2Value = (int)(operand2Value & 0x00000000FFFF00FF);
                 }
-                if ((op2.Ignores & Ignore.Byte_2) != 0 || (op2.Ignores & Ignore.Char_2) != 0)   // Ignore 3rd byte (mask it out) if requested
+                if ((op2.Ignores & ExpressionOperand.IgnoreFields.Year) != 0 || (op2.Ignores & ExpressionOperand.IgnoreFields.Hour) != 0)   // Ignore 3rd byte (mask it out) if requested
                 {
                     operand1Value = (int)(operand1Value & 0x00000000FF00FFFF);
                     operand2Value = (int)(operand2Value & 0x00000000FF00FFFF);
@@ -163,7 +151,7 @@ namespace NanoSimulatorNS
                 // are compared in the same unit. For example, 00:00:05 becomes 5000 and can then
                 // be compared with a Msec value of 5000.
                 bool msecPrecision = false;
-                if (op1.DiSubType == DISubTypes.Msec || op2.DiSubType == DISubTypes.Msec)
+                if (op1.DiSubType == DISubTypes.MSec || op2.DiSubType == DISubTypes.MSec)
                 {
                     msecPrecision = true;
                 }
@@ -175,25 +163,25 @@ namespace NanoSimulatorNS
 
             switch (block.Expression.Operator.Type)
             {
-                case CompareOperator.OpTypes.Equals:
+                case CompareOperator.OpTypes.Equal:
                     return (operand1Value == operand2Value);
 
-                case CompareOperator.OpTypes.GreaterThan:
+                case CompareOperator.OpTypes.Greater:
                     return (operand1Value > operand2Value);
 
-                case CompareOperator.OpTypes.LessThan:
+                case CompareOperator.OpTypes.Less:
                     return (operand1Value < operand2Value);
 
-                case CompareOperator.OpTypes.GreaterThanEqual:
+                case CompareOperator.OpTypes.GreaterOrEqual:
                     return (operand1Value >= operand2Value);
 
-                case CompareOperator.OpTypes.LessThanEqual:
+                case CompareOperator.OpTypes.LessOrEqual:
                     return (operand1Value <= operand2Value);
 
-                case CompareOperator.OpTypes.NotEquals:
+                case CompareOperator.OpTypes.NotEqual:
                     return (!(operand1Value == operand2Value));
 
-                case CompareOperator.OpTypes.Odd:
+                case CompareOperator.OpTypes.IsEven:
                     // This returns true when the low bit is clear, which means the value is even.
                     return ((operand1Value & 0x0000000000000001) == 0);
 
@@ -215,7 +203,7 @@ namespace NanoSimulatorNS
         {
             switch (diSubType)
             {
-                case DISubTypes.TimeOfDay:
+                case DISubTypes.Time:
                 case DISubTypes.HrsMinSec:
                     operandValue = ConvertHMSToInt(operandValue, useMsecPrecision);
                     break;
@@ -545,7 +533,7 @@ namespace NanoSimulatorNS
             bool msecPrecision = false;
             // Only the source's type decides millisecond precision for a move. A Msec destination
             // multiplies a non-Msec source by 1000.
-            if (source.DiSubType == DISubTypes.Msec)
+            if (source.DiSubType == DISubTypes.MSec)
             {
                 msecPrecision = true;
             }
@@ -559,11 +547,11 @@ namespace NanoSimulatorNS
             //
             // Constrain the moved value to the destination's data type.
             //
-            if (destination.DiType == DITypes.AOUT)
+            if (destination.DiType == DITypes.DIAOUT)
             {
                 resultValue = ConvertResultToAnalogOutput(destination.LogicalIndex, resultValue, out di_overflow);
             }
-            else if (destination.DiType == DITypes.Counter)
+            else if (destination.DiType == DITypes.DITMRCNTR && destination.DiSubType == DISubTypes.Counter)
             {
                 resultValue = ConvertResultToCounter(resultValue, out di_overflow);
             }
@@ -580,13 +568,13 @@ namespace NanoSimulatorNS
                     case DISubTypes.HrsMinSec:
                         resultValue = ConvertResultToHrsMinSec(resultValue, msecPrecision, out di_overflow);
                         break;
-                    case DISubTypes.TimeOfDay:
+                    case DISubTypes.Time:
                         resultValue = ConvertResultToTimeOfDay(resultValue, msecPrecision, out di_overflow);
                         break;
                     case DISubTypes.DayOfWeek:
                         resultValue = ConvertResultToDayOfWeek(resultValue, out di_overflow);
                         break;
-                    case DISubTypes.Msec:
+                    case DISubTypes.MSec:
                         resultValue = ConvertResultToMsec(resultValue, msecPrecision, out di_overflow);
                         break;
                     case DISubTypes.Counter:
@@ -598,7 +586,7 @@ namespace NanoSimulatorNS
             // Timers and counters receive the moved value as their preset, not as their numeric
             // value.
             ValueFields valueField = ValueFields.NumVal;
-            if (destination.DiType == DITypes.TMR || destination.DiType == DITypes.Counter)
+            if (destination.DiType == DITypes.DITMRCNTR)
             {
                 valueField = ValueFields.Preset;
             }
@@ -607,7 +595,7 @@ namespace NanoSimulatorNS
             simulator.SetRunTimeValue(destination.DiType, destination.DiSubType, destination.LogicalIndex, valueField, (int)resultValue);
             // The overflow system flag is rewritten on every move, so a move without overflow
             // clears it.
-            simulator.SetRunTimeBit(DITypes.SP, _project.FirstSystemFlagIndex + DataItem.SysFlagOffset_Overflow, BitFields.BitVal, di_overflow);
+            simulator.SetRunTimeBit(DITypes.DIFLAG, _project.FirstSystemFlagIndex + DataItem.SysFlagOffset_Overflow, BitFields.BitVal, di_overflow);
 
             return true;
         }
@@ -629,8 +617,8 @@ namespace NanoSimulatorNS
             bool msecPrecision = false;
             // If either operand is in milliseconds, both are scaled to milliseconds before the
             // math. Otherwise seconds would be added to milliseconds.
-            if (operand1.DiSubType == DISubTypes.Msec ||
-                operand2.DiSubType == DISubTypes.Msec)
+            if (operand1.DiSubType == DISubTypes.MSec ||
+                operand2.DiSubType == DISubTypes.MSec)
             {
                 msecPrecision = true;
             }
@@ -647,11 +635,11 @@ namespace NanoSimulatorNS
 
             switch (block.Expression.Operator.Type)
             {
-                case MathOperator.OpTypes.Add:
+                case MathOperator.OpTypes.Plus:
                     resultValue = operand1Value + operand2Value;
                     break;
 
-                case MathOperator.OpTypes.Subtract:
+                case MathOperator.OpTypes.Minus:
                     resultValue = operand1Value - operand2Value;
                     break;
 
@@ -673,7 +661,7 @@ namespace NanoSimulatorNS
                     }
                     break;
 
-                case MathOperator.OpTypes.Modulo:
+                case MathOperator.OpTypes.Modulus:
                     if (operand2Value == 0)
                     {
                         di_div_by_zero = true;
@@ -707,11 +695,11 @@ namespace NanoSimulatorNS
                 // Configuration must be used to constrain AOUT
                 // because the value range is a little more configurable...
                 //
-                if (block.Expression.ResultDataItem.DiType == DITypes.AOUT)
+                if (block.Expression.ResultDataItem.DiType == DITypes.DIAOUT)
                 {
                     resultValue = ConvertResultToAnalogOutput(result.LogicalIndex, resultValue, out di_overflow);
                 }
-                else if (block.Expression.ResultDataItem.DiType == DITypes.Counter)
+                else if (block.Expression.ResultDataItem.DiType == DITypes.DITMRCNTR && block.Expression.ResultDataItem.DiSubType == DISubTypes.Counter)
                 {
                     resultValue = ConvertResultToCounter(resultValue, out di_overflow);
                 }
@@ -728,13 +716,13 @@ namespace NanoSimulatorNS
                         case DISubTypes.HrsMinSec:
                             resultValue = ConvertResultToHrsMinSec(resultValue, msecPrecision, out di_overflow);
                             break;
-                        case DISubTypes.TimeOfDay:
+                        case DISubTypes.Time:
                             resultValue = ConvertResultToTimeOfDay(resultValue, msecPrecision, out di_overflow);
                             break;
                         case DISubTypes.DayOfWeek:
                             resultValue = ConvertResultToDayOfWeek(resultValue, out di_overflow);
                             break;
-                        case DISubTypes.Msec:
+                        case DISubTypes.MSec:
                             resultValue = ConvertResultToMsec(resultValue, msecPrecision, out di_overflow);
                             break;
                         case DISubTypes.Counter:
@@ -745,15 +733,15 @@ namespace NanoSimulatorNS
             }
 
             ValueFields valueField = ValueFields.NumVal;
-            if (result.DiType == DITypes.TMR || result.DiType == DITypes.Counter)
+            if (result.DiType == DITypes.DITMRCNTR)
             {
                 valueField = ValueFields.Preset;
             }
             simulator.SetRunTimeValue(result.DiType, result.DiSubType, result.LogicalIndex, valueField, (int)resultValue);
             // Both system flags are written on every math block, so the result of an earlier block
             // does not stick.
-            simulator.SetRunTimeBit(DITypes.SP, _project.FirstSystemFlagIndex + DataItem.SysFlagOffset_Overflow, BitFields.BitVal, di_overflow);
-            simulator.SetRunTimeBit(DITypes.SP, _project.FirstSystemFlagIndex + DataItem.SysFlagOffset_DivideByZero, BitFields.BitVal, di_div_by_zero);
+            simulator.SetRunTimeBit(DITypes.DIFLAG, _project.FirstSystemFlagIndex + DataItem.SysFlagOffset_Overflow, BitFields.BitVal, di_overflow);
+            simulator.SetRunTimeBit(DITypes.DIFLAG, _project.FirstSystemFlagIndex + DataItem.SysFlagOffset_DivideByZero, BitFields.BitVal, di_div_by_zero);
 
             return true;
         }
@@ -793,16 +781,16 @@ namespace NanoSimulatorNS
                 {
                     case ControlItem.ActionTypes.None:
                         break;
-                    case ControlItem.ActionTypes.On_Set:
-                    case ControlItem.ActionTypes.OnUnlatch_Set:
+                    case ControlItem.ActionTypes.TurnOn:
+                    case ControlItem.ActionTypes.LDE_Set:
                         // Set and latch variants share the same simulation. Clearing an output
                         // also stops its pulse and flash modes.
                         simulator.DIList[diType].SetBit(logicalIndex, BitFields.BitVal);
                         break;
-                    case ControlItem.ActionTypes.Off_Clear:
-                    case ControlItem.ActionTypes.OffLatch_Clear:
+                    case ControlItem.ActionTypes.TurnOff:
+                    case ControlItem.ActionTypes.LDE_Reset:
                         simulator.DIList[diType].ClearBit(logicalIndex, BitFields.BitVal);
-                        if (controlItem.Operand.DiType == DITypes.Output)
+                        if (controlItem.Operand.DiType == DITypes.DIOUTPUT)
                         {
                             simulator.DIList[diType].ClearBit(logicalIndex, BitFields.PulseOn);
                             simulator.DIList[diType].ClearBit(logicalIndex, BitFields.FlashOn);
@@ -820,12 +808,12 @@ namespace NanoSimulatorNS
                         simulator.DIList[diType].SetBit(logicalIndex, BitFields.FlashOn);
                         simulator.DIList[diType].SetValue(logicalIndex, ValueFields.Accumulator, 0);
                         break;
-                    case ControlItem.ActionTypes.Enable_Set:
-                    case ControlItem.ActionTypes.EnableUnlatch_Set:
+                    case ControlItem.ActionTypes.Enable:
+                    case ControlItem.ActionTypes.Start:
                         simulator.DIList[diType].SetBit(logicalIndex, BitFields.Enabled);
                         break;
-                    case ControlItem.ActionTypes.Disable_Clear:
-                    case ControlItem.ActionTypes.DisableLatch_Clear:
+                    case ControlItem.ActionTypes.Disable:
+                    case ControlItem.ActionTypes.Stop:
                         simulator.DIList[diType].ClearBit(logicalIndex, BitFields.Enabled);
                         break;
                     case ControlItem.ActionTypes.Reset:
@@ -835,8 +823,8 @@ namespace NanoSimulatorNS
                         simulator.DIList[diType].ClearBit(logicalIndex, BitFields.Done);
                         simulator.DIList[diType].SetValue(logicalIndex, ValueFields.Accumulator, 0);
                         break;
-                    case ControlItem.ActionTypes.EnableReset_Set:
-                    case ControlItem.ActionTypes.EnableResetLatch_Set:
+                    case ControlItem.ActionTypes.Restart:
+                    case ControlItem.ActionTypes.Reenable:
                         simulator.DIList[diType].SetBit(logicalIndex, BitFields.Enabled);
                         simulator.DIList[diType].ClearBit(logicalIndex, BitFields.Done);
                         simulator.DIList[diType].SetValue(logicalIndex, ValueFields.Accumulator, 0);
@@ -861,13 +849,13 @@ namespace NanoSimulatorNS
             DecisionItem diManual = block.Expression.DecisionItems[0];
             DecisionItem diForced = block.Expression.DecisionItems[1];
 
-            if (diForced.Operand.DiType == DITypes.None)
+            if (diForced.Operand.DiType == DITypes.DINULL)
             {
                 return simulator.DIList[diManual.Operand.DiType].TestBit(diManual.Operand.LogicalIndex, diManual.Condition);
             }
             else
             {
-                if (diManual.Operator == DecisionItem.OpTypes.LogicalAND)
+                if (diManual.Operator == DecisionItem.OpTypes.And)
                 {
                     return (simulator.DIList[diManual.Operand.DiType].TestBit(diManual.Operand.LogicalIndex, diManual.Condition)
                         && simulator.DIList[diForced.Operand.DiType].TestBit(diForced.Operand.LogicalIndex, diForced.Condition));
@@ -890,13 +878,13 @@ namespace NanoSimulatorNS
 
             DecisionItem diManual = block.Expression.DecisionItems[0];
             DecisionItem diForced = block.Expression.DecisionItems[1];
-            if (diForced.Operand.DiType == DITypes.None)
+            if (diForced.Operand.DiType == DITypes.DINULL)
             {
                 return simulator.DIList[diManual.Operand.DiType].TestBit(diManual.Operand.LogicalIndex, diManual.Condition);
             }
             else
             {
-                if (diManual.Operator == DecisionItem.OpTypes.LogicalAND)
+                if (diManual.Operator == DecisionItem.OpTypes.And)
                 {
                     return (simulator.DIList[diManual.Operand.DiType].TestBit(diManual.Operand.LogicalIndex, diManual.Condition)
                         && simulator.DIList[diForced.Operand.DiType].TestBit(diForced.Operand.LogicalIndex, diForced.Condition));
@@ -936,7 +924,7 @@ namespace NanoSimulatorNS
                 {
                     switch (messageField.Type)
                     {
-                        case MessageField.Types.MassageText:
+                        case MessageField.Types.StaticText:
                             StringBuilder messageText = new StringBuilder(messageField.Text);
                             // The escape "&amp;" is decoded first. This means a literal
                             // "&amp;UpD;" becomes "&UpD;", which the next Replace then turns into
@@ -950,7 +938,7 @@ namespace NanoSimulatorNS
                             ioe.OperatorDisplay.AddFieldText(messageText.ToString(), messageField.StartCell, tempMessage.ScaleFactor);
                             break;
 
-                        case MessageField.Types.Data:
+                        case MessageField.Types.DataDisplay:
                             StringBuilder dataText = new StringBuilder(simulator.GetFormattedRunTimeValue(messageField.DataDisplayLID));
 
                             // right justify the text by adding any embeded spaces needd

@@ -44,27 +44,20 @@ namespace NanoSimulatorNS {
    // Only the value-bearing types get value and preset arrays; for all others they stay null,
    // which IsValueDataItem and ResetAll rely on.
    switch(_Type) {
-   case DITypes.Timer:
-   case DITypes.Counter:
-   case DITypes.OutputPulse:
-   case DITypes.OutputPWM:
-   case DITypes.InputPulse:
-   case DITypes.ISCInputPWM:
-   case DITypes.ISCOutputPWM:
+   case DITypes.DIREGISTER:
+   case DITypes.DITMRCNTR:
+   case DITypes.DIHSC:
+   case DITypes.DIAIN:
+   case DITypes.DIAOUT:
+   case DITypes.DIOUTPUT:
     _Values  = new int[count];
     _Presets = new int[count];
     break;
-   case DITypes.Input:
+   case DITypes.DIINPUT:
     break;
-   case DITypes.Output:
+   case DITypes.DIFLAG:
     break;
-   case DITypes.Memory:
-    break;
-   case DITypes.WeeklyRTC:
-    break;
-   case DITypes.MonthlyRTC:
-    break;
-   case DITypes.YearlyRTC:
+   case DITypes.DIFKEY:
     break;
    }
 
@@ -127,36 +120,36 @@ namespace NanoSimulatorNS {
   public bool TestBit(int index, DecisionItem.TestCondition condition) {
    // These two types are tested on their Transition and Filter bits rather than BitVal, and their
    // Fast conditions compare Filter against the previous scan.
-   if(_Type == DITypes.ISCOutputPWM || _Type == DITypes.InputPulse ) {
+   if(_Type == DITypes.DITMRCNTR || _Type == DITypes.DIHSC ) {
     switch(condition) {
-    case DecisionItem.TestCondition.On:
+    case DecisionItem.TestCondition.ON:
      return (_CurState[index]&BitFields.Transition) != 0;
-    case DecisionItem.TestCondition.Off:
+    case DecisionItem.TestCondition.OFF:
      return (_CurState[index]&BitFields.Transition) == 0;
-    case DecisionItem.TestCondition.OnTransition:
+    case DecisionItem.TestCondition.RISING:
      return ((_CurState[index]&BitFields.Transition) != 0) && ((_PrevState[index]&BitFields.Transition)==0);
-    case DecisionItem.TestCondition.OffTransition:
+    case DecisionItem.TestCondition.FALLING:
      return ((_CurState[index]&BitFields.Transition) == 0) && ((_PrevState[index]&BitFields.Transition)!=0);
-    case DecisionItem.TestCondition.FastOn:
+    case DecisionItem.TestCondition.EnableON:
      return (_CurState[index]&BitFields.Filter) != 0;
-    case DecisionItem.TestCondition.FastOff:
+    case DecisionItem.TestCondition.EnableOFF:
      return (_CurState[index]&BitFields.Filter) == 0;
-    case DecisionItem.TestCondition.FastOnTransition:
+    case DecisionItem.TestCondition.EnableRISING:
      return ((_CurState[index]&BitFields.Filter) != 0) && ((_PrevState[index]&BitFields.Filter)==0);
-    case DecisionItem.TestCondition.FastOffTransition:
+    case DecisionItem.TestCondition.EnableFALLING:
      return ((_CurState[index]&BitFields.Filter) == 0) && ((_PrevState[index]&BitFields.Filter)!=0);
     }
    } else {
     switch(condition) {
-    case DecisionItem.TestCondition.On:
+    case DecisionItem.TestCondition.ON:
      // The mask includes ForceOrBitVal, so it is passed as a combined field and tested with the
      // plain mask path, not the forced-value selector.
      return TestBit(index, BitFields.BitVal|BitFields.ForceOrBitVal);
-    case DecisionItem.TestCondition.Off:
+    case DecisionItem.TestCondition.OFF:
      return !TestBit(index, BitFields.BitVal|BitFields.ForceOrBitVal);
-    case DecisionItem.TestCondition.OnTransition:
+    case DecisionItem.TestCondition.RISING:
      return ((_CurState[index]&BitFields.BitVal) != 0) && ((_PrevState[index]&BitFields.BitVal)==0);
-    case DecisionItem.TestCondition.OffTransition:
+    case DecisionItem.TestCondition.FALLING:
      return ((_CurState[index]&BitFields.BitVal) == 0) && ((_PrevState[index]&BitFields.BitVal)!=0);
     }
    }
@@ -213,10 +206,10 @@ namespace NanoSimulatorNS {
    case ValueFields.Accumulator:
     // HMS timers are stored internally in milliseconds and converted on read and write, so the
     // accumulator and preset are both held in the same unit.
-    return _SubType[index] == DISubTypes.TimerHMS ? 
+    return _SubType[index] == DISubTypes.HrsMinSec ? 
      ConvertMSec2HMS(_Values[index]) : _Values[index];
    case ValueFields.Preset:
-    return _SubType[index] == DISubTypes.TimerHMS ?
+    return _SubType[index] == DISubTypes.HrsMinSec ?
      ConvertMSec2HMS(_Presets[index]) : _Presets[index];
    default:
     throw new Exception("ValueItem.GetValue: invalid value type.");
@@ -229,11 +222,11 @@ namespace NanoSimulatorNS {
     _Values[index] = value;
     return;
    case ValueFields.Accumulator:
-    _Values[index] = _SubType[index] == DISubTypes.TimerHMS ? 
+    _Values[index] = _SubType[index] == DISubTypes.HrsMinSec ? 
      ConvertHMS2MSec(value) : value;
     break;
    case ValueFields.Preset:
-    _Presets[index] = _SubType[index] == DISubTypes.TimerHMS ?
+    _Presets[index] = _SubType[index] == DISubTypes.HrsMinSec ?
      ConvertHMS2MSec(value) : value;
     break;
    }
@@ -260,13 +253,13 @@ namespace NanoSimulatorNS {
                           DataItemState inputs, 
                           DataItemState outputs) {
    for(int i = 0; i < _Count; i++) {
-    if(hscs[i].Mode != NanoConfig.HSCModes.Off && GetBit(i, BitFields.Enabled)) {
+    if(hscs[i].Mode != NanoConfig.HSCModes.Disabled && GetBit(i, BitFields.Enabled)) {
      int addToValue = 0;
 
      bool prevInputState = inputs.GetPreviousBit(i, BitFields.BitVal);
      bool inputState = inputs.GetBit(i, BitFields.BitVal);
 
-     if(hscs[i].Mode == NanoConfig.HSCModes.Up || hscs[i].Mode == NanoConfig.HSCModes.UpDn) {
+     if(hscs[i].Mode == NanoConfig.HSCModes.Rising_Edge || hscs[i].Mode == NanoConfig.HSCModes.Both_Edges) {
       // Up counts rising edges and Dn counts falling edges; in UpDn mode both edges add one, so
       // neither ever subtracts.
       if(!prevInputState && inputState) {
@@ -274,7 +267,7 @@ namespace NanoSimulatorNS {
       }
      }
 
-     if(hscs[i].Mode == NanoConfig.HSCModes.Dn || hscs[i].Mode == NanoConfig.HSCModes.UpDn) {
+     if(hscs[i].Mode == NanoConfig.HSCModes.Falling_Edge || hscs[i].Mode == NanoConfig.HSCModes.Both_Edges) {
       if(prevInputState && !inputState) {
        addToValue++;
       }
@@ -285,10 +278,10 @@ namespace NanoSimulatorNS {
      if(_Values[i] + addToValue >= _Presets[i]) {
       // matched!
       switch(hscs[i].Match) {
-      case NanoConfig.HSCMatches.None:
+      case NanoConfig.HSCMatches.ResetContinue:
        _Values[i] = 0; // reset
        break;
-      case NanoConfig.HSCMatches.Preset:
+      case NanoConfig.HSCMatches.StopDisable:
        _Values[i] = _Presets[i]; // stop counter at preset
        SetBit(i, BitFields.Done);
        ClearBit(i, BitFields.Enabled);
@@ -296,16 +289,16 @@ namespace NanoSimulatorNS {
       }
            
       switch(hscs[i].Output) {
-      case NanoConfig.HSCOutputs.On:
+      case NanoConfig.HSCOutputs.Set:
        outputs.SetBit(i, BitFields.BitVal);
        break;
-      case NanoConfig.HSCOutputs.Off:
+      case NanoConfig.HSCOutputs.Clear:
        outputs.ClearBit(i, BitFields.BitVal);
        break;
       case NanoConfig.HSCOutputs.Toggle:
        // With no match action and a zero preset, every scan matches; toggling would flip the
        // output each scan, so it is left as is.
-       if(hscs[i].Match == NanoConfig.HSCMatches.None && _Presets[i] == 0) {
+       if(hscs[i].Match == NanoConfig.HSCMatches.ResetContinue && _Presets[i] == 0) {
         break;
        } else {
         outputs.ToggleBit(i, BitFields.BitVal);
@@ -325,7 +318,7 @@ namespace NanoSimulatorNS {
    for(int i = 0; i < _Count; i++) {
     // Counters only latch Done here; their counting happens elsewhere through Increment and
     // DecrementValue.
-    if(_SubType[i] == DISubTypes.Count) {
+    if(_SubType[i] == DISubTypes.Counter) {
      if(_Values[i] >= _Presets[i]) {
       // done
       SetBit(i, BitFields.Done);

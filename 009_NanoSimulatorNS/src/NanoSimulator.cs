@@ -13,10 +13,6 @@ using NanoProject.Blocks;
 
 namespace NanoSimulatorNS
 {
-	// Simulator States
-	public enum ScanModes { Stopped, Running, Paused, SingleScan, SingleStep, ExpressionEvaluate }
-	public enum ValueFields { Accumulator, Preset, NumVal, NumVal2, PV, PVPrevious, BytesPerSec, ScansPerSec, ErrorCount, OutputMask, OutputMaskFiltered }
-	public enum BitFields : byte { BitVal = 1, Forced, ForceOrBitVal, On, Off, IKey, FKey, OpDispKey }
 	[Flags]
 	public enum TraceFlags : uint
 	{
@@ -43,6 +39,8 @@ namespace NanoSimulatorNS
 		private const byte NUL = (byte)'\0';
 		private const byte ACK = 0x06;
 		private const byte NAK = 0x15;
+		// Index of F16, the key that tells the program an operator data entry is available.
+		private const int MESSAGE_INPUT_FKEY = 15;
 
 		private NanoProject.IProject _Project = null;
 		private BlockEvaluator _BlockEvaluator = null;
@@ -177,26 +175,26 @@ namespace NanoSimulatorNS
 			if (TraceTest(TraceFlags.Control))
 				Tracer.SimulatorTrace.TraceEvent(System.Diagnostics.TraceEventType.Information, (int)TracerIDs.SimControl, "Initialize Simulator");
 
-			_Flags = new DataItemState(DITypes.CR, _Project.GetDataItemView(DITypes.CR).Count);
-			_Registers = new DataItemState(DITypes.Ci, _Project.GetDataItemView(DITypes.Ci).Count);
-			_TmrCntrs = new DataItemState(DITypes.TC, _Project.GetDataItemView(DITypes.TC).Count);
-			_HSCs = new DataItemState(DITypes.Hi, _Project.GetDataItemView(DITypes.Hi).Count);
-			_FKeys = new DataItemState(DITypes.FK, _Project.GetDataItemView(DITypes.FK).Count);
-			_Inputs = new DataItemState(DITypes.I, NanoProject.Limits.Max_Inputs);
-			_Outputs = new DataItemState(DITypes.O, NanoProject.Limits.Max_Outputs);
-			_AnalogIns = new DataItemState(DITypes.PhysAi, NanoProject.Limits.Max_AnalogIns);
-			_AnalogOuts = new DataItemState(DITypes.AO, NanoProject.Limits.Max_AnalogOuts);
+			_Flags = new DataItemState(DITypes.DIFLAG, _Project.GetDataItemView(DITypes.DIFLAG).Count);
+			_Registers = new DataItemState(DITypes.DIREGISTER, _Project.GetDataItemView(DITypes.DIREGISTER).Count);
+			_TmrCntrs = new DataItemState(DITypes.DITMRCNTR, _Project.GetDataItemView(DITypes.DITMRCNTR).Count);
+			_HSCs = new DataItemState(DITypes.DIHSC, _Project.GetDataItemView(DITypes.DIHSC).Count);
+			_FKeys = new DataItemState(DITypes.DIFKEY, _Project.GetDataItemView(DITypes.DIFKEY).Count);
+			_Inputs = new DataItemState(DITypes.DIINPUT, NanoProject.Limits.Max_Inputs);
+			_Outputs = new DataItemState(DITypes.DIOUTPUT, NanoProject.Limits.Max_Outputs);
+			_AnalogIns = new DataItemState(DITypes.DIAIN, NanoProject.Limits.Max_AnalogIns);
+			_AnalogOuts = new DataItemState(DITypes.DIAOUT, NanoProject.Limits.Max_AnalogOuts);
 
 			_DIList = new SortedList<DITypes, DataItemState>();
-			_DIList.Add(DITypes.I, _Inputs);
-			_DIList.Add(DITypes.O, _Outputs);
-			_DIList.Add(DITypes.CR, _Flags);
-			_DIList.Add(DITypes.FK, _FKeys);
-			_DIList.Add(DITypes.PhysAi, _AnalogIns);
-			_DIList.Add(DITypes.AO, _AnalogOuts);
-			_DIList.Add(DITypes.Ci, _Registers);
-			_DIList.Add(DITypes.TC, _TmrCntrs);
-			_DIList.Add(DITypes.Hi, _HSCs);
+			_DIList.Add(DITypes.DIINPUT, _Inputs);
+			_DIList.Add(DITypes.DIOUTPUT, _Outputs);
+			_DIList.Add(DITypes.DIFLAG, _Flags);
+			_DIList.Add(DITypes.DIFKEY, _FKeys);
+			_DIList.Add(DITypes.DIAIN, _AnalogIns);
+			_DIList.Add(DITypes.DIAOUT, _AnalogOuts);
+			_DIList.Add(DITypes.DIREGISTER, _Registers);
+			_DIList.Add(DITypes.DITMRCNTR, _TmrCntrs);
+			_DIList.Add(DITypes.DIHSC, _HSCs);
 
 			// Four entries, -1 meaning none. Only entry 0 is read by the scan.
 			_ActiveEasyTracFlowchart = new int[4];
@@ -217,7 +215,7 @@ namespace NanoSimulatorNS
 				_AnalogOuts.Count,
 				_HSCs.Count,
 				_FKeys.Count,
-				_Project.Configuration.GetMaxDICount(DITypes.DC),
+				_Project.Configuration.GetMaxDICount(DITypes.DIMESSAGE),
 				8,
 				4,
 				20);
@@ -225,11 +223,11 @@ namespace NanoSimulatorNS
 
 			// Create Transient Force List
 			_TransientForceList = new SortedList<DITypes, BitArray>();
-			_TransientForceList.Add(DITypes.I, _IOExchange.InputForces);
-			_TransientForceList.Add(DITypes.O, _IOExchange.OutputForces);
-			_TransientForceList.Add(DITypes.CR, _IOExchange.FlagForces);
-			_TransientForceList.Add(DITypes.PhysAi, _IOExchange.AnalogInputForces);
-			_TransientForceList.Add(DITypes.AO, _IOExchange.AnalogOutputForces);
+			_TransientForceList.Add(DITypes.DIINPUT, _IOExchange.InputForces);
+			_TransientForceList.Add(DITypes.DIOUTPUT, _IOExchange.OutputForces);
+			_TransientForceList.Add(DITypes.DIFLAG, _IOExchange.FlagForces);
+			_TransientForceList.Add(DITypes.DIAIN, _IOExchange.AnalogInputForces);
+			_TransientForceList.Add(DITypes.DIAOUT, _IOExchange.AnalogOutputForces);
 
 			// Initialize Flowchart states
 			_FlowchartStates = new List<FlowChartState>(_Project.FlowCharts.Count);
@@ -260,9 +258,9 @@ namespace NanoSimulatorNS
 			DataRowView drv;
 			DataItem di;
 			// Flags[CR]
-			for(int i=0; i < NanoProject.Limits.Max_Flags; i++)
+			for(int i=0; i < _Flags.Count; i++)
 			{
-				drv = _Project.GetDataItemView(DITypes.CR)[i];
+				drv = _Project.GetDataItemView(DITypes.DIFLAG)[i];
 				di = new DataItem(drv);
 				_Flags.Retentive[i] = di.Retentive;
 			}
@@ -270,7 +268,7 @@ namespace NanoSimulatorNS
 			// Ci
 			for(int i=0; i < _Registers.Count; i++)
 			{
-				drv = _Project.GetDataItemView(DITypes.Ci)[i];
+				drv = _Project.GetDataItemView(DITypes.DIREGISTER)[i];
 				di = new DataItem(drv);
 				_Registers.Retentive[i] = di.Retentive;
 			}
@@ -278,7 +276,7 @@ namespace NanoSimulatorNS
 			// TCi
 			for(int i=0; i < _TmrCntrs.Count; i++)
 			{
-				drv = _Project.GetDataItemView(DITypes.TC)[i];
+				drv = _Project.GetDataItemView(DITypes.DITMRCNTR)[i];
 				di = new DataItem(drv);
 				_TmrCntrs.Retentive[i] = di.Retentive;
 				_TmrCntrs.SubType[i] = di.SubType;
@@ -289,7 +287,7 @@ namespace NanoSimulatorNS
 			// HSC
 			for(int i=0; i < _HSCs.Count; i++)
 			{
-				drv = _Project.GetDataItemView(DITypes.Hi)[i];
+				drv = _Project.GetDataItemView(DITypes.DIHSC)[i];
 				di = new DataItem(drv);
 				_HSCs.Retentive[i] = di.Retentive;
 				_HSCs.SubType[i] = di.SubType;
@@ -298,9 +296,9 @@ namespace NanoSimulatorNS
 			}
 
 			// O(State/Retentive, SubType, Preset)
-			for(int i=0; i < _Project.GetDataItemView(DITypes.O).Count; i++)
+			for(int i=0; i < _Project.GetDataItemView(DITypes.DIOUTPUT).Count; i++)
 			{
-				drv = _Project.GetDataItemView(DITypes.O)[i];
+				drv = _Project.GetDataItemView(DITypes.DIOUTPUT)[i];
 				di = new DataItem(drv);
 				_Outputs.Retentive[i] = di.Retentive;
 				_Outputs.SubType[i] = di.SubType;
@@ -330,7 +328,7 @@ namespace NanoSimulatorNS
 		{
 			// The FKey bit follows the entry state. Only the rising change sets _MessageInputReady
 			// for the next scan to clear.
-			_FKeys.SetBitValue(NanoProject.Limits.MESSAGE_INPUT_FKEY, BitFields.BitVal, e.DataEntryAvailable);
+			_FKeys.SetBitValue(MESSAGE_INPUT_FKEY, BitFields.BitVal, e.DataEntryAvailable);
 			if (e.DataEntryAvailable == true)
 				_MessageInputReady = true;
 		}
@@ -530,7 +528,7 @@ namespace NanoSimulatorNS
 				// sets the bit from the exchange value.
 				if (_MessageInputReady)
 					{
-						_FKeys.ClearBit(NanoProject.Limits.MESSAGE_INPUT_FKEY, BitFields.BitVal); 
+						_FKeys.ClearBit(MESSAGE_INPUT_FKEY, BitFields.BitVal); 
 						_MessageInputReady = false;
 					}
 				// Snapshots are taken before timers advance and before inputs are copied in, so
@@ -559,11 +557,11 @@ namespace NanoSimulatorNS
 
 					// Special handling: F16 for msg receipt
 					// Clear F16 when it stays On over two scans
-					if (_FKeys.GetPreviousBit(NanoProject.Limits.MESSAGE_INPUT_FKEY, BitFields.BitVal) == true
-						&& _FKeys.GetBit(NanoProject.Limits.MESSAGE_INPUT_FKEY, BitFields.BitVal) == true)
+					if (_FKeys.GetPreviousBit(MESSAGE_INPUT_FKEY, BitFields.BitVal) == true
+						&& _FKeys.GetBit(MESSAGE_INPUT_FKEY, BitFields.BitVal) == true)
 					{
-						_IOExchange.FKeys[NanoProject.Limits.MESSAGE_INPUT_FKEY] = false;	//Clear Desire Off Value
-						_FKeys.ClearBit(NanoProject.Limits.MESSAGE_INPUT_FKEY, BitFields.BitVal);
+						_IOExchange.FKeys[MESSAGE_INPUT_FKEY] = false;	//Clear Desire Off Value
+						_FKeys.ClearBit(MESSAGE_INPUT_FKEY, BitFields.BitVal);
 					}
 				}
 				
@@ -660,20 +658,7 @@ namespace NanoSimulatorNS
 							conn = (block is TwoDestinationBlock)
 								? block.Connections.Find(Connections.YesConnection)
 								: block.Connections.Find(Connections.OutConnection);
-							// Special Case of FlowChart End Block
-							// Skip over the End Block to the block it connects to
-							if (fcState.Flowchart.Type == ChartTypes.Main
-								&& conn.Type == ConnectionTypes.Out
-								&& conn.DestBlock.Type == BlockTypes.End)
-							{
-								conn = conn.DestBlock.Connections.Find(Connections.OutConnection);
-								fcState.NextBlock = conn.DestBlock;
-							}
-							else
-							{
-								// Normal, non-special case processing
-								fcState.NextBlock = conn.DestBlock;
-							}
+							fcState.NextBlock = conn.DestBlock;
 
 						}
 						else
@@ -705,10 +690,10 @@ namespace NanoSimulatorNS
 							NanoProject.Blocks.ExpressionOperand op = wb.Expression.WaitTimeOperand;
 							switch (op.DiType)
 							{
-								case NanoProject.DITypes.Constant:
+								case NanoProject.DITypes.DICONSTANT:
 									switch (op.DiSubType)
 									{
-										case NanoProject.DISubTypes.hhmmss:
+										case NanoProject.DISubTypes.HrsMinSec:
 											int hours, min, sec;
 											// Two-digit fields at positions 0, 3 and 6. For
 											// example "01:30:05" gives 1000 * (3600 + 1800 + 5) =
@@ -730,10 +715,10 @@ namespace NanoSimulatorNS
 									}
 									break;
 
-								case NanoProject.DITypes.Ci:
+								case NanoProject.DITypes.DIREGISTER:
 									switch (op.DiSubType)
 									{
-										case NanoProject.DISubTypes.hhmmss:
+										case NanoProject.DISubTypes.HrsMinSec:
 											int regVal = GetRunTimeValue(op.DiType, op.LogicalIndex, ValueFields.NumVal);
 											// Register packs hours in bits 16-23, minutes in 8-15
 											// and seconds in 0-7, the layout TIME returns. For
@@ -805,10 +790,10 @@ namespace NanoSimulatorNS
 		{
 			switch (operand.DiType)
 			{
-				case NanoProject.DITypes.Constant:
+				case NanoProject.DITypes.DICONSTANT:
 					return NanoProject.DataItem.ConvertDataItemValueStringToInt32(operand.DiType, operand.DiSubType, operand.Value);
-				case NanoProject.DITypes.Hi:
-				case NanoProject.DITypes.TC:
+				case NanoProject.DITypes.DIHSC:
+				case NanoProject.DITypes.DITMRCNTR:
 					return GetRunTimeValue(operand.DiType, operand.LogicalIndex, ValueFields.Accumulator);
 				default:
 					return GetRunTimeValue(operand.DiType, operand.LogicalIndex, ValueFields.NumVal);
@@ -830,57 +815,57 @@ namespace NanoSimulatorNS
 			int value = 0;
 			switch (diType)
 			{
-				case DITypes.Ci:
+				case DITypes.DIREGISTER:
 					value = _Registers.GetValue(index, field);
 					break;
 
-				case DITypes.TC:
+				case DITypes.DITMRCNTR:
 					value = _TmrCntrs.GetValue(index, field);
 					break;
 
-				case DITypes.PhysAi:
+				case DITypes.DIAIN:
 					value = _AnalogIns.GetValue(index, field);
 					break;
 
-				case DITypes.AO:
+				case DITypes.DIAOUT:
 					value = _AnalogOuts.GetValue(index, field);
 					break;
 
-				case DITypes.Hi:
+				case DITypes.DIHSC:
 					value = _HSCs.GetValue(index, field);
 					break;
 
-				case DITypes.DC:	// Case of Operator Entry DataItem
+				case DITypes.DIMSGIN:	// Case of Operator Entry DataItem
 					value = _IOExchange.OperatorDisplay.GetDataEntryValue(index);
 					break;
 
-				case DITypes.DATE:
+				case DITypes.DICURRENTDATE:
 					DateTime today = DateTime.Today;
 					// Year offset from 2000 in bits 16 and up, month in 8-15, day in 0-7.
 					value = ((today.Year - 2000) << 16) + (today.Month << 8) + today.Day;
 					break;
 
-				case DITypes.TIME:
+				case DITypes.DICURRENTTIME:
 					DateTime now = DateTime.Now;
 					value = ((now.Hour) << 16) + ((now.Minute) << 8) + (now.Second);
 					break;
 
-				case DITypes.DOW:
+				case DITypes.DICURRENTDOW:
 					today = DateTime.Today;
 					value = (int)today.DayOfWeek;
 					break;
 
-				case DITypes.DOM:
+				case DITypes.DICURRENTDOM:
 					today = DateTime.Today;
 					value = (today.Day);
 					break;
 
-				case DITypes.DOY:
+				case DITypes.DICURRENTDOY:
 					today = DateTime.Today;
 					value = (today.DayOfYear);
 					break;
 
-				case DITypes.Constant:
+				case DITypes.DICONSTANT:
 					break;
 			}
 
@@ -951,29 +936,29 @@ namespace NanoSimulatorNS
 
 			switch (di.Type)
 			{
-				case DITypes.I:
-				case DITypes.CR:
-				case DITypes.O:
+				case DITypes.DIINPUT:
+				case DITypes.DIFLAG:
+				case DITypes.DIOUTPUT:
 					// Both strings are four characters wide so columns line up.
 					sVal = (_DIList[di.Type].TestBit(di.LogicalIndex, BitFields.BitVal) == true) ? "On  " : "Off ";
 					break;
-				case DITypes.PhysAi:
-				case DITypes.AO:
-				case DITypes.Ci:
+				case DITypes.DIAIN:
+				case DITypes.DIAOUT:
+				case DITypes.DIREGISTER:
 					iVal = _DIList[di.Type].GetValue(di.LogicalIndex, ValueFields.NumVal);
 					sVal = DataItem.ConvertInt32ToDataItemValueString(di.Type, di.SubType, iVal, false, true);
 					break;
-				case DITypes.Hi:
-				case DITypes.TC:
+				case DITypes.DIHSC:
+				case DITypes.DITMRCNTR:
 					iVal = _DIList[di.Type].GetValue(di.LogicalIndex, ValueFields.Accumulator);
 					sVal = DataItem.ConvertInt32ToDataItemValueString(di.Type, di.SubType, iVal, false, true);
 					break;
 				// Day fields format as an empty string.
-				case DITypes.DOW:
+				case DITypes.DICURRENTDOW:
 					break;
-				case DITypes.DOM:
+				case DITypes.DICURRENTDOM:
 					break;
-				case DITypes.DOY:
+				case DITypes.DICURRENTDOY:
 					break;
 			}
 			return (sVal);

@@ -263,7 +263,7 @@ namespace NanoSimulatorNS
             DataEntryValueChanged(new DataEntryAvailableChangedEventArgs(_DataEntryValueAvailable));
 
             // Only the 4-digit type gets 4 underscores; every other type gets 8.
-            if (_DataEntryType == DISubTypes.DataEntryType4Digit)
+            if (_DataEntryType == DISubTypes.DayOfWeek)
             {
                 AddFieldText("____", startCell, scaleFactor);
             }

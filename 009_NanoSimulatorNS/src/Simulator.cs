@@ -5,8 +5,6 @@ using System.Data;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 
-using BaseComm;
-using NanoUtilities;
 
 namespace NanoSimulatorNS
 {
@@ -21,10 +19,11 @@ namespace NanoSimulatorNS
 	  private long stop;
 	  private long frequency;
 	  private decimal multiplier = new decimal(1.0e9);
-    [DllImport("KERNEL32")]
-	  private static extern bool QueryPerformanceCounter(out long lpPerformanceCount);
-    [DllImport("KERNEL32")]
-    private static extern bool QueryPerformanceFrequency(out long lpFrequency);
+	  // Stopwatch reads the same high-resolution counter as kernel32, also where there is none.
+	  private static bool QueryPerformanceCounter(out long lpPerformanceCount) {
+	    lpPerformanceCount = System.Diagnostics.Stopwatch.GetTimestamp(); return true; }
+	  private static bool QueryPerformanceFrequency(out long lpFrequency) {
+	    lpFrequency = System.Diagnostics.Stopwatch.Frequency; return true; }
 
 	  /// <summary>
 	  /// The frequency is fixed for the counter, so it is read once. Construction fails with a

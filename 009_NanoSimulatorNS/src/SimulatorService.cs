@@ -76,7 +76,7 @@ namespace NanoSimulatorNS
                 return null;
             }
             // Each call creates a new connection bound to the current simulator and project.
-            return new NanoCommSimulator(_simulator, _project, NanoDeviceTypes.D4);
+            return new NanoCommSimulator(_simulator, _project, NanoDeviceTypes.nanoSimulator);
         }
 
         public NanoSimulatorNS.UI.SimulatorUIControl CreateUIControl()

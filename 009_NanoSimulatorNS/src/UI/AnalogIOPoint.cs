@@ -57,7 +57,7 @@ namespace NanoSimulatorNS.UI
 
 			this.lblLogicalID.Text = DataItem.MakeLogicalID(_Type, _Index);
 
-			if (_Type == DITypes.AnalogInput)	// AI
+			if (_Type == DITypes.DIAIN)	// AI
 			{
 				// Assigned before the limits change. Setting Maximum or Minimum can clamp the
 				// current value and raise ValueChanged, which writes into this array at _Index.

@@ -81,7 +81,7 @@ namespace NanoSimulatorNS.UI
 			_Type = type;
 			_Index = index;
 			_ButtonEnabled = true;
-			if (_Type == NanoProject.DITypes.Input)
+			if (_Type == NanoProject.DITypes.DIINPUT)
 			{
 				_BitArray = ioExchange.Inputs;
 			}
@@ -94,7 +94,7 @@ namespace NanoSimulatorNS.UI
 			//
 			// setup mouse handlers
 			//
-			if (type == NanoProject.DITypes.Input)
+			if (type == NanoProject.DITypes.DIINPUT)
 			{
 				this.pnlIOPoint.MouseDown +=new MouseEventHandler(pnlIOPoint_MouseDown);
 				this.pnlIOPoint.MouseUp +=new MouseEventHandler(pnlIOPoint_MouseUp);
@@ -130,13 +130,13 @@ namespace NanoSimulatorNS.UI
 			// A type outside these three leaves _BitArray null.
 			switch (_Type)
 			{
-				case NanoProject.DITypes.Input:
+				case NanoProject.DITypes.DIINPUT:
 					_BitArray = ioExchange.Inputs;
 					break;
-				case NanoProject.DITypes.Output:
+				case NanoProject.DITypes.DIOUTPUT:
 					_BitArray = ioExchange.Outputs;
 					break;
-				case NanoProject.DITypes.FKey:
+				case NanoProject.DITypes.DIFKEY:
 					_BitArray = ioExchange.FKeys;
 					break;
 			}
@@ -145,7 +145,7 @@ namespace NanoSimulatorNS.UI
 			//
 			// setup mouse handlers
 			//
-			if (type == NanoProject.DITypes.Input || type == NanoProject.DITypes.FKey)
+			if (type == NanoProject.DITypes.DIINPUT || type == NanoProject.DITypes.DIFKEY)
 			{
 				this.pnlIOPoint.MouseDown +=new MouseEventHandler(pnlIOPoint_MouseDown);
 				this.pnlIOPoint.MouseUp +=new MouseEventHandler(pnlIOPoint_MouseUp);
@@ -178,7 +178,7 @@ namespace NanoSimulatorNS.UI
 		{
 			switch (_Type)
 			{
-				case NanoProject.DITypes.Input:
+				case NanoProject.DITypes.DIINPUT:
 					if (!_ButtonEnabled)
 					{
 						this.pnlIOPoint.BackColor = Color_InputDisabled;
@@ -188,7 +188,7 @@ namespace NanoSimulatorNS.UI
 						this.pnlIOPoint.BackColor = _BitState ? Color_InputOn : Color_InputOff;
 					}
 					break;
-				case NanoProject.DITypes.Output:
+				case NanoProject.DITypes.DIOUTPUT:
 					if (!_ButtonEnabled)
 					{
 						this.pnlIOPoint.BackColor = Color_OutputDisabled;
@@ -198,7 +198,7 @@ namespace NanoSimulatorNS.UI
 						this.pnlIOPoint.BackColor = _BitState ? Color_OutputOn : Color_OutputOff;
 					}
 					break;
-				case NanoProject.DITypes.FKey:
+				case NanoProject.DITypes.DIFKEY:
 					if (!_ButtonEnabled)
 					{
 						this.pnlIOPoint.BackColor = Color_FKeyDisabled;

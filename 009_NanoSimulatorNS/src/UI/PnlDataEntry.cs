@@ -151,7 +151,7 @@ namespace NanoSimulatorNS.UI
 					_EntryBox.EntryField[2].Set("Seconds", 2, 7, 0, 59, 0, true);
 					break;
 
-				case DISubTypes.DOW:
+				case DISubTypes.DayOfWeek:
 					_EntryBox.Type = "DOW";
 					// There are no digit fields. Day of week is stepped with Up and Down in
 					// ManageDataEntryDayOfWeek and never goes through _EntryBox.KeyPress.
@@ -162,7 +162,7 @@ namespace NanoSimulatorNS.UI
 					_EntryBox.InputPattern = System.Globalization.DateTimeFormatInfo.CurrentInfo.AbbreviatedDayNames[_CurrentDataEntryValue];
 					break;
 
-				case DISubTypes.HMS:
+				case DISubTypes.HrsMinSec:
 					_EntryBox.Type = "HMS";
 					_EntryBox.ActiveFieldCount = 3;
 					_EntryBox.InputPattern = "__:__:__";
@@ -258,11 +258,11 @@ namespace NanoSimulatorNS.UI
 							ManageDataEntryTime(key);
 							break;
 
-						case DISubTypes.DOW:
+						case DISubTypes.DayOfWeek:
 							ManageDataEntryDayOfWeek(key);
 							break;
 
-						case DISubTypes.HMS:
+						case DISubTypes.HrsMinSec:
 							ManageDataEntryHMS(key);
 							break;
 

@@ -217,16 +217,16 @@ namespace NanoSimulatorNS.UI
 			// create io modules
 			//
 			this._IOModules = new SimulatorUI_IOModule[3];
-			_IOModules[0] = new SimulatorUI_IOModule(this.Project, NanoProject.ModuleTypes.IXA00003, this._IOExchange);
+			_IOModules[0] = new SimulatorUI_IOModule(this.Project, NanoProject.ModuleTypes.IOSlot1, this._IOExchange);
 			// The three modules sit at fixed x positions 105 pixels apart: 235, 340, 445.
 			_IOModules[0].Location = new System.Drawing.Point(235,2);
 			this.Controls.Add(_IOModules[0]);
 			//
-			_IOModules[1] = new SimulatorUI_IOModule(this.Project, NanoProject.ModuleTypes.IXA00007, this._IOExchange);
+			_IOModules[1] = new SimulatorUI_IOModule(this.Project, NanoProject.ModuleTypes.IOSlot2, this._IOExchange);
 			_IOModules[1].Location = new System.Drawing.Point(340,2);
 			this.Controls.Add(_IOModules[1]);
 			//
-			_IOModules[2] = new SimulatorUI_IOModule(this.Project, NanoProject.ModuleTypes.IXA00008, this._IOExchange);
+			_IOModules[2] = new SimulatorUI_IOModule(this.Project, NanoProject.ModuleTypes.IOSlot3, this._IOExchange);
 			_IOModules[2].Location = new System.Drawing.Point(445,2);
 			this.Controls.Add(_IOModules[2]);
 		}

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using NanoParser;
 using NanoProject;
 using Utilities;
 
@@ -56,7 +55,7 @@ namespace NanoSimulatorNS.UI
 			_IOExchange = _NanoSimulator.IOExchange;
 
             NanoProject.NanoConfig.ModuleConfig BaseConfig;
-            BaseConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.BaseModule];
+            BaseConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.NanoBase];
 
             int YSpace = 4;
          
@@ -70,7 +69,7 @@ namespace NanoSimulatorNS.UI
                 short lowerScaleValue = project.Configuration.AINLowerScaleFactor[i];
                 short upperScaleValue = project.Configuration.AINUpperScaleFactor[i];                
 
-                AnalogIOPoint Point = new AnalogIOPoint(DITypes.Real, i, _IOExchange, lowerScaleValue, upperScaleValue);
+                AnalogIOPoint Point = new AnalogIOPoint(DITypes.DIAIN, i, _IOExchange, lowerScaleValue, upperScaleValue);
                 Point.Width = 54;
                 Point.Location = Loc;
                 this.Controls.Add(Point);
@@ -86,13 +85,13 @@ namespace NanoSimulatorNS.UI
             // each odd index steps back up. This gives (118,0), (130,30), (142,0), and so on.
             Loc = new Point(118, 0);
             // Point numbers are offset by the module's first digital I/O index.
-            int FirstIndex = BaseConfig.FirstIndex[DITypes.DigitalIO];
+            int FirstIndex = BaseConfig.FirstIndex[DITypes.DIINPUT];
 
-            this._Inputs = new DigitalIOPoint[BaseConfig.Count[DITypes.DigitalIO]];
+            this._Inputs = new DigitalIOPoint[BaseConfig.Count[DITypes.DIINPUT]];
 
             for(int i = 0; i < _Inputs.Length; i++)
             {             
-                DigitalIOPoint Point = new DigitalIOPoint(DITypes.DigitalIO, i + FirstIndex, _IOExchange);
+                DigitalIOPoint Point = new DigitalIOPoint(DITypes.DIINPUT, i + FirstIndex, _IOExchange);
                 Point.Location = Loc;
 
                 this.Controls.Add(Point);
@@ -119,7 +118,7 @@ namespace NanoSimulatorNS.UI
                     // text instead.
                     if(_Inputs[i].Parent.Enabled)
                     {
-                        DataItem Item = _Project.GetDataItem(DITypes.DigitalIO, i);
+                        DataItem Item = _Project.GetDataItem(DITypes.DIINPUT, i);
                         if(Item != null)
                         {
                             _ToolTip.SetToolTip(_Inputs[i], Item.TagName);
@@ -138,13 +137,13 @@ namespace NanoSimulatorNS.UI
             // apart: x = 120, 145, 170, and so on.
             YOffset = 0; //sets the Y location of the digital output values to be offset
             Loc = new Point(120, 174);
-            FirstIndex = BaseConfig.FirstIndex[DITypes.Output];
+            FirstIndex = BaseConfig.FirstIndex[DITypes.DIOUTPUT];
 
             this._Outputs = new DigitalIOPoint[project.Configuration.BaseConfigRow.DOUTCount];
 
             for(int i = 0; i < _Outputs.Length; i++)
             {
-                DigitalIOPoint Point = new DigitalIOPoint(DITypes.Output, i + FirstIndex, _IOExchange);
+                DigitalIOPoint Point = new DigitalIOPoint(DITypes.DIOUTPUT, i + FirstIndex, _IOExchange);
                 Point.Location = Loc;
 
                 this.Controls.Add(Point);
@@ -168,7 +167,7 @@ namespace NanoSimulatorNS.UI
                 {
                     if(_Outputs[i].Parent.Enabled)
                     {
-                        DataItem Item = _Project.GetDataItem(DITypes.Output, i);
+                        DataItem Item = _Project.GetDataItem(DITypes.DIOUTPUT, i);
                         if(Item != null)
                         {
                             _ToolTip.SetToolTip(_Outputs[i], Item.TagName);
@@ -181,7 +180,7 @@ namespace NanoSimulatorNS.UI
                 }
             }
 
-            NanoProject.NanoConfig.ModuleConfig OpPanelConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.OperatorDisplay];
+            NanoProject.NanoConfig.ModuleConfig OpPanelConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.Display];
             // The operator display is created only when its hardware ID is nonzero. Otherwise
             // _OperatorPanel stays null, and every member that uses it checks for null.
             if(OpPanelConfig.HardwareID != 0)

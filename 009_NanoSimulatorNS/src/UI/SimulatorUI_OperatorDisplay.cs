@@ -59,7 +59,7 @@ namespace NanoSimulatorNS.UI
 
             _Parent = parent;
             _Project = project;
-            _ModuleConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.OperatorDisplay];
+            _ModuleConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.Display];
             _ToolTip = toolTip;
 
 			_NanoSimulator = simulator;
@@ -147,7 +147,7 @@ namespace NanoSimulatorNS.UI
 
             byte FieldMask;
             bool NewDataRequest, PriorDataEntryCanceled;
-            DISubTypes dataType = DISubTypes.OperatorDisplay_UndefinedEntry;
+            DISubTypes dataType = DISubTypes.None;
             int line = 0, column = 0;
 
             // All exchange state is read inside one lock, so the mask, the cancel flag and the
@@ -221,8 +221,7 @@ namespace NanoSimulatorNS.UI
                 {
                     // Keyboard keys reach this control only through the parent form, so the panel
                     // is told whether the parent is the foreground window.
-                    IntPtr ForegroundWindow = Win32API.GetForegroundWindow();
-                    bool ParentAcceptsKeys = (_Parent.Handle == ForegroundWindow);
+                    bool ParentAcceptsKeys = (Form.ActiveForm == _Parent);
 
                     pnlDataEntry.RequestDataEntry(dataType, ParentAcceptsKeys);
                 }
@@ -237,11 +236,11 @@ namespace NanoSimulatorNS.UI
                     string valueString;
                     int length;
 
-                    valueString = DataItem.ConvertInt32ToDataItemValueString(DITypes.ReportConstant, dataType, dataItemValue, false, true);
+                    valueString = DataItem.ConvertInt32ToDataItemValueString(DITypes.DICONSTANT, dataType, dataItemValue, false, true);
 
                     switch(dataType)
                     {
-                        case DISubTypes.OperatorDisplay_NumDayDigit:
+                        case DISubTypes.DayOfWeek:
                             // dataItemValue indexes the culture's abbreviated day names, which
                             // start at Sunday (0). The name is left-aligned in 4 characters.
                             valueString = string.Format("{0,-4}", DateTimeFormatInfo.CurrentInfo.AbbreviatedDayNames[dataItemValue]);
