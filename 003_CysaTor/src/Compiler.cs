@@ -425,7 +425,47 @@ namespace CysaTor
 			}
 
 			FromCompileBuffer(_Project.Configuration, compileBuffer, schema);
+
+			// A blank project has no controller yet: it takes the one named in the image.
+			if (isNewProject && _Project.Configuration.BaseConfigRow == null)
+			{
+				LoadHardwareFromImage();
+			}
 			return true;
+		}
+
+		//_______________________________________________________________________________________
+		/// <summary>
+		/// Gives a blank project the base unit and modules of the image, as for a project made for
+		/// the connected controller: the base unit's data items first, then each module's counts
+		/// from the configuration catalog.
+		/// </summary>
+		void LoadHardwareFromImage()
+		{
+			_Project.LoadBaseUnitConfiguration(true);
+			foreach (ModuleTypes type in NanoConfig.ModuleTypeList)
+			{
+				NanoConfig.ModuleConfig moduleConfig = new NanoConfig.ModuleConfig(_Project.Configuration.ModuleConfigList[type]);
+				if (moduleConfig.HardwareID == 0)
+					continue;
+				DataRow[] rows = _Project.ConfigurationDS.Tables["NanoModule"].Select(string.Format("TypeID={0} AND HardwareID={1}",
+					NanoConfig.ModuleTypeID[type], moduleConfig.HardwareID));
+				if (rows.Length != 1)
+					continue;
+				moduleConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(rows[0]["DINCount"]);
+				moduleConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(rows[0]["DOUTCount"]);
+				moduleConfig.Count[DITypes.DIAIN] = Convert.ToInt32(rows[0]["AINCount"]);
+				moduleConfig.Count[DITypes.DIAOUT] = Convert.ToInt32(rows[0]["AOUTCount"]);
+				moduleConfig.Count[DITypes.DIHSC] = Convert.ToInt32(rows[0]["HSCCount"]);
+				moduleConfig.Count[DITypes.DIFLAG] = Convert.ToInt32(rows[0]["FlagCount"]);
+				moduleConfig.Count[DITypes.DIREGISTER] = Convert.ToInt32(rows[0]["RegisterCount"]);
+				moduleConfig.Count[DITypes.DITMRCNTR] = Convert.ToInt32(rows[0]["TmrCntrCount"]);
+				moduleConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(rows[0]["SystemFlagCount"]);
+				moduleConfig.Count[DITypes.DISYSREGISTER] = Convert.ToInt32(rows[0]["SystemRegCount"]);
+				moduleConfig.Count[DITypes.DIMESSAGE] = Convert.ToInt32(rows[0]["MessageCount"]);
+				_Project.ChangeModuleConfig(moduleConfig, true);
+			}
+			_Project.Configuration.InitializeIOStats(_Project.ConfigurationDS);
 		}
 
 		//_______________________________________________________________________________________
@@ -574,7 +614,7 @@ namespace CysaTor
 					subtype = 3;
 
 				// Four 2-bit subtypes are packed per byte, the lowest bits first. For example, row
-				// 5 uses bits 2-3 of the second byte. Subtype 0 means DecimalPresetDint on upload.
+				// 5 uses bits 2-3 of the second byte. Subtype 0 means Unconfigured on upload.
 				int shift = ((row % 4) * 2);
 				bPresetType |= (byte)(subtype << shift);
 				// Flush when the byte is full or at the last row, so a partial final byte is still
@@ -1001,7 +1041,7 @@ namespace CysaTor
 
 			// Data Item Presets
 			int n_Presets = ((numOutputs / 4) + (numOutputs * 4))		// Output Presets & dt indicators
-							+ (numTmrCntrs / 4) + (numTmrCntrs * 4)		// TmrCntr Presets & dt indicators
+							+ (Limits.Max_TmrCntrs / 4) + (Limits.Max_TmrCntrs * 4)		// TmrCntr Presets & dt indicators, always Max_TmrCntrs slots
 									+ (Cmplr.MaxDataItems[DITypes.DIHSC] * 4)		// HSC Presets
 								+ 2;									// CRC
 
@@ -1158,10 +1198,10 @@ namespace CysaTor
 		{
 			DataItem di = new DataItem(diRow);
 			// This isolates the 2-bit field for this column. For example, typesByte 0b1101_0010
-			// with itemIndex 2 gives 0b01, which maps to DecimalPresetInt.
+			// with itemIndex 2 gives 0b01, which maps to MSec.
 			typesByte &= (byte)(3 << (itemIndex * 2));  // get two type bits
 			typesByte >>= (itemIndex * 2);				// shift to front
-			DISubTypes newSt = DISubTypes.None;
+			DISubTypes newSt = DISubTypes.Unconfigured;
 			switch (typesByte)
 			{
 				case 1:
