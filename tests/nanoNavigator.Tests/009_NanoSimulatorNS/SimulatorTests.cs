@@ -279,12 +279,64 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
                 s.Simulator.SingleScan();
 
                 DigitalIOPoint lamp = points.First(p => p.Controls.Cast<Control>().Any(c => c.Text == DataItem.MakeLogicalID(DITypes.DIOUTPUT, 0)));
-                DateTime end = DateTime.Now.AddSeconds(5);
-                while (!lamp.State && DateTime.Now < end)
-                    Application.DoEvents();
-                Assert.True(lamp.State);
+                Pump(() => lamp.State);
                 Assert.Equal("1", s.Panel.Controls["txtScanCount"].Text);
             }
+        }
+
+        [Fact]
+        public void TheOperatorDisplayShowsTheMessageAndTheEnteredValueReachesTheProgram()
+        {
+            // A display, and a chart that shows message 1 ("Level" and an integer to enter) and,
+            // once F16 tells that a value was entered, moves it to R2.
+            IProject project = NewProject();
+            project.Configuration.ModuleConfigList[ModuleTypes.Display].HardwareID = 1;
+            project.ProjectDS.DataItem.Select(string.Format("DataType_ID={0} AND Logical_ID='{1}'", (int)DITypes.DIREGISTER,
+                DataItem.MakeLogicalID(DITypes.DIREGISTER, 1)))[0]["SubType_ID"] = (long)DISubTypes.Integer;
+            project.Messages[0].AddMessageField(0, "Level");
+            project.Messages[0].AddMessageField(20, "&deint;");
+            FlowChart chart = project.AddFlowChart("Panel", ChartTypes.Flowchart, true);
+            MessageBlock show = Add(chart, new MessageBlock(chart), 1, 0);
+            show.Expression.Operand.LogicalIndex = 0;
+            DecisionBlock entered = Add(chart, new DecisionBlock(chart), 2, 0);
+            SetOperand(entered.Expression.DecisionItems[0].Operand, project, DITypes.DIFKEY, 15);
+            entered.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+            MoveBlock move = Add(chart, new MoveBlock(chart), 3, 0);
+            move.Expression.OperandFrom.DiType = DITypes.DIMSGIN;
+            move.Expression.OperandFrom.LogicalIndex = 0;
+            move.Expression.OperandFrom.DiSubType = DISubTypes.Integer;
+            SetOperand(move.Expression.OperandTo, project, DITypes.DIREGISTER, 1);
+            chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, show);
+            show.UpdateConnection(ConnectionTypes.Out, entered);
+            entered.UpdateConnection(ConnectionTypes.Yes, move);
+            entered.UpdateConnection(ConnectionTypes.No, entered);
+            move.UpdateConnection(ConnectionTypes.Out, entered);
+            chart.Blocks.Sort(BlockBase.CompareByNumber);
+
+            using (var s = new Session(project))
+            using (var form = new Form())
+            {
+                s.Panel.Setup(form);
+                form.Controls.Add(s.Panel);
+                form.Show();
+                s.Simulator.SingleScan();
+                Control line0 = All(s.Panel).First(c => c.Name == "lblDisplayLine0");
+                Pump(() => line0.Text.StartsWith("Level") && s.Panel.DataEntryActive);
+
+                foreach (Keys key in new[] { Keys.D4, Keys.D2, Keys.Return })
+                    s.Panel.KeyboardKeyDown(new KeyEventArgs(key));
+                Pump(() => !s.Panel.DataEntryActive);
+                s.Simulator.SingleScan();
+                Assert.Equal("42", s.Value(DITypes.DIREGISTER, 1));
+            }
+        }
+
+        private static void Pump(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (!condition() && DateTime.Now < end)
+                Application.DoEvents();
+            Assert.True(condition());
         }
 
         private static IEnumerable<Control> All(Control parent)
