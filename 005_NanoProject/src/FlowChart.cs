@@ -481,9 +481,14 @@ namespace NanoProject
                         row["FlowChart_ID"] = _DAL_ID;
                         WriteBlockRow(row, block);
                         ds.Block.Rows.Add(row);
-                        // The block's cross-references move with it to its stored ID.
-                        foreach (DataRow xref in _Project.XRef.Select(string.Format("Flowchart_ID={0} AND Block_ID={1}", _DAL_ID, block.DAL_ID)))
-                            xref["Block_ID"] = row["ID"];
+                        // The block's cross-references move with it to its stored ID, when its
+                        // old ID was its own.
+                        long oldID = block.DAL_ID;
+                        if (_Blocks.FindAll(delegate(BlockBase b) { return b.DAL_ID == oldID; }).Count == 1)
+                        {
+                            foreach (DataRow xref in _Project.XRef.Select(string.Format("Flowchart_ID={0} AND Block_ID={1}", _DAL_ID, oldID)))
+                                xref["Block_ID"] = row["ID"];
+                        }
                         block.DAL_ID = Convert.ToInt64(row["ID"]);
                     }
                     else
