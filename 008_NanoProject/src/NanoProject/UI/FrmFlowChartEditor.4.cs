@@ -11,22 +11,13 @@ using System.Windows.Forms;
 
 using NanoProject;
 using NanoProject.Blocks;
-using NanoProject.Errors;
-using NanoProject.RtUIMessages;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 
-using Simulator;
-using Simulator.TargetDebugger;
-using Utilities.Forms;
 
-using Utilities.Encryption;
-using Utilities.Navigation;
-using Utilities.SystemRegistry;
-using Utilities.Tracer;
+using static Utilities.Tracer;
 
-using _Key = NanoProject.UI.LogicEditor.KeyCodes;
 
 
 namespace NanoProject.UI
@@ -165,7 +156,7 @@ namespace NanoProject.UI
 
 						// Only the viewport is redrawn, which is enough to show the new selection
 						// marks.
-						Invalidate(LogicEditor.RedrawModes.ViewPort);
+						Invalidate(NanoProject.UI.RedrawModes.ViewPort);
 					}
 
 					// Check for and handle any row deletion
@@ -223,7 +214,7 @@ namespace NanoProject.UI
 						// Clear out the existing selection
 						Selection_Clear();
 						if (_AnchorsVisible)
-							Invalidate(LogicEditor.RedrawModes.ViewPort);
+							Invalidate(NanoProject.UI.RedrawModes.ViewPort);
 					}
 
 
@@ -251,7 +242,7 @@ namespace NanoProject.UI
 							{
 								// Erase where the mouse was previously
 								_InProcessMouseLine = new List<Segment>();
-								Invalidate(LogicEditor.RedrawModes.ViewPort);
+								Invalidate(NanoProject.UI.RedrawModes.ViewPort);
 							}
 
 							// Trash the last segment if they reversed direction
@@ -404,7 +395,7 @@ namespace NanoProject.UI
 				else if (_KeyDown[_Key.LeftArrow] || _KeyDown[_Key.RightArrow])
 					FlowChartContainer.ScrollHorizontal(true, _DebugCellFocusAddress);
 
-				Invalidate(LogicEditor.RedrawModes.All);
+				Invalidate(NanoProject.UI.RedrawModes.All);
 			}
 		}
 
@@ -821,7 +812,7 @@ namespace NanoProject.UI
 
             PaintTrace.TraceEvent(TraceEventType.Verbose, 10, string.Format(@"New Zoom Factor: ({0},{1})", FlowChartContainer.Zoom.sx, FlowChartContainer.Zoom.sy));
 
-			Invalidate(LogicEditor.RedrawModes.All);
+			Invalidate(NanoProject.UI.RedrawModes.All);
 			FlowChartContainer.Focus();
 		}
 
