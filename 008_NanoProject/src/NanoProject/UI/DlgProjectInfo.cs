@@ -257,8 +257,8 @@ namespace NanoProject.UI
             {
                 extents = new Size(525, _Host.DialogOwner.ClientRectangle.Height / 4);
                 // locate near lower left
-                loc = new Point(_Host.DialogOwner.Left + Win32API.GetSystemMetrics(2 /*SM_CXVSCROLL*/),
-                                 _Host.DialogOwner.Top + _Host.DialogOwner.ClientRectangle.Height - Win32API.GetSystemMetrics(3 /*SM_CYHSCROLL*/) - this.Height);
+                loc = new Point(_Host.DialogOwner.Left + SystemInformation.VerticalScrollBarWidth,
+                                 _Host.DialogOwner.Top + _Host.DialogOwner.ClientRectangle.Height - SystemInformation.HorizontalScrollBarHeight - this.Height);
             }
             else
             {

@@ -116,7 +116,7 @@ namespace NanoProject.UI.CustomControls
 			// Width left after a vertical scrollbar (system metric 2 is the vertical scrollbar
 			// width), less 2 pixels. For example, a host width of 800 with a 17-pixel scrollbar
 			// gives 781.
-			int panelWidth = container.ClientRectangle.Width - Utilities.Win32API.GetSystemMetrics(2) - 2;
+			int panelWidth = container.ClientRectangle.Width - SystemInformation.VerticalScrollBarWidth - 2;
 			Visible = true;
 			Enabled = true;
 			AutoScroll = false;
@@ -244,7 +244,7 @@ namespace NanoProject.UI.CustomControls
 			_BS.DataSource = _Project.GetDataItemView(_Type);
 			grid1.DataSource = _BS;
 			//Calculate initial panel height based on number of rows and current system prefs
-			grid1.Size = new Size(panelWidth, (((_BS.Count + 2) * grid1.ColumnHeadersHeight) + 2 + Utilities.Win32API.GetSystemMetrics(3)));
+			grid1.Size = new Size(panelWidth, (((_BS.Count + 2) * grid1.ColumnHeadersHeight) + 2 + SystemInformation.HorizontalScrollBarHeight));
 			// Add order sets the indexes used everywhere: grid = 0, splitter = 1, header = 2. The
 			// last control added docks first, so the header sits on top, the splitter below it,
 			// and the grid fills the rest.
@@ -804,7 +804,7 @@ namespace NanoProject.UI.CustomControls
 			if (_BS == null)
 				return;
 
-			int panelWidth = (_HostPanel.ClientRectangle.Width - Utilities.Win32API.GetSystemMetrics(2) - 2);
+			int panelWidth = (_HostPanel.ClientRectangle.Width - SystemInformation.VerticalScrollBarWidth - 2);
 			Width = panelWidth;
 			DataGridView tempGrid = (DataGridView)Controls[0];
 
@@ -816,7 +816,7 @@ namespace NanoProject.UI.CustomControls
 			tempGrid.Size = new Size(panelWidth, (ActiveHeight));
 			// For example, a collapsed height of 29, a grid of 300 and a 17-pixel scrollbar give
 			// an expanded height of 346.
-			_ExpandedHeight = _CollapsedHeight + tempGrid.Height + Utilities.Win32API.GetSystemMetrics(3);
+			_ExpandedHeight = _CollapsedHeight + tempGrid.Height + SystemInformation.HorizontalScrollBarHeight;
 			Controls[1].Width = panelWidth;
 			Controls[2].Width = panelWidth;
 

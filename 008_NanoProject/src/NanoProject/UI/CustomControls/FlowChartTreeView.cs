@@ -66,7 +66,7 @@ namespace NanoProject.UI.CustomControls
             }
         }
 
-        protected override void WndProc(ref Message Msg)
+        protected override void WndProc(ref System.Windows.Forms.Message Msg)
         {
             switch (Msg.Msg)
             {
@@ -75,6 +75,9 @@ namespace NanoProject.UI.CustomControls
                 case Win32API.WM_ERASEBKGND:
                     return;
                 case Win32API.WM_PAINT:
+                    // Under Mono there is no user32 to paint through; the tree paints itself.
+                    if (Type.GetType("Mono.Runtime") != null)
+                        break;
                     // If no buffer exists yet (for example a paint before any resize), one is
                     // created; at zero size _Graphics stays null.
                     if (_Graphics == null)
@@ -91,7 +94,7 @@ namespace NanoProject.UI.CustomControls
                             IntPtr hdc2 = _Graphics.GetHdc();
                             // WM_PRINTCLIENT makes the native tree view draw into the off-screen
                             // buffer rather than the screen.
-                            Message m = Message.Create(Handle, Win32API.WM_PRINTCLIENT, hdc2, IntPtr.Zero);
+                            System.Windows.Forms.Message m = System.Windows.Forms.Message.Create(Handle, Win32API.WM_PRINTCLIENT, hdc2, IntPtr.Zero);
                             DefWndProc(ref m);
                             // The HDC must be released before _Graphics is used again by OnPaint.
                             _Graphics.ReleaseHdc(hdc2);
