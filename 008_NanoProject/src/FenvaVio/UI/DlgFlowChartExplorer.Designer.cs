@@ -341,10 +341,10 @@ namespace NanoProject.UI
 
     private void DlgFlowChartManager_Load(object sender, EventArgs e)
     {
-      App.PrefMgr[PrefType.Desktop].Prefix = "Nano.FlowChartExplorer";
-      FlowChartTree.BackColor = App.PrefMgr[PrefType.Desktop].GetColor("BackColor");
-      FlowChartTree.ForeColor = App.PrefMgr[PrefType.Desktop].GetColor("TreeFontColor");
-      FlowChartTree.Font = App.PrefMgr[PrefType.Desktop].Font("TreeFont");
+      App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChartExplorer";
+      FlowChartTree.BackColor = App.PrefMgr[PrefType.Project].GetColor("BackColor");
+      FlowChartTree.ForeColor = App.PrefMgr[PrefType.Project].GetColor("TreeFontColor");
+      FlowChartTree.Font = App.PrefMgr[PrefType.Project].Font("TreeFont");
 
       RefreshFlowChartTree();
       
@@ -644,12 +644,12 @@ namespace NanoProject.UI
           node.Text = String.Format(Resc.FlowChartExplorer_TreeNode, (node.FlowChart.ExecutionOrder + 1), node.FlowChart.Name);
           
           // Keep project preference for Last Flowchart Opened in sync.
-          App.PrefMgr[PrefType.Desktop].Prefix = "FenvaVio";
-          string s = App.PrefMgr[PrefType.Desktop].ItemEx("LastFlowChart", "None");
+          App.PrefMgr[PrefType.Project].Prefix = "Nano.Project";
+          string s = App.PrefMgr[PrefType.Project].ItemEx("LastFlowChart", "None");
           if (s != "None" && s == oldName)
           {
-            App.PrefMgr[PrefType.Desktop].UpdateDataElement("LastFlowChart", node.FlowChart.Name);
-            _Project.Preferences = App.PrefMgr[PrefType.Desktop].GetPreferencesContent();
+            App.PrefMgr[PrefType.Project].UpdateDataElement("LastFlowChart", node.FlowChart.Name);
+            _Project.Preferences = App.PrefMgr[PrefType.Project].GetPreferencesContent();
           }
         }
       }
@@ -846,7 +846,7 @@ namespace NanoProject.UI
       }
       else if (sender == btnNewLadderChart)
       {
-        _LastNewChartType = ChartTypes.Ladderchart;
+        _LastNewChartType = ChartTypes.LadderChart;
       }
 
       CreateNewChart(_LastNewChartType);
@@ -862,9 +862,9 @@ namespace NanoProject.UI
 
     private void mnuNewLadderChart_Click(object sender, EventArgs e)
     {
-      if (CreateNewChart(ChartTypes.Ladderchart))
+      if (CreateNewChart(ChartTypes.LadderChart))
       {
-        _LastNewChartType = ChartTypes.Ladderchart;
+        _LastNewChartType = ChartTypes.LadderChart;
       }
     }
 
@@ -938,7 +938,7 @@ namespace NanoProject.UI
       foreach (KeyValuePair<int, FlowChart> kv in sortedCharts)
       {
         FlowChartNode node = new FlowChartNode(kv.Value);
-        if (kv.Value.Type == ChartTypes.Ladderchart)
+        if (kv.Value.Type == ChartTypes.LadderChart)
         {
           node.ImageKey = "LDE";
           node.SelectedImageKey = "LDE";
@@ -1017,12 +1017,12 @@ namespace NanoProject.UI
     void DlgFlowChartManager_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
     {
       //Could possible be run from the desktop or from nanoflowstudio
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.FlowChartExplorer]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ChartExplorer]);
     }
     void DlgFlowChartManager_HelpRequested(object sender, HelpEventArgs hlpevent)
     {
       //Could possible be run from the desktop or from nanoflowstudio
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.FlowChartExplorer]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ChartExplorer]);
     }
     #endregion
   }

@@ -142,40 +142,40 @@ namespace NanoProject.UI
 
             _Operand = new ExpressionOperand(_Project, _Errors);
             // The entered value is always a constant. Only the subtype comes from the caller.
-            _Operand.DiType = DITypes.CONSTANT;
+            _Operand.DiType = DITypes.DICONSTANT;
             _Operand.DiSubType = _DISubType;
 
             // The integer range depends on the data point kind. Combinations not listed here set
             // no limits in this dialog.
-            if ((diType == DITypes.INT) && (diSubType == DISubTypes.INTEGER))
+            if ((diType == DITypes.DIREGISTER) && (diSubType == DISubTypes.Integer))
             {
-                _Operand.MinIntegerValue = MathRules.MIN_INT;
-                _Operand.MaxIntegerValue = MathRules.MAX_INT;
+                _Operand.MinIntegerValue = (int)MathRules.MIN_INT;
+                _Operand.MaxIntegerValue = (int)MathRules.MAX_INT;
             }
-            else if ((diType == DITypes.COUNTER) && (diSubType == DISubTypes.INT32_NUM))
+            else if ((diType == DITypes.DITMRCNTR) && (diSubType == DISubTypes.Counter))
             {
-                _Operand.MinIntegerValue = MathRules.MIN_COUNTER;
-                _Operand.MaxIntegerValue = MathRules.MAX_COUNTER;
+                _Operand.MinIntegerValue = (int)MathRules.MIN_COUNTER;
+                _Operand.MaxIntegerValue = (int)MathRules.MAX_COUNTER;
             }
-            else if (diType == DITypes.TIMER)
+            else if (diType == DITypes.DITMRCNTR)
             {
-                _Operand.MinIntegerValue = MathRules.MIN_COUNTER;
-                _Operand.MaxIntegerValue = MathRules.MAX_COUNTER;
+                _Operand.MinIntegerValue = (int)MathRules.MIN_COUNTER;
+                _Operand.MaxIntegerValue = (int)MathRules.MAX_COUNTER;
             }
-            else if ((diType == DITypes.CONSTANT) && (diSubType == DISubTypes.INTEGER))
+            else if ((diType == DITypes.DICONSTANT) && (diSubType == DISubTypes.Integer))
             {
-                _Operand.MinIntegerValue = MathRules.MIN_INT;
-                _Operand.MaxIntegerValue = MathRules.MAX_INT;
+                _Operand.MinIntegerValue = (int)MathRules.MIN_INT;
+                _Operand.MaxIntegerValue = (int)MathRules.MAX_INT;
             }
-            else if (diType == DITypes.DIGITAL_OUTPUT)
+            else if (diType == DITypes.DIOUTPUT)
             {
-                _Operand.MinIntegerValue = MathRules.MIN_INT;
-                _Operand.MaxIntegerValue = MathRules.MAX_INT;
+                _Operand.MinIntegerValue = (int)MathRules.MIN_INT;
+                _Operand.MaxIntegerValue = (int)MathRules.MAX_INT;
             }
-            else if (diType == DITypes.ANALOG_INPUT)
+            else if (diType == DITypes.DIAIN)
             {
-                _Operand.MinIntegerValue = MathRules.MIN_AIN;
-                _Operand.MaxIntegerValue = MathRules.MAX_AIN;
+                _Operand.MinIntegerValue = (int)MathRules.MIN_AIN;
+                _Operand.MaxIntegerValue = (int)MathRules.MAX_AIN;
             }
         
             // Must run after the operand and its range are set, because the panel works on that

@@ -80,16 +80,16 @@ namespace NanoProject.UI
         {
             // Keep track of the last-used item for each type so that we can facilitate dropping
             // down the list in the same place as last time.
-            _LastSelectedItem.Add(DITypes.LOOPW, 0);
-            _LastSelectedItem.Add(DITypes.ANALOG, 0);
-            _LastSelectedItem.Add(DITypes.OUTPUT, 0);
-            _LastSelectedItem.Add(DITypes.SYSTEM_ANALOG, 0);
-            _LastSelectedItem.Add(DITypes.SYSTEM_TIMER, 0);
-            _LastSelectedItem.Add(DITypes.SHIFROW, 0);
-            _LastSelectedItem.Add(DITypes.SYSTEM_DIGITAL, 0);
-            _LastSelectedItem.Add(DITypes.THRESHOLD, 0);
-            _LastSelectedItem.Add(DITypes.FLOW, 0);
-            _LastSelectedItem.Add(DITypes.DIGITAL, 0);
+            _LastSelectedItem.Add(DITypes.DIFLAG, 0);
+            _LastSelectedItem.Add(DITypes.DIAIN, 0);
+            _LastSelectedItem.Add(DITypes.DIOUTPUT, 0);
+            _LastSelectedItem.Add(DITypes.DIAOUT, 0);
+            _LastSelectedItem.Add(DITypes.DITMRCNTR, 0);
+            _LastSelectedItem.Add(DITypes.DIREGISTER, 0);
+            _LastSelectedItem.Add(DITypes.DIFKEY, 0);
+            _LastSelectedItem.Add(DITypes.DIHSC, 0);
+            _LastSelectedItem.Add(DITypes.DIMESSAGE, 0);
+            _LastSelectedItem.Add(DITypes.DIINPUT, 0);
         }
 
         // .................................................................................................
@@ -151,7 +151,7 @@ namespace NanoProject.UI
             dgvDataItems.Columns.Add(new DataGridViewTextBoxColumn());
             txtCol = (DataGridViewTextBoxColumn)dgvDataItems.Columns[col++];
             // For outputs this column holds the timer preset, not a subtype, hence its own header.
-            if (operand.DiType == DITypes.OUTPUT)
+            if (operand.DiType == DITypes.DIOUTPUT)
                 txtCol.HeaderText = Resources.Resources.FindDIDIalog_SubTypeColHeader_Output;
             else
                 txtCol.HeaderText = Resources.Resources.FindDIDIalog_SubTypeColHeader;
@@ -166,11 +166,11 @@ namespace NanoProject.UI
                 txtCol.Width = 110;
 
                 // Autosize the column if it is important
-                if (operand.DiType == DITypes.OUTPUT)
+                if (operand.DiType == DITypes.DIOUTPUT)
                     txtCol.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
 
                 // Hide the column for better readability if it is not important
-                txtCol.Visible = (operand.DiType == DITypes.SHIFROW) || (operand.DiType == DITypes.OUTPUT);
+                txtCol.Visible = (operand.DiType == DITypes.DIREGISTER) || (operand.DiType == DITypes.DIOUTPUT);
             }
             txtCol.DataPropertyName = string.Empty;
             txtCol.DisplayIndex = 1;
@@ -223,9 +223,9 @@ namespace NanoProject.UI
             if (ignoreSubType)
             {
                 if (!includeSubtypeUnconfigured)
-                    sb.AppendFormat(" AND SubType_ID<>{0}", (int)DISubTypes.SUBTYPE_UNCONFIGURED);
+                    sb.AppendFormat(" AND SubType_ID<>{0}", (int)DISubTypes.Unconfigured);
                 if (!includeSubtypeNone)
-                    sb.AppendFormat(" AND SubType_ID<>{0}", (int)DISubTypes.NONE);
+                    sb.AppendFormat(" AND SubType_ID<>{0}", (int)DISubTypes.None);
             }
             else
             { // Parentheses needed around grouping of ORs
@@ -244,7 +244,7 @@ namespace NanoProject.UI
                 // Every subtype term ends in " OR " (4 chars): either the unconfigured term
                 // completes it or it is trimmed.
                 if (includeSubtypeUnconfigured)
-                    sb.AppendFormat("SubType_ID={0}", (int)DISubTypes.SUBTYPE_UNCONFIGURED);
+                    sb.AppendFormat("SubType_ID={0}", (int)DISubTypes.Unconfigured);
                 else
                     sb.Remove(sb.Length - 4, 4);    // remove " OR "
                 sb.AppendFormat(")");
@@ -280,13 +280,13 @@ namespace NanoProject.UI
 
                 // Outputs show their preset, in msec or h:m:s by subtype; empty when there is no
                 // initial value.
-                if (di.Type == DITypes.OUTPUT)
+                if (di.Type == DITypes.DIOUTPUT)
                 {
                     string sVal = string.Empty;
 
                     if (di.InitialValue.Length > 0)
                     {
-                        if (di.SubType == DISubTypes.TIMEMSEC)
+                        if (di.SubType == DISubTypes.MSec)
                             sVal = String.Format (Resources.Resources.FindDIDIalog_OutputFormat_MSec, di.InitialValue);
                         else
                             sVal = String.Format (Resources.Resources.FindDIDIalog_OutputFormat_HMS, di.InitialValue);
@@ -294,18 +294,18 @@ namespace NanoProject.UI
 
                     dgvDataItems.Rows.Add (new object[]{dr["Logical_ID"], sVal, dr["Tag_Name"]});
                 }
-                else if (di.Type == DITypes.SYSTEM_DIGITAL)
+                else if (di.Type == DITypes.DIFKEY)
                 {
                     // System digital items are always listed, whatever the read-only setting,
                     // under the bit label.
-                    dgvDataItems.Rows.Add(new object[] { dr["Logical_ID"], DataItem.DISubTypeLocalized[DISubTypes.SYSTEM_DIGITAL_BIT], dr["Tag_Name"] });
+                    dgvDataItems.Rows.Add(new object[] { dr["Logical_ID"], DataItem.DISubTypeLocalized[DISubTypes.None], dr["Tag_Name"] });
                 }
                 else if (DataItem.IsReadOnly ((uint)dr["Attributes"]) == false || _ShowReadOnly)
                 {
                     // A bit shift row borrows the system digital bit label.
-                    if (di.Type == DITypes.SHIFROW && di.SubType == DISubTypes.BIT)
+                    if (di.Type == DITypes.DIREGISTER && di.SubType == DISubTypes.None)
                     { // Need a new label for subtype...
-                        dgvDataItems.Rows.Add(new object[] { dr["Logical_ID"], DataItem.DISubTypeLocalized[DISubTypes.SYSTEM_DIGITAL_BIT], dr["Tag_Name"] });
+                        dgvDataItems.Rows.Add(new object[] { dr["Logical_ID"], DataItem.DISubTypeLocalized[DISubTypes.None], dr["Tag_Name"] });
                     }
                     else
                     {

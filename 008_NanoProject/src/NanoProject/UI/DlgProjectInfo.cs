@@ -248,9 +248,9 @@ namespace NanoProject.UI
             dgvXRef.CellPainting += new DataGridViewCellPaintingEventHandler(XrefGrid_CellPainting);
             // The prefix must be set before Item is read, so that the keys resolve under this
             // window's position group.
-            App.PrefMgr[PrefType.ATPSettings].Prefix = "Nano.ProjectInformation.Position";
-            Size extents = new Size( Convert.ToInt32(App.PrefMgr[PrefType.ATPSettings].Item("Width")), Convert.ToInt32(App.PrefMgr[PrefType.ATPSettings].Item("Height")));
-            Point loc = new Point( Convert.ToInt32(App.PrefMgr[PrefType.ATPSettings].Item("Left")), Convert.ToInt32(App.PrefMgr[PrefType.ATPSettings].Item("Top")));
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.ProjectInformation.Position";
+            Size extents = new Size( Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Width")), Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Height")));
+            Point loc = new Point( Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Left")), Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Top")));
             // A zero saved height is taken to mean there is no saved position. The default size is
             // 525 wide and a quarter of the owner's client height; for example, 800 gives 200.
             if (extents.Height == 0)
@@ -308,14 +308,14 @@ namespace NanoProject.UI
             // in Setup.
             _CompileMsgTable.RemoveCompileMessageUpdateCallBackSubscriber(new CompileMessageTable.CompileMessageUpdateCallBack(CompileMessageUpdate_CallBack));
             // The prefix is set again because other code may have changed it since Load.
-            App.PrefMgr[PrefType.ATPSettings].Prefix = "Nano.ProjectInformation.Position";
+            App.PrefMgr[PrefType.Project].Prefix = "Nano.ProjectInformation.Position";
 
-            App.PrefMgr[PrefType.ATPSettings].UpdateDataElement("Width", Convert.ToString(this.Width));
-            App.PrefMgr[PrefType.ATPSettings].UpdateDataElement("Height", Convert.ToString(this.Height));
-            App.PrefMgr[PrefType.ATPSettings].UpdateDataElement("Top", Convert.ToString(this.Top));
-            App.PrefMgr[PrefType.ATPSettings].UpdateDataElement("Left", Convert.ToString(this.Left));
+            App.PrefMgr[PrefType.Project].UpdateDataElement("Width", Convert.ToString(this.Width));
+            App.PrefMgr[PrefType.Project].UpdateDataElement("Height", Convert.ToString(this.Height));
+            App.PrefMgr[PrefType.Project].UpdateDataElement("Top", Convert.ToString(this.Top));
+            App.PrefMgr[PrefType.Project].UpdateDataElement("Left", Convert.ToString(this.Left));
             // The updated preferences are copied into the project so the position is kept with it.
-            _Project.Preferences = App.PrefMgr[PrefType.ATPSettings].GetPreferencesContent();
+            _Project.Preferences = App.PrefMgr[PrefType.Project].GetPreferencesContent();
         }
 
         private void ProjectInformation_FormClosed(object sender, FormClosedEventArgs e)
@@ -366,7 +366,7 @@ namespace NanoProject.UI
         {
             // filter to errors & Warnings
             System.Text.StringBuilder filter = new System.Text.StringBuilder(100);
-            filter.AppendFormat("Level={0} OR Level={1}", (int)CompileMessageTable.MsgLevels.Info, (int)CompileMessageTable.MsgLevels.Success);
+            filter.AppendFormat("Level={0} OR Level={1}", (int)CompileMessageTable.MsgLevels.Information, (int)CompileMessageTable.MsgLevels.Diagnostic);
             filter.AppendFormat(" OR Level={0}", (int)CompileMessageTable.MsgLevels.Error);
             filter.AppendFormat(" OR Level={0}", (int)CompileMessageTable.MsgLevels.Warning);
             // The filter is only reassigned when it changes. Reassigning rebinds the rows, which
@@ -450,25 +450,25 @@ namespace NanoProject.UI
             DataRowView row = (DataRowView)dgvMessages.Rows[e.RowIndex].DataBoundItem;
             CompileMessageTable.MsgTypes type = (CompileMessageTable.MsgTypes)row["Type"];
             CompileMessageTable.MsgLevels level = (CompileMessageTable.MsgLevels)row["Level"];
-            if(type == CompileMessageTable.MsgTypes.FlowchartSelect && level == CompileMessageTable.MsgLevels.Success)
+            if(type == CompileMessageTable.MsgTypes.FlowchartMsg && level == CompileMessageTable.MsgLevels.Diagnostic)
             {
                 this.dgvMessages.ContextMenuStrip.Items[0].Text = Resources.Resources.CompileMessageContextMenu_OpenFlowchart;
             }
-            else if(type == CompileMessageTable.MsgTypes.BlockReference)
+            else if(type == CompileMessageTable.MsgTypes.FlowblockMsg)
             {
 	        	if (level == CompileMessageTable.MsgLevels.Error)
         			this.dgvMessages.ContextMenuStrip.Items[0].Text = Resources.Resources.CompileMessageContextMenu_GoToError;
 	        	else if (level == CompileMessageTable.MsgLevels.Warning)
         			this.dgvMessages.ContextMenuStrip.Items[0].Text = Resources.Resources.CompileMessageContextMenu_GoToWarning;
             }
-            else if(type == CompileMessageTable.MsgTypes.TagReference)
+            else if(type == CompileMessageTable.MsgTypes.DataItemMsg)
             {
 	        	if (level == CompileMessageTable.MsgLevels.Error)
 					this.dgvMessages.ContextMenuStrip.Items[0].Text = Resources.Resources.CompileMessageContextMenu_GoToError;
 			    else if (level == CompileMessageTable.MsgLevels.Warning)
         			this.dgvMessages.ContextMenuStrip.Items[0].Text = Resources.Resources.CompileMessageContextMenu_GoToWarning;
              }
-            else if(type == CompileMessageTable.MsgTypes.MessageReference)
+            else if(type == CompileMessageTable.MsgTypes.MessageMsg)
             {
                 if (level == CompileMessageTable.MsgLevels.Error)
                     this.dgvMessages.ContextMenuStrip.Items[0].Text = Resources.Resources.CompileMessageContextMenu_GoToError;
@@ -616,7 +616,7 @@ namespace NanoProject.UI
                     dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.BlockID].Value = viewRow[1];
                     dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.MessageID].Value = messageId;
                     dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Type].Value = Resources.Resources.XRef_TypeMessage;
-                    DataItem dataItemMsg = _Project.GetDataItem(DITypes.MSGSTR, messageIndex);
+                    DataItem dataItemMsg = _Project.GetDataItem(DITypes.DIMESSAGE, messageIndex);
                     dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Name].Value = string.Format(dataItemMsg.Logical_ID);
                     dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Location].Value = Resources.Resources.XRef_LocationMessageField;
                     dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Address].Value = string.Format(Resources.Resources.XRef_AddressMessageFormat, viewRow[1]);

@@ -13,7 +13,7 @@ namespace NanoProject.UI {
 		/// <summary>
 		/// Stays Undefined when the dialog is closed with Escape before any choice.
 		/// </summary>
-		DISubTypes _SelectedSubType = DISubTypes.Undefined;
+		DISubTypes _SelectedSubType = DISubTypes.Unconfigured;
 		string _PresetValue;
 
 		public DISubTypes SelectedSubType {
@@ -54,27 +54,27 @@ namespace NanoProject.UI {
 			int rowIndex = 0;
 			// Operand types other than these two give an empty list.
 			switch (_Type) {
-				case DITypes.CodeParameter:
+				case DITypes.DIREGISTER:
 					if (subTypeOptions == SubTypeOptions.DurationOnly) {
-						dataTable.Rows.Add(rowIndex++, DISubTypes.Duration, DataItem.DISubTypeLocalized[DISubTypes.Duration]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.FrequenceDivider, DataItem.DISubTypeLocalized[DISubTypes.FrequenceDivider]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.HrsMinSec, DataItem.DISubTypeLocalized[DISubTypes.HrsMinSec]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.MSec, DataItem.DISubTypeLocalized[DISubTypes.MSec]);
 					} else if (subTypeOptions == SubTypeOptions.IntegerOnly) {
 						dataTable.Rows.Add(rowIndex++, DISubTypes.Integer, DataItem.DISubTypeLocalized[DISubTypes.Integer]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.Duration, DataItem.DISubTypeLocalized[DISubTypes.Duration]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.FrequenceDivider, DataItem.DISubTypeLocalized[DISubTypes.FrequenceDivider]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.HrsMinSec, DataItem.DISubTypeLocalized[DISubTypes.HrsMinSec]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.MSec, DataItem.DISubTypeLocalized[DISubTypes.MSec]);
 					} else {
 						dataTable.Rows.Add(rowIndex++, DISubTypes.Integer, DataItem.DISubTypeLocalized[DISubTypes.Integer]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.Real, DataItem.DISubTypeLocalized[DISubTypes.Real]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.Boolean, DataItem.DISubTypeLocalized[DISubTypes.Boolean]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.PostScaler, DataItem.DISubTypeLocalized[DISubTypes.PostScaler]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.Duration, DataItem.DISubTypeLocalized[DISubTypes.Duration]);
-						dataTable.Rows.Add(rowIndex++, DISubTypes.FrequenceDivider, DataItem.DISubTypeLocalized[DISubTypes.FrequenceDivider]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.Date, DataItem.DISubTypeLocalized[DISubTypes.Date]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.Time, DataItem.DISubTypeLocalized[DISubTypes.Time]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.DayOfWeek, DataItem.DISubTypeLocalized[DISubTypes.DayOfWeek]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.HrsMinSec, DataItem.DISubTypeLocalized[DISubTypes.HrsMinSec]);
+						dataTable.Rows.Add(rowIndex++, DISubTypes.MSec, DataItem.DISubTypeLocalized[DISubTypes.MSec]);
 					}
 					break;
-				case DITypes.MacroParameter:
-					dataTable.Rows.Add(rowIndex++, DISubTypes.MacroArgument, DataItem.DISubTypeLocalized[DISubTypes.MacroArgument]);
-					dataTable.Rows.Add(rowIndex++, DISubTypes.Duration, DataItem.DISubTypeLocalized[DISubTypes.Duration]);
-					dataTable.Rows.Add(rowIndex++, DISubTypes.FrequenceDivider, DataItem.DISubTypeLocalized[DISubTypes.FrequenceDivider]);
+				case DITypes.DITMRCNTR:
+					dataTable.Rows.Add(rowIndex++, DISubTypes.Counter, DataItem.DISubTypeLocalized[DISubTypes.Counter]);
+					dataTable.Rows.Add(rowIndex++, DISubTypes.HrsMinSec, DataItem.DISubTypeLocalized[DISubTypes.HrsMinSec]);
+					dataTable.Rows.Add(rowIndex++, DISubTypes.MSec, DataItem.DISubTypeLocalized[DISubTypes.MSec]);
 					break;
 			}
 
@@ -98,10 +98,10 @@ namespace NanoProject.UI {
 			DataItem diSelected = _Project.GetDataItem(_Operand);
 			diSelected.SubType = _SelectedSubType;
 
-			if (_Type == DITypes.MacroParameter) {
+			if (_Type == DITypes.DITMRCNTR) {
 				// Prompt for a preset value
 				using (DlgEnterDebugValue dlg = new DlgEnterDebugValue()) {
-					dlg.Setup(_Parent, _Project, _Type, _SelectedSubType, TCFields.User1, Resources.Resources.ConstantEntryTitle_Done, supportReal:true);
+					dlg.Setup(_Parent, _Project, _Type, _SelectedSubType, TCFields.Preset, Resources.Resources.ConstantEntryTitle_Done, allowCancel:true);
 					dlg.ShowDialog(_Parent);
 					if (dlg.Result == DialogResult.OK) {
 						_PresetValue = dlg.Value;

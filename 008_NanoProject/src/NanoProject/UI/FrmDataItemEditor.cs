@@ -495,7 +495,7 @@ namespace NanoProject.UI
 			{
 				// Every panel is scanned on each event. If several rows share a logical ID, the
 				// last one found is used.
-				if (dip.Type == DITypes.HSCDATA)
+				if (dip.Type == DITypes.DIHSC)
 				{
 					// The other HSC and save methods instead take the grid as the panel's first
 					// child control.
@@ -509,7 +509,7 @@ namespace NanoProject.UI
 							LocalHSC2DataRow = dgv.Rows[j];
 					}
 				}
-				if (dip.Type == DITypes.INPUT)
+				if (dip.Type == DITypes.DIINPUT)
 				{
 					// we will alway try to grab those rows. This is not a mistake. It really doesn't matter if the dataitem is not shown on an editor
 					DataGridView dgv = (DataGridView)dip.Controls[0];
@@ -522,7 +522,7 @@ namespace NanoProject.UI
 					}
 					
 				}
-				if (dip.Type == DITypes.OUTPUT)
+				if (dip.Type == DITypes.DIOUTPUT)
 				{
 					// we will alway try to grab those rows. This is not a mistake. It really doesn't matter if the dataitem is not shown on an editor
 					DataGridView dgv = (DataGridView)dip.Controls[0];
@@ -542,7 +542,7 @@ namespace NanoProject.UI
 			{
 				case 1:
 					// if we are running in fast input mode, we want to make the set/reset/Enable read-only
-					if (this._Project.Configuration.HSC[0].Mode == NanoConfig.HSCModes.Input)
+					if (this._Project.Configuration.HSC[0].Mode == NanoConfig.HSCModes.Disabled)
 					{
 						// In Input mode the counter's data row is locked, and the matching input
 						// and output rows become editable. Any other mode reverses this.
@@ -558,7 +558,7 @@ namespace NanoProject.UI
 					}
 					break;
 				case 2:
-					if (this._Project.Configuration.HSC[1].Mode == NanoConfig.HSCModes.Input)
+					if (this._Project.Configuration.HSC[1].Mode == NanoConfig.HSCModes.Disabled)
 					{
 						LocalHSC2DataRow.ReadOnly = true;
 						LocalHSC2OutputRow.ReadOnly = false;

@@ -490,7 +490,7 @@ namespace NanoProject.UI
                 _Value = string.Empty;
                 _Image = MessageSymbols.None;
                 _FirstCellInToken = -1;
-                _DataEntryType = DISubTypes.Unknown;
+                _DataEntryType = DISubTypes.Unconfigured;
                 _DataDisplayLID = string.Empty;
             }
 

@@ -268,7 +268,7 @@ namespace NanoProject.UI
             btnSave.Enabled = !_Host.IsOnline;
             grpDestination.Enabled = !_Host.IsOnline;
             // The destination group is shown only when the serial module's HardwareID is 2.
-            grpDestination.Visible = _Project.Configuration.ModuleConfigList[ModuleTypes.Serial].
+            grpDestination.Visible = _Project.Configuration.ModuleConfigList[ModuleTypes.BaseSlot1].
                 HardwareID == 2;
 
         }
@@ -299,7 +299,7 @@ namespace NanoProject.UI
         {
             // Indices outside 0 to the message count minus 1 are ignored. A valid index goes
             // through the combo's change handler, which may prompt to save the open message.
-            if ((messageIndex < 0) || (messageIndex > _Project.Configuration.GetMaxDICount(DITypes.Message) - 1))
+            if ((messageIndex < 0) || (messageIndex > _Project.Configuration.GetMaxDICount(DITypes.DIMESSAGE) - 1))
             {
                 return;
             }
@@ -352,7 +352,7 @@ namespace NanoProject.UI
             _WorkingMessage = null;
             _PrevMessageIndex = 0;
 
-            foreach (DataRowView dr_view in _Project.GetDataItemView(DITypes.Message))
+            foreach (DataRowView dr_view in _Project.GetDataItemView(DITypes.DIMESSAGE))
             {
                 cboMessages.Items.Add(string.Format("{0},  {1}", dr_view["Logical_ID"], dr_view["Tag_Name"]));
             }
@@ -1396,8 +1396,8 @@ namespace NanoProject.UI
             // The navigation buttons are disabled at either end of the message range.
             btnFirstMessage.Enabled = (_PrevMessageIndex != 0);
             btnPrevMessage.Enabled = (_PrevMessageIndex != 0);
-            btnNextMessage.Enabled = (_PrevMessageIndex != _Project.Configuration.GetMaxDICount(DITypes.Message) - 1);
-            btnLastMessage.Enabled = (_PrevMessageIndex != _Project.Configuration.GetMaxDICount(DITypes.Message) - 1);
+            btnNextMessage.Enabled = (_PrevMessageIndex != _Project.Configuration.GetMaxDICount(DITypes.DIMESSAGE) - 1);
+            btnLastMessage.Enabled = (_PrevMessageIndex != _Project.Configuration.GetMaxDICount(DITypes.DIMESSAGE) - 1);
 
             // LoadMessagePanel sets the size buttons with their events suppressed, so the grid is
             // laid out here for the new message's size.
@@ -1492,7 +1492,7 @@ namespace NanoProject.UI
                     _Host.ShowModalDialog(dlg);
 
                     // User canceled - need to give him another chance with the UI
-                    if (dlg.SelectedSubType != DISubTypes.Unknown)
+                    if (dlg.SelectedSubType != DISubTypes.Unconfigured)
                     {
                         diEntryDataDisplayItem.ResetText();
                     }
@@ -1507,9 +1507,9 @@ namespace NanoProject.UI
             else
             {// Check for correct setup for HSCs that are used as Accums
                 // An HSC item at index 0 or 1 whose configured mode is Off is rejected.
-                if ((_DisplayOperand.DiType == DITypes.HSC) &&
-                    ((_DisplayOperand.LogicalIndex == 0 && _Project.Configuration.HSC[0].Mode == HSCModes.Off) ||
-                    (_DisplayOperand.LogicalIndex == 1 && _Project.Configuration.HSC[1].Mode == HSCModes.Off)))
+                if ((_DisplayOperand.DiType == DITypes.DIHSC) &&
+                    ((_DisplayOperand.LogicalIndex == 0 && _Project.Configuration.HSC[0].Mode == HSCModes.Disabled) ||
+                    (_DisplayOperand.LogicalIndex == 1 && _Project.Configuration.HSC[1].Mode == HSCModes.Disabled)))
                 {
                     MessageBox.Show(string.Format(Resources.Resources.Error_BlockEdit_InvalidHSC, _DisplayOperand.LogicalIndex));
                     diEntryDataDisplayItem.Focus();
@@ -1648,7 +1648,7 @@ namespace NanoProject.UI
 
         private void btnNextMessage_Click(object sender, EventArgs e)
         {
-            if (cboMessages.SelectedIndex < _Project.Configuration.GetMaxDICount(DITypes.Message) - 1)
+            if (cboMessages.SelectedIndex < _Project.Configuration.GetMaxDICount(DITypes.DIMESSAGE) - 1)
             {
                 cboMessages.SelectedIndex++;
             }
@@ -1656,7 +1656,7 @@ namespace NanoProject.UI
 
         private void btnLastMessage_Click(object sender, EventArgs e)
         {
-            cboMessages.SelectedIndex = _Project.Configuration.GetMaxDICount(DITypes.Message) - 1;
+            cboMessages.SelectedIndex = _Project.Configuration.GetMaxDICount(DITypes.DIMESSAGE) - 1;
         }
 
         #endregion
@@ -1995,7 +1995,7 @@ namespace NanoProject.UI
 
         private void btnInsertDataDisplayItem_Click(object sender, EventArgs e)
         {
-            if (_DisplayOperand.DiType == DITypes.None)
+            if (_DisplayOperand.DiType == DITypes.DINULL)
             {
                 MessageBox.Show(Resources.Resources.MessageEditor_Error_InsertDataDisplay_NoType,
                           Resources.Resources.MsgBox_MessageEditor, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -2205,7 +2205,7 @@ namespace NanoProject.UI
             {
                 switch (field.Type)
                 {
-                    case MessageField.Types.Text:
+                    case MessageField.Types.StaticText:
                         int src = 0;
                         int dest = field.StartCell;
                         while (src < field.Text.Length)
@@ -2287,8 +2287,8 @@ namespace NanoProject.UI
                         if (field.IsDeleted())
                         {// message used to have this but now its gone
                             fieldValueDD = "!!!!!!!!";
-                            if ((dataDisplayType == DITypes.DI) ||
-                                (dataDisplayType == DITypes.DO))
+                            if ((dataDisplayType == DITypes.DIINPUT) ||
+                                (dataDisplayType == DITypes.DIOUTPUT))
                             {
                                 fieldLengthDD = 4;
                             }
@@ -2610,7 +2610,7 @@ namespace NanoProject.UI
         private void FrmMessageEditor_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
         {
             Help.ShowHelp(this._Host.DialogOwner, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId,
-                Utilities.ProductHelp.Keywords[Utilities.HelpID.Message]);
+                Utilities.ProductHelp.Keywords[Utilities.HelpID.Form_MessageEditor]);
         }
 
         /// <summary>

@@ -193,7 +193,7 @@ namespace NanoProject.UI.BlockEditDialogs
             _StartingCompareExpressionStr = compareBlock.ExpressionStr;
             _EditExpression = new CompareExpression(_CompareBlock);
 
-            if (editor.FlowChart.Type == ChartTypes.ContactChart)
+            if (editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 // Contact charts show only the expression page. Tab index 1 is tabProperties,
                 // since the designer adds tabExpression first and tabProperties second.
@@ -249,12 +249,12 @@ namespace NanoProject.UI.BlockEditDialogs
 
             // UnConfigured is turned into None for both operands, so the subtype lists built from
             // the rules never have to match an UnConfigured value.
-            if (_EditExpression.FirstOperand.DiSubType == DISubTypes.UnConfigured)
+            if (_EditExpression.FirstOperand.DiSubType == DISubTypes.Unconfigured)
             {
                 _EditExpression.FirstOperand.DiSubType = DISubTypes.None;
             }
 
-            if (_EditExpression.SecondOperand.DiSubType == DISubTypes.UnConfigured)
+            if (_EditExpression.SecondOperand.DiSubType == DISubTypes.Unconfigured)
             {
                 _EditExpression.SecondOperand.DiSubType = DISubTypes.None;
             }
@@ -294,19 +294,19 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 // A constant starts with the Value subtype and its default value. The sub-type
                 // combo may replace both once OnEditEvent loads it.
-                case DITypes.ConstantValue:
-                    _EditExpression.FirstOperand.DiSubType = DISubTypes.Value;
+                case DITypes.DICONSTANT:
+                    _EditExpression.FirstOperand.DiSubType = DISubTypes.Integer;
                     _EditExpression.FirstOperand.SetDefaultValue();
                     OnEditEvent(EditEvent.FirstOperandConstantTypeSelected);
                     break;
                 // Current date/time and the LocalDate orderings need no further input from the
                 // user, so neither the constant panel nor an enabled data item entry is shown for
                 // them.
-                case DITypes.CurrentDate:
-                case DITypes.CurrentTime:
-                case DITypes.LocalDateYMD:
-                case DITypes.LocalDateMDY:
-                case DITypes.LocalDateDMY:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOY:
                     OnEditEvent(EditEvent.FirstOperandCurrentDateTimeTypeSelected);
                     break;
                 default:
@@ -333,11 +333,11 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void diEntryFirstOperand_Leave(Object sender, EventArgs e)
         {
-            if (_EditExpression.FirstOperand.DiType == DITypes.HSC)
+            if (_EditExpression.FirstOperand.DiType == DITypes.DIHSC)
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.FirstOperand);
             }
-            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.Global && _EditExpression.FirstOperand.LogicalIndex != -1)
+            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.None && _EditExpression.FirstOperand.LogicalIndex != -1)
             {
                 DataTable subTypes = _Rules.GetOp1SubTypes(_EditExpression);
                 if (ChangeSubType(_EditExpression.FirstOperand, diFirstOperandEntry, subTypes) == DialogResult.Cancel)
@@ -373,16 +373,16 @@ namespace NanoProject.UI.BlockEditDialogs
 
             switch (diType)
             {
-                case DITypes.ConstantValue:
-                    _EditExpression.SecondOperand.DiSubType = DISubTypes.Value;
+                case DITypes.DICONSTANT:
+                    _EditExpression.SecondOperand.DiSubType = DISubTypes.Integer;
                     _EditExpression.SecondOperand.SetDefaultValue();
                     OnEditEvent(EditEvent.SecondOperandConstantTypeSelected);
                     break;
-                case DITypes.CurrentDate:
-                case DITypes.CurrentTime:
-                case DITypes.LocalDateYMD:
-                case DITypes.LocalDateMDY:
-                case DITypes.LocalDateDMY:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOY:
                     OnEditEvent(EditEvent.SecondOperandCurrentDateTimeTypeSelected);
                     break;
                 default:
@@ -405,11 +405,11 @@ namespace NanoProject.UI.BlockEditDialogs
         private void diEntrySecondOperand_Leave(Object sender, EventArgs e)
         {
             
-            if (_EditExpression.SecondOperand.DiType == DITypes.HSC)
+            if (_EditExpression.SecondOperand.DiType == DITypes.DIHSC)
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.SecondOperand);
             }
-            else if (_EditExpression.SecondOperand.DiSubType == DISubTypes.Global && _EditExpression.SecondOperand.LogicalIndex != -1)
+            else if (_EditExpression.SecondOperand.DiSubType == DISubTypes.None && _EditExpression.SecondOperand.LogicalIndex != -1)
             {
                 DataTable subTypes = _Rules.GetOp2SubTypes(_EditExpression);
                 if (ChangeSubType(_EditExpression.SecondOperand, diSecondOperandEntry, subTypes) == DialogResult.Cancel)
@@ -479,16 +479,16 @@ namespace NanoProject.UI.BlockEditDialogs
                 if (_EditExpression.SecondOperand.DiSubType == DISubTypes.Date)
                 {
                     if (!_DateCheckBoxOrder[YearIndex].Checked)
-                        flags |= ExpressionOperand.IgnoreFields.IgnoreYear;
+                        flags |= ExpressionOperand.IgnoreFields.Year;
                     if (!_DateCheckBoxOrder[MonthIndex].Checked)
-                        flags |= ExpressionOperand.IgnoreFields.IgnoreMonth;
+                        flags |= ExpressionOperand.IgnoreFields.Month;
                     if (!_DateCheckBoxOrder[DayIndex].Checked)
-                        flags |= ExpressionOperand.IgnoreFields.IgnoreDay;
-                    if (flags == ExpressionOperand.IgnoreFields.AllDateFields) // All Date fields are 'ignored'
+                        flags |= ExpressionOperand.IgnoreFields.Day;
+                    if (flags == ExpressionOperand.IgnoreFields.NoDate) // All Date fields are 'ignored'
                     {
                         _EditExpression.SecondOperand.Ignores = flags;
                     }
-                    if (flags == ExpressionOperand.IgnoreFields.AllDateFields)
+                    if (flags == ExpressionOperand.IgnoreFields.NoDate)
                     {
                         MessageBox.Show(
                             Resources.Resources.BlockEdit_NoDateFieldSelected,
@@ -508,12 +508,12 @@ namespace NanoProject.UI.BlockEditDialogs
                     if (_EditExpression.SecondOperand.DiSubType == DISubTypes.Time)
                     {
                         if (!_TimeCheckBoxOrder[HourIndex].Checked)
-                            flags |= ExpressionOperand.IgnoreFields.IgnoreHour;
+                            flags |= ExpressionOperand.IgnoreFields.Hour;
                         if (!_TimeCheckBoxOrder[MinuteIndex].Checked)
-                            flags |= ExpressionOperand.IgnoreFields.IgnoreMinute;
+                            flags |= ExpressionOperand.IgnoreFields.Minute;
                         if (!_TimeCheckBoxOrder[SecondIndex].Checked)
-                            flags |= ExpressionOperand.IgnoreFields.IgnoreSecond;
-                        if (flags == ExpressionOperand.IgnoreFields.AllTimeFields) // All Time fields are 'ignored'
+                            flags |= ExpressionOperand.IgnoreFields.Second;
+                        if (flags == ExpressionOperand.IgnoreFields.NoTime) // All Time fields are 'ignored'
                         {
                             MessageBox.Show(
                                 Resources.Resources.BlockEdit_NoTimeFieldSelected,
@@ -616,16 +616,16 @@ namespace NanoProject.UI.BlockEditDialogs
 
             switch (_EditExpression.FirstOperand.DiType)
             {
-                case DITypes.ConstantValue:
+                case DITypes.DICONSTANT:
                     LoadFirstOperandConstantSubTypes(false);
                     EnableFirstOperandConstant();
                     DisableFirstOperandDataItem(false);
                     break;
-                case DITypes.CurrentDate:
-                case DITypes.CurrentTime:
-                case DITypes.LocalDateYMD:
-                case DITypes.LocalDateMDY:
-                case DITypes.LocalDateDMY:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOY:
                     DisableFirstOperandConstant();
                     DisableFirstOperandDataItem(true);
                     break;
@@ -640,7 +640,7 @@ namespace NanoProject.UI.BlockEditDialogs
 
             // A blocked-out operator takes no second operand, so that section is cleared and
             // disabled instead of loaded.
-            if (_EditExpression.Operator.Type == CompareOperator.OpTypes.OpBlockedOut)
+            if (_EditExpression.Operator.Type == CompareOperator.OpTypes.IsEven)
             {
                 DisableSecondOperand();
                 DisableSecondOperandConstant();
@@ -653,7 +653,7 @@ namespace NanoProject.UI.BlockEditDialogs
 
                 switch (_EditExpression.SecondOperand.DiType)
                 {
-                    case DITypes.ConstantValue:
+                    case DITypes.DICONSTANT:
                         LoadSecondOperandConstantSubTypes(false);
                         // The include boxes must be loaded from the saved ignore flags before
                         // EnableSecondOperandConstant decides whether to show them.
@@ -662,11 +662,11 @@ namespace NanoProject.UI.BlockEditDialogs
                         DisableSecondOperandDataItem(false);
 
                         break;
-                    case DITypes.CurrentDate:
-                    case DITypes.CurrentTime:
-                    case DITypes.LocalDateYMD:
-                    case DITypes.LocalDateMDY:
-                    case DITypes.LocalDateDMY:
+                    case DITypes.DICURRENTDATE:
+                    case DITypes.DICURRENTTIME:
+                    case DITypes.DICURRENTDOW:
+                    case DITypes.DICURRENTDOM:
+                    case DITypes.DICURRENTDOY:
                         DisableSecondOperandConstant();
                         DisableSecondOperandDataItem(true);
                         break;
@@ -705,60 +705,60 @@ namespace NanoProject.UI.BlockEditDialogs
                     DisableFirstOperandConstant();
                     EnableFirstOperandDataItem();
                     LoadFirstOperandDataItemSubTypes(true);
-                    minValidity = ComparisonRules.ValidityLevel.Op1Valid;
+                    minValidity = ComparisonRules.ValidityLevel.FirstOperand;
                     break;
                 case EditEvent.FirstOperandConstantTypeSelected:
                     LoadFirstOperandConstantSubTypes(true);
                     EnableFirstOperandConstant();
                     DisableFirstOperandDataItem(false);
-                    minValidity = ComparisonRules.ValidityLevel.Op1Valid;
+                    minValidity = ComparisonRules.ValidityLevel.FirstOperand;
                     break;
                 case EditEvent.FirstOperandCurrentDateTimeTypeSelected:
                     DisableFirstOperandConstant();
                     DisableFirstOperandDataItem(true);
-                    minValidity = ComparisonRules.ValidityLevel.Op1Valid;
+                    minValidity = ComparisonRules.ValidityLevel.FirstOperand;
                     break;
                 case EditEvent.FirstOperandConstantSubTypeSelected:
                     EnableFirstOperandConstant();
                     DisableFirstOperandDataItem(false);
-                    minValidity = ComparisonRules.ValidityLevel.Op1Valid;
+                    minValidity = ComparisonRules.ValidityLevel.FirstOperand;
                     break;
                 case EditEvent.FirstOperandDataItemSelected:
                     DisableFirstOperandConstant();
                     EnableFirstOperandDataItem();
-                    minValidity = ComparisonRules.ValidityLevel.Op1Valid;
+                    minValidity = ComparisonRules.ValidityLevel.FirstOperand;
                     break;
                 case EditEvent.OperatorSelected:
-                    minValidity = ComparisonRules.ValidityLevel.OperatorValid;
+                    minValidity = ComparisonRules.ValidityLevel.Operator;
                     break;
                 case EditEvent.SecondOperandDataItemTypeSelected:
                     DisableSecondOperandConstant();
                     LoadSecondOperandDataItemSubTypes(true);
                     EnableSecondOperandDataItem();
-                    minValidity = ComparisonRules.ValidityLevel.Op2Valid;
+                    minValidity = ComparisonRules.ValidityLevel.SecondOperand;
                     break;
                 case EditEvent.SecondOperandConstantTypeSelected:
                     LoadSecondOperandConstantSubTypes(true);
                     LoadSecondOperandConstantDateTimeMasks();
                     EnableSecondOperandConstant();
                     DisableSecondOperandDataItem(false);
-                    minValidity = ComparisonRules.ValidityLevel.Op2Valid;
+                    minValidity = ComparisonRules.ValidityLevel.SecondOperand;
                     break;
                 case EditEvent.SecondOperandConstantSubTypeSelected:
                     LoadSecondOperandConstantDateTimeMasks();
                     EnableSecondOperandConstant();
                     DisableSecondOperandDataItem(false);
-                    minValidity = ComparisonRules.ValidityLevel.Op2Valid;
+                    minValidity = ComparisonRules.ValidityLevel.SecondOperand;
                     break;
                 case EditEvent.SecondOperandCurrentDateTimeTypeSelected:
                     DisableSecondOperandConstant();
                     DisableSecondOperandDataItem(true);
-                    minValidity = ComparisonRules.ValidityLevel.Op2Valid;
+                    minValidity = ComparisonRules.ValidityLevel.SecondOperand;
                     break;
                 case EditEvent.SecondOperandDataItemSelected:
                     DisableSecondOperandConstant();
                     EnableSecondOperandDataItem();
-                    minValidity = ComparisonRules.ValidityLevel.Op2Valid;
+                    minValidity = ComparisonRules.ValidityLevel.SecondOperand;
                     break;
             }
 
@@ -776,7 +776,7 @@ namespace NanoProject.UI.BlockEditDialogs
             if (expressionValidity >= minValidity)
             {
                 minValidity = expressionValidity;
-                if (_EditExpression.Operator.Type != CompareOperator.OpTypes.OpBlockedOut && expressionValidity < ComparisonRules.ValidityLevel.Op2Valid)
+                if (_EditExpression.Operator.Type != CompareOperator.OpTypes.IsEven && expressionValidity < ComparisonRules.ValidityLevel.SecondOperand)
                 {
                     advanceNext = true;
                     minValidity++;
@@ -787,13 +787,13 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 case ComparisonRules.ValidityLevel.None:
                     break;
-                case ComparisonRules.ValidityLevel.Op1Valid:
+                case ComparisonRules.ValidityLevel.FirstOperand:
                     AdvanceToFirstOperand(advanceNext);
                     break;
-                case ComparisonRules.ValidityLevel.OperatorValid:
+                case ComparisonRules.ValidityLevel.Operator:
                     AdvanceToOperator(advanceNext);
                     break;
-                case ComparisonRules.ValidityLevel.Op2Valid:
+                case ComparisonRules.ValidityLevel.SecondOperand:
                     AdvanceToSecondOperand(advanceNext);
                     break;
             }
@@ -913,7 +913,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void DisableOperator()
         {
-            _EditExpression.Operator.Type = CompareOperator.OpTypes.OpUnConfigured;
+            _EditExpression.Operator.Type = CompareOperator.OpTypes.None;
             cboOperator.DataSource = null;
             cboOperator.SelectedItem = null;
             cboOperator.Enabled = false;
@@ -1033,7 +1033,7 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             switch (_EditExpression.FirstOperand.DiType)
             {
-                case DITypes.ConstantValue:
+                case DITypes.DICONSTANT:
                     LoadFirstOperandConstantSubTypes(false);
                     break;
                 default:
@@ -1085,8 +1085,8 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             // Address items are offered without the UnConfigured and None subtype choices; every
             // other type gets both.
-            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.FirstOperand.DiType != DITypes.Address);
-            diFirstOperandEntry.IncludeSubtypeNone = (_EditExpression.FirstOperand.DiType != DITypes.Address);
+            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);
+            diFirstOperandEntry.IncludeSubtypeNone = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);
             diFirstOperandEntry.SubTypeList = _Rules.GetOp1SubTypesAsList(_EditExpression);
             if (setDefault)
             {
@@ -1161,7 +1161,7 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             switch (_EditExpression.SecondOperand.DiType)
             {
-                case DITypes.ConstantValue:
+                case DITypes.DICONSTANT:
                     LoadSecondOperandConstantSubTypes(false);
                     break;
                 default:
@@ -1217,9 +1217,9 @@ namespace NanoProject.UI.BlockEditDialogs
                 _DateCheckBoxOrder[MonthIndex].Text = _IncludeDateLabels[MonthIndex];
                 _DateCheckBoxOrder[DayIndex].Text = _IncludeDateLabels[DayIndex];
 
-                _DateCheckBoxOrder[YearIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.IgnoreYear));
-                _DateCheckBoxOrder[MonthIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.IgnoreMonth));
-                _DateCheckBoxOrder[DayIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.IgnoreDay));
+                _DateCheckBoxOrder[YearIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Year));
+                _DateCheckBoxOrder[MonthIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Month));
+                _DateCheckBoxOrder[DayIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Day));
             }
             else
             {
@@ -1229,17 +1229,17 @@ namespace NanoProject.UI.BlockEditDialogs
                     _TimeCheckBoxOrder[MinuteIndex].Text = _IncludeTimeLabels[MinuteIndex];
                     _TimeCheckBoxOrder[SecondIndex].Text = _IncludeTimeLabels[SecondIndex];
 
-                    _TimeCheckBoxOrder[HourIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.IgnoreHour));
-                    _TimeCheckBoxOrder[MinuteIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.IgnoreMinute));
-                    _TimeCheckBoxOrder[SecondIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.IgnoreSecond));                    
+                    _TimeCheckBoxOrder[HourIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Hour));
+                    _TimeCheckBoxOrder[MinuteIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Minute));
+                    _TimeCheckBoxOrder[SecondIndex].Checked = !(_EditExpression.SecondOperand.IsIgnoreFlagSet(ExpressionOperand.IgnoreFields.Second));                    
                 }
             }
         }
 
         private void LoadSecondOperandDataItemSubTypes(Boolean setDefault)
         {
-            diSecondOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.SecondOperand.DiType != DITypes.Address);
-            diSecondOperandEntry.IncludeSubtypeNone = (_EditExpression.SecondOperand.DiType != DITypes.Address);
+            diSecondOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.SecondOperand.DiType != DITypes.DIREGISTER);
+            diSecondOperandEntry.IncludeSubtypeNone = (_EditExpression.SecondOperand.DiType != DITypes.DIREGISTER);
             diSecondOperandEntry.SubTypeList = _Rules.GetOp2SubTypesAsList(_EditExpression);
             if (setDefault)
             {
@@ -1267,7 +1267,7 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             // Function block charts open the compare help topic; other charts open the contact
             // topic.
-            HelpID id = _CompareBlock.FlowChart.Type == ChartTypes.FunctionBlockChart ? HelpID.BCL_Edit_Compare : HelpID.Contact_Position_Edit;
+            HelpID id = _CompareBlock.FlowChart.Type == ChartTypes.Flowchart ? HelpID.Dialog_CompareBlock : HelpID.Dialog_CompareContact;
             Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[id]);
         }
     } // Class

@@ -268,9 +268,9 @@ namespace NanoProject.UI.BlockEditDialogs
 			
 			// The prefix must be set before the preference lookups below and before the sample
 			// panel paints.
-			App.PrefMgr[(PrefType)PrefGroupType.FlowChart].Prefix = "Nano.FlowChart";
-			pnlNoteTextSample.BackColor = App.PrefMgr[(PrefType)PrefGroupType.FlowChart].GetColor("BackColor");
-			_Note.Font = App.PrefMgr[(PrefType)PrefGroupType.FlowChart].Font("BlockTitleFont");
+			App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart";
+			pnlNoteTextSample.BackColor = App.PrefMgr[PrefType.Project].GetColor("BackColor");
+			_Note.Font = App.PrefMgr[PrefType.Project].Font("BlockTitleFont");
 			txtNote.Font = _Note.Font;
 			rbCenter.Checked = false;
 			rbLeft.Checked = true;
@@ -312,7 +312,7 @@ namespace NanoProject.UI.BlockEditDialogs
 			chkBorder.Checked = _Note.Border;
 			txtNote.Font = origNote.Font;
 			// Needed for the BlockTextColor lookup when the sample panel paints.
-			App.PrefMgr[(PrefType)PrefGroupType.FlowChart].Prefix = "Nano.FlowChart";
+			App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart";
 			txtNote.Text = origNote.Text;
 
 			// While online every edit is locked: OK is disabled and Cancel reads Close, so the
@@ -411,7 +411,7 @@ namespace NanoProject.UI.BlockEditDialogs
 			}
 			// Scaled by the chart zoom so the sample matches the note's size on the chart.
 			e.Graphics.ScaleTransform(_FCE.FlowChartContainer.Zoom.sx, _FCE.FlowChartContainer.Zoom.sy);
-			using(SolidBrush sb = new SolidBrush(App.PrefMgr[(PrefType)PrefGroupType.FlowChart].GetColor("BlockTextColor")))
+			using(SolidBrush sb = new SolidBrush(App.PrefMgr[PrefType.Project].GetColor("BlockTextColor")))
 			{
 				Size samSize = Size.Ceiling(e.Graphics.MeasureString(sampleText, _Note.Font));
 				Point samPoint = new Point(
@@ -505,12 +505,12 @@ namespace NanoProject.UI.BlockEditDialogs
 
 		private void DlgEditNote_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.FlowChartEditNote]);
+			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_NoteBlock]);
 		}
 
 		private void DlgEditNote_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.FlowChartEditNote]);
+			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_NoteBlock]);
 		}
 	}
 }

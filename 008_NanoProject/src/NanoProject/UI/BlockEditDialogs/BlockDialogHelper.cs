@@ -42,7 +42,7 @@ namespace NanoProject.UI.BlockEditDialogs
             }
 
             // auto-enable HSC if the editor isn't already configured for HSC at the logical index
-            if (project.Configuration.HSC[dataItem.LogicalIndex].Mode == HSCModes.Off)
+            if (project.Configuration.HSC[dataItem.LogicalIndex].Mode == HSCModes.Disabled)
             {
                 // HSC is enabled first and only then reported, so the message is a notice rather
                 // than a question; the user cannot decline.
@@ -57,7 +57,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 using (DlgEnterDebugValue dlg = new DlgEnterDebugValue())
                 {
-                    dlg.Setup(parent, project, operand.DiType, operand.DiSubType, TCFields.InitialValue, Resources.Resources.ConstantEntryTitle_Done, true);
+                    dlg.Setup(parent, project, operand.DiType, operand.DiSubType, TCFields.None, Resources.Resources.ConstantEntryTitle_Done, true);
                     dlg.ShowDialog(parent);
                     // Cancelling leaves the initial value empty, so the prompt appears again on
                     // the next call.
@@ -93,7 +93,7 @@ namespace NanoProject.UI.BlockEditDialogs
             if (items.Count > 0)
             {
                 // Non-HSC operands take the first matching row as the default.
-                if (operand.DiType != DITypes.HSC)
+                if (operand.DiType != DITypes.DIHSC)
                 {
                     defaultRow = items[0];
                 }
@@ -105,7 +105,7 @@ namespace NanoProject.UI.BlockEditDialogs
                         // An HSC row is chosen only if its counter is already enabled; if none is,
                         // no default is set and the control is cleared.
                         int logicalIndex = DataItem.GetLogicalIndex(item);
-                        if (project.Configuration.HSC[logicalIndex].Mode != HSCModes.Off)
+                        if (project.Configuration.HSC[logicalIndex].Mode != HSCModes.Disabled)
                         {
                             defaultRow = item;
                             break;

@@ -145,7 +145,7 @@ internal sealed class ControlItemManager
         this._TypeDataView = new DataView(this._Item.OperandTypeDataTable);
         
         //Determine if there is not a DataItem
-		if (this._Item.Operand.DiType == DITypes.None)
+		if (this._Item.Operand.DiType == DITypes.DINULL)
 		{
 			this.ClearEntry();
 		}//if
@@ -218,7 +218,7 @@ internal sealed class ControlItemManager
         this._LastSubType = this._Item.Operand.DiSubType;
 
         //Set sub type option on entry control for Registers only
-        if (this._Item.Operand.DiType == DITypes.Register)
+        if (this._Item.Operand.DiType == DITypes.DIREGISTER)
         {
             this.diEntry.IgnoreSubType = false;
         }//if
@@ -251,7 +251,7 @@ internal sealed class ControlItemManager
             this.cboType.DisplayMember = "Display";
 
             //If there is no type, choose the first one in the list
-            if (this._Item.Operand.DiType == DITypes.None)
+            if (this._Item.Operand.DiType == DITypes.DINULL)
             {
                 // With no type chosen, the first row of the view becomes the operand type; this
                 // throws if the view has no rows.
@@ -296,17 +296,17 @@ internal sealed class ControlItemManager
             this._Item.Action = NanoProject.Blocks.ControlItem.ActionTypes.None;                              
             
             //Restore initial conditions to return to entering datatype state               
-            this._LastType = DITypes.None;
+            this._LastType = DITypes.DINULL;
             this._LastSubType = DISubTypes.None;
-            if(newDIType == DITypes.Register)
+            if(newDIType == DITypes.DIREGISTER)
             {                
                 // Registers begin as the Egd register subtype; every other type uses NonEgdItem.
-                this._Item.Operand.DiSubType = DISubTypes.EgdRegister;                
+                this._Item.Operand.DiSubType = DISubTypes.Integer;                
                 this.diEntry.IgnoreSubType = false;
             }//if
             else
             {                
-                this._Item.Operand.DiSubType = DISubTypes.NonEgdItem;
+                this._Item.Operand.DiSubType = DISubTypes.Unconfigured;
                 this.diEntry.IgnoreSubType = true;
             }//else
             this.diEntry.ResetText();
@@ -332,23 +332,23 @@ internal sealed class ControlItemManager
     public void ValidatedDIEntry_Leave(object sender, EventArgs e)
     {
         //Select subtype for various cases
-        if (this._Item.Operand.DiType == DITypes.Register)
+        if (this._Item.Operand.DiType == DITypes.DIREGISTER)
         {
             // A register without a subtype is set to EgdRegister both on the operand and on the
             // project's data item.
             if (this._Item.Operand.DiSubType == DISubTypes.None)
             {
                 //Default to Egd regiter
-                this._Item.Operand.DiSubType = DISubTypes.EgdRegister;
+                this._Item.Operand.DiSubType = DISubTypes.Integer;
 
                 //Change subtype in project
                 DataItem dataItem = this._Item.Block.FlowChart.Project.GetDataItem(this._Item.Operand);
-                dataItem.SubType = DISubTypes.EgdRegister;
+                dataItem.SubType = DISubTypes.Integer;
             }//if
 
             // Registers accept only the Egd subtype; any other subtype shows an error and returns
             // before the last values are updated.
-            if (this._Item.Operand.DiSubType != DISubTypes.EgdRegister)
+            if (this._Item.Operand.DiSubType != DISubTypes.Integer)
             {
                 //Invalid subtype
                 MessageBox.Show(string.Format(Resources.Resources.Error_BlockEdit_InvalidRegisterSubType, this._Item.Operand.LogicalIndex));
@@ -364,7 +364,7 @@ internal sealed class ControlItemManager
                 dlgSubType.ShowDialog(this._Parent);
                 // NonEgdItem returned from the subtype dialog means the user backed out, so the
                 // operand index is cleared to -1.
-                if (dlgSubType.SelectedSubType == DISubTypes.NonEgdItem)
+                if (dlgSubType.SelectedSubType == DISubTypes.Unconfigured)
                 {
                     //User canceled selecting from multiple available
                     this._Item.Operand.LogicalIndex = -1;
@@ -381,16 +381,16 @@ internal sealed class ControlItemManager
                 }//else
             }//using 
         }//else if
-        else if (this._Item.Operand.DiType == DITypes.HSCItem)
+        else if (this._Item.Operand.DiType == DITypes.DIHSC)
         {
             BlockDialogHelper.ConfigureHSC(this._Parent, this._Project, this._Item.Operand);
         }//else if
 
 		//Update the action combobox if the type is different than its last value or the subtype changed (special case) 
 		if ( this._LastType != this._Item.Operand.DiType ||
-             this._LastSubType == DISubTypes.ADI ||
-             (this._Item.Operand.DiType == DITypes.AIOItem && this._LastSubType == DISubTypes.EgdAIO && this._Item.Operand.DiSubType != DISubTypes.EgdAIO) ||
-             (this._Item.Operand.DiType == DITypes.AIOItem &&  this._LastSubType != DISubTypes.EgdAIO && this._Item.Operand.DiSubType == DISubTypes.EgdAIO) )
+             this._LastSubType == DISubTypes.Unconfigured ||
+             (this._Item.Operand.DiType == DITypes.DITMRCNTR && this._LastSubType == DISubTypes.Counter && this._Item.Operand.DiSubType != DISubTypes.Counter) ||
+             (this._Item.Operand.DiType == DITypes.DITMRCNTR &&  this._LastSubType != DISubTypes.Counter && this._Item.Operand.DiSubType == DISubTypes.Counter) )
 		{
             this._Item.GetActionDataTable();
             this.cboAction.Enabled = this._Host.IsOnline ? false : true;
@@ -465,7 +465,7 @@ internal sealed class ControlItemManager
 		// Clears the item, then unbinds both combos so they reload on next open.
 		this._Item.Clear();
         this.cboType.DataSource = null;
-        this._LastType = DITypes.None;
+        this._LastType = DITypes.DINULL;
         this._LastSubType = DISubTypes.None;        
         this.diEntry.ResetText();
         this.cboAction.DataSource = null;

@@ -164,7 +164,7 @@ namespace NanoProject.UI.BlockEditDialogs
             _ChartType = editor.FlowChart.Type;
 
             // Ladder charts highlight the first item; coil control blocks only use a single item
-            if (editor.FlowChart.Type == ChartTypes.Ladder)
+            if (editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 grpItem0.BackColor = Color.Gainsboro;
             }
@@ -202,7 +202,7 @@ namespace NanoProject.UI.BlockEditDialogs
             
 
             // Set which tab we're on when we start
-            if (tab == EditDialogTab.Operations)
+            if (tab == EditDialogTab.Expression)
             {
                // Tab pages are selected by name, so this still works after a tab page is removed
                // above.
@@ -248,8 +248,8 @@ namespace NanoProject.UI.BlockEditDialogs
             _ActiveGroup = grpItem0;
 
             // No move up/move down when online or for coil control
-            btnMoveDown.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.Ladder)) ? true : false);
-            btnMoveUp.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.Ladder)) ? true : false);
+            btnMoveDown.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.LadderChart)) ? true : false);
+            btnMoveUp.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.LadderChart)) ? true : false);
 
             // Online mode is read-only: nothing can be saved, so Cancel becomes a Close button.
             if (_Host.IsOnline)
@@ -391,7 +391,7 @@ namespace NanoProject.UI.BlockEditDialogs
 
 
             // Only ladder charts move the highlight between groups
-            if (_ChartType == ChartTypes.Ladder)
+            if (_ChartType == ChartTypes.LadderChart)
             {
                 // Coil charts keep their single group unhighlighted.
                 _ActiveGroup.BackColor = Color.Transparent;
@@ -632,11 +632,11 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void ShowHelp()
         {
-            HelpID topic = HelpID.LinkTableControl;
+            HelpID topic = HelpID.Dialog_ControlCoil;
             // Ladder and coil charts open different help topics.
-            if (_Block.FlowChart.Type != ChartTypes.Ladder)
+            if (_Block.FlowChart.Type != ChartTypes.LadderChart)
             {
-                topic = HelpID.ControlFlashLogic;
+                topic = HelpID.Dialog_ControlBlock;
             }
 
             // Show help for this dialog.

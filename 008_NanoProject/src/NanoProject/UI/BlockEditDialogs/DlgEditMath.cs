@@ -194,7 +194,7 @@ namespace NanoProject.UI.BlockEditDialogs
             _Block = block;
 
             // For Coil, don't show the Properties tab
-            if (editor.FlowChart.Type == ChartTypes.Coil)
+            if (editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 tabControl.TabPages.RemoveAt(1);
                 this.Text = NanoProject.UI.Resources.Resources.DialogTitle_Coil_Math;
@@ -258,15 +258,15 @@ namespace NanoProject.UI.BlockEditDialogs
             }
 
             // Fix-up for an expression imported from an old release before SubTypes were implemented
-            if (_Expression.FirstOperand.DiSubType == DISubTypes.Unimplemented)
+            if (_Expression.FirstOperand.DiSubType == DISubTypes.Unconfigured)
             {
                 _Expression.FirstOperand.DiSubType = DISubTypes.None;
             }
-            if (_Expression.SecondOperand.DiSubType == DISubTypes.Unimplemented)
+            if (_Expression.SecondOperand.DiSubType == DISubTypes.Unconfigured)
             {
                 _Expression.SecondOperand.DiSubType = DISubTypes.None;
             }
-            if (_Expression.ResultDataItem.DiSubType == DISubTypes.Unimplemented)
+            if (_Expression.ResultDataItem.DiSubType == DISubTypes.Unconfigured)
             {
                 _Expression.ResultDataItem.DiSubType = DISubTypes.None;
             }
@@ -315,16 +315,16 @@ namespace NanoProject.UI.BlockEditDialogs
 
             switch (selectedType)
             {
-                case DITypes.Constant:
-                    _Expression.FirstOperand.DiSubType = DISubTypes.Int;
+                case DITypes.DICONSTANT:
+                    _Expression.FirstOperand.DiSubType = DISubTypes.Integer;
                     _Expression.FirstOperand.SetDefaultValue();
                     OnEditEvent(EditEvent.FirstOperandConstantTypeSelected);
                     break;
-                case DITypes.CurrentDateLong:
-                case DITypes.CurrentDateShort:
-                case DITypes.CurrentDayOfWeek:
-                case DITypes.CurrentTimeLong:
-                case DITypes.CurrentTimeShort:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDOY:
                     OnEditEvent(EditEvent.FirstOperandCurrentDateTimeTypeSelected);
                     break;
                 default:
@@ -350,7 +350,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void diEntryFirstOperand_Leave(object sender, EventArgs e)
         {
-            if (_Expression.FirstOperand.DiType == DITypes.HSC)
+            if (_Expression.FirstOperand.DiType == DITypes.DIHSC)
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _Expression.FirstOperand);
             }
@@ -399,16 +399,16 @@ namespace NanoProject.UI.BlockEditDialogs
 
             switch (selectedType)
             {
-                case DITypes.Constant:
-                    _Expression.SecondOperand.DiSubType = DISubTypes.Int;
+                case DITypes.DICONSTANT:
+                    _Expression.SecondOperand.DiSubType = DISubTypes.Integer;
                     _Expression.SecondOperand.SetDefaultValue();
                     OnEditEvent(EditEvent.SecondOperandConstantTypeSelected);
                     break;
-                case DITypes.CurrentDateLong:
-                case DITypes.CurrentDateShort:
-                case DITypes.CurrentDayOfWeek:
-                case DITypes.CurrentTimeLong:
-                case DITypes.CurrentTimeShort:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDOY:
                     OnEditEvent(EditEvent.SecondOperandCurrentDateTimeTypeSelected);
                     break;
                 default:
@@ -432,7 +432,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void diEntrySecondOperand_Leave(object sender, EventArgs e)
         {
-            if (_Expression.SecondOperand.DiType == DITypes.HSC)
+            if (_Expression.SecondOperand.DiType == DITypes.DIHSC)
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _Expression.SecondOperand);
             }
@@ -472,7 +472,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void diEntryResult_Leave(object sender, EventArgs e)
         {
-            if (_Expression.ResultDataItem.DiType == DITypes.HSC)
+            if (_Expression.ResultDataItem.DiType == DITypes.DIHSC)
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _Expression.ResultDataItem);
             }
@@ -584,7 +584,7 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void ShowHelp()
         {
-            HelpID id = (_Block.FlowChart.Type == ChartTypes.FBD) ? HelpID.Logic_MathFBD : HelpID.Logic_MathCoil;
+            HelpID id = (_Block.FlowChart.Type == ChartTypes.Flowchart) ? HelpID.Dialog_MathBlock : HelpID.Dialog_MathCoil;
             Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[id]);
         }
         #endregion
@@ -628,16 +628,16 @@ namespace NanoProject.UI.BlockEditDialogs
             LoadFirstOperandTypes(false);
             switch (_Expression.FirstOperand.DiType)
             {
-                case DITypes.Constant:
+                case DITypes.DICONSTANT:
                     LoadFirstOperandConstantSubTypes(false);
                     EnableFirstOperandConstant();
                     DisableFirstOperandDataItem(false);
                     break;
-                case DITypes.CurrentDateLong:
-                case DITypes.CurrentDateShort:
-                case DITypes.CurrentDayOfWeek:
-                case DITypes.CurrentTimeLong:
-                case DITypes.CurrentTimeShort:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDOY:
                     DisableFirstOperandConstant();
                     DisableFirstOperandDataItem(true);
                     break;
@@ -653,16 +653,16 @@ namespace NanoProject.UI.BlockEditDialogs
             EnableSecondOperand();
             switch (_Expression.SecondOperand.DiType)
             {
-                case DITypes.Constant:
+                case DITypes.DICONSTANT:
                     LoadSecondOperandConstantSubTypes(false);
                     EnableSecondOperandConstant();
                     DisableSecondOperandDataItem(false);
                     break;
-                case DITypes.CurrentDateLong:
-                case DITypes.CurrentDateShort:
-                case DITypes.CurrentDayOfWeek:
-                case DITypes.CurrentTimeLong:
-                case DITypes.CurrentTimeShort:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDOY:
                     DisableSecondOperandConstant();
                     DisableSecondOperandDataItem(true);
                     break;
@@ -694,7 +694,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void OnEditEvent(EditEvent editEvent)
         {
-            MathRules.ValidityLevel minExpressionLevel = MathRules.ValidityLevel.Empty;
+            MathRules.ValidityLevel minExpressionLevel = MathRules.ValidityLevel.None;
 
             switch (editEvent)
             {
@@ -1130,7 +1130,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void ReloadFirstOperandSubTypes()
         {
-            if (_Expression.FirstOperand.DiType == DITypes.Constant)
+            if (_Expression.FirstOperand.DiType == DITypes.DICONSTANT)
             {
                 LoadFirstOperandConstantSubTypes(false);
             }
@@ -1187,8 +1187,8 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             // CmdReg items are offered without the Unconfigured and None sub-types. Every other
             // type allows both.
-            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_Expression.FirstOperand.DiType != DITypes.CmdReg);
-            diFirstOperandEntry.IncludeSubtypeNone = (_Expression.FirstOperand.DiType != DITypes.CmdReg);
+            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_Expression.FirstOperand.DiType != DITypes.DIREGISTER);
+            diFirstOperandEntry.IncludeSubtypeNone = (_Expression.FirstOperand.DiType != DITypes.DIREGISTER);
             diFirstOperandEntry.SubTypeList = _MathRules.GetOp1SubTypesAsList(_Expression);
 
             if (setDefault)
@@ -1268,7 +1268,7 @@ namespace NanoProject.UI.BlockEditDialogs
         }
         private void ReloadSecondOperandSubTypes()
         {
-            if (_Expression.SecondOperand.DiType == DITypes.Constant)
+            if (_Expression.SecondOperand.DiType == DITypes.DICONSTANT)
             {
                 LoadSecondOperandConstantSubTypes(false);
             }
@@ -1321,8 +1321,8 @@ namespace NanoProject.UI.BlockEditDialogs
         private void LoadSecondOperandDataItemSubTypes(bool setDefault)
         {
             // As for the first operand, CmdReg leaves out the Unconfigured and None sub-types.
-            diSecondOperandEntry.IncludeSubtypeUnconfigured = (_Expression.SecondOperand.DiType != DITypes.CmdReg);
-            diSecondOperandEntry.IncludeSubtypeNone = (_Expression.SecondOperand.DiType != DITypes.CmdReg);
+            diSecondOperandEntry.IncludeSubtypeUnconfigured = (_Expression.SecondOperand.DiType != DITypes.DIREGISTER);
+            diSecondOperandEntry.IncludeSubtypeNone = (_Expression.SecondOperand.DiType != DITypes.DIREGISTER);
             diSecondOperandEntry.SubTypeList = _MathRules.GetOp2SubTypesAsList(_Expression);
 
             if (setDefault)
@@ -1376,8 +1376,8 @@ namespace NanoProject.UI.BlockEditDialogs
         private void LoadResultDataItemSubTypes(bool setDefault)
         {
             // As for the operands, CmdReg leaves out the Unconfigured and None sub-types.
-            diResultEntry.IncludeSubtypeUnconfigured = (_Expression.ResultDataItem.DiType != DITypes.CmdReg);
-            diResultEntry.IncludeSubtypeNone = (_Expression.ResultDataItem.DiType != DITypes.CmdReg);
+            diResultEntry.IncludeSubtypeUnconfigured = (_Expression.ResultDataItem.DiType != DITypes.DIREGISTER);
+            diResultEntry.IncludeSubtypeNone = (_Expression.ResultDataItem.DiType != DITypes.DIREGISTER);
             diResultEntry.SubTypeList = _MathRules.GetResultSubTypesAsList(_Expression);
 
             if (setDefault)

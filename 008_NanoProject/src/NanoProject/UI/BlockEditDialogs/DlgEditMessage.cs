@@ -94,7 +94,7 @@ namespace NanoProject.UI.BlockEditDialogs
 			this._Parent = host.DialogOwner;
 			this._Block = block;
 
-			if (editor.FlowChart.Type == ChartTypes.Coil)
+			if (editor.FlowChart.Type == ChartTypes.LadderChart)
 			{
 				// Remove the properties tab
 				tabControl.TabPages.RemoveAt(1);
@@ -262,7 +262,7 @@ namespace NanoProject.UI.BlockEditDialogs
 		{
 			// Logic charts get the message-block topic; every other chart type gets the coil
 			// topic.
-			HelpID helpID = ( _Block.FlowChart.Type == ChartTypes.Logic ) ? HelpID.CUSTOMBLOCK_MESSAGE : HelpID.COIL136;
+			HelpID helpID = ( _Block.FlowChart.Type == ChartTypes.Flowchart ) ? HelpID.Dialog_MessageBlock : HelpID.Dialog_MessageCoil;
 			Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[helpID]);
 		}
 

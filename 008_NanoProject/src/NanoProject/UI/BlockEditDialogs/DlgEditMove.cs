@@ -128,13 +128,13 @@ namespace NanoProject.UI.BlockEditDialogs
 
             // Ladder charts show only the expression tab. Index 1 is tabProperties, so after this
             // it can no longer be selected by name below.
-            if (editor.FlowChart.Type == ChartTypes.ladder)
+            if (editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 tabControl.TabPages.RemoveAt(1);
                 this.Text = Resources.Resources.DialogTitle_Coil_Move;
             }
 
-            userPropertiesUI.Setup(moveBlock, editor, (Control)this, host.IsOnline);
+            userPropertiesUI.Setup(moveBlock, editor, this, host.IsOnline);
 
             if (tab == EditDialogTab.Expression)
             {
@@ -175,7 +175,7 @@ namespace NanoProject.UI.BlockEditDialogs
                 mathExpr.FirstOperand.LogicalIndex = moveExpr.OperandFrom.LogicalIndex;
                 // Only a constant carries a value, and its integer range must be set before
                 // FormattedValue so that the value is checked against the MathRules limits.
-                if (mathExpr.FirstOperand.DiType == DITypes.Constant) // Only constant can have FormattedValue assigned
+                if (mathExpr.FirstOperand.DiType == DITypes.DICONSTANT) // Only constant can have FormattedValue assigned
                 {
                     mathExpr.FirstOperand.MinIntegerValue = (int)MathRules.MIN_INT;
                     mathExpr.FirstOperand.MaxIntegerValue = (int)MathRules.MAX_INT;
@@ -196,18 +196,18 @@ namespace NanoProject.UI.BlockEditDialogs
             // an Assign operator and a DECDWORD constant of 0. The math rules need a complete
             // expression to work with. IsSecondOperandValid checks for exactly this shape, and
             // load rejects any other.
-            mathExpr.Operator.Type = MathOperator.OpTypes.Assign;
-            mathExpr.SecondOperand.DiType = DITypes.Constant;
-            mathExpr.SecondOperand.DiSubType = DISubTypes.DECDWORD;
+            mathExpr.Operator.Type = MathOperator.OpTypes.Plus;
+            mathExpr.SecondOperand.DiType = DITypes.DICONSTANT;
+            mathExpr.SecondOperand.DiSubType = DISubTypes.Integer;
             mathExpr.SecondOperand.LogicalIndex = -1;
             mathExpr.SecondOperand.FormattedValue = "0";
         }
 
         private bool IsSecondOperandValid(MathExpression mathExpr)
         {
-            return _EditExpression.Operator.Type == MathOperator.OpTypes.Assign &&
-                _EditExpression.SecondOperand.DiType == DITypes.Constant &&
-                _EditExpression.SecondOperand.DiSubType == DISubTypes.DECDWORD &&
+            return _EditExpression.Operator.Type == MathOperator.OpTypes.Plus &&
+                _EditExpression.SecondOperand.DiType == DITypes.DICONSTANT &&
+                _EditExpression.SecondOperand.DiSubType == DISubTypes.Integer &&
                 _EditExpression.SecondOperand.GetIntegerValue() == 0;
         }
 
@@ -226,13 +226,13 @@ namespace NanoProject.UI.BlockEditDialogs
 
             // INVALID subtypes from parsing are turned into UNCONFIGURED, which the entry controls
             // can show and the user can then fix.
-            if (_EditExpression.FirstOperand.DiSubType == DISubTypes.INVALID)
+            if (_EditExpression.FirstOperand.DiSubType == DISubTypes.Unconfigured)
             {
-                _EditExpression.FirstOperand.DiSubType = DISubTypes.UNCONFIGURED;
+                _EditExpression.FirstOperand.DiSubType = DISubTypes.Unconfigured;
             }
-            if (_EditExpression.ResultDataItem.DiSubType == DISubTypes.INVALID)
+            if (_EditExpression.ResultDataItem.DiSubType == DISubTypes.Unconfigured)
             {
-                _EditExpression.ResultDataItem.DiSubType = DISubTypes.UNCONFIGURED;
+                _EditExpression.ResultDataItem.DiSubType = DISubTypes.Unconfigured;
             }
 
             // A parsed math expression whose operator or second operand is not the fixed
@@ -276,18 +276,18 @@ namespace NanoProject.UI.BlockEditDialogs
             _EditExpression.FirstOperand.MaxIntegerValue = (int)MathRules.MAX_INT;
             switch (diType)
             {
-                case DITypes.Constant:
+                case DITypes.DICONSTANT:
                     // A new constant starts as DECDWORD with its default value until the user
                     // picks another subtype.
-                    _EditExpression.FirstOperand.DiSubType = DISubTypes.DECDWORD;
+                    _EditExpression.FirstOperand.DiSubType = DISubTypes.Integer;
                     _EditExpression.FirstOperand.SetDefaultValue();
                     OnEditEvent(EditEvent.FirstOperandConstantTypeSelected);
                     break;
-                case DITypes.CurrentTimeHHMMSSFF:
-                case DITypes.CurrentTimeHHMMSS:
-                case DITypes.CurrentTimePlusDaysDI:
-                case DITypes.CurrentTimePlusDaysConst:
-                case DITypes.CurrentTimePlusTime:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOY:
                     OnEditEvent(EditEvent.FirstOperandCurrentDateTimeTypeSelected);
                     break;
                 default:
@@ -309,11 +309,11 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void diEntryFirstOperand_Leave(object sender, EventArgs e)
         {
-            if (_EditExpression.FirstOperand.DiType == DITypes.HSCRegister)
+            if (_EditExpression.FirstOperand.DiType == DITypes.DIHSC)
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.FirstOperand);
             }
-            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.NONE &&
+            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.None &&
                      _EditExpression.FirstOperand.LogicalIndex != -1)
             {
                 DataTable dtSubTypes = _MathRules.GetOp1SubTypes(_EditExpression);
@@ -345,11 +345,11 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void diEntryResult_Leave(object sender, EventArgs e)
         {
-            if (_EditExpression.ResultDataItem.DiType == DITypes.HSCRegister)
+            if (_EditExpression.ResultDataItem.DiType == DITypes.DIHSC)
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.ResultDataItem);
             }
-            else if (_EditExpression.ResultDataItem.DiSubType == DISubTypes.NONE &&
+            else if (_EditExpression.ResultDataItem.DiSubType == DISubTypes.None &&
                      _EditExpression.ResultDataItem.LogicalIndex != -1)
             {
                 DataTable dtSubTypes = _MathRules.GetResultSubTypes(_EditExpression);
@@ -369,7 +369,7 @@ namespace NanoProject.UI.BlockEditDialogs
                 subTypeDlg.ShowDialog();
                 // UNCONFIGURED counts as "no choice made". The operand loses its data item and the
                 // caller gets Cancel so it can return focus to the entry.
-                if (subTypeDlg.SelectedSubType == DISubTypes.UNCONFIGURED)
+                if (subTypeDlg.SelectedSubType == DISubTypes.Unconfigured)
                 {
                     operand.LogicalIndex = -1;
                     diEntry.ResetText();
@@ -463,7 +463,7 @@ namespace NanoProject.UI.BlockEditDialogs
             moveExpr.OperandFrom.LogicalIndex = mathExpr.FirstOperand.LogicalIndex;
             // This mirrors ConvertToMathBlock. The range is set before the value so the value is
             // checked within the MIN_INT..MAX_INT limits.
-            if (mathExpr.FirstOperand.DiType == DITypes.Constant) // Only constant can have FormattedValue assigned
+            if (mathExpr.FirstOperand.DiType == DITypes.DICONSTANT) // Only constant can have FormattedValue assigned
             {
                 moveExpr.OperandFrom.MinIntegerValue = (int)MathRules.MIN_INT;
                 moveExpr.OperandFrom.MaxIntegerValue = (int)MathRules.MAX_INT;
@@ -492,7 +492,7 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             // ST charts open the math help topic for ST, and every other chart type opens the
             // ladder topic.
-            HelpID helpID = (_MoveBlock.FlowChart.Type == ChartTypes.st) ? HelpID.STMath : HelpID.LadderMath;
+            HelpID helpID = (_MoveBlock.FlowChart.Type == ChartTypes.Flowchart) ? HelpID.Dialog_MoveBlock : HelpID.Dialog_MoveCoil;
             Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[helpID]);
         }
 
@@ -509,16 +509,16 @@ namespace NanoProject.UI.BlockEditDialogs
             LoadFirstOperandTypes(false);
             switch (_EditExpression.FirstOperand.DiType)
             {
-                case DITypes.Constant:
+                case DITypes.DICONSTANT:
                     LoadFirstOperandConstantSubTypes(false); // load list, do not explicit set selected item.
                     EnableFirstOperandConstant();
                     DisableFirstOperandDataItem(false);
                     break;
-                case DITypes.CurrentTimeHHMMSSFF:
-                case DITypes.CurrentTimeHHMMSS:
-                case DITypes.CurrentTimePlusDaysDI:
-                case DITypes.CurrentTimePlusDaysConst:
-                case DITypes.CurrentTimePlusTime:
+                case DITypes.DICURRENTTIME:
+                case DITypes.DICURRENTDATE:
+                case DITypes.DICURRENTDOW:
+                case DITypes.DICURRENTDOM:
+                case DITypes.DICURRENTDOY:
                     DisableFirstOperandConstant();
                     DisableFirstOperandDataItem(true);
                     break;
@@ -783,7 +783,7 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void ReloadFirstOperandSubTypes()
         {
-            if (_EditExpression.FirstOperand.DiType == DITypes.Constant)
+            if (_EditExpression.FirstOperand.DiType == DITypes.DICONSTANT)
             {
                 LoadFirstOperandConstantSubTypes(false); // load list, do not explicit set selected item.
             }
@@ -835,8 +835,8 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             // IO module items get neither the "none" nor the "unconfigured" subtype choice,
             // because users do not set or reset their subtype.
-            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.FirstOperand.DiType != DITypes.IOModule);  // users neither set/reset IomSubType
-            diFirstOperandEntry.IncludeSubtypeNone = (_EditExpression.FirstOperand.DiType != DITypes.IOModule);
+            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);  // users neither set/reset IomSubType
+            diFirstOperandEntry.IncludeSubtypeNone = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);
             diFirstOperandEntry.SubTypeList = _MathRules.GetOp1SubTypesAsList(_EditExpression);
             if (setDefault) // force the subtype to the default for the selected code when the cod/din types are changed.
             {
@@ -888,8 +888,8 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void LoadResultDataItemSubTypes(bool setDefault)
         {
-            diResultEntry.IncludeSubtypeUnconfigured = (_EditExpression.ResultDataItem.DiType != DITypes.IOModule);  // users neither set/reset IomSubType
-            diResultEntry.IncludeSubtypeNone = (_EditExpression.ResultDataItem.DiType != DITypes.IOModule);
+            diResultEntry.IncludeSubtypeUnconfigured = (_EditExpression.ResultDataItem.DiType != DITypes.DIREGISTER);  // users neither set/reset IomSubType
+            diResultEntry.IncludeSubtypeNone = (_EditExpression.ResultDataItem.DiType != DITypes.DIREGISTER);
             diResultEntry.SubTypeList = _MathRules.GetResultSubTypesAsList(_EditExpression);
             if (setDefault) // force the subtype to the default for the selected code when the cod/din types are changed.
             {

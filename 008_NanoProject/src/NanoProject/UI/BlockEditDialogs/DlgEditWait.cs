@@ -162,8 +162,8 @@ namespace NanoProject.UI.BlockEditDialogs
             // wait.
             if (_Block.ExpressionStr.Length == 0)
             {
-                _Expression.WaitTimeOperand.DiType = DITypes.DDType_Time;
-                _Expression.WaitTimeOperand.DiSubType = DISubTypes.DDSubType_TimerInSeconds;
+                _Expression.WaitTimeOperand.DiType = DITypes.DICONSTANT;
+                _Expression.WaitTimeOperand.DiSubType = DISubTypes.MSec;
                 _Expression.WaitTimeOperand.FormattedValue = "0.000";
                 pnlConstantDataEntry.ResetValue();
 
@@ -171,14 +171,14 @@ namespace NanoProject.UI.BlockEditDialogs
                 rbHMS.Checked = false;
                 rbRegister.Checked = false;
             }
-            else if (_Expression.WaitTimeOperand.DiType == DITypes.DDType_Time)
+            else if (_Expression.WaitTimeOperand.DiType == DITypes.DICONSTANT)
             {
                 diEntryRegister.Enabled = false;
                 btnFindRegister.Enabled = false;
                 lblSubTypeRegister.Visible = false;
                 pnlConstantDataEntry.Enabled = true;
 
-                if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.DDSubType_TimerInSeconds)
+                if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.MSec)
                 {
                     rbSeconds.Checked = true;
                     rbHMS.Checked = false;
@@ -189,7 +189,7 @@ namespace NanoProject.UI.BlockEditDialogs
                     else
                         chkOneScanWait.Checked = false;
                 }
-                else if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.DDSubType_TimerInHMS)
+                else if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.HrsMinSec)
                 {
                     rbSeconds.Checked = false;
                     rbHMS.Checked = true;
@@ -267,7 +267,7 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             // A register left with no subtype must get a duration subtype before the dialog moves
             // on.
-            if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.DDSubType_None)
+            if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.None)
             {
                 // Only register constants!
                 using (DlgSelectSubType dlgSub = new DlgSelectSubType(_Parent, _Block.FlowChart.Project, _Expression.WaitTimeOperand, DlgSelectSubType.SubTypeOptions.DurationOnly))
@@ -276,7 +276,7 @@ namespace NanoProject.UI.BlockEditDialogs
 
                     // DDSubType_Bit here stands for the unconfigured choice; the index is set to
                     // -1 and focus kept on the field so a register must still be given.
-                    if (dlgSub.SelectedSubType == DISubTypes.DDSubType_Bit)
+                    if (dlgSub.SelectedSubType == DISubTypes.Unconfigured)
                     {
                         // Unconfigured selected
                         _Expression.WaitTimeOperand.LogicalIndex = -1;
@@ -298,7 +298,7 @@ namespace NanoProject.UI.BlockEditDialogs
         private void ResetForHMS()
         {
             // Setup wait time to use a timer in HMS format (HH:MM:SS)
-            _Expression.WaitTimeOperand.DiType = DITypes.DDType_Time;
+            _Expression.WaitTimeOperand.DiType = DITypes.DICONSTANT;
 
             // Constant radio button for data entry
             diEntryRegister.Enabled = false;
@@ -307,7 +307,7 @@ namespace NanoProject.UI.BlockEditDialogs
             pnlConstantDataEntry.Enabled = true;
             pnlConstantDataEntry.Visible = true;
 
-            _Expression.WaitTimeOperand.DiSubType = DISubTypes.DDSubType_TimerInHMS;
+            _Expression.WaitTimeOperand.DiSubType = DISubTypes.HrsMinSec;
             _Expression.WaitTimeOperand.FormattedValue = "00:00:00";
             pnlConstantDataEntry.ResetValue();
 
@@ -321,7 +321,7 @@ namespace NanoProject.UI.BlockEditDialogs
         private void ResetForSeconds()
         {
             // Setup wait time to use a timer in seconds (SS.mmm)
-            _Expression.WaitTimeOperand.DiType = DITypes.DDType_Time;
+            _Expression.WaitTimeOperand.DiType = DITypes.DICONSTANT;
 
             // Constant radio button for data entry
             diEntryRegister.Enabled = false;
@@ -330,7 +330,7 @@ namespace NanoProject.UI.BlockEditDialogs
             pnlConstantDataEntry.Enabled = true;
             pnlConstantDataEntry.Visible = true;
 
-            _Expression.WaitTimeOperand.DiSubType = DISubTypes.DDSubType_TimerInSeconds;
+            _Expression.WaitTimeOperand.DiSubType = DISubTypes.MSec;
             _Expression.WaitTimeOperand.FormattedValue = "0.000";
             pnlConstantDataEntry.ResetValue();
 
@@ -344,9 +344,9 @@ namespace NanoProject.UI.BlockEditDialogs
         private void ResetForRegister()
         {
             // Variable radio button for data entry
-            _Expression.WaitTimeOperand.DiType = DITypes.DDType_Register;
+            _Expression.WaitTimeOperand.DiType = DITypes.DIREGISTER;
 
-            _Expression.WaitTimeOperand.DiSubType = DISubTypes.DDSubType_Bit;
+            _Expression.WaitTimeOperand.DiSubType = DISubTypes.Unconfigured;
             _Expression.WaitTimeOperand.LogicalIndex = -1;
             diEntryRegister.ResetText();
 
@@ -356,8 +356,8 @@ namespace NanoProject.UI.BlockEditDialogs
             diEntryRegister.IncludeSubtypeNone = false;
 
             List<DISubTypes> ttList = new List<DISubTypes>();
-            ttList.Add(DISubTypes.DDSubType_TimerInHMS);
-            ttList.Add(DISubTypes.DDSubType_TimerInSeconds);
+            ttList.Add(DISubTypes.HrsMinSec);
+            ttList.Add(DISubTypes.MSec);
             diEntryRegister.SubTypeList = ttList;
 
             diEntryRegister.Enabled = true;
@@ -473,7 +473,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void DlgEditWait_HelpButtonClicked(object sender, CancelEventArgs e)
         {
-            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Wait]);
+            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_WaitBlock]);
         }
         
         /// <summary>
@@ -481,7 +481,7 @@ namespace NanoProject.UI.BlockEditDialogs
         /// </summary>
         private void DlgEditWait_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
         {
-            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Wait]);
+            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_WaitBlock]);
         }
 
         #region Windows Form Designer generated code

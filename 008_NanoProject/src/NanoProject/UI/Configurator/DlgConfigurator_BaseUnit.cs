@@ -114,9 +114,9 @@ namespace NanoProject.UI.Configurator
          dcol.Add ("ID", typeof(Int32));
          dcol.Add ("Name", typeof(string));
          var drow = _CboDS.Tables[0].Rows;
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCModes.StandardInput), Resources.Resources.Configurator_HSCMode_1);
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCModes.QuadratureInput), Resources.Resources.Configurator_HSCMode_2);
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCModes.Periodmeter), Resources.Resources.Configurator_HSCMode_3);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCModes.Rising_Edge), Resources.Resources.Configurator_HSCMode_1);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCModes.Falling_Edge), Resources.Resources.Configurator_HSCMode_2);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCModes.Both_Edges), Resources.Resources.Configurator_HSCMode_3);
          // 1. HSC-0 Mode
          cboHSC0Mode.ValueMember = "ID";
          cboHSC0Mode.DisplayMember = "Name";
@@ -172,8 +172,8 @@ namespace NanoProject.UI.Configurator
          dcol.Add ("ID", typeof(Int32));
          dcol.Add ("Name", typeof(string));
          drow = _CboDS.Tables[1].Rows;
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCMatches.Preset), Resources.Resources.Configurator_HSCMatch_1);
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCMatches.AutoReload), Resources.Resources.Configurator_HSCMatch_2);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCMatches.ResetContinue), Resources.Resources.Configurator_HSCMatch_1);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCMatches.StopDisable), Resources.Resources.Configurator_HSCMatch_2);
          cboHSC0Match.ValueMember = "ID";
          cboHSC0Match.DisplayMember = "Name";
          _CboLocalViews[2] = _CboDS.Tables[1].DefaultView;
@@ -211,10 +211,10 @@ namespace NanoProject.UI.Configurator
          dcol.Add ("ID", typeof(Int32));
          dcol.Add ("Name", typeof(string));
          drow = _CboDS.Tables[2].Rows;
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.HighSpeedCounter2M0), Resources.Resources.Configurator_HSCOutput_1);
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.HighSpeedCounter2M4), Resources.Resources.Configurator_HSCOutput_2);
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.HighSpeedCounter2M8), Resources.Resources.Configurator_HSCOutput_3);
-         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.Coils), Resources.Resources.Configurator_HSCOutput_4);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.None), Resources.Resources.Configurator_HSCOutput_1);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.Clear), Resources.Resources.Configurator_HSCOutput_2);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.Set), Resources.Resources.Configurator_HSCOutput_3);
+         drow.Add (Convert.ToInt32 (NanoConfig.HSCOutputs.Toggle), Resources.Resources.Configurator_HSCOutput_4);
          cboHSC0Output.ValueMember = "ID";
          cboHSC0Output.DisplayMember = "Name";
          _CboLocalViews[4] = _CboDS.Tables[2].DefaultView;
@@ -255,7 +255,7 @@ namespace NanoProject.UI.Configurator
          
 
          // Setup the modules in the local and option slots.  Enable the config buttons as appropriate.
-         WireCombo (cboBaseSlot1, btnConfigureBaseSlot1, ModuleTypes.LocalSlot);
+         WireCombo (cboBaseSlot1, btnConfigureBaseSlot1, ModuleTypes.BaseSlot1);
          btnConfigureRTC.Enabled = true;   //All towers have a configurable RTC
          // The slot label shows the Modbus settings only when the selected module needs
          // configuration.
@@ -290,10 +290,10 @@ namespace NanoProject.UI.Configurator
          szRTC.AppendFormat ("{0}=", Resources.Resources.Configurator_RTC_Locale);
          switch (_RTC_Config.Locale)
          {
-            case NanoConfig.RunTimeLocales.US:
+            case NanoConfig.RunTimeLocales.UnitedStates:
                szRTC.Append (Resources.Resources.Configurator_RTC_Locale_US);
                break;
-            case NanoConfig.RunTimeLocales.Europe:
+            case NanoConfig.RunTimeLocales.European:
                szRTC.Append (Resources.Resources.Configurator_RTC_Locale_Europe);
                break;
             case NanoConfig.RunTimeLocales.International:
@@ -304,10 +304,10 @@ namespace NanoProject.UI.Configurator
          szRTC.AppendFormat ("{0}=", Resources.Resources.Configurator_DaylightSavings);
          switch (_RTC_Config.DaylightSavings)
          {
-            case NanoConfig.DaylightSavingsOptions.US:
+            case NanoConfig.DaylightSavingsOptions.UnitedStates:
                szRTC.Append (Resources.Resources.Configurator_DaylightSavings_US);
                break;
-            case NanoConfig.DaylightSavingsOptions.Europe:
+            case NanoConfig.DaylightSavingsOptions.European:
                szRTC.Append (Resources.Resources.Configurator_DaylightSavings_Europe);
                break;
             case NanoConfig.DaylightSavingsOptions.None:
@@ -317,7 +317,7 @@ namespace NanoProject.UI.Configurator
 
          // The time zone is appended only for European daylight savings. For example, TimeZone 5
          // gives "+05:00".
-         if (_RTC_Config.DaylightSavings == NanoConfig.DaylightSavingsOptions.Europe)
+         if (_RTC_Config.DaylightSavings == NanoConfig.DaylightSavingsOptions.European)
          {
             if (_RTC_Config.TimeZone >= 0)
             {
@@ -343,7 +343,7 @@ namespace NanoProject.UI.Configurator
             case NanoConfig.FaultOptions.Warning:
                szRTC.Append (Resources.Resources.Configurator_FaultWarning);
                break;
-            case NanoConfig.FaultOptions.WarnOnAccess:
+            case NanoConfig.FaultOptions.WarningOnAccess:
                szRTC.Append (Resources.Resources.Configurator_FaultWarnOnAccess);
                break;
          }
@@ -408,7 +408,7 @@ namespace NanoProject.UI.Configurator
             case NanoConfig.FaultOptions.Warning:
                szModbus.Append (Resources.Resources.Configurator_FaultWarning);
                break;
-            case NanoConfig.FaultOptions.WarnOnAccess:
+            case NanoConfig.FaultOptions.WarningOnAccess:
                szModbus.Append (Resources.Resources.Configurator_FaultWarnOnAccess);
                break;
          }
@@ -575,9 +575,9 @@ namespace NanoProject.UI.Configurator
       private void btnOK_Click (object sender, EventArgs e)
       {
          // Only the local slot is offered, so option slot 1 is always cleared to 0.
-         _Configuration.ModuleConfigList[ModuleTypes.LocalSlot].HardwareID =
+         _Configuration.ModuleConfigList[ModuleTypes.BaseSlot1].HardwareID =
                              Convert.ToUInt32 (((DataRowView) cboBaseSlot1.SelectedItem)["HardwareID"]);
-         _Configuration.ModuleConfigList[ModuleTypes.OptionSlot1].HardwareID =
+         _Configuration.ModuleConfigList[ModuleTypes.BaseSlot2].HardwareID =
                              0;
          // The wait cursor is set here, and the dialog closes at the end of this method.
          Cursor = Cursors.WaitCursor;
@@ -610,8 +610,8 @@ namespace NanoProject.UI.Configurator
          _Configuration.HSC[1].Output = (NanoConfig.HSCOutputs)Convert.ToByte (((DataRowView)cboHSC1Output.SelectedItem)["ID"]);
          // Both analog inputs are always set to PotCounts. Only their scale factors come from the
          // dialog.
-         _Configuration.AIN[0] = NanoConfig.AINModes.PotCounts;
-         _Configuration.AIN[1] = NanoConfig.AINModes.PotCounts;
+         _Configuration.AIN[0] = NanoConfig.AINModes.Voltage_0_10;
+         _Configuration.AIN[1] = NanoConfig.AINModes.Voltage_0_10;
          // The -10000 to 10000 range of the up-down controls keeps these casts inside Int16.
          _Configuration.AINLowerScaleFactor[0] = (Int16) upDnLower0.Value;
          _Configuration.AINLowerScaleFactor[1] = (Int16) upDnLower1.Value;
@@ -670,7 +670,7 @@ namespace NanoProject.UI.Configurator
          Help.ShowHelp (_Parent,
                         ProductHelp.HelpFile,
                         HelpNavigator.TopicId,
-                        ProductHelp.Keywords[Utilities.HelpID.Configurator_BaseUnit]);
+                        ProductHelp.Keywords[Utilities.HelpID.Dialog_ConfigureBase]);
       }
 
       private void DlgConfigurator_BaseUnit_HelpRequested (object sender, HelpEventArgs hlpevent)
@@ -678,7 +678,7 @@ namespace NanoProject.UI.Configurator
          Help.ShowHelp (_Parent,
                         ProductHelp.HelpFile,
                         HelpNavigator.TopicId,
-                        ProductHelp.Keywords[Utilities.HelpID.Configurator_BaseUnit]);
+                        ProductHelp.Keywords[Utilities.HelpID.Dialog_ConfigureBase]);
       }
 
       #endregion

@@ -1054,11 +1054,11 @@ namespace NanoProject.UI.Configurator
         /// </summary>
         private void DlgConfigurator_ComModule_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            Help.ShowHelp(this._Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.ModbusWriteMode]);
+            Help.ShowHelp(this._Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ConfigureENet]);
         }
         private void DlgConfigurator_ComModule_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
         {
-            Help.ShowHelp(this._Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.ModbusWriteMode]);
+            Help.ShowHelp(this._Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ConfigureENet]);
         }
         #endregion
     }

@@ -81,8 +81,8 @@ namespace NanoProject.UI.Configurator
 
             // Channel i of this module uses configuration slot base + i. Labels, loading and
             // saving all apply the same offset.
-            _AINConfigBaseIndex = _ModuleConfig.FirstIndex[(DITypes.AIN)];
-            _AOUTConfigBaseIndex = _ModuleConfig.FirstIndex[(DITypes.AOUT)];
+            _AINConfigBaseIndex = _ModuleConfig.FirstIndex[(DITypes.DIAIN)];
+            _AOUTConfigBaseIndex = _ModuleConfig.FirstIndex[(DITypes.DIAOUT)];
 
             // Only top-level controls are walked. Disabling the group box also disables the combos
             // and spin boxes inside it.
@@ -117,14 +117,14 @@ namespace NanoProject.UI.Configurator
             _CboAINViews = new DataView[_AINCombos.Length];
 
             DataRowCollection rows = _CboAINDataTable.Rows;
-            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Range0_20mA), Resources.Resources.Configurator_AnalogInput_0_20ma);
-            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Range4_20mA), Resources.Resources.Configurator_AnalogInput_4_20ma);
-            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Range0_10Volt), Resources.Resources.Configurator_AnalogInput_0_10Volt);
-            rows.Add(Convert.ToInt32(NanoConfig.AINModes.RangeBipolar10Volt), Resources.Resources.Configurator_AnalogInputLevel_Bipolar10Volt);
+            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Current_0_20), Resources.Resources.Configurator_AnalogInput_0_20ma);
+            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Current_4_20), Resources.Resources.Configurator_AnalogInput_4_20ma);
+            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Voltage_0_10), Resources.Resources.Configurator_AnalogInput_0_10Volt);
+            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Voltage_Bipolar10), Resources.Resources.Configurator_AnalogInputLevel_Bipolar10Volt);
 
             for (int i = 0; i < _AINCombos.Length; i++) //for the EBX242L200MSC, i.e. 2 channels
             {
-                _AINLabels[i].Text = DataItem.MakeLogicalID(DITypes.AIN, _AINConfigBaseIndex + i);
+                _AINLabels[i].Text = DataItem.MakeLogicalID(DITypes.DIAIN, _AINConfigBaseIndex + i);
 
                 _AINCombos[i].ValueMember = "ID";
                 _AINCombos[i].DisplayMember = "Name";
@@ -167,13 +167,13 @@ namespace NanoProject.UI.Configurator
             DataRowCollection rows = _CboAOUTDataTable.Rows;
             // Outputs reuse the input mode enum and input labels, offering only three ranges with
             // no bipolar entry. The IDs here must match what btnOK_Click casts back into AOUT.
-            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Range0_20mA), Resources.Resources.Configurator_AnalogInput_0_20ma);
-            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Range4_20mA), Resources.Resources.Configurator_AnalogInput_4_20ma);
-            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Range0_10Volt), Resources.Resources.Configurator_AnalogInput_0_10Volt);
+            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Current_0_20), Resources.Resources.Configurator_AnalogInput_0_20ma);
+            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Current_4_20), Resources.Resources.Configurator_AnalogInput_4_20ma);
+            rows.Add(Convert.ToInt32(NanoConfig.AINModes.Voltage_0_10), Resources.Resources.Configurator_AnalogInput_0_10Volt);
 
             for (int i = 0; i < _AOUTCombos.Length; i++) //for the EBX242L200MSC, i.e. 2 channels
             {
-                _AOUTLabels[i].Text = DataItem.MakeLogicalID(DITypes.AOUT, _AOUTConfigBaseIndex + i);
+                _AOUTLabels[i].Text = DataItem.MakeLogicalID(DITypes.DIAOUT, _AOUTConfigBaseIndex + i);
 
                 _AOUTCombos[i].ValueMember = "ID";
                 _AOUTCombos[i].DisplayMember = "Name";
@@ -250,12 +250,12 @@ namespace NanoProject.UI.Configurator
 
         private void DlgConfigurator_IO_AI4SF_HelpButtonClicked(object sender, CancelEventArgs e)
         {
-            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.NanoConfigurator_AnalogInputModule]);
+            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_Configure_AI4SF]);
         }
 
         private void DlgConfigurator_IO_AI4SF_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.NanoConfigurator_AnalogInputModule]);
+            Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_Configure_AI4SF]);
         }
 
     }

@@ -37,7 +37,7 @@ namespace NanoProject.UI.Configurator
       _ModuleConfig = moduleConfig;
       // Channel x is stored at configuration index base + x. For example, with a base of 4,
       // channel 2 reads and writes entry 6.
-      _AINConfigBaseIndex = _ModuleConfig.FirstIndex[DITypes.Unknown];
+      _AINConfigBaseIndex = _ModuleConfig.FirstIndex[DITypes.DIAIN];
 
       // Disabling every top-level control while online stops edits and disables OK, so nothing can
       // be written back. Cancel is then re-enabled so the dialog can still be closed.
@@ -67,15 +67,15 @@ namespace NanoProject.UI.Configurator
       dtcCol.Add("Name", typeof(string));
 
       DataRowCollection dtrRows = _CboDT.Rows;
-      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Current_0_20mA), NanoProject.UI.Resources.Resources.Configurator_AnalogInput_0_20ma });
-      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Current_4_20mA), NanoProject.UI.Resources.Resources.Configurator_AnalogInput_4_20ma });
-      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Voltage_0_10V), NanoProject.UI.Resources.Resources.Configurator_AnalogInput_0_10Volt });
-      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Bipolar), NanoProject.UI.Resources.Resources.Configurator_AnalogInputLevel_Bipolar10Volt });
+      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Current_0_20), NanoProject.UI.Resources.Resources.Configurator_AnalogInput_0_20ma });
+      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Current_4_20), NanoProject.UI.Resources.Resources.Configurator_AnalogInput_4_20ma });
+      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Voltage_0_10), NanoProject.UI.Resources.Resources.Configurator_AnalogInput_0_10Volt });
+      dtrRows.Add(new object[] { Convert.ToInt32(NanoConfig.AINModes.Voltage_Bipolar10), NanoProject.UI.Resources.Resources.Configurator_AnalogInputLevel_Bipolar10Volt });
 
       _CboViews = new DataView[_AINCombos.Length];
       for (int x = 0; x < _AINCombos.Length; x++)
       {
-        _AINLabels[x].Text = DataItem.MakeLogicalID(DITypes.Unknown, (_AINConfigBaseIndex + x));
+        _AINLabels[x].Text = DataItem.MakeLogicalID(DITypes.DIAIN, (_AINConfigBaseIndex + x));
         _AINCombos[x].ValueMember = "ID";
         _AINCombos[x].DisplayMember = "Name";
         _CboViews[x] = new DataView(_CboDT);
@@ -162,13 +162,13 @@ namespace NanoProject.UI.Configurator
 
     private void DlgConfigurator_IO_AI4SF_HelpButtonClicked(object sender, CancelEventArgs e)
     {
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Configurator_IO_AI4SF]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_Configure_AI4SF]);
     }
 
     private void DlgConfigurator_IO_AI4SF_HelpRequested(object sender, HelpEventArgs hlpevent)
     {
       // F1 opens the same help topic as the title-bar help button.
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Configurator_IO_AI4SF]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_Configure_AI4SF]);
     }
 
     #endregion Help and context events

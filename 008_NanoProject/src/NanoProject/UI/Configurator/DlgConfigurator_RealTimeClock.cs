@@ -45,8 +45,8 @@ namespace NanoProject.UI.Configurator
             _LocaleDT.Columns.Add("ID", typeof(Int32));
             _LocaleDT.Columns.Add("Name", typeof(String));
 
-            _LocaleDT.Rows.Add(Convert.ToInt32(NanoConfig.RunTimeLocales.USA), UI.Resources.Resources.Configurator_Locale_US);
-            _LocaleDT.Rows.Add(Convert.ToInt32(NanoConfig.RunTimeLocales.Europe), UI.Resources.Resources.Configurator_Locale_Europe);
+            _LocaleDT.Rows.Add(Convert.ToInt32(NanoConfig.RunTimeLocales.UnitedStates), UI.Resources.Resources.Configurator_Locale_US);
+            _LocaleDT.Rows.Add(Convert.ToInt32(NanoConfig.RunTimeLocales.European), UI.Resources.Resources.Configurator_Locale_Europe);
             _LocaleDT.Rows.Add(Convert.ToInt32(NanoConfig.RunTimeLocales.International), UI.Resources.Resources.Configurator_Locale_International);
 
             cboLocale.ValueMember = "ID";
@@ -69,8 +69,8 @@ namespace NanoProject.UI.Configurator
             _DaylightSavingsDT.Columns.Add("Name", typeof(String));
 
             _DaylightSavingsDT.Rows.Add(Convert.ToInt32(NanoConfig.DaylightSavingsOptions.None), UI.Resources.Resources.Configurator_DaylightSavings_None);
-            _DaylightSavingsDT.Rows.Add(Convert.ToInt32(NanoConfig.DaylightSavingsOptions.US), UI.Resources.Resources.Configurator_DaylightSavings_US);
-            _DaylightSavingsDT.Rows.Add(Convert.ToInt32(NanoConfig.DaylightSavingsOptions.Europe), UI.Resources.Resources.Configurator_DaylightSavings_Europe);
+            _DaylightSavingsDT.Rows.Add(Convert.ToInt32(NanoConfig.DaylightSavingsOptions.UnitedStates), UI.Resources.Resources.Configurator_DaylightSavings_US);
+            _DaylightSavingsDT.Rows.Add(Convert.ToInt32(NanoConfig.DaylightSavingsOptions.European), UI.Resources.Resources.Configurator_DaylightSavings_Europe);
 
             cboDayLightSavings.ValueMember = "ID";
             cboDayLightSavings.DisplayMember = "Name";
@@ -94,7 +94,7 @@ namespace NanoProject.UI.Configurator
 
             // This compares the selected row's position with the Europe value, so the rows must
             // stay in the order they were added.
-            btnHelper.Enabled = cboDayLightSavings.SelectedIndex == (Int32)NanoConfig.DaylightSavingsOptions.Europe;
+            btnHelper.Enabled = cboDayLightSavings.SelectedIndex == (Int32)NanoConfig.DaylightSavingsOptions.European;
             cboEUTimeZone.Enabled = btnHelper.Enabled;
 
             _FaultActionDT = new DataTable();
@@ -124,7 +124,7 @@ namespace NanoProject.UI.Configurator
         /// </summary>
         private void cboDayLightSavings_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            btnHelper.Enabled = cboDayLightSavings.SelectedIndex == (Int32)NanoConfig.DaylightSavingsOptions.Europe;
+            btnHelper.Enabled = cboDayLightSavings.SelectedIndex == (Int32)NanoConfig.DaylightSavingsOptions.European;
             cboEUTimeZone.Enabled = btnHelper.Enabled;
         }
 
@@ -165,12 +165,12 @@ namespace NanoProject.UI.Configurator
 
         private void DlgConfigurator_RealTimeClock_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[Utilities.HelpID.RealTimeClock]);
+            Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[Utilities.HelpID.Dialog_ConfigureRealTimeClock]);
         }
 
         private void DlgConfigurator_RealTimeClock_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[Utilities.HelpID.RealTimeClock]);
+            Help.ShowHelp(_Parent, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[Utilities.HelpID.Dialog_ConfigureRealTimeClock]);
         }
 
 #region Member Variables

@@ -104,8 +104,8 @@ namespace NanoProject.UI.Configurator
       _ParityDT.Columns.Add( "ID", typeof( int ) );
       _ParityDT.Columns.Add( "Name", typeof( string ) );
       _ParityDT.Rows.Add( Convert.ToInt32( NanoConfig.ParitySettings.None ), Resources.Resources.Configurator_ParityNone );
-      _ParityDT.Rows.Add( Convert.ToInt32( NanoConfig.ParitySettings.Odd_PBit ), Resources.Resources.Configurator_ParityOdd );
-      _ParityDT.Rows.Add( Convert.ToInt32( NanoConfig.ParitySettings.Even_PBit ), Resources.Resources.Configurator_ParityEven );
+      _ParityDT.Rows.Add( Convert.ToInt32( NanoConfig.ParitySettings.Odd ), Resources.Resources.Configurator_ParityOdd );
+      _ParityDT.Rows.Add( Convert.ToInt32( NanoConfig.ParitySettings.Even ), Resources.Resources.Configurator_ParityEven );
 
       cboParity.ValueMember = "ID";
       cboParity.DisplayMember = "Name";
@@ -242,7 +242,7 @@ namespace NanoProject.UI.Configurator
     {
       // This shows the same help topic as F1 (HelpRequested), with the dialog's owner as the help
       // window parent.
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, System.Windows.Forms.HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Help_Dlg_Config_SerialPort]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, System.Windows.Forms.HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ConfigureSerialPort]);
     }
 
     /// <summary>
@@ -252,7 +252,7 @@ namespace NanoProject.UI.Configurator
     /// <param name="hlpevent">event args</param>
     private void DlgConfigurator_SerialPort_HelpRequested( object sender, HelpEventArgs hlpevent )
     {
-      Help.ShowHelp(_Parent, ProductHelp.HelpFile, System.Windows.Forms.HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Help_Dlg_Config_SerialPort]);
+      Help.ShowHelp(_Parent, ProductHelp.HelpFile, System.Windows.Forms.HelpNavigator.TopicId, ProductHelp.Keywords[HelpID.Dialog_ConfigureSerialPort]);
     }
 
     #endregion

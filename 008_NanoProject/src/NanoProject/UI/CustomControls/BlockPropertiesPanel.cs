@@ -378,7 +378,7 @@ namespace NanoProject.UI.CustomControls
 					break;
 				case 2: //TwoDestinationBlock derived
 					//determine the order of the Yes/No
-					if (_Block.Connections[1].SourceAnchor == Anchors.CounterClockwisePort)
+					if (_Block.Connections[1].SourceAnchor == Anchors.BlockRightSide)
 					{
 						_ClockwiseConnection = _Block.Connections[0];
 						_CounterClockwiseConnection = _Block.Connections[1];

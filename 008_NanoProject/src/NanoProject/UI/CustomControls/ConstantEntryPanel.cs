@@ -53,9 +53,9 @@ namespace NanoProject.UI.CustomControls
         /// <param name="dataItemValidationInterface">Validation callbacks of the owner</param>
         public void Setup(System.Windows.Forms.Control parent, ExpressionOperand operand, IDataItemValidation dataItemValidationInterface)
         {
-            // TCFields.NotValid makes ResetValue use the generic labels for timer and counter
+            // TCFields.None makes ResetValue use the generic labels for timer and counter
             // subtypes.
-            Setup(parent, operand, dataItemValidationInterface, TCFields.NotValid);
+            Setup(parent, operand, dataItemValidationInterface, TCFields.None);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace NanoProject.UI.CustomControls
                     dateTimePicker.Visible = false;
                     btnHelper.Visible = false;
                     break;
-                case DISubTypes.HMSTime:
+                case DISubTypes.HrsMinSec:
                     switch (_TCField)
                     {
                         case TCFields.Accumulator:
@@ -167,7 +167,7 @@ namespace NanoProject.UI.CustomControls
                     dateTimePicker.Visible = false;
                     btnHelper.Visible = false;
                     break;
-                case DISubTypes.MSecTime:
+                case DISubTypes.MSec:
                     switch (_TCField)
                     {
                         case TCFields.Accumulator:
@@ -189,7 +189,7 @@ namespace NanoProject.UI.CustomControls
                     break;
                 case DISubTypes.Counter:
                 // Tristate shares the counter labels and range formatting.
-                case DISubTypes.Tristate:
+                case DISubTypes.None:
                     switch (_TCField)
                     {
                         case TCFields.Accumulator:
@@ -218,7 +218,7 @@ namespace NanoProject.UI.CustomControls
                     throw new Exception("ConstantEntryPanel.EnableChanged: Invalid subtype for constant!");
             }
 
-			IntegerUnits units = IntegerUnits.Indeterminate;
+			IntegerUnits units = IntegerUnits.None;
 		    if (FormattingInteger != null)
 		    {
 			    // With no subscriber the units stay Indeterminate and the units label is blanked.
@@ -226,10 +226,10 @@ namespace NanoProject.UI.CustomControls
 		    }
             switch (units)
 			{
-				case IntegerUnits.MilliSecs:
+				case IntegerUnits.MSec:
 					lblIntegerUnits.Text = resources.IntegerUnits_MSecs;
 					break;
-				case IntegerUnits.Secs:
+				case IntegerUnits.Second:
 					lblIntegerUnits.Text = resources.IntegerUnits_Secs;
 					break;
 				case IntegerUnits.Day:
@@ -346,9 +346,9 @@ namespace NanoProject.UI.CustomControls
             {
                 case DISubTypes.Integer:
                 case DISubTypes.Counter:
-                case DISubTypes.MSecTime:
-                case DISubTypes.HMSTime:
-                case DISubTypes.Tristate:
+                case DISubTypes.MSec:
+                case DISubTypes.HrsMinSec:
+                case DISubTypes.None:
                     _Operand.FormattedValue = txtValue.Text;
                     break;
                 case DISubTypes.Date:
@@ -416,7 +416,7 @@ namespace NanoProject.UI.CustomControls
                 // Disposed by hand because ShowDialog does not dispose the form.
                 datePickerDlg.Dispose();
             }
-            else if (_Operand.DiSubType == DISubTypes.HMSTime)
+            else if (_Operand.DiSubType == DISubTypes.HrsMinSec)
             {
                 MessageBox.Show("Help is on the way!");
             }
@@ -429,8 +429,8 @@ namespace NanoProject.UI.CustomControls
             switch (_Operand.DiSubType)
             {
                 case DISubTypes.Integer:
-                case DISubTypes.HMSTime:
-                case DISubTypes.MSecTime:
+                case DISubTypes.HrsMinSec:
+                case DISubTypes.MSec:
                     txtValue.Focus();
                     break;
                 case DISubTypes.Date:

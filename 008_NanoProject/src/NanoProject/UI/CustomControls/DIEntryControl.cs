@@ -87,7 +87,7 @@ namespace NanoProject.UI.CustomControls
         public void ResetText()
         {
             // A logical index of -1 marks no assigned item.
-            if (_Operand.DiType != DITypes.DI_UNUSED && _Operand.LogicalIndex != -1)
+            if (_Operand.DiType != DITypes.DINULL && _Operand.LogicalIndex != -1)
                 txtDataItem.Text = String.Format("{0} \"{1}\"", _Operand.Logical_ID, _Operand.TagName);
             else
                 txtDataItem.Text = string.Empty;
@@ -294,30 +294,30 @@ namespace NanoProject.UI.CustomControls
         private void FillSubTypeLabel(ExpressionOperand operand)
         {
             lblSubType.Text = string.Empty;
-            if (operand.DiSubType != DISubTypes.UNUSED)
+            if (operand.DiSubType != DISubTypes.None)
             {
                 // Integer config parameters are labelled with the divided-by-10 subtype.
-                if (operand.DiType == DITypes.DI_CONFIG_PARAM && operand.DiSubType == DISubTypes.INTEGER)
-                    lblSubType.Text = DataItem.DISubTypeLocalized[DISubTypes.INTEGER_DIVIDED_BY_10];
+                if (operand.DiType == DITypes.DIREGISTER && operand.DiSubType == DISubTypes.Integer)
+                    lblSubType.Text = DataItem.DISubTypeLocalized[DISubTypes.Integer];
                 else
                     lblSubType.Text = DataItem.DISubTypeLocalized[operand.DiSubType];
             }
 
-            IntegerUnits units = IntegerUnits.NONE;
+            IntegerUnits units = IntegerUnits.None;
             // With no subscriber no units are added.
             if (FormattingInteger != null)
                 units = FormattingInteger(this, operand);
 
-            if (units != IntegerUnits.NONE)
+            if (units != IntegerUnits.None)
             {
                 lblSubType.Text += " ";
 
                 switch (units)
                 {
-                    case IntegerUnits.MILLISECONDS: lblSubType.Text += Resources.Resources.IntegerUnits_MSecs; break;
-                    case IntegerUnits.SECONDS: lblSubType.Text += Resources.Resources.IntegerUnits_Secs; break;
-                    case IntegerUnits.DAYS: lblSubType.Text += Resources.Resources.IntegerUnits_Days; break;
-                    case IntegerUnits.SCALAR: lblSubType.Text += Resources.Resources.IntegerUnits_Scalar; break;
+                    case IntegerUnits.MSec: lblSubType.Text += Resources.Resources.IntegerUnits_MSecs; break;
+                    case IntegerUnits.Second: lblSubType.Text += Resources.Resources.IntegerUnits_Secs; break;
+                    case IntegerUnits.Day: lblSubType.Text += Resources.Resources.IntegerUnits_Days; break;
+                    case IntegerUnits.Scalar: lblSubType.Text += Resources.Resources.IntegerUnits_Scalar; break;
                 }
             }
 

@@ -105,7 +105,7 @@ namespace NanoProject.UI.CustomControls
         /// </summary>
         public override void ResetText()
         {
-            if (_Operand != null && _Operand.DiType != DITypes.DI_UNUSED && _Operand.LogicalIndex != -1)
+            if (_Operand != null && _Operand.DiType != DITypes.DINULL && _Operand.LogicalIndex != -1)
                 Text = String.Format("{0} \"{1}\"", _Operand.Logical_ID, _Operand.TagName);
             else
                 Text = string.Empty;
@@ -296,7 +296,7 @@ namespace NanoProject.UI.CustomControls
             if (_SubTypeLabel == null)
                 return;
             _SubTypeLabel.Text = string.Empty;
-            if (operand.DiSubType != DISubTypes.UNUSED)
+            if (operand.DiSubType != DISubTypes.None)
                 _SubTypeLabel.Text = DataItem.DISubTypeLocalized[operand.DiSubType];
         }
         #endregion ***** validation *****

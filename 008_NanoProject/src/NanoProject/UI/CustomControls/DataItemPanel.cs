@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -111,7 +111,7 @@ namespace NanoProject.UI.CustomControls
 			this._ShowRetentiveColumn = _Project.Configuration.BaseSupportsRetentive;
 			// The log column appears only when the GSM module's HardwareID is 2 and a log IP is
 			// set. Otherwise "Points to Log" is left out of every type.
-			this._ShowLogColumn = _Project.Configuration.ModuleConfigList[ModuleTypes.GSM].HardwareID == 2 && _Project.GSMConfiguration.Log_IP != 0;
+			this._ShowLogColumn = _Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot].HardwareID == 2 && _Project.GSMConfiguration.Log_IP != 0;
 
 			// Width left after a vertical scrollbar (system metric 2 is the vertical scrollbar
 			// width), less 2 pixels. For example, a host width of 800 with a 17-pixel scrollbar
@@ -308,13 +308,13 @@ namespace NanoProject.UI.CustomControls
 
 			CurrentDisplayIndex++;
 
-			// Every case adds its type-specific columns and then jumps to DITypes.Description, so
+			// Every case adds its type-specific columns and then jumps to DITypes.DIAIN, so
 			// the description column is always the last, fill-width column.
 			switch (dataType)
 			{
-				case DITypes.PermBoolInputs:
+				case DITypes.DIINPUT:
 					if (!this._ShowLogColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Points to Log
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -329,10 +329,10 @@ namespace NanoProject.UI.CustomControls
 					checkBoxColumn.ValueType = typeof(bool);
 					checkBoxColumn.Name = "Points_to_Log";
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.PermBoolOutputs:
+					goto case DITypes.DIAIN;
+				case DITypes.DIFKEY:
 					if (!this._ShowLogColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Points to Log
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -344,8 +344,8 @@ namespace NanoProject.UI.CustomControls
 					checkBoxColumn.ValueType = typeof(bool);
 					checkBoxColumn.Name = "Points_to_Log";
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.PermBoolFlags:
+					goto case DITypes.DIAIN;
+				case DITypes.DIFLAG:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -372,7 +372,7 @@ namespace NanoProject.UI.CustomControls
 						CurrentDisplayIndex++;
 					}
 					if (!this._ShowInitialValueColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Initial Value
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -385,8 +385,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.TempBoolFlags:
+					goto case DITypes.DIAIN;
+				case DITypes.DISYSFLAG:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -413,7 +413,7 @@ namespace NanoProject.UI.CustomControls
 						CurrentDisplayIndex++;
 					}
 					if (!this._ShowInitialValueColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Initial Value
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -426,8 +426,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.CoilOutputs:
+					goto case DITypes.DIAIN;
+				case DITypes.DIOUTPUT:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -475,7 +475,7 @@ namespace NanoProject.UI.CustomControls
 					// Coil outputs may only be pulse or flash timers, so the list is filtered to
 					// those two subtype IDs. This view is owned by the panel and disposed in
 					// Dispose.
-					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.PulseTimer) + " OR ID=" + Convert.ToInt64(DISubTypes.FlashTimer), string.Empty, DataViewRowState.CurrentRows);
+					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.MSec) + " OR ID=" + Convert.ToInt64(DISubTypes.HrsMinSec), string.Empty, DataViewRowState.CurrentRows);
 					comboColumn.DisplayMember = "Description";
 					comboColumn.ValueMember = "ID";
 					comboColumn.DataPropertyName = "SubType_ID";
@@ -502,8 +502,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.TimerCounters:
+					goto case DITypes.DIAIN;
+				case DITypes.DITMRCNTR:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -540,7 +540,7 @@ namespace NanoProject.UI.CustomControls
 					// subtypes so the Seconds and HundredMS entries can carry timer-specific
 					// labels without changing the project's shared table.
 					_TimerSubTypeDT = _Project.SubTypeDT.Clone();
-					using (DataView tempView = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.SingleTimer) + " OR ID=" + Convert.ToInt64(DISubTypes.DoubleTimer) + " OR ID=" + Convert.ToInt64(DISubTypes.Seconds) + " OR ID=" + Convert.ToInt64(DISubTypes.HundredMS), string.Empty, DataViewRowState.CurrentRows))
+					using (DataView tempView = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.Counter) + " OR ID=" + Convert.ToInt64(DISubTypes.Unconfigured) + " OR ID=" + Convert.ToInt64(DISubTypes.HrsMinSec) + " OR ID=" + Convert.ToInt64(DISubTypes.MSec), string.Empty, DataViewRowState.CurrentRows))
 					{
 						foreach (DataRowView rowView in tempView)
 						{
@@ -550,14 +550,14 @@ namespace NanoProject.UI.CustomControls
 							// reach the enum.
 							switch ((DISubTypes)(int)Convert.ToInt64(rowView["ID"]))
 							{
-								case DISubTypes.SingleTimer:
-								case DISubTypes.DoubleTimer:
+								case DISubTypes.Counter:
+								case DISubTypes.Unconfigured:
 									newRow["Description"] = rowView["Description"];
 									break;
-								case DISubTypes.Seconds:
+								case DISubTypes.HrsMinSec:
 									newRow["Description"] = Resources.Resources.DataItemEditor_TimerCounterSeconds;
 									break;
-								case DISubTypes.HundredMS:
+								case DISubTypes.MSec:
 									newRow["Description"] = Resources.Resources.DataItemEditor_TimerCounterDuration;
 									break;
 							}
@@ -587,8 +587,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.DisplayIndex = CurrentDisplayIndex;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.HoldingRegisters:
+					goto case DITypes.DIAIN;
+				case DITypes.DIREGISTER:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -622,7 +622,7 @@ namespace NanoProject.UI.CustomControls
 					comboColumn.DisplayIndex = CurrentDisplayIndex;
 					// Registers offer the numeric formats plus the two time-based subtypes.
 					// Dispose releases this view through _RegisterTypeComboColumn.
-					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.Byte) + " OR ID=" + Convert.ToInt64(DISubTypes.Signed) + " OR ID=" + Convert.ToInt64(DISubTypes.UnSigned) + " OR ID=" + Convert.ToInt64(DISubTypes.Float) + " OR ID=" + Convert.ToInt64(DISubTypes.BCD) + " OR ID=" + Convert.ToInt64(DISubTypes.HundredMS) + " OR ID=" + Convert.ToInt64(DISubTypes.Seconds), string.Empty, DataViewRowState.CurrentRows);
+					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.Integer) + " OR ID=" + Convert.ToInt64(DISubTypes.Date) + " OR ID=" + Convert.ToInt64(DISubTypes.Time) + " OR ID=" + Convert.ToInt64(DISubTypes.DayOfWeek) + " OR ID=" + Convert.ToInt64(DISubTypes.Counter) + " OR ID=" + Convert.ToInt64(DISubTypes.MSec) + " OR ID=" + Convert.ToInt64(DISubTypes.HrsMinSec), string.Empty, DataViewRowState.CurrentRows);
 					comboColumn.DisplayMember = "Description";
 					comboColumn.ValueMember = "ID";
 					comboColumn.DataPropertyName = "SubType_ID";
@@ -650,8 +650,8 @@ namespace NanoProject.UI.CustomControls
 
 						CurrentDisplayIndex++;
 					}
-					goto case DITypes.Description;
-				case DITypes.InputRegisters:
+					goto case DITypes.DIAIN;
+				case DITypes.DIHSC:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -676,9 +676,9 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 					textboxColumn.DisplayIndex = CurrentDisplayIndex;
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
+					goto case DITypes.DIAIN;
 
-				case DITypes.Strings:
+				case DITypes.DIMESSAGE:
 					//Subtype
 					grid1.Columns.Add(new DataGridViewComboBoxColumn());
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
@@ -698,9 +698,10 @@ namespace NanoProject.UI.CustomControls
 					}
 					comboColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
+					goto case DITypes.DIAIN;
 
-				case DITypes.Description:
+				case DITypes.DIAOUT:
+				case DITypes.DIAIN:
 					//Description
 					textboxColumn.ValueType = typeof(System.Int32);
 					grid1.Columns.Add(new DataGridViewTextBoxColumn());
@@ -983,7 +984,7 @@ namespace NanoProject.UI.CustomControls
 		/// </summary>
 		private void DataItemGrid_RowsAdded(object sender, EventArgs e)
 		{
-			if (this._Type == DITypes.PermBoolFlags)
+			if (this._Type == DITypes.DIFLAG)
 			{
 				for (int i = this._Project.FirstSystemFlagIndex; i < ((DataGridView)Controls[0]).Rows.Count; i++)
 				{
@@ -992,7 +993,7 @@ namespace NanoProject.UI.CustomControls
 					((DataGridView)Controls[0]).Rows[i].DefaultCellStyle.ForeColor = Color.Gray;
 				}
 			}
-			else if (this._Type == DITypes.HoldingRegisters)
+			else if (this._Type == DITypes.DIREGISTER)
 			{
 				for (int i = this._Project.FirstSystemRegisterIndex; i < ((DataGridView)Controls[0]).Rows.Count; i++)
 				{
@@ -1148,13 +1149,13 @@ namespace NanoProject.UI.CustomControls
 			_BS = null;
 			switch (_Type)
 			{
-				case DITypes.CoilOutputs:
+				case DITypes.DIOUTPUT:
 					((DataView)((DataGridViewComboBoxColumn)((DataGridView)Controls[0]).Columns[_OutputTypeComboColumn]).DataSource).Dispose();
 					break;
-				case DITypes.TimerCounters:
+				case DITypes.DITMRCNTR:
 					_TimerSubTypeDT.Dispose();
 					break;
-				case DITypes.HoldingRegisters:
+				case DITypes.DIREGISTER:
 					((DataView)((DataGridViewComboBoxColumn)((DataGridView)Controls[0]).Columns[_RegisterTypeComboColumn]).DataSource).Dispose();
 					break;
 			}

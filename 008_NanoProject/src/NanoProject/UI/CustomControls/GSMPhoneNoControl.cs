@@ -24,10 +24,10 @@ namespace NanoProject.UI.CustomControls
             InitializeComponent();
             // The shared CheckedChanged handler reads the flag from Tag, so every checkbox wired
             // to it needs a GSM_PNType set here.
-            chkControlMonitor.Tag = GSM_PNType.ControlStatus;
-            chkFaultMonitor.Tag = GSM_PNType.FaultStatus;
+            chkControlMonitor.Tag = GSM_PNType.ControlMonitor;
+            chkFaultMonitor.Tag = GSM_PNType.FaultMonitor;
             chkCallAccept.Tag = GSM_PNType.CallAccept;
-            chkMsgConfirm.Tag = GSM_PNType.MessageConfirm;
+            chkMsgConfirm.Tag = GSM_PNType.SilentMode;
             chkChartMessage.Tag = GSM_PNType.ChartMessage;
         }
 
@@ -41,8 +41,8 @@ namespace NanoProject.UI.CustomControls
             // Suppresses the shared handler so loading the stored flags neither writes them back
             // nor notifies the owner.
             _disableCheckChanged = true;
-            chkControlMonitor.Checked = ((_PhoneNumber.Type & GSM_PNType.ControlStatus) == GSM_PNType.ControlStatus);
-            chkFaultMonitor.Checked = ((_PhoneNumber.Type & GSM_PNType.FaultStatus) == GSM_PNType.FaultStatus);
+            chkControlMonitor.Checked = ((_PhoneNumber.Type & GSM_PNType.ControlMonitor) == GSM_PNType.ControlMonitor);
+            chkFaultMonitor.Checked = ((_PhoneNumber.Type & GSM_PNType.FaultMonitor) == GSM_PNType.FaultMonitor);
             chkCallAccept.Checked = ((_PhoneNumber.Type & GSM_PNType.CallAccept) == GSM_PNType.CallAccept);
             chkChartMessage.Checked = ((_PhoneNumber.Type & GSM_PNType.ChartMessage) == GSM_PNType.ChartMessage);
 
@@ -50,14 +50,14 @@ namespace NanoProject.UI.CustomControls
             // too, not just shown as unchecked.
             if ((_PhoneNumber.Type & GSM_PNType.CallAccept) == 0)
             {
-                _PhoneNumber.Type &= ~GSM_PNType.MessageConfirm;
+                _PhoneNumber.Type &= ~GSM_PNType.SilentMode;
                 chkMsgConfirm.Checked = false;
             }
             else
             {
                 // The confirmation box shows the inverse of the MessageConfirm bit: checked means
                 // the bit is clear, and a set bit shows as unchecked.
-                chkMsgConfirm.Checked = !((_PhoneNumber.Type & GSM_PNType.MessageConfirm) == GSM_PNType.MessageConfirm);
+                chkMsgConfirm.Checked = !((_PhoneNumber.Type & GSM_PNType.SilentMode) == GSM_PNType.SilentMode);
             }
             _disableCheckChanged = false;
             // Runs with the handler live again, so an empty number unchecks every box, and each
@@ -81,7 +81,7 @@ namespace NanoProject.UI.CustomControls
                 chkChartMessage.Checked = false;
                 // Clears the bit even when chkMsgConfirm was already unchecked and so raised no
                 // change event.
-                _PhoneNumber.Type &= ~GSM_PNType.MessageConfirm;
+                _PhoneNumber.Type &= ~GSM_PNType.SilentMode;
             }
             else
             {
@@ -139,24 +139,24 @@ namespace NanoProject.UI.CustomControls
             PhoneTypeChangedEventArgs eventargs = new PhoneTypeChangedEventArgs((GSM_PNType)chkBox.Tag, chkBox.Checked);
             switch (eventargs.Type)
             {
-                case GSM_PNType.ControlStatus:
+                case GSM_PNType.ControlMonitor:
                     if (chkControlMonitor.Checked)
                     {
-                        _PhoneNumber.Type |= GSM_PNType.ControlStatus;
+                        _PhoneNumber.Type |= GSM_PNType.ControlMonitor;
                     }
                     else
                     {
-                        _PhoneNumber.Type &= ~GSM_PNType.ControlStatus;
+                        _PhoneNumber.Type &= ~GSM_PNType.ControlMonitor;
                     }
                     break;
-                case GSM_PNType.FaultStatus:
+                case GSM_PNType.FaultMonitor:
                     if (chkFaultMonitor.Checked)
                     {
-                        _PhoneNumber.Type |= GSM_PNType.FaultStatus;
+                        _PhoneNumber.Type |= GSM_PNType.FaultMonitor;
                     }
                     else
                     {
-                        _PhoneNumber.Type &= ~GSM_PNType.FaultStatus;
+                        _PhoneNumber.Type &= ~GSM_PNType.FaultMonitor;
                     }
 
                     break;
@@ -176,24 +176,24 @@ namespace NanoProject.UI.CustomControls
                     // Setting chkMsgConfirm.Checked above re-enters this handler for
                     // MessageConfirm and raises its own event first. Either way, toggling call
                     // acceptance always leaves the MessageConfirm bit clear.
-                    _PhoneNumber.Type &= ~GSM_PNType.MessageConfirm;
+                    _PhoneNumber.Type &= ~GSM_PNType.SilentMode;
                     break;
-                case GSM_PNType.MessageConfirm:
+                case GSM_PNType.SilentMode:
                     if (chkMsgConfirm.Checked) //No message confirm check box
                     {
-                        _PhoneNumber.Type &= ~GSM_PNType.MessageConfirm;
+                        _PhoneNumber.Type &= ~GSM_PNType.SilentMode;
                     }
                     else if (!chkCallAccept.Enabled)
                     {
-                        _PhoneNumber.Type &= ~GSM_PNType.MessageConfirm; //No call accept check so remove 
+                        _PhoneNumber.Type &= ~GSM_PNType.SilentMode; //No call accept check so remove 
                     }
                     else if (chkCallAccept.Checked)
                     {
-                        _PhoneNumber.Type |= GSM_PNType.MessageConfirm;
+                        _PhoneNumber.Type |= GSM_PNType.SilentMode;
                     }
                     else
                     {
-                        _PhoneNumber.Type &= ~GSM_PNType.MessageConfirm;
+                        _PhoneNumber.Type &= ~GSM_PNType.SilentMode;
                     }
                     break;
                 case GSM_PNType.ChartMessage:

@@ -141,7 +141,7 @@ namespace NanoProject.UI.PasteBuffer
                 PasteItem item = this[0];
                 // Ladder charts accept only rung content, and every other chart type accepts
                 // anything but rungs.
-                if (chartType == ChartTypes.Ladder)
+                if (chartType == ChartTypes.LadderChart)
                 {
                     canPaste = (item is RungPasteItem);
                 }

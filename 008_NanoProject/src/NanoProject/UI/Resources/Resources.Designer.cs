@@ -764,7 +764,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Match 1.
+        ///   Looks up a localized string similar to Reset and Continue.
         /// </summary>
         public static string Configurator_HSCMatch_1 {
             get {
@@ -773,7 +773,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Match 2.
+        ///   Looks up a localized string similar to Stop and Disable.
         /// </summary>
         public static string Configurator_HSCMatch_2 {
             get {
@@ -782,7 +782,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Up Counter.
+        ///   Looks up a localized string similar to Rising Edge.
         /// </summary>
         public static string Configurator_HSCMode_1 {
             get {
@@ -791,7 +791,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Up/Down Counter.
+        ///   Looks up a localized string similar to Falling Edge.
         /// </summary>
         public static string Configurator_HSCMode_2 {
             get {
@@ -800,7 +800,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Quadrature Counter.
+        ///   Looks up a localized string similar to Both Edges.
         /// </summary>
         public static string Configurator_HSCMode_3 {
             get {
@@ -809,7 +809,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Output On at Match.
+        ///   Looks up a localized string similar to No Output.
         /// </summary>
         public static string Configurator_HSCOutput_1 {
             get {
@@ -818,7 +818,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Output Off at Match.
+        ///   Looks up a localized string similar to Clear Output.
         /// </summary>
         public static string Configurator_HSCOutput_2 {
             get {
@@ -827,7 +827,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Output Toggle at Match.
+        ///   Looks up a localized string similar to Set Output.
         /// </summary>
         public static string Configurator_HSCOutput_3 {
             get {
@@ -836,11 +836,38 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Output Pulse at Match.
+        ///   Looks up a localized string similar to Toggle Output.
         /// </summary>
         public static string Configurator_HSCOutput_4 {
             get {
                 return ResourceManager.GetString("Configurator_HSCOutput_4", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Europe.
+        /// </summary>
+        public static string Configurator_Locale_Europe {
+            get {
+                return ResourceManager.GetString("Configurator_Locale_Europe", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to International.
+        /// </summary>
+        public static string Configurator_Locale_International {
+            get {
+                return ResourceManager.GetString("Configurator_Locale_International", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to US.
+        /// </summary>
+        public static string Configurator_Locale_US {
+            get {
+                return ResourceManager.GetString("Configurator_Locale_US", resourceCulture);
             }
         }
         

@@ -769,7 +769,7 @@ namespace NanoProject.UI.UndoRedo
             }
             // In ladder charts the block must also be removed from its rung's own list, not just
             // from the chart.
-            if (_Editor.FlowChart.Type == ChartTypes.Ladder)
+            if (_Editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 Rung rung = _Editor.FlowChart.GetRung(block.Row);
                 rung.DeleteBlock(block);
@@ -785,7 +785,7 @@ namespace NanoProject.UI.UndoRedo
             }
 
             // The Deleted block will be uneditable until after we re-collapse the rung...
-            if (_Editor.FlowChart.Type == ChartTypes.Ladder)
+            if (_Editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 // The deleted block's row may have expanded the last rung. Collapsing it restores
                 // the rung's previous extent.
@@ -806,7 +806,7 @@ namespace NanoProject.UI.UndoRedo
             // before reinserting.
             recreateBlock.Deleted = false;
 
-            if (_Editor.FlowChart.Type == ChartTypes.Ladder)
+            if (_Editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 // A block whose row lies beyond the last rung's last row is given to the last
                 // rung. Otherwise the rung containing that row is used.
