@@ -25,6 +25,11 @@ namespace NanoProject.UI.Configurator
         private static readonly ModuleTypes[] _SlotTypes = new ModuleTypes[] {
             ModuleTypes.IOSlot1, ModuleTypes.IOSlot2, ModuleTypes.IOSlot3, ModuleTypes.ComSlot };
 
+        /// <summary>
+        /// Hardware ID of the GSM module in the communication slot.
+        /// </summary>
+        private const uint GSMHardwareID = 2;
+
         private IHost _Host;
         private IProject _Project;
         private INanoComm _NanoLC;
@@ -194,9 +199,6 @@ namespace NanoProject.UI.Configurator
                 table.Columns.Add("Description", typeof(string));
                 table.Columns.Add("AINCount", typeof(int));
                 table.Columns.Add("AOUTCount", typeof(int));
-                if (type != ModuleTypes.NanoBase)
-                    table.Rows.Add(0, string.Empty, 0u, false, string.Empty, 0, 0);
-
                 uint configured = configuration.ModuleConfigList[type].HardwareID;
                 foreach (ConfigurationDataSet.NanoModuleRow row in configDS.NanoModule.Select(
                     string.Format("TypeID={0}", NanoConfig.ModuleTypeID[type]), "ModelNumber"))
@@ -208,6 +210,15 @@ namespace NanoProject.UI.Configurator
                         row.IsNull("Description") ? string.Empty : row.Description,
                         row.IsNull("AINCount") ? 0 : row.AINCount,
                         row.IsNull("AOUTCount") ? 0 : row.AOUTCount);
+                }
+                // A slot can stay empty: the catalogue's own "none" row (hardware ID 0) stands for
+                // that, else an empty row is added.
+                if (type != ModuleTypes.NanoBase && table.Select("HardwareID=0").Length == 0)
+                    table.Rows.InsertAt(table.NewRow(), 0);
+                foreach (DataRow row in table.Select("HardwareID IS NULL"))
+                {
+                    row["ID"] = 0; row["ModelNumber"] = string.Empty; row["HardwareID"] = 0u; row["RequiresConfig"] = false;
+                    row["Description"] = string.Empty; row["AINCount"] = 0; row["AOUTCount"] = 0;
                 }
                 views[(int)type] = table.DefaultView;
             }
@@ -266,6 +277,10 @@ namespace NanoProject.UI.Configurator
             DataRowView rv = cboSlot[i].SelectedItem as DataRowView;
             bool configurable = rv != null && (uint)rv["HardwareID"] != 0 &&
                 ((bool)rv["RequiresConfig"] || (int)rv["AINCount"] > 0 || (int)rv["AOUTCount"] > 0);
+            // The communication slot's dialog configures the Ethernet module; the GSM module
+            // (hardware ID 2) has none here.
+            if (_SlotTypes[i] == ModuleTypes.ComSlot && rv != null && (uint)rv["HardwareID"] == GSMHardwareID)
+                configurable = false;
             btnSlot[i].Enabled = configurable;
         }
 

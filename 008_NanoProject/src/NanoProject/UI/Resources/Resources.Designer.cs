@@ -1187,7 +1187,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to HSC-1.
+        ///   Looks up a localized string similar to HSC-0.
         /// </summary>
         public static string DataItem_HSC1_LogicalID {
             get {
@@ -1196,7 +1196,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to HSC-2.
+        ///   Looks up a localized string similar to HSC-1.
         /// </summary>
         public static string DataItem_HSC2_LogicalID {
             get {
@@ -1223,7 +1223,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Select a number type for this register..
+        ///   Looks up a localized string similar to Choose a type for the register before giving an initial value..
         /// </summary>
         public static string DataItem_Number_SubTypeNotConfigured {
             get {
@@ -1250,7 +1250,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The type cannot be changed while the data item is in use..
+        ///   Looks up a localized string similar to The type can not be changed while the data item is used in the project..
         /// </summary>
         public static string DataItem_SubTypeInUse {
             get {
@@ -1268,7 +1268,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Select a timer type for this timer/counter..
+        ///   Looks up a localized string similar to Choose a type for the timer/counter before giving an initial value..
         /// </summary>
         public static string DataItem_Timer_SubTypeNotConfigured {
             get {
