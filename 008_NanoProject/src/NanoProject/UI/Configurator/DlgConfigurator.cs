@@ -37,6 +37,7 @@ namespace NanoProject.UI.Configurator
         private NanoConfig _Configuration;
         private DataView[] _ModuleViews;
         private DialogResult _Result = DialogResult.Cancel;
+        private bool _Loading;
 
         private Label lblBase;
         private Button btnBaseUnit;
@@ -111,9 +112,11 @@ namespace NanoProject.UI.Configurator
                 cboSlot[i].DropDownStyle = ComboBoxStyle.DropDownList;
                 cboSlot[i].Location = new Point(106, top);
                 cboSlot[i].Size = new Size(166, 21);
-                cboSlot[i].SelectionChangeCommitted += new EventHandler(cboSlot_SelectionChangeCommitted);
+                cboSlot[i].Name = "cbo" + _SlotTypes[i];
+                cboSlot[i].SelectedIndexChanged += new EventHandler(cboSlot_SelectedIndexChanged);
 
                 btnSlot[i] = new Button();
+                btnSlot[i].Name = "btn" + _SlotTypes[i];
                 btnSlot[i].Location = new Point(278, top);
                 btnSlot[i].Size = new Size(100, 23);
                 btnSlot[i].Text = "Configure...";
@@ -123,6 +126,7 @@ namespace NanoProject.UI.Configurator
             }
 
             int bottom = 48 + n * 30 + 12;
+            btnOK.Name = "btnOK";
             btnOK.Location = new Point(222, bottom);
             btnOK.Size = new Size(75, 23);
             btnOK.Text = "OK";
@@ -166,6 +170,7 @@ namespace NanoProject.UI.Configurator
                 : string.Format("{0}  {1}", baseRow["ModelNumber"], baseRow["Description"]);
             btnBaseUnit.Enabled = baseRow != null;
 
+            _Loading = true;
             for (int i = 0; i < _SlotTypes.Length; i++)
             {
                 cboSlot[i].DisplayMember = "ModelNumber";
@@ -175,6 +180,7 @@ namespace NanoProject.UI.Configurator
                 cboSlot[i].Enabled = !host.IsOnline;
                 UpdateSlotButton(i);
             }
+            _Loading = false;
             btnOK.Enabled = !host.IsOnline;
             // Without a cancel choice the dialog is left through OK; online it only closes.
             btnCancel.Visible = allowCancel || host.IsOnline;
@@ -284,9 +290,11 @@ namespace NanoProject.UI.Configurator
             btnSlot[i].Enabled = configurable;
         }
 
-        private void cboSlot_SelectionChangeCommitted(object sender, EventArgs e)
+        private void cboSlot_SelectedIndexChanged(object sender, EventArgs e)
         {
             int i = Array.IndexOf(cboSlot, sender);
+            if (_Loading || cboSlot[i].SelectedIndex < 0)
+                return;
             DataRowView rv = (DataRowView)cboSlot[i].SelectedItem;
             _Configuration.ModuleConfigList[_SlotTypes[i]].HardwareID = (uint)rv["HardwareID"];
             // Counts and first indexes follow the new module, so the module dialogs number their
