@@ -80,15 +80,15 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 ExpressionOperand operand = entry.DIEOperand;
                 DataItem register = project.GetDataItem(DITypes.DIREGISTER, 0);
                 register.SubType = DISubTypes.Integer;
-                entry.FoundDI_Callback(register.LogicalID);
+                entry.FoundDI_Callback(register.Logical_ID);
                 UiTestHost.Raise(editor, "diEntryDataDisplayItem_Leave", EventArgs.Empty);
                 UiTestHost.Field<Button>(editor, "btnInsertDataDisplay").PerformClick();
                 UiTestHost.Field<Button>(editor, "btnSave").PerformClick();
 
-                Message saved = project.Messages[0];
+                NanoProject.Message saved = project.Messages[0];
                 Assert.Equal("Hi", saved.MessageFields.Single(f => f.Type == MessageField.Types.StaticText).Text);
                 MessageField display = saved.MessageFields.Single(f => f.Type == MessageField.Types.DataDisplay);
-                Assert.Equal(register.LogicalID, display.DataDisplayLID);
+                Assert.Equal(register.Logical_ID, display.DataDisplayLID);
                 Assert.Equal(2, display.StartCell);
                 Assert.Same(operand, entry.DIEOperand);
             }

@@ -70,6 +70,9 @@ namespace nanoNavigator.Tests.NanoProjectUI
             baseConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(row["SystemFlagCount"]);
             project.ChangeModuleConfig(baseConfig, true);
             project.Configuration.InitializeIOStats(project.ConfigurationDS);
+            // The main window gives a new project the default project preferences and loads them.
+            project.Preferences = App.PrefMgr[PrefType.Project].GetPreferencesContent(App.PreferencesPath, App.DefaultProjectPreferencesFile);
+            App.PrefMgr[PrefType.Project].Load(project.Preferences);
             return project;
         }
 

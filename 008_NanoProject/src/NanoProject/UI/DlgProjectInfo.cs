@@ -140,7 +140,7 @@ namespace NanoProject.UI
             dgvXRef.Columns.Add(new DataGridViewTextBoxColumn());
             txtCol = (DataGridViewTextBoxColumn)dgvXRef.Columns[i++];
             txtCol.HeaderText = string.Empty;
-            txtCol.Width = 0;
+            txtCol.Width = txtCol.MinimumWidth;
             txtCol.Visible = false;
             txtCol.DisplayIndex = (int)XRefCols.FlowchartID;
             txtCol.ReadOnly = true;
@@ -149,7 +149,7 @@ namespace NanoProject.UI
             dgvXRef.Columns.Add(new DataGridViewTextBoxColumn());
             txtCol = (DataGridViewTextBoxColumn)dgvXRef.Columns[i++];
             txtCol.HeaderText = string.Empty;
-            txtCol.Width = 0;
+            txtCol.Width = txtCol.MinimumWidth;
             txtCol.Visible = false;
             txtCol.DisplayIndex = (int)XRefCols.BlockID;
             txtCol.ReadOnly = true;
@@ -158,7 +158,7 @@ namespace NanoProject.UI
             dgvXRef.Columns.Add(new DataGridViewTextBoxColumn());
             txtCol = (DataGridViewTextBoxColumn)dgvXRef.Columns[i++];
             txtCol.HeaderText = string.Empty;
-            txtCol.Width = 0;
+            txtCol.Width = txtCol.MinimumWidth;
             txtCol.Visible = false;
             txtCol.DisplayIndex = (int)XRefCols.MessageID;
             txtCol.ReadOnly = true;

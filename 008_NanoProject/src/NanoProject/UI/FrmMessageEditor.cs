@@ -279,16 +279,16 @@ namespace NanoProject.UI
 
         public void SetPreferences()
         {
-            Utilities.App.PrefMgr[PrefType.User].Prefix = "Nano.MessageEditor";
-            _EmptyBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("BackColorEmpty"));
-            _FocusBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("BackColorSelected"));
-            _RegularBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("BackColorRegular"));
-            _DataEntryBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("BackColorDataEntry"));
-            _DisplayItemBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("BackColorDisplayItem"));
+            Utilities.App.PrefMgr[PrefType.Project].Prefix = "Nano.MessageEditor";
+            _EmptyBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("BackColorEmpty"));
+            _FocusBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("BackColorSelected"));
+            _RegularBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("BackColorRegular"));
+            _DataEntryBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("BackColorDataEntry"));
+            _DisplayItemBackColorBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("BackColorDisplayItem"));
 
-            _RegularBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("ForeColorRegular"));
-            _DataEntryBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("ForeColorDataEntry"));
-            _DisplayItemBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.User].GetColor("ForeColorDisplayItem"));
+            _RegularBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("ForeColorRegular"));
+            _DataEntryBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("ForeColorDataEntry"));
+            _DisplayItemBrush = new SolidBrush(Utilities.App.PrefMgr[PrefType.Project].GetColor("ForeColorDisplayItem"));
         }
 
         #endregion
@@ -1117,8 +1117,8 @@ namespace NanoProject.UI
             }
             lblClearLine.Left = Panel_HorzPad + (_CellsPerLine * deltaDimension) + Pnl_ClrLine_HorzOffset;
 
-            Utilities.App.PrefMgr[PrefType.User].Prefix = "Nano.MessageEditor";
-            _MessageFontFamily = Utilities.App.PrefMgr[PrefType.User].Item("Font");
+            Utilities.App.PrefMgr[PrefType.Project].Prefix = "Nano.MessageEditor";
+            _MessageFontFamily = Utilities.App.PrefMgr[PrefType.Project].Item("Font");
             // The font limit is the panel size less 2 more pixels, i.e. pitch - 4. E.g. 41 for a
             // pitch of 45.
             size_height_width -= 2;

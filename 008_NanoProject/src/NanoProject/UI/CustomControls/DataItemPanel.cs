@@ -123,10 +123,10 @@ namespace NanoProject.UI.CustomControls
 
 			// The preference prefix must be set before reading any font or color, because every
 			// following lookup is relative to it. SetPreferences repeats this for the same reason.
-			Utilities.App.PrefMgr[Utilities.PrefType.User].Prefix = "Nano.DataItemEditor";
-			Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			Utilities.App.PrefMgr[Utilities.PrefType.Project].Prefix = "Nano.DataItemEditor";
+			Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 			Size buttonSize = new Size();
 
 			using (Graphics g = Graphics.FromHwnd(Handle))
@@ -161,7 +161,7 @@ namespace NanoProject.UI.CustomControls
 			panel1.Size = new Size(panelWidth, _CollapsedHeight);
 			panel1.Dock = DockStyle.Top;
 			panel1.TabStop = false;
-			panel1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			panel1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 			panel1.Paint += new PaintEventHandler(CollapsedPanel_Paint);
 
 			button1.Name = "Button1";
@@ -190,9 +190,9 @@ namespace NanoProject.UI.CustomControls
 			label1.Location = new Point(30, 4);
 			label1.Visible = true;
 			label1.Enabled = true;
-			label1.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			label1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			label1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			label1.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			label1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			label1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 			label1.Text = DataItem.DITypeLocalized[_Type];
 
 			// Inside the header the button is Controls[0] and the label is Controls[1].
@@ -207,8 +207,8 @@ namespace NanoProject.UI.CustomControls
 			grid1.Location = new Point(2, label1.Height + 5);
 			grid1.Visible = false;
 			grid1.Enabled = false;
-			grid1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			grid1.BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
+			grid1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			grid1.BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
 			grid1.AllowUserToAddRows = false;
 			grid1.RowHeadersVisible = false;
 			grid1.AllowUserToDeleteRows = false;
@@ -241,6 +241,9 @@ namespace NanoProject.UI.CustomControls
 				grid1.ReadOnly = true;
 
 			_BS = new BindingSource();
+			// The binding source hands its filter down to the project's shared view (Mono does so
+			// on binding), so it carries the view's own filter.
+			_BS.Filter = _Project.GetDataItemView(_Type).RowFilter;
 			_BS.DataSource = _Project.GetDataItemView(_Type);
 			grid1.DataSource = _BS;
 			//Calculate initial panel height based on number of rows and current system prefs
@@ -253,12 +256,12 @@ namespace NanoProject.UI.CustomControls
 			Controls.Add(panel1);
 
 			//set datagrid appearance
-			grid1.DefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			grid1.DefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
-			grid1.DefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridFont");
-			grid1.ColumnHeadersDefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderFontColor");
-			grid1.ColumnHeadersDefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderBackColor");
-			grid1.ColumnHeadersDefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridHeaderFont");
+			grid1.DefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			grid1.DefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
+			grid1.DefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridFont");
+			grid1.ColumnHeadersDefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderFontColor");
+			grid1.ColumnHeadersDefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderBackColor");
+			grid1.ColumnHeadersDefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridHeaderFont");
 
 			//Common First Column
 			int CurrentDisplayIndex = 0;
@@ -830,24 +833,24 @@ namespace NanoProject.UI.CustomControls
 		/// </summary>
 		public void SetPreferences()
 		{
-			Utilities.App.PrefMgr[Utilities.PrefType.User].Prefix = "Nano.DataItemEditor";
-			Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			Utilities.App.PrefMgr[Utilities.PrefType.Project].Prefix = "Nano.DataItemEditor";
+			Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 
-			Controls[2].Controls[1].Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			Controls[2].Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			Controls[2].Controls[1].BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
-			Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			((DataGridView)Controls[0]).BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
+			Controls[2].Controls[1].Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			Controls[2].Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			Controls[2].Controls[1].BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
+			Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			((DataGridView)Controls[0]).BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
 			DataGridViewCellStyle tempCellStyle = ((DataGridView)Controls[0]).DefaultCellStyle;
-			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
-			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridFont");
+			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
+			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridFont");
 			tempCellStyle = ((DataGridView)Controls[0]).ColumnHeadersDefaultCellStyle;
-			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderFontColor");
-			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderBackColor");
-			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridHeaderFont");
+			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderFontColor");
+			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderBackColor");
+			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridHeaderFont");
 
 		}
 
