@@ -539,7 +539,7 @@ namespace NanoProject.UI
                                         _DrawingCache.BlockFillBrush.Color = _DrawingCache.EasyTracNeverBlockFill;
                                         break;
 
-                                    case EasyTracStates.Disabled:
+                                    case EasyTracStates.Unknown:
                                         _DrawingCache.BlockFillBrush.Color = Color.Red;
                                         break;
 
@@ -567,7 +567,7 @@ namespace NanoProject.UI
                                         _DrawingCache.BlockFillBrush.Color = _DrawingCache.EasyTracSometimesBlockFill;
                                         break;
                                     
-                                    case EasyTracStates.Disabled:
+                                    case EasyTracStates.Unknown:
                                         // Blocked uses the same fill as Never for ordinary blocks,
                                         // unlike Enable blocks. Any state not listed keeps the
                                         // fill left by the previous block.

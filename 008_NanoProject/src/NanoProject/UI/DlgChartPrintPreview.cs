@@ -5,13 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Resources;
-using NanoProject.Common.Resources;
-using NanoProject.UI.Invariant;
 using NanoProject.UI.LogicEditor;
-using NanoProject.Controls;
-using NanoProject.Strings;
-using NanoProject.Common;
-using NanoProject.Common.CommonSubs;
 
 namespace NanoProject.UI
 {

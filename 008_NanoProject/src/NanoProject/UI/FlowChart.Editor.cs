@@ -321,7 +321,7 @@ namespace NanoProject.UI
 
                 //Show execution mode
                 if (_IHost.NanoLC.Status.Mode == NanoModes.Stopped)
-                    Text = string.Format(NanoProject.UI.Resources.Resources.Title_EasyTrac, _Flowchart.Name, NanoBaseComm.UI.Resources.Resources.NanoStatus_Stopped);
+                    Text = string.Format(NanoProject.UI.Resources.Resources.Title_EasyTrac, _Flowchart.Name, NanoBaseComm.Resources.Resources.NanoStatus_Stopped);
                 else
                 {
                     switch (s.Mode)

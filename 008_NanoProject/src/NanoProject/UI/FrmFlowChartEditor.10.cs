@@ -205,7 +205,7 @@ namespace NanoProject.UI
         {
             if (easyTrackActive)
             {
-                switch (cell.Block.EasyTracState.FCEState)
+                switch ((EasyTracStates)cell.Block.EasyTracState.FCEState)
                 {
                     case EasyTracStates.Always:
                         _DrawingCache.BlockFillBrush.Color = _DrawingCache.EasyTracAlwaysBlockFill;

@@ -407,7 +407,7 @@ namespace NanoProject.UI
                             // Each segment is given the direction of the segment after it. The
                             // last one in the cell is given Up.
                             var upDown = (i != list.Count - 1) ? list[i + 1].Direction : Directions.Up;
-                            _Draw.Segment(g, LineStyles.Permanent, _Cells[row, col].Segments[i], upDown, (new BlockAddress(row, col)), list[i].Start.Origin, list[i].End.End, false, true, _IHost.IsMonitoring, _CrossOverOption);
+                            _Draw.Segment(g, LineStyles.Permanent, _Cells[row, col].Segments[i], upDown, (new BlockAddress(row, col)), list[i].Start.Origin, list[i].End.End, false, true, _IHost.IsMonitoring, _CrossOverOption, EasyTracStates.Unknown);
                         }
                     }
 

@@ -121,7 +121,7 @@ namespace NanoProject.UI
                 if (_IHost.NanoLC.Status.Mode == NanoModes.Stopped)
                 {
                     this.Text = String.Format(Resources.Resources.Title_EasyTrac, _Flowchart.Name,
-                                              NanoBaseComm.UI.Resources.Resources.NanoStatus_Stopped);
+                                              NanoBaseComm.Resources.Resources.NanoStatus_Stopped);
                 }
                 else
                 {
