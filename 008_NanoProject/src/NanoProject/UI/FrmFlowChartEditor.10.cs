@@ -521,7 +521,7 @@ namespace NanoProject.UI
 
         /// <summary>
         /// Drops a new block of the type chosen in the toolbox at the cell under the mouse, as one
-        /// undoable step. A block needs an empty cell with room for its height.
+        /// undoable step, and ends the drop. A block needs an empty cell with room for its height.
         /// </summary>
         private void CreateBlock()
         {
@@ -566,6 +566,13 @@ namespace NanoProject.UI
                 string.Format("CreateBlock {0} at {1} in flowchart '{2}'", block.Type, address, _Flowchart.Name));
             _Flowchart.ChangesMade = true;
             RedrawCell(address);
+
+            // One block per toolbox choice: the grid goes back to the mode it had before.
+            _GridMode = _CachedMode;
+            _BlockDrawingMode = BlockTypes.None;
+            Cursor = Cursors.Default;
+            _CursorType = CursorTypes.Default;
+            OnDrawingModeReset();
             OnStatusChanged(Resources.Resources.Status_Ready);
         }
 

@@ -1,0 +1,94 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using NanoProject;
+using NanoProject.Blocks;
+using NanoProject.UI;
+using NanoProject.UI.CustomControls;
+using NanoProject.UI.LogicEditor;
+using Utilities;
+using Xunit;
+
+namespace nanoNavigator.Tests.NanoProjectUI
+{
+    /// <summary>
+    /// The chart editors as the main window opens them (ProjectUIService, Show, Open), driven
+    /// through their own mouse and menu handlers.
+    /// </summary>
+    public class EditorTests
+    {
+        private static T OpenEditor<T>(UiTestHost host, IProject project, FlowChart chart) where T : FrmLogicEditorBase
+        {
+            ProjectUIService service = new ProjectUIService();
+            FrmLogicEditorBase editor = (chart.Type == ChartTypes.LadderChart)
+                ? (FrmLogicEditorBase)service.CreateLadderDiagramEditor(host)
+                : service.CreateFlowChartEditor(host);
+            editor.Project = project;
+            editor.FlowChart = chart;
+            editor.Text = chart.Name;
+            editor.Show();
+            editor.Open(new ErrorList(), false);
+            Application.DoEvents();
+            return (T)editor;
+        }
+
+        /// <summary>
+        /// A press, release and click of the left button at a point of a cell (unzoomed cell
+        /// units), as the chart surface raises them.
+        /// </summary>
+        private static void Click(FrmLogicEditorBase editor, ChartContainer container, int row, int col, PointF inCell)
+        {
+            Rectangle cell = container.CellRectangleZoom(row, col);
+            int x = cell.X + (int)(inCell.X * container.Zoom.sx);
+            int y = cell.Y + (int)(inCell.Y * container.Zoom.sy);
+            MouseEventArgs move = new MouseEventArgs(MouseButtons.None, 0, x, y, 0);
+            MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            UiTestHost.Raise(editor, "Mouse_Move", move);
+            UiTestHost.Raise(editor, "Mouse_Down", left);
+            UiTestHost.Raise(editor, "Mouse_Up", left);
+            UiTestHost.Raise(editor, "Mouse_Click", left);
+            Application.DoEvents();
+        }
+
+        private static IProject SaveAndReload(IProject project)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "nanoEditor" + Guid.NewGuid().ToString("N") + ".xml");
+            project.SaveAs(path);
+            IProject reloaded = new ProjectService().CreateProject(CreationMode.Existing);
+            reloaded.Load(path);
+            File.Delete(path);
+            Assert.False(reloaded.HasErrors, string.Join("; ", reloaded.ErrorList.Cast<string>()));
+            return reloaded;
+        }
+
+        [Fact]
+        public void FlowChartEditorPlacesAndConnectsABlockThatIsSavedWithTheProject()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+                FrmFlowChartEditor editor = OpenEditor<FrmFlowChartEditor>(host, project, chart);
+
+                // The toolbox's Control block is dropped on cell (2,0).
+                editor.BlockToolBar_Click(BlockTypes.Control);
+                Click(editor, editor.FlowChartContainer, 2, 0, DrawingMetrics.CellCenter);
+                Assert.Equal(BlockTypes.Control, chart.BlockReferenceForAddress(new BlockAddress(2, 0)).Type);
+
+                // A line from the Enable block's exit down to the new block's top.
+                Click(editor, editor.FlowChartContainer, 0, 0, DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter]);
+                Click(editor, editor.FlowChartContainer, 2, 0, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+
+                editor.Save();
+                FlowChart main = SaveAndReload(project).FlowCharts.Single();
+                editor.Close();
+                BlockBase control = main.BlockReferenceForAddress(new BlockAddress(2, 0));
+                Assert.Equal(BlockTypes.Control, control.Type);
+                Assert.Same(control, main.Blocks[0].FindConnection(ConnectionTypes.Out).DestBlock);
+                Assert.Single(main.Connectors);
+            }
+        }
+    }
+}
