@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -52,6 +54,27 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// The main window's command service runs each editor command at once; this one does the
+        /// same for an editor opened without the main window.
+        /// </summary>
+        private sealed class ImmediateCommands : ICommandService
+        {
+            public bool Execute(ICommand command) { return command.Execute(); }
+            public string LogInfo { get { return string.Empty; } }
+            public void BinaryDeserialize(Stream stream) { }
+            public void BinarySerialize(Stream stream) { }
+            public void Clear() { }
+            public int CurrentPlaybackStep { get { return 0; } }
+            public void DeSerialize(string file) { }
+            public void Dump() { }
+            public bool PlayBackAcitve { get { return false; } }
+            public Queue<ICommand> PlayBackQueue { get { return new Queue<ICommand>(); } }
+            public void PlayBackStep() { }
+            public List<string> PlayBackStrings { get { return new List<string>(); } }
+            public void Serialize(string file) { }
+        }
+
         private static IProject SaveAndReload(IProject project)
         {
             string path = Path.Combine(Path.GetTempPath(), "nanoEditor" + Guid.NewGuid().ToString("N") + ".xml");
@@ -88,6 +111,37 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.Equal(BlockTypes.Control, control.Type);
                 Assert.Same(control, main.Blocks[0].FindConnection(ConnectionTypes.Out).DestBlock);
                 Assert.Single(main.Connectors);
+            }
+        }
+    
+
+        [Fact]
+        public void LadderEditorAddsARungAContactAndACoilThatAreSavedWithTheProject()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+                FrmLadderDiagramEditor editor = OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
+                typeof(FrmLogicEditorBase).GetField("_CommandService", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(editor, new ImmediateCommands());
+                Rung first = ladder.FirstRung;
+
+                editor.LadderToolBar_Click(LadderElementTypes.DecisionContact);
+                Click(editor, editor.LadderChartContainer, first.FirstRow, 1, DrawingMetrics.CellCenter);
+                editor.LadderToolBar_Click(LadderElementTypes.ControlCoil);
+                Click(editor, editor.LadderChartContainer, first.FirstRow, App.Product.MaxColIndex, DrawingMetrics.CellCenter);
+                editor.LadderToolBar_Click(LadderElementTypes.Rung);
+                Click(editor, editor.LadderChartContainer, ladder.LastRung.LastRow + 1, 0, DrawingMetrics.CellCenter);
+
+                editor.Save();
+                FlowChart rungs = SaveAndReload(project).FlowCharts.Single();
+                editor.Close();
+
+                Assert.Equal(2, rungs.Rungs.Count);
+                BlockTypes[] firstRung = rungs.Rungs[0].Blocks.Select(b => b.Type).ToArray();
+                Assert.Equal(2, firstRung.Count(type => type == BlockTypes.Decision));
+                Assert.Contains(BlockTypes.Control, firstRung);
             }
         }
     }

@@ -795,7 +795,7 @@ namespace NanoProject.UI
                         BlockBase leftBlock;
                         // Coils and the other output types link downward through the GUESS
                         // connection. Only a coil-to-coil link draws the left bus between them.
-                        leftBlock = block.Connections.FindConnection(ConnectionTypes.No).DestBlock;	// get coil
+                        leftBlock = block.Connections.FindConnection(ConnectionTypes.Out).DestBlock;	// get coil
 
                         if (leftBlock is CoilBlock)
                         {
@@ -966,14 +966,14 @@ namespace NanoProject.UI
             }
 
             CoilBlock blockAbove = rung.FirstCoil;
-            BlockBase blockBelow = blockAbove.FindConnection(ConnectionTypes.No).DestBlock;
+            BlockBase blockBelow = blockAbove.FindConnection(ConnectionTypes.Out).DestBlock;
 
             // Coils are chained through GUESS links in row order. The walk finds the last coil at
             // or above the target row, so the new coil goes between it and the next one.
             while (blockBelow.Type != BlockTypes.RungEnd && blockBelow.Row <= targetCell.Row)
             {
                 blockAbove = (CoilBlock)blockBelow;
-                blockBelow = blockAbove.FindConnection(ConnectionTypes.No).DestBlock;
+                blockBelow = blockAbove.FindConnection(ConnectionTypes.Out).DestBlock;
             }
 
             // A coil dropped on the rung-end row pushes the rung one row down.
@@ -994,14 +994,14 @@ namespace NanoProject.UI
 
             _Cells[newCoil.Address].Block = newCoil;
 
-            Connection conn = blockAbove.FindConnection(ConnectionTypes.No);
+            Connection conn = blockAbove.FindConnection(ConnectionTypes.Out);
             _Recorder.RecordConnectionStep(RecorderStepActions.Change, blockAbove, conn);
             {
                 conn.DestBlock = newCoil;
             }
 
             // connect coils
-            conn = newCoil.FindConnection(ConnectionTypes.No);
+            conn = newCoil.FindConnection(ConnectionTypes.Out);
             _Recorder.RecordConnectionStep(RecorderStepActions.Change, newCoil, conn);
             {
                 conn.DestBlock = blockBelow;

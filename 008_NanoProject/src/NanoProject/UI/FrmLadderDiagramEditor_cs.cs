@@ -76,18 +76,18 @@ namespace NanoProject.UI
                 // The block above the last placed column has its J3 sent to the upward block of
                 // destBlock's subrung.
                 sourceBlock = rung.FindBlockAbove(blockM.Address);
-                c = sourceBlock.FindConnection(ConnectionTypes.No);
+                c = sourceBlock.FindConnection(ConnectionTypes.Yes);
                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, sourceBlock, c);
                 c.DestBlock = bnew_upwardBlock;
 
-                c = dummies[i].FindConnection(ConnectionTypes.No);
+                c = dummies[i].FindConnection(ConnectionTypes.Yes);
                
                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, dummies[i], c);
                 c.DestBlock = exitBlock;               
                
                 
 
-                Connection con2 = dummies[i].FindConnection(ConnectionTypes.Yes);
+                Connection con2 = dummies[i].FindConnection(ConnectionTypes.No);
                 _Recorder.RecordConnectionStep(RecorderStepActions.Change, dummies[i], con2);
                 // The J2 links chain the placed blocks left to right. The final one takes over the
                 // J2 target of the block above.
@@ -97,7 +97,7 @@ namespace NanoProject.UI
                 }
                 else
                 {
-                    con2.DestBlock = sourceBlock.FindConnection(ConnectionTypes.Yes).DestBlock;
+                    con2.DestBlock = sourceBlock.FindConnection(ConnectionTypes.No).DestBlock;
                 }
             }
             //link with all the blocks connected to the source block
@@ -112,7 +112,7 @@ namespace NanoProject.UI
 
                 }
             }
-            Connection connCC = destBlock.FindConnection(ConnectionTypes.Yes);
+            Connection connCC = destBlock.FindConnection(ConnectionTypes.No);
             // The change is recorded only when the link actually changes, so undo holds no empty
             // steps.
             if (connCC.DestBlock != blockLastM)
@@ -134,8 +134,8 @@ namespace NanoProject.UI
                 // A two-destination block passes its J2 target on to its sources, a one-output
                 // block passes its J1 target. Only two-destination blocks have a J3 right-hand
                 // target.
-                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.Yes).DestBlock : delBlock.FindConnection(ConnectionTypes.Out).DestBlock;
-                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.No).DestBlock : null;
+                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.No).DestBlock : delBlock.FindConnection(ConnectionTypes.Out).DestBlock;
+                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.Yes).DestBlock : null;
                 // Outgoing links are cleared and recorded first, so undo can put them back before
                 // the sources are moved away.
                 foreach (Connection d in delBlock.Connections) {
@@ -148,10 +148,10 @@ namespace NanoProject.UI
                         case ConnectionTypes.Out:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.Yes:
+                        case ConnectionTypes.No:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.No:
+                        case ConnectionTypes.Yes:
                             // For a J3 into a block in the subrung's first column, a source to the
                             // right of it goes to the pass-through target; any other source goes
                             // to the right-hand branch.
@@ -176,7 +176,7 @@ namespace NanoProject.UI
                     //I am the last contact on a multicontact subrung
                     ContactBlock upwardBlock = rung.FindBlockAbove(delBlock.Address) as ContactBlock;
                     if (upwardBlock != null) {
-                        c = upwardBlock.FindConnection(ConnectionTypes.No);
+                        c = upwardBlock.FindConnection(ConnectionTypes.Yes);
                         _Recorder.RecordConnectionStep(RecorderStepActions.Change, upwardBlock, c);
                         c.DestBlock = rightBlock;
                     }
@@ -188,8 +188,8 @@ namespace NanoProject.UI
             }
             if (delBlock is CoilBlock) {
                 List<BlockConnPair> sourceBlocks = rung.FindAllSources(delBlock);
-                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.Yes).DestBlock : delBlock.FindConnection(ConnectionTypes.Out).DestBlock;
-                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.No).DestBlock : null;
+                BlockBase sourceBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.No).DestBlock : delBlock.FindConnection(ConnectionTypes.Out).DestBlock;
+                BlockBase rightBlock = (delBlock is TwoDestinationBlock) ? delBlock.FindConnection(ConnectionTypes.Yes).DestBlock : null;
                 foreach (Connection d in delBlock.Connections) {
                     _Recorder.RecordConnectionStep(RecorderStepActions.Change, delBlock, d);
                     d.DestBlock = null;
@@ -200,10 +200,10 @@ namespace NanoProject.UI
                         case ConnectionTypes.Out:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.Yes:
+                        case ConnectionTypes.No:
                             blockConnPair.Connection.DestBlock = sourceBlock;
                             break;
-                        case ConnectionTypes.No:
+                        case ConnectionTypes.Yes:
                             blockConnPair.Connection.DestBlock = rightBlock;
                             break;
                     }
