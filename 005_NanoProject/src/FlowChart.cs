@@ -321,6 +321,7 @@ namespace NanoProject
 
                 if (_Type == ChartTypes.LadderChart)
                 {
+                    OriginalChartSize = new BlockAddress(0, App.Product.MaxNumberCols);
                     Rung rung = CreateNewRung(1);
                     enable.UpdateConnection(ConnectionTypes.Out, rung.FirstContact);
                     rung.RungEnd.UpdateConnection(ConnectionTypes.Out, rung.FirstContact);
@@ -884,8 +885,9 @@ namespace NanoProject
         }
 
         /// <summary>
-        /// Adds a one-row rung at the row: a NoOp contact in column 0 whose Yes leads to the
-        /// rung end.
+        /// Adds a one-row rung at the row: a NoOp contact in column 0 whose Yes leads to a
+        /// Control coil in the last column and whose No leads to the rung end, as does the
+        /// coil's Out.
         /// </summary>
         public Rung CreateNewRung(int row)
         {
@@ -896,9 +898,15 @@ namespace NanoProject
 
             NoOpBlock contact = new NoOpBlock(this);
             contact.Address = new BlockAddress(row, 0);
-            contact.UpdateConnection(ConnectionTypes.Yes, rung.RungEnd);
+            ControlBlock coil = new ControlBlock(this);
+            coil.Address = new BlockAddress(row, App.Product.MaxColIndex);
+            contact.UpdateConnection(ConnectionTypes.Yes, coil);
+            contact.UpdateConnection(ConnectionTypes.No, rung.RungEnd);
+            coil.UpdateConnection(ConnectionTypes.Out, rung.RungEnd);
             AddBlock(contact, true);
             rung.AddBlock(contact);
+            AddBlock(coil, true);
+            rung.AddBlock(coil);
             return rung;
         }
 

@@ -86,7 +86,7 @@ namespace nanoNavigator.Tests.NanoProjectTests
             Note note = new Note(true, -1, 0, "Starts the pump", NoteAlignments.Center, new Font(FontFamily.GenericSansSerif, 10f), new BlockAddress(0, 2), new RectangleF(5f, 6f, 120f, 40f));
             flowchart.AddNote(note);
 
-            // A ladder chart: Enable and two rungs of one contact each.
+            // A ladder chart: Enable and two rungs, each a contact that leads to a coil in the last column.
             FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
             Rung second = ladder.CreateNewRung(3);
             ladder.FirstRung.RungEnd.UpdateConnection(ConnectionTypes.Out, second.FirstContact);
@@ -143,6 +143,11 @@ namespace nanoNavigator.Tests.NanoProjectTests
             Assert.Equal(ChartTypes.LadderChart, rungs.Type);
             Assert.Equal(new[] { 1, 3 }, rungs.Rungs.Select(r => r.FirstRow).ToArray());
             Assert.Same(rungs.Rungs[1].FirstContact, rungs.Rungs[0].RungEnd.FindConnection(ConnectionTypes.Out).DestBlock);
+            Rung readSecond = rungs.Rungs[1];
+            Assert.Equal(new BlockAddress(3, global::Utilities.App.Product.MaxColIndex), readSecond.FirstCoil.Address);
+            Assert.Same(readSecond.FirstCoil, readSecond.FirstContact.FindConnection(ConnectionTypes.Yes).DestBlock);
+            Assert.Same(readSecond.RungEnd, readSecond.FirstContact.FindConnection(ConnectionTypes.No).DestBlock);
+            Assert.Same(readSecond.RungEnd, readSecond.FirstCoil.FindConnection(ConnectionTypes.Out).DestBlock);
 
             Message readMessage = reloaded.Messages[2];
             Assert.Equal(new[] { "00:Level", "20:&ddR-005;" }, readMessage.MessageFields.Select(f => f.ToString()).ToArray());
