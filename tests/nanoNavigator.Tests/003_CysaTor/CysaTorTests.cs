@@ -221,6 +221,7 @@ namespace nanoNavigator.Tests.CysaTor
             FlowChart ladder = project.AddFlowChart("Ladder", ChartTypes.LadderChart, true);
             Rung rung = ladder.Rungs[0];
             ladder.DeleteBlock(rung.FirstContact);
+            ladder.DeleteBlock(rung.FirstCoil);
             DecisionBlock contact = Add(ladder, new DecisionBlock(ladder), rung.FirstRow, 0);
             rung.AddBlock(contact);
             SetOperand(contact.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 2);
