@@ -144,5 +144,33 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.Contains(BlockTypes.Control, firstRung);
             }
         }
+    
+
+        [Fact]
+        public void FlowChartEditorAutoRoutesALineToABlockInAnotherRowAndColumn()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+                FrmFlowChartEditor editor = OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Wait);
+                Click(editor, editor.FlowChartContainer, 2, 1, DrawingMetrics.CellCenter);
+                BlockBase wait = chart.BlockReferenceForAddress(new BlockAddress(2, 1));
+
+                // The end is neither in the start's row nor in its column, so the route is searched.
+                Click(editor, editor.FlowChartContainer, 0, 0, DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter]);
+                Click(editor, editor.FlowChartContainer, 2, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+
+                Assert.Same(wait, chart.Blocks[0].FindConnection(ConnectionTypes.Out).DestBlock);
+                editor.Save();
+                List<ConnectorPoint> route = chart.Connectors.Values.Single();
+                Assert.Equal(new BlockAddress(0, 0), route.First().Address);
+                Assert.Equal(new BlockAddress(2, 1), route.Last().Address);
+                Assert.Equal(Anchors.BlockTop, route.Last().Anchor);
+                project.SaveAs(Path.Combine(Path.GetTempPath(), "nanoEditor" + Guid.NewGuid().ToString("N") + ".xml"));
+                editor.Close();
+            }
+        }
     }
 }

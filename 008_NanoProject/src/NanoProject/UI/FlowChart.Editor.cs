@@ -148,7 +148,7 @@ namespace NanoProject.UI
             }
             switch (targetCell.Block.Type)
             {
-                case (BlockTypes.Math):
+                case (BlockTypes.Wait):
                     {
                         SizeF instructionRectSize = g.MeasureString(targetCell.Block.InsideBlockOperatorList[0], _DrawingCache.BlockInsideTextFont);
                         // The operator line sits centred on Y = 150 with 10% extra height; for
