@@ -47,6 +47,8 @@ namespace nanoNavigator.Tests.NanoProjectUI
             int y = cell.Y + (int)(inCell.Y * container.Zoom.sy);
             MouseEventArgs move = new MouseEventArgs(MouseButtons.None, 0, x, y, 0);
             MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            // The pointer comes from beside the point; the surface drops a move to where it already is.
+            UiTestHost.Raise(editor, "Mouse_Move", new MouseEventArgs(MouseButtons.None, 0, x + 1, y, 0));
             UiTestHost.Raise(editor, "Mouse_Move", move);
             UiTestHost.Raise(editor, "Mouse_Down", left);
             UiTestHost.Raise(editor, "Mouse_Up", left);
@@ -168,6 +170,30 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.Equal(new BlockAddress(0, 0), route.First().Address);
                 Assert.Equal(new BlockAddress(2, 1), route.Last().Address);
                 Assert.Equal(Anchors.BlockTop, route.Last().Anchor);
+                project.SaveAs(Path.Combine(Path.GetTempPath(), "nanoEditor" + Guid.NewGuid().ToString("N") + ".xml"));
+                editor.Close();
+            }
+        }
+    
+
+        [Fact]
+        public void FlowChartEditorDeletesASelectedBlockAndUndoBringsItBack()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+                FrmFlowChartEditor editor = OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Move);
+                Click(editor, editor.FlowChartContainer, 1, 0, DrawingMetrics.CellCenter);
+
+                // A click on the block selects it; Edit > Delete removes it, Edit > Undo restores it.
+                Click(editor, editor.FlowChartContainer, 1, 0, DrawingMetrics.CellCenter);
+                UiTestHost.Raise(editor, "mnuEditDelete_Click", EventArgs.Empty);
+                Assert.DoesNotContain(chart.Blocks, b => b.Type == BlockTypes.Move && !b.Deleted);
+
+                UiTestHost.Raise(editor, "mnuEditUnDo_Click", EventArgs.Empty);
+                Assert.Equal(BlockTypes.Move, chart.BlockReferenceForAddress(new BlockAddress(1, 0)).Type);
                 project.SaveAs(Path.Combine(Path.GetTempPath(), "nanoEditor" + Guid.NewGuid().ToString("N") + ".xml"));
                 editor.Close();
             }

@@ -334,7 +334,7 @@ namespace NanoProject.UI
             _Mouse.VertLocation = relative.Y / DrawingMetrics.CellSize.Height;
             _Mouse.CellHasBlock = _Cells.ContainsBlock(row, col);
             _Mouse.Anchor = FCEUtil.AnchorAt(relative, _Mouse.CellHasBlock);
-            _Mouse.InsideBlock = _Mouse.CellHasBlock && _Mouse.Anchor == Anchors.Center;
+            _Mouse.InsideBlock = _Mouse.CellHasBlock && DrawingMetrics.BlockRect.Contains(relative);
 
             // Notes lie over the cells; the last one drawn is on top.
             PointF chartPoint = new PointF(relative.X + col * DrawingMetrics.CellSize.Width, relative.Y + row * DrawingMetrics.CellSize.Height);

@@ -249,7 +249,7 @@ namespace NanoProject.UI
                         // An anchor of TopLeft on the segment start means no line is being drawn,
                         // so an empty point is passed. Otherwise the start of the line in progress
                         // is used.
-                        if (_InProcessSegmentStart.Anchor == Anchors.TopLeft)
+                        if (_InProcessSegmentStart.Anchor == Anchors.None)
                         {
                             holdPoint = new LogicEditor.SegmentPoint();
                         }
@@ -555,7 +555,7 @@ namespace NanoProject.UI
             _InProcessLine = new List<LogicEditor.Segment>();
             // The TopLeft anchor is the marker the print code uses for "no line in progress".
             _InProcessSegmentStart = new LogicEditor.SegmentPoint();
-            _InProcessSegmentStart.Anchor = Anchors.TopLeft;
+            _InProcessSegmentStart.Anchor = Anchors.None;
 
             _InProcessMouseLine = new List<LogicEditor.Segment>();
 
@@ -587,7 +587,7 @@ namespace NanoProject.UI
             _Mouse.CellRelative = Point.Empty;
             _Mouse.Row = 2;
             _Mouse.Col = 2;
-            _Mouse.Anchor = Anchors.TopLeft;
+            _Mouse.Anchor = Anchors.None;
             _Mouse.Segment = MouseSegments.None;
             _Mouse.NoteResizeSide = Sides.None;
             _Mouse.AutoScroll = false;

@@ -406,7 +406,7 @@ namespace NanoProject.UI
                         {
                             // Connection drawing starts on a block cell when the mouse anchor is
                             // All, or when the root block's hot zone is not Center.
-                            if (_Mouse.Anchor == Anchors.Center)
+                            if (_Mouse.Anchor == Anchors.BottomCenter)
                             {
                                 IPL_Start();
 
@@ -421,7 +421,7 @@ namespace NanoProject.UI
                                     p = _Cells[p].RootCell.Address;
                                 }
 
-                                if (_Cells[p].HotZone != Anchors.Center)
+                                if (_Cells[p].HotZone != Anchors.None)
                                 {
                                     IPL_Start();
 
@@ -665,7 +665,7 @@ namespace NanoProject.UI
 
             // Presses are ignored while a connection is being drawn, or in paste or drop mode;
             // those are finished by Mouse_Click.
-            if (_InProcessSegmentStart.Anchor != Anchors.Center || _GridMode == GridModes.Paste ||
+            if (_InProcessSegmentStart.Anchor != Anchors.None || _GridMode == GridModes.Paste ||
                 _GridMode == GridModes.BlockDrop) return;
 
             // The press that closes a popup menu is swallowed so it does not also select.
@@ -688,7 +688,7 @@ namespace NanoProject.UI
             {
                 // A press on a hot zone clears the selection, unless a connection is already being
                 // drawn.
-                if (_InProcessSegmentStart.Anchor == Anchors.Center)
+                if (_InProcessSegmentStart.Anchor == Anchors.None)
                 {
                     Selection_Clear();
                 }
@@ -936,7 +936,7 @@ namespace NanoProject.UI
                 // check the root.
                 Blocks.BlockAddress p = _Cells[_Mouse.Row, _Mouse.Col].IsRootCell ? new Blocks.BlockAddress(_Mouse.Row, _Mouse.Col) : _Cells[_Mouse.Row, _Mouse.Col].RootCell.Address;
 
-                if (_Cells[p].HotZone != Anchors.Center)
+                if (_Cells[p].HotZone != Anchors.None)
                 {
                     isHotZone = true;
                 }

@@ -86,7 +86,7 @@ namespace NanoProject.UI.LogicEditor
         private void SharedCtor()
         {
             IsRootCell = true;
-            HotZone = Anchors.Left;
+            HotZone = Anchors.None;
             Segments = new List<Segment>();
             InsideText = new BlockTextList();
             OutsideText = new BlockTextList();
@@ -237,7 +237,7 @@ namespace NanoProject.UI.LogicEditor
             Notes.Clear();
             InsideText.Clear();
             OutsideText.Clear();
-            HotZone = Anchors.Left;
+            HotZone = Anchors.None;
             DebugState = DebugStateFlags.None;
             RungRoot = false;
         }

@@ -290,8 +290,8 @@ namespace NanoProject.UI.LogicEditor
         /// </summary>
         /// <summary>
         /// The anchor within reach of a point of a cell, in unzoomed cell units: a block's
-        /// connection anchors when the cell holds a block, else the nine lattice anchors. A point
-        /// on the block body away from its anchors gives Center; anywhere else gives None.
+        /// connection anchors when the cell holds a block, else the nine lattice anchors; None
+        /// anywhere else.
         /// </summary>
         public static Anchors AnchorAt(PointF point, bool occupied)
         {
@@ -306,7 +306,7 @@ namespace NanoProject.UI.LogicEditor
                 if (Math.Abs(p.X - point.X) <= reach && Math.Abs(p.Y - point.Y) <= reach)
                     return anchor;
             }
-            return (occupied && DrawingMetrics.BlockRect.Contains(point)) ? Anchors.Center : Anchors.None;
+            return Anchors.None;
         }
 
         public static Directions ReverseDirection(Directions Direction)
