@@ -37,6 +37,15 @@ namespace nanoNavigator.Tests.NanoProjectUI
         }
 
         /// <summary>
+        /// Runs an event handler of the editor (public or not), as the control's event would.
+        /// </summary>
+        private static void Raise(FrmLogicEditorBase editor, string handler, EventArgs e)
+        {
+            editor.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Invoke(editor, new object[] { editor, e });
+        }
+
+        /// <summary>
         /// A press, release and click of the left button at a point of a cell (unzoomed cell
         /// units), as the chart surface raises them.
         /// </summary>
@@ -48,11 +57,11 @@ namespace nanoNavigator.Tests.NanoProjectUI
             MouseEventArgs move = new MouseEventArgs(MouseButtons.None, 0, x, y, 0);
             MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             // The pointer comes from beside the point; the surface drops a move to where it already is.
-            UiTestHost.Raise(editor, "Mouse_Move", new MouseEventArgs(MouseButtons.None, 0, x + 1, y, 0));
-            UiTestHost.Raise(editor, "Mouse_Move", move);
-            UiTestHost.Raise(editor, "Mouse_Down", left);
-            UiTestHost.Raise(editor, "Mouse_Up", left);
-            UiTestHost.Raise(editor, "Mouse_Click", left);
+            Raise(editor, "Mouse_Move", new MouseEventArgs(MouseButtons.None, 0, x + 1, y, 0));
+            Raise(editor, "Mouse_Move", move);
+            Raise(editor, "Mouse_Down", left);
+            Raise(editor, "Mouse_Up", left);
+            Raise(editor, "Mouse_Click", left);
             Application.DoEvents();
         }
 
@@ -129,9 +138,11 @@ namespace nanoNavigator.Tests.NanoProjectUI
                     .SetValue(editor, new ImmediateCommands());
                 Rung first = ladder.FirstRung;
 
+                // A contact on the rung's placeholder, a Math coil in place of its coil, and a rung
+                // below the last one.
                 editor.LadderToolBar_Click(LadderElementTypes.DecisionContact);
-                Click(editor, editor.LadderChartContainer, first.FirstRow, 1, DrawingMetrics.CellCenter);
-                editor.LadderToolBar_Click(LadderElementTypes.ControlCoil);
+                Click(editor, editor.LadderChartContainer, first.FirstRow, 0, DrawingMetrics.CellCenter);
+                editor.LadderToolBar_Click(LadderElementTypes.MathCoil);
                 Click(editor, editor.LadderChartContainer, first.FirstRow, App.Product.MaxColIndex, DrawingMetrics.CellCenter);
                 editor.LadderToolBar_Click(LadderElementTypes.Rung);
                 Click(editor, editor.LadderChartContainer, ladder.LastRung.LastRow + 1, 0, DrawingMetrics.CellCenter);
@@ -141,9 +152,8 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 editor.Close();
 
                 Assert.Equal(2, rungs.Rungs.Count);
-                BlockTypes[] firstRung = rungs.Rungs[0].Blocks.Select(b => b.Type).ToArray();
-                Assert.Equal(2, firstRung.Count(type => type == BlockTypes.Decision));
-                Assert.Contains(BlockTypes.Control, firstRung);
+                Assert.Equal(BlockTypes.Decision, rungs.Rungs[0].FirstContact.Type);
+                Assert.Equal(BlockTypes.Math, rungs.Rungs[0].FirstCoil.Type);
             }
         }
     
@@ -189,10 +199,10 @@ namespace nanoNavigator.Tests.NanoProjectUI
 
                 // A click on the block selects it; Edit > Delete removes it, Edit > Undo restores it.
                 Click(editor, editor.FlowChartContainer, 1, 0, DrawingMetrics.CellCenter);
-                UiTestHost.Raise(editor, "mnuEditDelete_Click", EventArgs.Empty);
+                Raise(editor, "mnuEditDelete_Click", EventArgs.Empty);
                 Assert.DoesNotContain(chart.Blocks, b => b.Type == BlockTypes.Move && !b.Deleted);
 
-                UiTestHost.Raise(editor, "mnuEditUnDo_Click", EventArgs.Empty);
+                Raise(editor, "mnuEditUnDo_Click", EventArgs.Empty);
                 Assert.Equal(BlockTypes.Move, chart.BlockReferenceForAddress(new BlockAddress(1, 0)).Type);
                 project.SaveAs(Path.Combine(Path.GetTempPath(), "nanoEditor" + Guid.NewGuid().ToString("N") + ".xml"));
                 editor.Close();

@@ -743,7 +743,7 @@ namespace NanoProject.UI
 
                             // A right-side link target redirects the bottom anchor to the link's
                             // own connection. This replaces any real bottom connection.
-                            if (destBlock.Type == BlockTypes.None)
+                            if (destBlock.Type == BlockTypes.RungEnd)
                                 bottomAnchor = destBlock.Connections.FindConnection(ConnectionTypes.No);
 
                             rightString = string.Format(Resources.Resources.BlockNumberFormat_Nano,
@@ -755,7 +755,7 @@ namespace NanoProject.UI
                         {
                             BlockBase destBlock = bottomAnchor.DestBlock;
 
-                            if (destBlock.Type == BlockTypes.None)
+                            if (destBlock.Type == BlockTypes.RungEnd)
                             {
                                 Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.No);
                                 // The text shows the final destination followed by the
@@ -814,7 +814,7 @@ namespace NanoProject.UI
                         {
                             BlockBase destBlock = outConnection.DestBlock;
 
-                            if (destBlock.Type == BlockTypes.None)
+                            if (destBlock.Type == BlockTypes.RungEnd)
                             {
                                 Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.No);
                                 bottomString = string.Format("{0}{1}<RE@{2}{3}>",
@@ -936,7 +936,7 @@ namespace NanoProject.UI
             foreach (BlockBase block in _Flowchart.Blocks)
             {
                 // Right-side links have no cell of their own, so they are skipped.
-                if (block.Type != BlockTypes.None)
+                if (block.Type != BlockTypes.RungEnd)
                 {
                     if (_Cells[block.Row, block.Col] == null)
                     {

@@ -478,7 +478,7 @@ namespace NanoProject.UI
 
             // Add reference in _Cells
             foreach (BlockBase b in newRung.Blocks) {
-                if (b.Type != BlockTypes.None) {
+                if (b.Type != BlockTypes.RungEnd) {
                     if (_Cells[b.Address] == null) {
                         _Cells[b.Address] = new Cell(b.Address);
                     }
@@ -511,7 +511,7 @@ namespace NanoProject.UI
 
             // Remove from _Cells
             foreach (BlockBase b in deleteRung.Blocks) {
-                if (b.Type != BlockTypes.None) {
+                if (b.Type != BlockTypes.RungEnd) {
                     _Cells[b.Address] = null;
                 }
             }
@@ -607,7 +607,7 @@ namespace NanoProject.UI
                 // Every block, including NotUsed ones, goes back into the flowchart. Only blocks
                 // that are used get cells and Create steps.
                 _Flowchart.AddBlock(b, true);
-                if (b.Type != BlockTypes.None) {
+                if (b.Type != BlockTypes.RungEnd) {
                     if (_Cells[b.Address] == null) {
                         _Cells[b.Address] = new Cell(b.Address);
                     }
@@ -618,7 +618,7 @@ namespace NanoProject.UI
 
             // Reconnect connections (have to repeat loop since Flowchart.AddBlock checks if destination block already exists)
             foreach (BlockBase b in newRung.Blocks) {
-                if (b.Type != BlockTypes.None) {
+                if (b.Type != BlockTypes.RungEnd) {
                     foreach (Connection c in b.Connections) {
                         _Recorder.RecordConnectionStep(RecorderStepActions.Create, b, c);
                     }
