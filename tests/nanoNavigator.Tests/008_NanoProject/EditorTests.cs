@@ -187,6 +187,41 @@ namespace nanoNavigator.Tests.NanoProjectUI
     
 
         [Fact]
+        public void FlowChartEditorPlacesAndPaintsEachToolboxBlockKindAndClosesAfterSaveWithoutAPrompt()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+                FrmFlowChartEditor editor = OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                BlockTypes[] kinds = { BlockTypes.Compare, BlockTypes.Control, BlockTypes.Decision, BlockTypes.Math,
+                    BlockTypes.Message, BlockTypes.Move, BlockTypes.Wait };
+                for (int i = 0; i < kinds.Length; i++)
+                {
+                    editor.BlockToolBar_Click(kinds[i]);
+                    Click(editor, editor.FlowChartContainer, 1 + i, i % 2, DrawingMetrics.CellCenter);
+                    Assert.Equal(kinds[i], chart.BlockReferenceForAddress(new BlockAddress(1 + i, i % 2)).Type);
+                }
+                // The whole view is painted, as the chart surface paints it.
+                Control surface = editor.FlowChartContainer.FlowChart;
+                using (Bitmap bitmap = new Bitmap(surface.Width, surface.Height))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    Raise(editor, "FCE_Paint", new PaintEventArgs(g, surface.ClientRectangle));
+
+                // After undo, redo and Save nothing is left to save, so Close asks nothing.
+                editor.ToolBar_UnDo();
+                editor.ToolBar_ReDo();
+                editor.Save();
+                Assert.False(chart.ChangesMade);
+                editor.Close();
+                Assert.True(editor.IsDisposed);
+                FlowChart main = SaveAndReload(project).FlowCharts.Single();
+                for (int i = 0; i < kinds.Length; i++)
+                    Assert.Equal(kinds[i], main.BlockReferenceForAddress(new BlockAddress(1 + i, i % 2)).Type);
+            }
+        }
+
+        [Fact]
         public void FlowChartEditorDeletesASelectedBlockAndUndoBringsItBack()
         {
             using (UiTestHost host = new UiTestHost())

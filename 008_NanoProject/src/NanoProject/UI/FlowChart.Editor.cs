@@ -224,7 +224,7 @@ namespace NanoProject.UI
                     }
                 default:
                     {
-                        // Only Modulus, Compare and Range are handled; any other two-destination
+                        // Only Wait, Compare and Decision are handled; any other two-destination
                         // type throws.
                         throw new Exception("FrmFlowChartEditor.DrawTwoDestinationBlockText - no handler for block type " + targetCell.Block.Type);
                     }

@@ -770,7 +770,7 @@ namespace NanoProject.UI
             // editor moves into Edit mode.
             _Flowchart.LastEditDate = DateTime.Now;
             _Flowchart.NumberOfCols = FlowChartContainer.NumberOfCols;
-            _Flowchart.Save(true);
+            _Flowchart.Save(false);
             _Mode = CreationMode.Existing;
         }
 

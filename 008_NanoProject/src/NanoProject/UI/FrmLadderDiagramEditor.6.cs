@@ -338,7 +338,7 @@ namespace NanoProject.UI {
             _Flowchart.LastEditDate = DateTime.Now;
             // The current column count is saved so the chart reopens at its grown width.
             _Flowchart.NumberOfCols = LadderChartContainer.NumberOfCols;
-            _Flowchart.Save(true);
+            _Flowchart.Save(false);
             _Mode = CreationMode.Existing;
         }
         #endregion File Operations:  Open/Save
