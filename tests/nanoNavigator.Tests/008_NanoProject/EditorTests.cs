@@ -202,6 +202,21 @@ namespace nanoNavigator.Tests.NanoProjectUI
                     Click(editor, editor.FlowChartContainer, 1 + i, i % 2, DrawingMetrics.CellCenter);
                     Assert.Equal(kinds[i], chart.BlockReferenceForAddress(new BlockAddress(1 + i, i % 2)).Type);
                 }
+                // The toolbox's note is written in the note dialog.
+                host.ModalDriver = form =>
+                {
+                    // The text is typed, and the click on OK takes the focus from it.
+                    Control text = form.Controls.Find("txtNote", true)[0];
+                    Button ok = (Button)form.Controls.Find("btnOK", true)[0];
+                    form.ActiveControl = text;
+                    text.Text = "Pump";
+                    form.ActiveControl = ok;
+                    ok.PerformClick();
+                    return DialogResult.OK;
+                };
+                editor.BlockToolBar_Click(BlockTypes.Note);
+                Click(editor, editor.FlowChartContainer, 0, 1, DrawingMetrics.CellCenter);
+
                 // The whole view is painted, as the chart surface paints it.
                 Control surface = editor.FlowChartContainer.FlowChart;
                 using (Bitmap bitmap = new Bitmap(surface.Width, surface.Height))
@@ -218,6 +233,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 FlowChart main = SaveAndReload(project).FlowCharts.Single();
                 for (int i = 0; i < kinds.Length; i++)
                     Assert.Equal(kinds[i], main.BlockReferenceForAddress(new BlockAddress(1 + i, i % 2)).Type);
+                Assert.Equal("Pump", main.Notes.Values.Single().Text);
             }
         }
 

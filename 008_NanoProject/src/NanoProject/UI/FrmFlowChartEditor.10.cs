@@ -526,8 +526,13 @@ namespace NanoProject.UI
         private void CreateBlock()
         {
             BlockAddress address = new BlockAddress(_Mouse.Row, _Mouse.Col);
-            if (_BlockDrawingMode == BlockTypes.None || _BlockDrawingMode == BlockTypes.Note || _IHost.IsMonitoring)
+            if (_BlockDrawingMode == BlockTypes.None || _IHost.IsMonitoring)
                 return;
+            if (_BlockDrawingMode == BlockTypes.Note)
+            {
+                CreateNote(address);
+                return;
+            }
             if (!_Cells.IsEmpty(address) && (_Cells.ContainsBlock(address) || _Cells[address].Segments.Count > 0))
             {
                 OnStatusChanged(Resources.Resources.Status_Ready);
@@ -572,6 +577,37 @@ namespace NanoProject.UI
             _BlockDrawingMode = BlockTypes.None;
             Cursor = Cursors.Default;
             _CursorType = CursorTypes.Default;
+            OnDrawingModeReset();
+            OnStatusChanged(Resources.Resources.Status_Ready);
+        }
+
+        /// <summary>
+        /// The toolbox's note: its text is written in the note dialog, and it is placed in the cell
+        /// where the mouse is, at the mouse's point in that cell.
+        /// </summary>
+        private void CreateNote(BlockAddress address)
+        {
+            using (BlockEditDialogs.DlgEditNote dlg = new BlockEditDialogs.DlgEditNote())
+            {
+                dlg.Setup(_IHost.DialogOwner, this, _Mouse.CellRelative, address);
+                _IHost.ShowModalDialog(dlg);
+                if (dlg.Result == DialogResult.OK)
+                {
+                    Note note = dlg.Note;
+                    _Flowchart.AddNote(note);
+                    _Recorder.Start(RecorderOperationTypes.Create, string.Format(Resources.Resources.Note, note.ID));
+                    _Recorder.RecordNoteStep(RecorderStepActions.Create, note.ID, note);
+                    _Recorder.Stop();
+                    if (_Cells[address] == null)
+                        _Cells[address] = new Cell(address);
+                    _Cells[address].Notes.Add(note.ID, Layout_Note(note));
+                    RedrawCellList redrawCellList = new RedrawCellList(this);
+                    redrawCellList.Add(note);
+                    redrawCellList.Redraw();
+                }
+            }
+            _GridMode = _CachedMode;
+            _BlockDrawingMode = BlockTypes.None;
             OnDrawingModeReset();
             OnStatusChanged(Resources.Resources.Status_Ready);
         }
