@@ -329,6 +329,40 @@ namespace NanoProject
             return string.Format("Message {0}: {1} fields", _LogicalID, _MessageFields.Count);
         }
 
+        public override bool Equals(object obj)
+        {
+            if (obj == null || GetType() != obj.GetType())
+            { return false; }
+            return Equals((Message)obj);
+        }
+        /// <summary>
+        /// Two messages are equal when they have the same fields, line clear flags, scale factor,
+        /// destination and data entry field: what the message editor edits. The project, the IDs
+        /// and ChangesMade are ignored.
+        /// </summary>
+        public bool Equals(Message message)
+        {
+            if (object.ReferenceEquals(message, null) || _MessageFields.Count != message._MessageFields.Count)
+            { return false; }
+            for (int i = 0; i < _MessageFields.Count; i++)
+            {
+                if (_MessageFields[i] != message._MessageFields[i])
+                { return false; }
+            }
+            return _LineClears.ToString() == message._LineClears.ToString() && _ScaleFactor == message._ScaleFactor
+                && _Destination == message._Destination && _DataEntryType == message._DataEntryType
+                && _DataEntryLocation == message._DataEntryLocation;
+        }
+        public static bool operator == (Message message1, Message message2)
+        { return object.ReferenceEquals(message1, null) ? object.ReferenceEquals(message2, null) : message1.Equals(message2); }
+        public static bool operator != (Message message1, Message message2)
+        { return !(message1 == message2); }
+        /// <summary>
+        /// Built only from values that Equals compares, so equal messages hash alike.
+        /// </summary>
+        public override int GetHashCode()
+        { return (_LineClears.ToString() + string.Join("|", _MessageFields)).GetHashCode() ^ _Destination.GetHashCode(); }
+
         #endregion
     }
 }
