@@ -66,11 +66,13 @@ namespace nanoNavigator.Tests.NanoProjectUI
             {
                 editor.Show();
                 Application.DoEvents();
+                Assert.False(editor.HasPendingChange);
                 foreach (char c in "Hi")
                 {
                     UiTestHost.Raise(editor, "FrmMessageEditor_KeyPress", new KeyPressEventArgs(c));
                     UiTestHost.Field<TextBox>(editor, "txtHiddenCharPanelFocus").Focus();
                 }
+                Assert.True(editor.HasPendingChange);
 
                 // Data display of register 0 after the text: type, item, insert.
                 ComboBox type = UiTestHost.Field<ComboBox>(editor, "cboDataDisplayType");
@@ -84,6 +86,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 UiTestHost.Raise(editor, "diEntryDataDisplayItem_Leave", EventArgs.Empty);
                 UiTestHost.Field<Button>(editor, "btnInsertDataDisplay").PerformClick();
                 UiTestHost.Field<Button>(editor, "btnSave").PerformClick();
+                Assert.False(editor.HasPendingChange);
 
                 NanoProject.Message saved = project.Messages[0];
                 Assert.Equal("Hi", saved.MessageFields.Single(f => f.Type == MessageField.Types.StaticText).Text);
@@ -116,6 +119,30 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Assert.Equal(1u, project.Configuration.ModuleConfigList[ModuleTypes.IOSlot1].HardwareID);
             Assert.Equal(inputs + 8, project.GetDataItemView(DITypes.DIINPUT).Count);
             Assert.NotNull(project.GetDataItem(DITypes.DIINPUT, inputs + 7));
+        }
+
+        [Fact]
+        public void ConfiguratorGivesANewProjectTheChosenBaseUnit()
+        {
+            IProject project = new ProjectService().CreateProject(CreationMode.New);
+            Assert.True(project.New());
+            using (UiTestHost host = new UiTestHost())
+            {
+                host.ModalDriver = form =>
+                {
+                    ComboBox baseUnit = (ComboBox)form.Controls["cboBase"];
+                    baseUnit.SelectedIndex = baseUnit.Items.Cast<DataRowView>().ToList().FindIndex(r => (string)r["ModelNumber"] == "nanoLC7");
+                    ((Button)form.Controls["btnOK"]).PerformClick();
+                    return DialogResult.OK;
+                };
+                Assert.Equal(DialogResult.OK, _Service.ShowConfigurator(host, project, null, true, null));
+            }
+
+            Assert.Equal(7u, project.Configuration.BaseID);
+            Assert.Equal(16, project.Configuration.GetMaxNumberCharts());
+            Assert.Equal(8, project.GetDataItemView(DITypes.DIINPUT).Count);
+            // The nanoLC7's 64 flags and its 8 system flags.
+            Assert.Equal(72, project.GetDataItemView(DITypes.DIFLAG).Count);
         }
 
         [Fact]

@@ -13,8 +13,8 @@ namespace NanoProject.UI.Configurator
     /// Top level of the hardware configurator. It works on a copy of the project's configuration:
     /// the base unit (with its slot modules, high speed counters, analog scaling, serial port and
     /// clock) is edited in DlgConfigurator_BaseUnit, the I/O slots and the communication slot are
-    /// chosen here and their module dialogs are opened from here. Commit applies the copy to the
-    /// project.
+    /// chosen here and their module dialogs are opened from here. A new project, which has no base
+    /// unit yet, gets its base unit chosen here too. Commit applies the copy to the project.
     /// </summary>
     internal sealed class DlgConfigurator : Form
     {
@@ -38,8 +38,10 @@ namespace NanoProject.UI.Configurator
         private DataView[] _ModuleViews;
         private DialogResult _Result = DialogResult.Cancel;
         private bool _Loading;
+        private bool _NewProject;
 
         private Label lblBase;
+        private ComboBox cboBase;
         private Button btnBaseUnit;
         private Label[] lblSlot;
         private ComboBox[] cboSlot;
@@ -86,6 +88,7 @@ namespace NanoProject.UI.Configurator
             btnSlot = new Button[n];
 
             lblBase = new Label();
+            cboBase = new ComboBox();
             btnBaseUnit = new Button();
             btnOK = new Button();
             btnCancel = new Button();
@@ -97,7 +100,14 @@ namespace NanoProject.UI.Configurator
             btnBaseUnit.Size = new Size(100, 23);
             btnBaseUnit.Text = "Base Unit...";
             btnBaseUnit.Click += new EventHandler(btnBaseUnit_Click);
+            cboBase.DropDownStyle = ComboBoxStyle.DropDownList;
+            cboBase.Location = new Point(12, 13);
+            cboBase.Size = new Size(260, 21);
+            cboBase.Name = "cboBase";
+            cboBase.Visible = false;
+            cboBase.SelectedIndexChanged += new EventHandler(cboBase_SelectedIndexChanged);
             Controls.Add(lblBase);
+            Controls.Add(cboBase);
             Controls.Add(btnBaseUnit);
 
             for (int i = 0; i < n; i++)
@@ -169,6 +179,19 @@ namespace NanoProject.UI.Configurator
             lblBase.Text = baseRow == null ? string.Empty
                 : string.Format("{0}  {1}", baseRow["ModelNumber"], baseRow["Description"]);
             btnBaseUnit.Enabled = baseRow != null;
+            // A project without a base unit (a new one) takes it from the catalogue here.
+            _NewProject = _Configuration.BaseID == 0;
+            if (_NewProject)
+            {
+                lblBase.Visible = false;
+                cboBase.Visible = true;
+                cboBase.DisplayMember = "ModelNumber";
+                cboBase.ValueMember = "HardwareID";
+                cboBase.DataSource = _ModuleViews[(int)ModuleTypes.NanoBase];
+                cboBase.Enabled = !host.IsOnline;
+                cboBase.SelectedIndex = 0;
+                cboBase_SelectedIndexChanged(cboBase, EventArgs.Empty);
+            }
 
             _Loading = true;
             for (int i = 0; i < _SlotTypes.Length; i++)
@@ -240,6 +263,14 @@ namespace NanoProject.UI.Configurator
         {
             NanoConfig current = _Project.Configuration;
             _Configuration.InitializeIOStats(_ConfigDS);
+            // A new project first gets the chosen base unit's data items, then its I/O, as a
+            // project made for a connected controller does.
+            if (_NewProject)
+            {
+                current.BaseID = _Configuration.BaseID;
+                _Project.LoadBaseUnitConfiguration(true);
+                _Project.ChangeModuleConfig(new NanoConfig.ModuleConfig(_Configuration.ModuleConfigList[ModuleTypes.NanoBase]), true);
+            }
             foreach (ModuleTypes type in NanoConfig.ModuleTypeList)
             {
                 if (_Configuration.ModuleConfigList[type].HardwareID != current.ModuleConfigList[type].HardwareID)
@@ -247,6 +278,7 @@ namespace NanoProject.UI.Configurator
             }
             foreach (ModuleTypes type in NanoConfig.ModuleTypeList)
                 _Configuration.ModuleConfigList[type] = new NanoConfig.ModuleConfig(current.ModuleConfigList[type]);
+            _Configuration.BaseConfigRow = current.BaseConfigRow;
             _Project.Configuration = _Configuration;
             _Project.ConfigChangesMade = true;
         }
@@ -301,6 +333,16 @@ namespace NanoProject.UI.Configurator
             // channels right.
             _Configuration.InitializeIOStats(_ConfigDS);
             UpdateSlotButton(i);
+        }
+
+        private void cboBase_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cboBase.SelectedIndex < 0)
+                return;
+            _Configuration.BaseID = (uint)((DataRowView)cboBase.SelectedItem)["HardwareID"];
+            _Configuration.ModuleConfigList[ModuleTypes.NanoBase].HardwareID = _Configuration.BaseID;
+            _Configuration.InitializeIOStats(_ConfigDS);
+            btnBaseUnit.Enabled = true;
         }
 
         private void btnBaseUnit_Click(object sender, EventArgs e)
