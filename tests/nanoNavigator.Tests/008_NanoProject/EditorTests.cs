@@ -148,6 +148,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Click(editor, editor.LadderChartContainer, ladder.LastRung.LastRow + 1, 0, DrawingMetrics.CellCenter);
 
                 editor.Save();
+                Assert.False(ladder.ChangesMade);
                 FlowChart rungs = SaveAndReload(project).FlowCharts.Single();
                 editor.Close();
 
