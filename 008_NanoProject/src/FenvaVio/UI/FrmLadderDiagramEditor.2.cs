@@ -6,26 +6,18 @@ using System.Diagnostics;
 using System.Data;
 using System.Windows.Forms;
 
-using FenvaVio.UI.CustomControls;
-using FenvaVio.Blocks;
-using FenvaVio.UI.LogicEditor;
-using FenvaVio.UI.Resources;
+using NanoProject.UI.CustomControls;
+using NanoProject.Blocks;
+using NanoProject.UI.LogicEditor;
+using NanoProject.UI.Resources;
 using Utilities;
-using Utilities.Tracer;
+using static Utilities.Tracer;
 using System.Linq;
 #endregion
-namespace FenvaVio.UI
+namespace NanoProject.UI
 {
     public sealed partial class FrmLadderDiagramEditor : FrmLogicEditorBase
     {
-        private LogicEditor.Selections _Selection = new LogicEditor.Selections();
-        private bool Selection_ItemsSelected => (_Selection.BlockAddresses.Count > 0 || _Selection.NoteIDs.Count > 0 || _Selection.Segments.Count > 0);
-
-        //for control when sidebar or top row panels are used
-        private Panel ColSelectorPnl;
-        private Panel RowSelectorPnl;
-        public ChartContainer LadderChartContainer;
-
         private void FrmLadderDiagramEditor_DragDrop(object sender, DragEventArgs e)
         {
             // The drag payload is a boxed int holding a BlockTypes value. DragEnter lets only int
@@ -427,12 +419,12 @@ namespace FenvaVio.UI
                 }
             }
 
-            FenvaVio.Blocks.BlockAddress Current = MouseMove_GetMouseInfo(e.Location, scx, scy);
+            NanoProject.Blocks.BlockAddress Current = MouseMove_GetMouseInfo(e.Location, scx, scy);
 
-            _Mouse.OutsideGrid = (Current == FenvaVio.Blocks.BlockAddress.None);
+            _Mouse.OutsideGrid = (Current == NanoProject.Blocks.BlockAddress.None);
             // The previous cell is taken before Row and Col are updated, so a cell change can be
             // detected.
-            FenvaVio.Blocks.BlockAddress Previous = new BlockAddress(_Mouse.Row, _Mouse.Col);
+            NanoProject.Blocks.BlockAddress Previous = new BlockAddress(_Mouse.Row, _Mouse.Col);
 
             // Outside the grid, Row and Col keep the last cell inside it.
             if (!_Mouse.OutsideGrid)

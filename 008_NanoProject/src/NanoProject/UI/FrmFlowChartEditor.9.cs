@@ -1,21 +1,12 @@
-using _WorkspaceManager;
-using NanoConstants;
 using NanoProject.Blocks;
 using NanoProject.Rules;
-using NanoProject.SEQ_Support;
-using NanoProject.Simulator;
 using NanoProject.UI.LogicEditor;
-using NanoProject.UI.MainForm;
-using NanoProject.UI.MessageBoxes;
-using NanoProject.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Forms;
-using folderTypes = _Common.CustomObjects.ItemTypes.folderTypes;
-using resources = NanoProject.UI.Resources.Resources;
 
 namespace NanoProject.UI
 {
@@ -25,12 +16,6 @@ namespace NanoProject.UI
 	public sealed partial class FrmFlowChartEditor : FrmLogicEditorBase
 	{
 		#region Constants, Delegates, Enumerated Types
-
-		/// <summary>
-		/// Flowchart saved as delegate
-		/// </summary>
-		/// <param name="cancel">Flag to cancel operation</param>
-		public delegate void FlowChartSavedAsDelegate(out bool cancel);
 
 		#endregion // Constants, Delegates, Enumerated Types
 

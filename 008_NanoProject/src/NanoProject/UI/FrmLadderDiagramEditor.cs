@@ -4,17 +4,13 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 
-using NanoProject.BlockBoxForms;
 using NanoProject.Blocks;
-using NanoProject.ComponentForms;
 using NanoProject.UI.Commands;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.PasteBuffer;
 using NanoProject.UI.Resources;
 using NanoProject.UI.UndoRedo;
 using Utilities;
-using View = Utilities.View.View;
-using Waveform = NanoProject.Waveforms.Waveform;
 
 namespace NanoProject.UI
 {
@@ -25,10 +21,6 @@ namespace NanoProject.UI
 		private Boolean        _BlockPaintMode;
 		private Boolean        _PriorBlockMagnifier;
 		private List<BlockBase> _DebugBlockList;
-		public delegate void LadderDiagramSavedAsDelegate();
-		private static LadderDiagramSavedAsDelegate _LadderDiagramSavedAs = null;
-		public delegate void LadderBlockViewChangedDelegate();
-		private static LadderBlockViewChangedDelegate _LadderBlockViewChanged = null;
 
 		#region Designer-generated
 
