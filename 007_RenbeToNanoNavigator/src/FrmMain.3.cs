@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
-using System.Data;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Media;
@@ -15,11 +14,8 @@ using NanoProject.UI;
 using NanoProject.UI.LogicEditor;
 using NanoSimulatorNS;
 using Utilities;
-using Utilities.Device;
 using NanoBaseComm;
-using NanoProject.OLE;
 using NanoBaseComm.UI;
-using FlashUtilities;
 using RenbeTo.NanoNavigator.Resources;
 
 namespace RenbeTo.NanoNavigator

@@ -319,7 +319,7 @@ namespace RenbeTo.NanoNavigator
 
 		private void OnConnectionStateChanged (ConnectionStateEventArgs e)
 		{
-			EventHandler<ConnectionStateEventArgs> handler = this.b;
+			EventHandler<ConnectionStateEventArgs> handler = this.ConnectionStateChangeEvent;
 			if (handler != null) {
 				handler (this, e);
 			}

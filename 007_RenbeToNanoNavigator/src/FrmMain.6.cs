@@ -16,7 +16,7 @@ using System.IO;
 using System.IO.Ports;
 using System.Windows.Forms;
 using Utilities;
-using Utilities.Tracer;
+using static Utilities.Tracer;
 
 namespace RenbeTo.NanoNavigator
 {
@@ -745,7 +745,7 @@ namespace RenbeTo.NanoNavigator
                 StopMonitor();
 
             //close connection to NanoLC after debugging
-            bool suc = _nanoLC.Disconnect();
+            _nanoLC.Disconnect();
             BaseCommService.IsOnline = false;
             OnConnectionStateChanged(new ConnectionStateEventArgs(false));
 

@@ -3,7 +3,6 @@ using NanoBaseComm;
 using CysaTor;
 using NanoProject;
 using NanoProject.UI;
-using NanoProject.UI.Events;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 using NanoSimulatorNS;
@@ -103,7 +102,7 @@ namespace RenbeTo.NanoNavigator
             this.LaunchStartup();
         }
 
-        private bool OnSaveProjectAs()
+        internal bool OnSaveProjectAs()
         {
             FrmLogicEditorBase frmLeActive = this.ActiveMdiChild as FrmLogicEditorBase;
             if (frmLeActive != null)
@@ -190,7 +189,7 @@ namespace RenbeTo.NanoNavigator
             }
         }
 
-        private void OnSaveProject()
+        internal void OnSaveProject()
         {
             if (this._DataItemEditor != null && !this._DataItemEditor.SaveCurrentEditCell())
             {

@@ -13,7 +13,6 @@ using NanoProject;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 using NanoProject.UI;
-using NanoSimulator;
 using Utilities;
 using RenbeTo.NanoNavigator.Resources;
 using System.Xml.Serialization;
@@ -22,8 +21,6 @@ namespace RenbeTo.NanoNavigator
 {
 	public sealed partial class FrmMain : System.Windows.Forms.Form, IHost
 	{
-		private delegate void HeartBeatErrorDelegate();
-		private delegate void HeartBeatWarningDelegate();
 
         #region SaveActive LDE As functions
 

@@ -15,11 +15,8 @@ using NanoProject.UI.LogicEditor;
 
 using NanoBaseComm;
 
-using Phoenix.FlashUpdate;
-using Phoenix.FlashUpdate.UI;
 
 using System.Media;
-using ApplicationInfo = nanoNavigator.ApplicationInfo;
 #endregion
 namespace RenbeTo.NanoNavigator
 {

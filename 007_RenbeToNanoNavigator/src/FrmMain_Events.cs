@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using ProjectUI;
 using NanoBaseComm;
 using NanoBaseComm.UI;
 using Utilities;
 using NanoProject;
 using NanoProject.UI;
-using NanoProject.UI.ActionFile;
-using NanoProject.UI.CommAction;
-using NanoProject.UI.EditActions;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 using RenbeTo.NanoNavigator.Resources;

@@ -6,9 +6,7 @@ using Utilities;
 using NanoBaseComm;
 using NanoBaseComm.UI;
 using NanoProject;
-using NanoProject.Monitor;
 using NanoProject.UI;
-using NanoProject.UI.CommAction;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 using RenbeTo.NanoNavigator.Resources;
@@ -278,7 +276,7 @@ namespace RenbeTo.NanoNavigator
                   break;
 
                case StartupActions.CreateProject:
-                  CreateNewProject((DuplicateProjectSettings)null);
+                  CreateNewProject(null);
                   if (_Project == null)
                   {
                      TryAgain = true;

@@ -1,7 +1,6 @@
 using System;
 using Utilities;
 using RenbeTo.NanoNavigator;
-using RenbeTo.Utilities;
 using System.IO;
 
 namespace RenbeTo.NanoNavigator
