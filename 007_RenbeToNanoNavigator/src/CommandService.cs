@@ -306,47 +306,47 @@ namespace RenbeTo.NanoNavigator
 							param = new ReDoParameter(paramStr);
 							c = new ReDoCommand((ReDoParameter)param);
 							break;
-						case LogicEditorCommands.EditBlock:
+						case LogicEditorCommands.BlockEdit:
 							param = new EditBlockParameter(paramStr);
 							c = new EditBlockCommand((EditBlockParameter)param);
 							break;
-						case LogicEditorCommands.InsertRow:
+						case LogicEditorCommands.RowInsert:
 							param = new InsertRowParameter(paramStr);
 							c = new InsertRowCommand((InsertRowParameter)param);
 							break;
-						case LogicEditorCommands.DeleteRow:
+						case LogicEditorCommands.RowDelete:
 							param = new DeleteRowParameter(paramStr);
 							c = new DeleteRowCommand((DeleteRowParameter)param);
 							break;
-						case LogicEditorCommands.InsertRung:
+						case LogicEditorCommands.RungInsert:
 							param = new InsertRungParameter(paramStr);
 							c = new InsertRungCommand((InsertRungParameter)param);
 							break;
-						case LogicEditorCommands.DeleteRung:
+						case LogicEditorCommands.RungDelete:
 							param = new DeleteRungParameter(paramStr);
 							c = new DeleteRungCommand((DeleteRungParameter)param);
 							break;
-						case LogicEditorCommands.DropRungElement:
+						case LogicEditorCommands.RungElementDrop:
 							param = new DropRungElementParameter(paramStr);
 							c = new DropRungElementCommand((DropRungElementParameter)param);
 							break;
-						case LogicEditorCommands.DeleteRungElement:
+						case LogicEditorCommands.RungElementDelete:
 							param = new DeleteRungElementParameter(paramStr);
 							c = new DeleteRungElementCommand((DeleteRungElementParameter)param);
 							break;
-						case LogicEditorCommands.ReplaceRungElement:
+						case LogicEditorCommands.RungElementReplace:
 							param = new ReplaceRungElementParameter(paramStr);
 							c = new ReplaceRungElementCommand((ReplaceRungElementParameter)param);
 							break;
-						case LogicEditorCommands.CutRung:
+						case LogicEditorCommands.RungCut:
 							param = new CutRungParameter(paramStr);
 							c = new CutRungCommand((CutRungParameter)param);
 							break;
-						case LogicEditorCommands.CopyRung:
+						case LogicEditorCommands.RungCopy:
 							param = new CopyRungParameter(paramStr);
 							c = new CopyRungCommand((CopyRungParameter)param);
 							break;
-						case LogicEditorCommands.PasteRung:
+						case LogicEditorCommands.RungPaste:
 							param = new PasteRungParameter(paramStr);
 							c = new PasteRungCommand((PasteRungParameter)param);
 							break;

@@ -1411,12 +1411,12 @@ namespace RenbeTo.NanoNavigator
     void DlgPreferences_HelpButtonClicked( object sender, CancelEventArgs e )
     {
       // F1 and the title bar help button both open the same help topic.
-      Help.ShowHelp( _Host, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[ HelpID.ID_29_AppUserPreference ] );
+      Help.ShowHelp( _Host, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[ HelpID.Dialog_Preferences ] );
     }
 
     void DlgPreferences_HelpRequested( object sender, HelpEventArgs hlpevent )
     {
-      Help.ShowHelp( _Host, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[ HelpID.ID_29_AppUserPreference ] );
+      Help.ShowHelp( _Host, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[ HelpID.Dialog_Preferences ] );
     }
   }
 }

@@ -171,12 +171,12 @@ namespace RenbeTo.NanoNavigator
 
         private void DlgStartup_HelpButtonClicked(object sender, CancelEventArgs e)
         {
-            Help.ShowHelp(this, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[HelpID.DlgStartup]);
+            Help.ShowHelp(this, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[HelpID.Dialog_StartUp]);
         }
 
         private void DlgStartup_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            Help.ShowHelp(this, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[HelpID.DlgStartup]);
+            Help.ShowHelp(this, Utilities.ProductHelp.HelpFile, HelpNavigator.TopicId, Utilities.ProductHelp.Keywords[HelpID.Dialog_StartUp]);
         }
 
         private void DlgStartup_KeyDown(object sender, KeyEventArgs e)

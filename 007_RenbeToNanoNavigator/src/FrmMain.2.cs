@@ -136,7 +136,7 @@ namespace RenbeTo.NanoNavigator
                 DisconnectFromNanoLC();
                 Cursor.Current = Cursors.Default;
 
-                OpenProjectInformation(DlgProjectInfo.Tabs.Errors, string.Empty);
+                OpenProjectInformation(DlgProjectInfo.Tabs.Messages, string.Empty);
                 // A size error is reported alone only when it is the single error. Otherwise the
                 // schema or general message is shown.
                 if (CompilerService.Messages.Errors == 1 && CompilerService.Messages.ProjectSizeError)
@@ -279,7 +279,7 @@ namespace RenbeTo.NanoNavigator
             }
 
             // Set Mode to RUN
-            if (!_nanoLC.SetRunMode(NanoModes.Run))
+            if (!_nanoLC.SetRunMode(NanoModes.Running))
             {
                 DisconnectFromNanoLC();
                 return;
@@ -295,7 +295,7 @@ namespace RenbeTo.NanoNavigator
             DialogResult result = DialogResult.OK;
             // Any mode other than Run or Monitor means the controller refused to run, so the
             // stopped reason is shown.
-            if (_nanoLC.Status.Mode != NanoModes.Run && _nanoLC.Status.Mode != NanoModes.Monitor)
+            if (_nanoLC.Status.Mode != NanoModes.Running && _nanoLC.Status.Mode != NanoModes.Monitor)
             {
                 result = ShowStoppedModeStatusMessage(_nanoLC.Status);
             }
@@ -332,7 +332,7 @@ namespace RenbeTo.NanoNavigator
                         msg = Nano_Resources.nanoLC_Stopped_WrongBase;
                         break;
 
-                case NanoStoppedModes.WrongDeviceIO:
+                case NanoStoppedModes.WrongIO:
                         msg = Nano_Resources.nanoLC_Stopped_WrongIO;
                         break;
 
@@ -344,15 +344,15 @@ namespace RenbeTo.NanoNavigator
                         msg = Nano_Resources.nanoLC_Stopped_BadBattery;
                         break;
 
-                case NanoStoppedModes.OpPanelDoesNotMatch:
+                case NanoStoppedModes.WrongOpPanel:
                         msg = Nano_Resources.nanoLC_Stopped_WrongOpPanel;
                         break;
 
-                case NanoStoppedModes.ComModuleDoesNotMatch:
+                case NanoStoppedModes.WrongComMod:
                         msg = Nano_Resources.nanoLC_Stopped_WrongComMod;
                         break;
 
-                case NanoStoppedModes.NonVolatileMemoryFault:
+                case NanoStoppedModes.BadRetMem:
                         msg = Nano_Resources.nanoLC_Stopped_BadRetMem;
                         break;
 
@@ -413,7 +413,7 @@ namespace RenbeTo.NanoNavigator
             }
 
             // Set Mode to Stop
-            if (!_nanoLC.SetRunMode(NanoModes.Stop))
+            if (!_nanoLC.SetRunMode(NanoModes.Stopped))
             {
                 DisconnectFromNanoLC();
                 return;
@@ -469,7 +469,7 @@ namespace RenbeTo.NanoNavigator
             if (!CompilerService.CompileProject(_Project, _nanoLC.Revision.SchemaMaximum))
             {
                 DisconnectFromNanoLC();
-                OpenProjectInformation(DlgProjectInfo.Tabs.Errors, string.Empty);
+                OpenProjectInformation(DlgProjectInfo.Tabs.Messages, string.Empty);
                 if (CompilerService.Messages.Errors == 1 && CompilerService.Messages.ProjectSizeError)
                 {
                     MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoLC_Connect_CompileSizeError), 
@@ -510,7 +510,7 @@ namespace RenbeTo.NanoNavigator
             }
 
             // Set Mode to STOP
-            if (_nanoLC.Status.Mode != NanoModes.Stop)
+            if (_nanoLC.Status.Mode != NanoModes.Stopped)
             {
                 if (PromptToStopController() != DialogResult.OK)
                 {
@@ -584,7 +584,7 @@ namespace RenbeTo.NanoNavigator
             if (!CompilerService.CompileProject(_Project, _nanoLC.Revision.SchemaMaximum))
             {
                 DisconnectFromNanoLC();
-                OpenProjectInformation(DlgProjectInfo.Tabs.Errors, string.Empty);
+                OpenProjectInformation(DlgProjectInfo.Tabs.Messages, string.Empty);
                 if (CompilerService.Messages.Errors == 1 && CompilerService.Messages.ProjectSizeError)
                 {
                     MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoLC_Connect_CompileSizeError),
@@ -617,7 +617,7 @@ namespace RenbeTo.NanoNavigator
                 return;
             }
 
-            if (!_nanoLC.SetRunMode(NanoModes.Stop))
+            if (!_nanoLC.SetRunMode(NanoModes.Stopped))
             {
                 DisconnectFromNanoLC();
                 Cursor.Current = Cursors.Default;
@@ -625,7 +625,7 @@ namespace RenbeTo.NanoNavigator
             }
 
             // Download Program - Only a controller in Stop Mode can download
-            if (!_nanoLC.QueryStatus() || _nanoLC.Status.Mode != NanoModes.Stop)
+            if (!_nanoLC.QueryStatus() || _nanoLC.Status.Mode != NanoModes.Stopped)
             {
                 DisconnectFromNanoLC();
                 Cursor.Current = Cursors.Default;
@@ -646,7 +646,7 @@ namespace RenbeTo.NanoNavigator
                 System.Threading.Thread.Sleep(500);
             }
 
-            if (!_nanoLC.SetRunMode(NanoModes.Run))
+            if (!_nanoLC.SetRunMode(NanoModes.Running))
             {
                 DisconnectFromNanoLC();
                 Cursor.Current = Cursors.Default;
@@ -663,7 +663,7 @@ namespace RenbeTo.NanoNavigator
 
             DialogResult result = DialogResult.OK;
             // Here only Run counts as success, so Monitor would show the stopped message.
-            if (_nanoLC.Status.Mode != NanoModes.Run)
+            if (_nanoLC.Status.Mode != NanoModes.Running)
             {
                 result = ShowStoppedModeStatusMessage(_nanoLC.Status);
             }
@@ -734,10 +734,10 @@ namespace RenbeTo.NanoNavigator
             if (_nanoLC.Status.Password != 0)
             {
                 IBaseCommUIService baseCommUIService = ServiceInjector.GetService<IBaseCommUIService>();
-                AccessPasswordReasons reason = AccessPasswordReasons.Lock;
+                AccessPasswordReasons reason = AccessPasswordReasons.LockNanoLC;
 
                 if (_nanoLC.Status.Locked)
-                    reason = AccessPasswordReasons.Unlock;
+                    reason = AccessPasswordReasons.UnlockNanoLC;
 
                 DialogResult dResult = baseCommUIService.ShowGetPasswordDialog(this, _nanoLC.Status.Password, reason);
                 if (dResult != DialogResult.OK)
@@ -749,7 +749,7 @@ namespace RenbeTo.NanoNavigator
 
                 // The lock state is flipped with the stored password, and the second argument is
                 // always 0 here.
-                NanoStatus.LockMode mode = _nanoLC.Status.Locked ? NanoStatus.LockMode.Unlock : NanoStatus.LockMode.Lock;
+                NanoStatus.LockMode mode = _nanoLC.Status.Locked ? NanoStatus.LockMode.UnLock : NanoStatus.LockMode.Lock;
                 if (!_nanoLC.SetLockMode(_nanoLC.Status.Password, 0, mode))
                 {
                     DisconnectFromNanoLC();
@@ -903,7 +903,7 @@ namespace RenbeTo.NanoNavigator
             if (frmEditor != null) frmEditor.ResetDrawMode();
 
             // If any changes have been made to the project, it must be saved
-            if (_Project.ChangesMade == ChangeTypes.Logic)
+            if (_Project.ChangesMade == ChangeTypes.Changes)
             {
                 DialogResult result = MessageBox.Show(RichText.Format(Resources.Nano_Resources.nanoLC_Verify_ProjectHasChanges),
                     NanoBaseComm.UI.Resources.Resources.MsgBox_nanoLC_Connect, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -939,7 +939,7 @@ namespace RenbeTo.NanoNavigator
                     this.mnuFileSaveProject_Click(null, null);
                     // If the save was cancelled or failed, the editors are not reopened and
                     // verification stops.
-                    if (_Project.ChangesMade == ChangeTypes.Logic)
+                    if (_Project.ChangesMade == ChangeTypes.Changes)
                     {
                         return;
                     }
@@ -951,14 +951,14 @@ namespace RenbeTo.NanoNavigator
                 }
             }
 
-            if (_Project.ChangesMade == ChangeTypes.Logic)
+            if (_Project.ChangesMade == ChangeTypes.Changes)
                 return;
 
             // Earlier messages are cleared so the Errors tab shows only this compile.
             CompilerService.Messages.Clear();
 
             // Go to the Errors tab
-            OpenProjectInformation(DlgProjectInfo.Tabs.Errors, string.Empty);
+            OpenProjectInformation(DlgProjectInfo.Tabs.Messages, string.Empty);
 
             CompilerService.CompileProject(_Project);
         }

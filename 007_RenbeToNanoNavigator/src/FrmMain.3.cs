@@ -71,7 +71,7 @@ namespace RenbeTo.NanoNavigator
 
                 // Must be set before Initialize and Connect so the connection targets the
                 // simulator rather than a port.
-                SelectedDevice = NanoDeviceTypes.Simulator;
+                SelectedDevice = NanoDeviceTypes.nanoSimulator;
                 SimulatorService.Initialize(App.Config_SimulatorScanInterval);
 
                 // The simulator is reached through the same controller connection as real
@@ -103,10 +103,10 @@ namespace RenbeTo.NanoNavigator
         /// </summary>
         void OnSimulatorStateChange(object sender, StateChangeEventArgs e)
         {
-            mnuRun.Enabled = (SimulatorService.ScanMode == ScanModes.Halt);
-            tsbtnRun.Enabled = (SimulatorService.ScanMode == ScanModes.Halt);
-            mnuStop.Enabled = !(SimulatorService.ScanMode == ScanModes.Halt);
-            tsbtnStop.Enabled = !(SimulatorService.ScanMode == ScanModes.Halt);
+            mnuRun.Enabled = (SimulatorService.ScanMode == ScanModes.Stopped);
+            tsbtnRun.Enabled = (SimulatorService.ScanMode == ScanModes.Stopped);
+            mnuStop.Enabled = !(SimulatorService.ScanMode == ScanModes.Stopped);
+            tsbtnStop.Enabled = !(SimulatorService.ScanMode == ScanModes.Stopped);
         }
 
         #endregion
@@ -141,8 +141,8 @@ namespace RenbeTo.NanoNavigator
 
             // The prefix must be set before Item is read, since Item looks up "Memory" under this
             // group; every connect path repeats it.
-            App.PrefMgr[PrefType.Communications].Prefix = "User.Communications";
-            if (!_nanoMM.Connect(App.PrefMgr[PrefType.Communications].Item("Memory")))
+            App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+            if (!_nanoMM.Connect(App.PrefMgr[PrefType.User].Item("Memory")))
             {
                 MessageBox.Show(Nano_Resources.nanoMM_Connect_ConnectError,
                                 Nano_Resources.MsgBox_nanoMM,
@@ -156,7 +156,7 @@ namespace RenbeTo.NanoNavigator
             try
             {
                 //only concern ourselves with NanoMMUSB... not NanoLC
-                if (_nanoMM.ConnectedDevice == NanoDeviceTypes.NanoLC)
+                if (_nanoMM.ConnectedDevice == NanoDeviceTypes.nanoLC)
                 {
                     MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoMM_Connect_nanoLC),
                                     NanoBaseComm.UI.Resources.Resources.MsgBox_nanoLC_Connect,
@@ -193,11 +193,11 @@ namespace RenbeTo.NanoNavigator
 
             // Unsaved changes must be confirmed first, because the uploaded project replaces the
             // open one.
-            if (_Project.ChangesMade == ChangeTypes.HasChanged2)
+            if (_Project.ChangesMade == ChangeTypes.Changes)
             {
                 dialogResult = DialogResult.Cancel;
 
-                if (_Project.CreationMode == CreationMode.NewProject)
+                if (_Project.CreationMode == CreationMode.New)
                 {
                     dialogResult =
                         MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoLC_Connect_ProjectIsNew),
@@ -260,7 +260,7 @@ namespace RenbeTo.NanoNavigator
 
             // The project still counting as changed means the save did not complete, so the
             // editors are restored and the upload is abandoned.
-            if (_Project.ChangesMade == ChangeTypes.HasChanged2)
+            if (_Project.ChangesMade == ChangeTypes.Changes)
             {
                 foreach (string name in chartNames)
                 {
@@ -276,8 +276,8 @@ namespace RenbeTo.NanoNavigator
             {
                 _nanoMM.Errors.ResetErrors();
 
-                App.PrefMgr[PrefType.Communications].Prefix = "User.Communications";
-                if (!_nanoMM.Connect(App.PrefMgr[PrefType.Communications].Item("Memory")))
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                if (!_nanoMM.Connect(App.PrefMgr[PrefType.User].Item("Memory")))
                 {
                     MessageBox.Show(Nano_Resources.nanoMM_Connect_ConnectError + 
                                     Environment.NewLine +
@@ -289,7 +289,7 @@ namespace RenbeTo.NanoNavigator
                     return;
                 }
 
-                if (_nanoMM.ConnectedDevice == NanoDeviceTypes.NanoLC)
+                if (_nanoMM.ConnectedDevice == NanoDeviceTypes.nanoLC)
                 {
                     _nanoMM.Disconnect();
                     MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoMM_Connect_nanoLC),
@@ -333,18 +333,18 @@ namespace RenbeTo.NanoNavigator
                     return;
                 }
 
-                IProject upProject = ProjectService.CreateProject(CreationMode.NewProject);
+                IProject upProject = ProjectService.CreateProject(CreationMode.New);
 
                 upProject.New();
                 upProject.CreatedBy = App.UserName;
                 upProject.EditedBy = App.UserName;
-                upProject.Preferences = App.PrefMgr[PrefType.Communications].GetPreferencesContent(App.PreferencesPath, App.DefaultProjectPreferencesFile) ;
+                upProject.Preferences = App.PrefMgr[PrefType.User].GetPreferencesContent(App.PreferencesPath, App.DefaultProjectPreferencesFile) ;
 
                 // Create a new preference manager to hold current project preferences
-                if (App.PrefMgr[PrefType.Workspace] != null)
-                    App.PrefMgr[PrefType.Workspace] = null;
-                App.PrefMgr[PrefType.Workspace] = new Preferences(App.PrefMgr, PrefType.Workspace.ToString());
-                App.PrefMgr[PrefType.Workspace].Load(_Project.Preferences);
+                if (App.PrefMgr[PrefType.Project] != null)
+                    App.PrefMgr[PrefType.Project] = null;
+                App.PrefMgr[PrefType.Project] = new Preferences(App.PrefMgr, PrefType.Project.ToString());
+                App.PrefMgr[PrefType.Project].Load(_Project.Preferences);
 
                 upProject.Name = NanoProject.UI.Resources.Resources.Project_NoProjectName;
                 upProject.Description = String.Empty;
@@ -407,8 +407,8 @@ namespace RenbeTo.NanoNavigator
             // attempt.
             _nanoMM.Errors.ResetErrors();
 
-            App.PrefMgr[PrefType.Communications].Prefix = "User.Communications";
-            if (!_nanoMM.Connect(App.PrefMgr[PrefType.Communications].Item("Memory")))
+            App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+            if (!_nanoMM.Connect(App.PrefMgr[PrefType.User].Item("Memory")))
             {
                 MessageBox.Show(Nano_Resources.nanoMM_Connect_ConnectError +
                                 Environment.NewLine +
@@ -421,7 +421,7 @@ namespace RenbeTo.NanoNavigator
 
             // Only a memory module may be cleared; a controller on this port is disconnected and
             // refused.
-            if (_nanoMM.ConnectedDevice == NanoDeviceTypes.NanoLC)
+            if (_nanoMM.ConnectedDevice == NanoDeviceTypes.nanoLC)
             {
                 _nanoMM.Disconnect();
                 MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoMM_Connect_nanoLC),
@@ -469,7 +469,7 @@ namespace RenbeTo.NanoNavigator
             IsMonitoring = true;
             foreach (FrmLogicEditorBase fle in _LogicEditorSessions)
             {
-                fle.Invalidate(RedrawModes.BlockStatus);
+                fle.Invalidate(RedrawModes.ViewPort);
             }
 
             // The active editor, if any, becomes the session traced by EasyTrac; otherwise the
@@ -518,14 +518,14 @@ namespace RenbeTo.NanoNavigator
         /// </summary>
         void ConnectToController(NanoDeviceTypes device)
         {
-            App.PrefMgr[PrefType.Communications].Prefix = "User.Communications";
+            App.PrefMgr[PrefType.User].Prefix = "User.Communications";
 
             // "None" means no port is configured; the user is asked to pick one, and cancelling
             // ends the attempt.
-            if (App.PrefMgr[PrefType.Communications].Item("Primary") == "None")
+            if (App.PrefMgr[PrefType.User].Item("Primary") == "None")
             {
                 var ui = ServiceInjector.GetService<IBaseCommUIService>();
-                var dr = ui.ShowSelectComPortDialog(this, NanoDeviceTypes.NanoLC);
+                var dr = ui.ShowSelectComPortDialog(this, NanoDeviceTypes.nanoLC);
                 if (dr == DialogResult.Cancel)
                 {
                     return;
@@ -537,7 +537,7 @@ namespace RenbeTo.NanoNavigator
 
             // The port name is upper-cased so the COM3/COM4 comparison below matches regardless of
             // how it was stored.
-            string primary = App.PrefMgr[PrefType.Communications].Item("Primary").ToUpper();
+            string primary = App.PrefMgr[PrefType.User].Item("Primary").ToUpper();
             if (!_nanoLC.Connect(primary))
             {
                 // Only the first error is examined to pick the message; other failures fall
@@ -575,17 +575,17 @@ namespace RenbeTo.NanoNavigator
             {
                 switch (_nanoLC.ConnectedDevice)
                 {
-                    case NanoDeviceTypes.Simulator:
+                    case NanoDeviceTypes.nanoSimulator:
 
                         _nanoLC.Disconnect();
                         throw new Exception("Need a message here");
 
-                    case NanoDeviceTypes.NanoLC:
+                    case NanoDeviceTypes.nanoLC:
 
                         _nanoLC.Disconnect();
                         throw new Exception("Need a message here");
 
-                    case NanoDeviceTypes.NanoMM:
+                    case NanoDeviceTypes.nanoMM:
 
                         _nanoLC.Disconnect();
                         MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoLC_Connect_MemoryModule),
@@ -639,13 +639,13 @@ namespace RenbeTo.NanoNavigator
         DialogResult PromptToUnlockController()
         {
             var ui = ServiceInjector.GetService<IBaseCommUIService>();
-            var dr = ui.ShowGetPasswordDialog(this, _nanoLC.Status.Password, AccessPasswordReasons.AccessControlled);
+            var dr = ui.ShowGetPasswordDialog(this, _nanoLC.Status.Password, AccessPasswordReasons.UnlockNanoLC);
             if (dr == DialogResult.OK)
             {
                 // The password read from the controller's status is sent back to switch the lock
                 // off; a refused unlock drops the connection and returns Abort, distinct from the
                 // user's Cancel.
-                if (!_nanoLC.SetLockMode((int)_nanoLC.Status.Password, 0, NanoBaseComm.NanoStatus.LockMode.Unlock))
+                if (!_nanoLC.SetLockMode((int)_nanoLC.Status.Password, 0, NanoBaseComm.NanoStatus.LockMode.UnLock))
                 {
                     DisconnectFromNanoLC();
                     return DialogResult.Abort;
@@ -673,7 +673,7 @@ namespace RenbeTo.NanoNavigator
                 case NanoBaseComm.NanoModes.Debug: return DialogResult.OK;
                 // Local edit mode never allows a download; the only button is OK, so the caller
                 // must not treat this result as permission.
-                case NanoBaseComm.NanoModes.Local:
+                case NanoBaseComm.NanoModes.Edit:
 
                     return 
                         MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoLC_Connect_InLocalEditMode),
@@ -683,7 +683,7 @@ namespace RenbeTo.NanoNavigator
 
                 // Run and run-time-edit both require stopping, which here means switching to Debug
                 // mode.
-                case NanoBaseComm.NanoModes.Run:
+                case NanoBaseComm.NanoModes.Running:
                 case NanoBaseComm.NanoModes.RunTimeEdit:
 
                     DialogResult dr =
@@ -754,7 +754,7 @@ namespace RenbeTo.NanoNavigator
                 return false;
             }
 
-            if (_nanoLC.Status.Mode == NanoBaseComm.NanoModes.Run)
+            if (_nanoLC.Status.Mode == NanoBaseComm.NanoModes.Running)
             {
                 MessageBox.Show(RichText.Format(Nano_Resources.nanoLC_NoDownload_Running),
                                 NanoBaseComm.UI.Resources.Resources.MsgBox_nanoLC_Download,

@@ -153,7 +153,7 @@ namespace RenbeTo.NanoNavigator
 			this.UpdateControllerUIStatus ();
 			foreach (FrmLogicEditorBase session in this._LogicEditorSessions) {
 				session.EasyTracCleanUp ();
-				session.Invalidate (RedrawModes.ConnectionState);
+				session.Invalidate (RedrawModes.All);
 			}
 			this.OnConnectionStateChanged (new ConnectionStateEventArgs (false));
 			this.FrmMain_MdiChildActivate (null, null);
@@ -222,12 +222,12 @@ namespace RenbeTo.NanoNavigator
 				// A locked controller disables Run and Stop entirely. Otherwise only the command
 				// that changes the current mode is offered.
 				if (!this._nanoLC.Status.Locked) {
-					this.mnuRun.Enabled = (this._nanoLC.Status.Mode == NanoModes.Stop);
-					this.mnuStop.Enabled = (this._nanoLC.Status.Mode == NanoModes.Run);
+					this.mnuRun.Enabled = (this._nanoLC.Status.Mode == NanoModes.Stopped);
+					this.mnuStop.Enabled = (this._nanoLC.Status.Mode == NanoModes.Running);
 					this.tsbtnRun.Enabled = this.mnuRun.Enabled;
 					this.tsbtnStop.Enabled = this.mnuStop.Enabled;
 
-					if (this._nanoLC.Status.Mode == NanoModes.Run) {
+					if (this._nanoLC.Status.Mode == NanoModes.Running) {
 						this.StatusBar.Items["NanoRunStatus"].BackgroundImage = this.StatusBarImageList.Images[4];
 						this.StatusBar.Items["NanoRunStatus"].ToolTipText = Nano_Resources.ToolTip_nanoStatus_Run_Running;
 					} else {
@@ -257,11 +257,11 @@ namespace RenbeTo.NanoNavigator
 
 				this.mnuSetPassword.Enabled = false;
 				// Setting the date and time is offered only on real hardware that is not locked.
-				this.mnuSetDateTime.Enabled = (this._nanoLC.Device != NanoDeviceTypes.Simulator) && !this._nanoLC.Status.Locked;
-				this.mnuSimulator.Enabled = this.SelectedDevice == NanoDeviceTypes.Simulator;
-				this.mnuSimulator.Checked = this.SelectedDevice == NanoDeviceTypes.Simulator;
-				this.tsbtnSimulator.Enabled = this.SelectedDevice == NanoDeviceTypes.Simulator;
-				this.tsbtnSimulator.Checked = this.SelectedDevice == NanoDeviceTypes.Simulator;
+				this.mnuSetDateTime.Enabled = (this._nanoLC.Device != NanoDeviceTypes.nanoSimulator) && !this._nanoLC.Status.Locked;
+				this.mnuSimulator.Enabled = this.SelectedDevice == NanoDeviceTypes.nanoSimulator;
+				this.mnuSimulator.Checked = this.SelectedDevice == NanoDeviceTypes.nanoSimulator;
+				this.tsbtnSimulator.Enabled = this.SelectedDevice == NanoDeviceTypes.nanoSimulator;
+				this.tsbtnSimulator.Checked = this.SelectedDevice == NanoDeviceTypes.nanoSimulator;
 
 				this.mnuNanoVerifyProgram.Enabled = false;
 				this.mnuNanoMemoryModule.Enabled = false;
@@ -368,7 +368,7 @@ namespace RenbeTo.NanoNavigator
 					}
 				}
 				this.TerminateAllLogicEditorSessions ();
-				if (this._Project.ChangesMade == ChangeTypes.Full) {
+				if (this._Project.ChangesMade == ChangeTypes.Changes) {
 					this.mnuFileSaveProject_Click (null, null);
 				}
 				foreach (string chartName in AllowEmptyFlowchartsNames) {
@@ -379,7 +379,7 @@ namespace RenbeTo.NanoNavigator
 					this.OpenChart (curActiveChart.Name);
 				}
 			}
-			if (this._Project.ChangesMade == ChangeTypes.Full) {
+			if (this._Project.ChangesMade == ChangeTypes.Changes) {
 				//Project save was cancelled by the user
 				return false;
 			}
@@ -521,22 +521,22 @@ namespace RenbeTo.NanoNavigator
 				//display a message box
 				string message = string.Empty;
 				switch (this._nanoLC.Status.StoppedMode) {
-					case NanoStoppedModes.Hold_WrongIO:
+					case NanoStoppedModes.WrongIO:
 						message = Nano_Resources.nanoLC_Stopped_Run_WrongIO;
 						break;
-					case NanoStoppedModes.Hold_InvalidDateTime:
+					case NanoStoppedModes.InvalidDateTime:
 						message = Nano_Resources.nanoLC_Stopped_Run_InvalidDateTime;
 						break;
-					case NanoStoppedModes.Hold_BadBattery:
+					case NanoStoppedModes.BadBattery:
 						message = Nano_Resources.nanoLC_Stopped_Run_BadBattery;
 						break;
-					case NanoStoppedModes.Hold_WrongOpPanel:
+					case NanoStoppedModes.WrongOpPanel:
 						message = Nano_Resources.nanoLC_Stopped_Run_WrongOpPanel;
 						break;
-					case NanoStoppedModes.Hold_WrongComMod:
+					case NanoStoppedModes.WrongComMod:
 						message = Nano_Resources.nanoLC_Stopped_Run_WrongComMod;
 						break;
-					case NanoStoppedModes.Hold_BadRetMem:
+					case NanoStoppedModes.BadRetMem:
 						message = Nano_Resources.nanoLC_Stopped_Run_BadRetMem;
 						break;
 				}

@@ -74,7 +74,7 @@ namespace RenbeTo.NanoNavigator
             // Set the Min Size of the Main application
             MinimumSize = new Size(960, 720);
             _NoSaveClose = false;
-            _CloseOption = CloseOptions.DoNothing;
+            _CloseOption = CloseOptions.Unknown;
 
             // easy-trac init
             _CurrentEasyTracSession = null;
@@ -448,7 +448,7 @@ namespace RenbeTo.NanoNavigator
         {
             // The default controller type is set before the toolbars are built and before any
             // project is opened.
-            _DefaultControlerType = NanoDeviceTypes.NanoL20;
+            _DefaultControlerType = NanoDeviceTypes.nanoLC;
 
             InitToolstrips();
             HookChartEvents();

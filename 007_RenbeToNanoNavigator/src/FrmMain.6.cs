@@ -52,11 +52,11 @@ namespace RenbeTo.NanoNavigator
                     switch (MessageBox.Show(string.Format(NanoProject.UI.Resources.Resources.MesasgeEditor_ChangesMade, _MessageEditor.OpenMessageIndex), Resources.Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
                     {
                         case DialogResult.No:
-                            _MessageEditor.CloseOption = CloseOptions.CloseWithoutSaving;
+                            _MessageEditor.CloseOption = CloseOptions.CloseNoSave;
                             _MessageEditor.Close();
                             break;
                         case DialogResult.Yes:
-                            _MessageEditor.CloseOption = CloseOptions.CloseAndSave;
+                            _MessageEditor.CloseOption = CloseOptions.CloseWithSave;
                             _MessageEditor.Close();
                             break;
                         case DialogResult.Cancel:
@@ -473,17 +473,17 @@ namespace RenbeTo.NanoNavigator
             [DebuggerStepThrough]
             get
             {
-                if (_nanoLC is NanoBaseComm.NanoCommSerial) return NanoBaseComm.NanoDeviceTypes.NanoLCSerial;
-                if (_nanoLC is NanoSimulatorNS.NanoCommSimulator) return NanoBaseComm.NanoDeviceTypes.NanoSimulator;
-                return NanoBaseComm.NanoDeviceTypes.NanoLCTCP;
+                if (_nanoLC is NanoBaseComm.NanoCommSerial) return NanoBaseComm.NanoDeviceTypes.nanoLC;
+                if (_nanoLC is NanoSimulatorNS.NanoCommSimulator) return NanoBaseComm.NanoDeviceTypes.nanoSimulator;
+                return NanoBaseComm.NanoDeviceTypes.None;
             }
             // Only serial and simulator can be selected here; any other value leaves the current
             // device unchanged.
             set
             {
-                if (value == NanoBaseComm.NanoDeviceTypes.NanoLCSerial)
+                if (value == NanoBaseComm.NanoDeviceTypes.nanoLC)
                     _nanoLC = _nanoCommSerial;
-                else if (value == NanoBaseComm.NanoDeviceTypes.NanoSimulator)
+                else if (value == NanoBaseComm.NanoDeviceTypes.nanoSimulator)
                     _nanoLC = _nanoCommSimulator;
             }
         }
@@ -646,7 +646,7 @@ namespace RenbeTo.NanoNavigator
 
         internal void OpenProjectInformationForXref(string logicalID)
         {
-            OpenProjectInformation(DlgProjectInfo.Tabs.XREF, logicalID);
+            OpenProjectInformation(DlgProjectInfo.Tabs.XRef, logicalID);
         }
 
         internal void OpenProjectInformation(DlgProjectInfo.Tabs tab, string logicalID)
@@ -752,10 +752,10 @@ namespace RenbeTo.NanoNavigator
             // A simulator session also ends the simulator itself and switches the selection back
             // to the serial device, so the next connection targets real hardware unless changed
             // again.
-            if (_nanoLC.Device == NanoBaseComm.NanoDeviceTypes.NanoSimulator)
+            if (_nanoLC.Device == NanoBaseComm.NanoDeviceTypes.nanoSimulator)
             {
                 SimulatorService.Terminate();
-                SelectedDevice = NanoBaseComm.NanoDeviceTypes.NanoLCSerial;
+                SelectedDevice = NanoBaseComm.NanoDeviceTypes.nanoLC;
                 UpdateControllerUIStatus();
             }
         }

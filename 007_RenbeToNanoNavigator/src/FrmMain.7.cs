@@ -281,16 +281,16 @@ namespace RenbeTo.NanoNavigator
             switch (topicName)
             {
                 case "FrmFlowChartEditor":
-                    activePage = ProductHelp.Keywords[HelpID.Editor_FlowChart];
+                    activePage = ProductHelp.Keywords[HelpID.Form_FlowchartEditor];
                     break;
                 case "FrmLadderDiagramEditor":
-                    activePage = ProductHelp.Keywords[HelpID.Editor_LadderDiagram];
+                    activePage = ProductHelp.Keywords[HelpID.Form_LadderDiagramEditor];
                     break;
                 case "FrmDataItemEditor":
-                    activePage = ProductHelp.Keywords[HelpID.Editor_DataItems];
+                    activePage = ProductHelp.Keywords[HelpID.Form_DataItemsEditor];
                     break;
                 case "FrmMessageEditor":
-                    activePage = ProductHelp.Keywords[HelpID.Editor_Messages];
+                    activePage = ProductHelp.Keywords[HelpID.Form_MessageEditor];
                     break;
             }
 
@@ -397,7 +397,7 @@ namespace RenbeTo.NanoNavigator
                 _Project = null;
             }
 
-            _Project = ProjectService.CreateProject(CreationMode.Edit);
+            _Project = ProjectService.CreateProject(CreationMode.Existing);
             // This traces the FilePath of the new, still unloaded project object, not the file
             // that is about to be loaded.
             Tracer.AppTrace.TraceEvent(TraceEventType.Information, 100, string.Format("Opening Project {0}", _Project.FilePath));
@@ -493,15 +493,15 @@ namespace RenbeTo.NanoNavigator
             {
                 // The current Communication module config is saved so it can be restored if the
                 // configurator is cancelled.
-                ModuleConfig previousConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.Communication];
-                _Project.Configuration.ModuleConfigList[ModuleTypes.Communication] = new ModuleConfig(ModuleTypes.Communication);
+                ModuleConfig previousConfig = _Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot];
+                _Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot] = new ModuleConfig(ModuleTypes.ComSlot);
 
                 // After the configurator runs, result holds its outcome, and that value decides
                 // the return below.
                 result = ProjectUIService.ShowConfigurator(this, _Project, _nanoLC, true, null);
                 if (result != DialogResult.OK)
                 {
-                    _Project.Configuration.ModuleConfigList[ModuleTypes.Communication] = previousConfig;
+                    _Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot] = previousConfig;
                 }
                 else
                 {
@@ -553,7 +553,7 @@ namespace RenbeTo.NanoNavigator
 
             if (_MessageEditor != null)
             {
-                _MessageEditor.CloseOption = CloseOptions.Done;
+                _MessageEditor.CloseOption = CloseOptions.CloseNoSave;
                 _MessageEditor.Close();
                 _MessageEditor = null;
             }
@@ -599,11 +599,11 @@ namespace RenbeTo.NanoNavigator
                                 // editor.
                                 break;
                             case DialogResult.Yes:
-                                _LogicEditorSessions[i].CloseOption = CloseOptions.Save;
+                                _LogicEditorSessions[i].CloseOption = CloseOptions.CloseWithSave;
                                 _LogicEditorSessions[i].Close();
                                 break;
                             case DialogResult.No:
-                                _LogicEditorSessions[i].CloseOption = CloseOptions.Done;
+                                _LogicEditorSessions[i].CloseOption = CloseOptions.CloseNoSave;
                                 _LogicEditorSessions[i].Close();
                                 break;
                         }
@@ -650,11 +650,11 @@ namespace RenbeTo.NanoNavigator
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        _MessageEditor.CloseOption = CloseOptions.Save;
+                        _MessageEditor.CloseOption = CloseOptions.CloseWithSave;
                         _MessageEditor.Close();
                         break;
                     case DialogResult.No:
-                        _MessageEditor.CloseOption = CloseOptions.Done;
+                        _MessageEditor.CloseOption = CloseOptions.CloseNoSave;
                         _MessageEditor.Close();
                         break;
                 }
@@ -692,7 +692,7 @@ namespace RenbeTo.NanoNavigator
 
             // Only major project changes or a pending message edit trigger the save prompt. Minor
             // changes are discarded without asking.
-            if ((_Project != null && _Project.ChangesMade == ChangeTypes.Major) ||
+            if ((_Project != null && _Project.ChangesMade == ChangeTypes.Changes) ||
                  (_MessageEditor != null && _MessageEditor.HasPendingChange))
             {
                 switch (MessageBox.Show(Nano_Resources.Project_ChangesMadeOnOpen, Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning))
@@ -700,7 +700,7 @@ namespace RenbeTo.NanoNavigator
                     case System.Windows.Forms.DialogResult.Cancel:
                         return;
                     case System.Windows.Forms.DialogResult.Yes:
-                        _CloseOption = CloseOptions.SaveProject;
+                        _CloseOption = CloseOptions.SaveAll;
                         if (_MessageEditor != null
                             && _MessageEditor.HasPendingChange)
                         {
@@ -709,7 +709,7 @@ namespace RenbeTo.NanoNavigator
                         _LogicEditorSessions.ForEach(FlowChartSave);
                         // New or config-only projects have no file yet, so they go through the
                         // Save Project menu path instead.
-                        if (_Project.CreationMode == CreationMode.New || _Project.CreationMode == CreationMode.ConfigOnly)
+                        if (_Project.CreationMode == CreationMode.New || _Project.CreationMode == CreationMode.Uploaded)
                         {
                             mnuFileSaveProject_Click(null, null);
                         }
@@ -744,8 +744,8 @@ namespace RenbeTo.NanoNavigator
         /// </summary>
         private void OnNewFlowChart()
         {
-            _LastNewChartType = ChartTypes.Logic;
-            var parameter = new NewChartParameter(ChartTypes.Logic);
+            _LastNewChartType = ChartTypes.Flowchart;
+            var parameter = new NewChartParameter(ChartTypes.Flowchart);
             var command = new NewChartCommand(this, parameter);
 
             this.CommandService.Execute(command);
@@ -800,11 +800,11 @@ namespace RenbeTo.NanoNavigator
             // would belong to an earlier editor.
             switch (chart.Type)
             {
-                case ChartTypes.Logic:
+                case ChartTypes.Flowchart:
                     _LogicEditorSessions.Add(ProjectUIService.CreateFlowChartEditor(this));
                     _BlockToolStrip = _FlowchartBlockToolStrip;
                     break;
-                case ChartTypes.Ladder:
+                case ChartTypes.LadderChart:
                     _LogicEditorSessions.Add(ProjectUIService.CreateLadderDiagramEditor(this));
                     _BlockToolStrip = tsLadder;
                     break;
@@ -842,7 +842,7 @@ namespace RenbeTo.NanoNavigator
             {
                 // The editor is cast to the matching type by chart type, so the types must line up
                 // with what OpenChart created.
-                if (frm.FlowChart.Type == ChartTypes.Ladder)
+                if (frm.FlowChart.Type == ChartTypes.LadderChart)
                 {
                     ((FrmLadderDiagramEditor)frm).LadderChartContainer.SetTopCell(block.Address);
                 }
@@ -865,7 +865,7 @@ namespace RenbeTo.NanoNavigator
             {
                 if (frm.FlowChart == DeadFlowChart)
                 {
-                    frm.CloseOption = CloseOptions.Done;
+                    frm.CloseOption = CloseOptions.CloseNoSave;
                     frm.Close();
                     break;
                 }
@@ -927,7 +927,7 @@ namespace RenbeTo.NanoNavigator
             {
                 foreach (FrmLogicEditorBase frm in _LogicEditorSessions)
                 {
-                    frm.CloseOption = CloseOptions.Done;
+                    frm.CloseOption = CloseOptions.CloseNoSave;
                     frm.Close();
 
                     //FrmLogicEditorBase are being removed from the list as they're closed,
@@ -1008,7 +1008,7 @@ namespace RenbeTo.NanoNavigator
             App.Product.MaxBlocksPerProject = _Project.Configuration.GetMaxNumberBlocks();
 
             // Any chart type other than Logic gets the ladder tool strip.
-            if (_LastNewChartType == ChartTypes.Logic)
+            if (_LastNewChartType == ChartTypes.Flowchart)
             {
                 _BlockToolStrip = _FlowchartBlockToolStrip;
             }
@@ -1032,7 +1032,7 @@ namespace RenbeTo.NanoNavigator
         internal bool NewChart(ChartTypes chartType)
         {
             // Unknown counts as success and creates nothing.
-            if (chartType == ChartTypes.Unknown)
+            if (chartType == ChartTypes.None)
             {
                 return true;
             }
@@ -1067,12 +1067,12 @@ namespace RenbeTo.NanoNavigator
             {
                 // A Data_Design chart adds no editor, so the session read below would be the last
                 // one that already existed.
-                case ChartTypes.Data_Design:
+                case ChartTypes.None:
                     break;
-                case ChartTypes.Logic:
+                case ChartTypes.Flowchart:
                     _LogicEditorSessions.Add(ProjectUIService.CreateFlowChartEditor(this));
                     break;
-                case ChartTypes.Ladder:
+                case ChartTypes.LadderChart:
                     _LogicEditorSessions.Add(ProjectUIService.CreateLadderDiagramEditor(this));
                     break;
             }

@@ -21,8 +21,8 @@ namespace RenbeTo.NanoNavigator
     {
         private void OnNewLadderChart()
         {
-            this._LastNewChartType = ChartTypes.Ladder;
-            NewChartParameter args = new NewChartParameter(ChartTypes.Ladder);
+            this._LastNewChartType = ChartTypes.LadderChart;
+            NewChartParameter args = new NewChartParameter(ChartTypes.LadderChart);
             NewChartCommand command = new NewChartCommand(this, args);
             this.CommandService.Execute(command);
         }
@@ -63,7 +63,7 @@ namespace RenbeTo.NanoNavigator
             }
             // Only designer changes or an unsaved message edit trigger the prompt. Cancel, or a
             // failed save of an existing project, aborts the close and leaves the project open.
-            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
+            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.Changes) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
             {
                 DialogResult changeResult = MessageBox.Show(Nano_Resources.Project_ChangesMadeOnNew, Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (changeResult == DialogResult.Cancel)
@@ -72,7 +72,7 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.CloseProject;
+                    this._CloseOption = CloseOptions.Normal;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
@@ -80,7 +80,7 @@ namespace RenbeTo.NanoNavigator
                     this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
                     // A project without a file goes through the Save menu handler so the user is
                     // asked for a path. If that dialog is cancelled, the close still goes ahead.
-                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
                     }
@@ -198,7 +198,7 @@ namespace RenbeTo.NanoNavigator
             App.PrefMgr[PrefType.User].Prefix = "User";
             // New and Converted projects have no file yet, so the user must pick one before
             // anything is saved; cancelling here returns before any chart or message is flushed.
-            if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+            if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
             {
                 string fileName = string.Empty;
                 string projectPath = string.Empty;
@@ -276,7 +276,7 @@ namespace RenbeTo.NanoNavigator
             }
             // This uses the same save-before-leave rules as OnCloseProject, but with the "changes
             // made on open" prompt text.
-            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
+            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.Changes) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
             {
                 DialogResult changeResult = MessageBox.Show(Nano_Resources.Project_ChangesMadeOnOpen, Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (changeResult == DialogResult.Cancel)
@@ -285,13 +285,13 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.CloseProject;
+                    this._CloseOption = CloseOptions.Normal;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
                     }
                     this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
-                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
                     }
@@ -360,7 +360,7 @@ namespace RenbeTo.NanoNavigator
             {
                 frmLeActive.ResetDrawMode();
             }
-            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
+            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.Changes) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
             {
                 DialogResult changeResult = MessageBox.Show(Nano_Resources.Project_ChangesMadeOnNew, Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (changeResult == DialogResult.Cancel)
@@ -369,13 +369,13 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.CloseProject;
+                    this._CloseOption = CloseOptions.Normal;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
                     }
                     this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
-                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
                     }
@@ -449,22 +449,22 @@ namespace RenbeTo.NanoNavigator
                     }
                     // The base unit configuration is loaded before the counts are copied and the
                     // module config is applied.
-                    if (type == ModuleTypes.Base)
+                    if (type == ModuleTypes.NanoBase)
                     {
                         this._Project.Configuration.BaseID = nanoConfig.BaseID;
                         this._Project.LoadBaseUnitConfiguration(true);
                     }
-                    moduleConfig.Count[DITypes.Input] = Convert.ToInt32(rows[0]["DINCount"]);
-                    moduleConfig.Count[DITypes.Output] = Convert.ToInt32(rows[0]["DOUTCount"]);
-                    moduleConfig.Count[DITypes.Analog_Input] = Convert.ToInt32(rows[0]["AINCount"]);
-                    moduleConfig.Count[DITypes.Analog_Output] = Convert.ToInt32(rows[0]["AOUTCount"]);
-                    moduleConfig.Count[DITypes.High_Speed_Clock] = Convert.ToInt32(rows[0]["HSCCount"]);
-                    moduleConfig.Count[DITypes.Flag] = Convert.ToInt32(rows[0]["FlagCount"]);
-                    moduleConfig.Count[DITypes.Register] = Convert.ToInt32(rows[0]["RegisterCount"]);
-                    moduleConfig.Count[DITypes.Timer_Counter] = Convert.ToInt32(rows[0]["TmrCntrCount"]);
-                    moduleConfig.Count[DITypes.System_Flag] = Convert.ToInt32(rows[0]["SystemFlagCount"]);
-                    moduleConfig.Count[DITypes.System_Reg] = Convert.ToInt32(rows[0]["SystemRegCount"]);
-                    moduleConfig.Count[DITypes.Messages] = Convert.ToInt32(rows[0]["MessageCount"]);
+                    moduleConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(rows[0]["DINCount"]);
+                    moduleConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(rows[0]["DOUTCount"]);
+                    moduleConfig.Count[DITypes.DIAIN] = Convert.ToInt32(rows[0]["AINCount"]);
+                    moduleConfig.Count[DITypes.DIAOUT] = Convert.ToInt32(rows[0]["AOUTCount"]);
+                    moduleConfig.Count[DITypes.DIHSC] = Convert.ToInt32(rows[0]["HSCCount"]);
+                    moduleConfig.Count[DITypes.DIFLAG] = Convert.ToInt32(rows[0]["FlagCount"]);
+                    moduleConfig.Count[DITypes.DIREGISTER] = Convert.ToInt32(rows[0]["RegisterCount"]);
+                    moduleConfig.Count[DITypes.DITMRCNTR] = Convert.ToInt32(rows[0]["TmrCntrCount"]);
+                    moduleConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(rows[0]["SystemFlagCount"]);
+                    moduleConfig.Count[DITypes.DISYSREGISTER] = Convert.ToInt32(rows[0]["SystemRegCount"]);
+                    moduleConfig.Count[DITypes.DIMESSAGE] = Convert.ToInt32(rows[0]["MessageCount"]);
                     this._Project.ChangeModuleConfig(moduleConfig, true);
                 }
             }
@@ -478,7 +478,7 @@ namespace RenbeTo.NanoNavigator
             }
             // Undefined means the chart-type prompt was dismissed, so the project starts with no
             // chart.
-            if (this._LastNewChartType != ChartTypes.Undefined)
+            if (this._LastNewChartType != ChartTypes.None)
             {
                 this.NewChart(this._LastNewChartType);
             }
@@ -504,8 +504,8 @@ namespace RenbeTo.NanoNavigator
             {
                 this._nanoCommSimulator.Dispose();
             }
-            this._nanoCommSerial = this.BaseCommService.CreateComm(project, NanoDeviceTypes.Serial);
-            this._nanoMM = this.BaseCommService.CreateComm(project, NanoDeviceTypes.MM);
+            this._nanoCommSerial = this.BaseCommService.CreateComm(project, NanoDeviceTypes.nanoLC);
+            this._nanoMM = this.BaseCommService.CreateComm(project, NanoDeviceTypes.nanoMM);
             if (App.Config_SimulatorEnabled)
             {
                 this._nanoCommSimulator = this.SimulatorService.CreateComm();
@@ -670,7 +670,7 @@ namespace RenbeTo.NanoNavigator
             {
                 pendingMessageHasChanged = this._MessageEditor.HasPendingChange;
             }
-            if ((promptForSave && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || pendingMessageHasChanged)
+            if ((promptForSave && this._Project.ChangesMade == ChangeTypes.Changes) || pendingMessageHasChanged)
             {
                 DialogResult changeResult = System.Windows.Forms.DialogResult.Cancel;
                 if (this._Project.CreationMode == CreationMode.New)
@@ -705,14 +705,14 @@ namespace RenbeTo.NanoNavigator
                         session.Save();
                     }
                 }
-                if (this._Project.ChangesMade == ChangeTypes.DesignerChanges)
+                if (this._Project.ChangesMade == ChangeTypes.Changes)
                 {
                     this.mnuFileSaveProject_Click(null, null);
                 }
             }
             // If the save was cancelled or failed and left designer changes, the result is Cancel,
             // so the caller does not go ahead.
-            if (this._Project.ChangesMade == ChangeTypes.DesignerChanges)
+            if (this._Project.ChangesMade == ChangeTypes.Changes)
             {
                 return System.Windows.Forms.DialogResult.Cancel;
             }

@@ -38,7 +38,7 @@ namespace RenbeTo.NanoNavigator
                 return false;
             }
 
-            string oldName = _Project.GetDefaultChartName(ChartTypes.LadderDiagram);
+            string oldName = _Project.GetDefaultChartName(ChartTypes.LadderChart);
             string newName = string.Empty;
             DialogResult result = ProjectUIService.ShowRenameChartDialog(this, _Project, oldName, false, out newName);
             if (result != DialogResult.OK)
@@ -47,7 +47,7 @@ namespace RenbeTo.NanoNavigator
                 return false;
             }
 
-            _Project.AddFlowChart(newName, ChartTypes.LadderDiagram, false);
+            _Project.AddFlowChart(newName, ChartTypes.LadderChart, false);
 
             FlowChart newChart = _Project.FlowCharts[_Project.FlowCharts.Count - 1];
             var currentFlowChart = ((FrmLadderDiagramEditor)ActiveMdiChild).FlowChart;
@@ -93,7 +93,7 @@ namespace RenbeTo.NanoNavigator
                 return false;
             }
 
-            string oldName = _Project.GetDefaultChartName(ChartTypes.FlowChart);
+            string oldName = _Project.GetDefaultChartName(ChartTypes.Flowchart);
             string newName = string.Empty;
             DialogResult result = ProjectUIService.ShowRenameChartDialog(this, _Project, oldName, false, out newName);
             if (result != DialogResult.OK)
@@ -102,7 +102,7 @@ namespace RenbeTo.NanoNavigator
                 return false;
             }
 
-            _Project.AddFlowChart(newName, ChartTypes.FlowChart, false);
+            _Project.AddFlowChart(newName, ChartTypes.Flowchart, false);
 
             FlowChart newChart = _Project.FlowCharts[_Project.FlowCharts.Count - 1];
             var currentFlowChart = ((FrmFlowChartEditor)ActiveMdiChild).FlowChart;
@@ -204,7 +204,7 @@ namespace RenbeTo.NanoNavigator
             if (_NoSaveClose)
                 return;
 
-            if ((_Project != null && _Project.ChangesMade == ChangeTypes.Changed) ||
+            if ((_Project != null && _Project.ChangesMade == ChangeTypes.Changes) ||
                 (_MessageEditor != null && _MessageEditor.HasPendingChange))
             {
                 DialogResult result;
@@ -214,13 +214,13 @@ namespace RenbeTo.NanoNavigator
                 switch (result)
                 {
                     case DialogResult.Yes:
-                        _CloseOption = CloseOptions.Save;
+                        _CloseOption = CloseOptions.SaveAll;
                         break;
                     case DialogResult.No:
-                        _CloseOption = CloseOptions.DontSave;
+                        _CloseOption = CloseOptions.NoSave;
                         break;
                     case DialogResult.Cancel:
-                        _CloseOption = CloseOptions.Cancel;
+                        _CloseOption = CloseOptions.Canceled;
                         break;
                 }
             }

@@ -239,7 +239,7 @@ namespace RenbeTo.NanoNavigator
         /// <summary>
         /// The default is AskAgain, so the related prompt is shown until the user opts out.
         /// </summary>
-        private DoNotShowDialogOptions _DoNotShowAgain = DoNotShowDialogOptions.AskAgain;
+        private DoNotShowDialogOptions _DoNotShowAgain = DoNotShowDialogOptions.None;
         #endregion
         #region Logic diagram sessions
         /// <summary>
@@ -251,7 +251,7 @@ namespace RenbeTo.NanoNavigator
         /// <summary>
         /// New charts default to the flowchart type until a different chart type is chosen.
         /// </summary>
-        private ChartTypes _LastNewChartType = ChartTypes.FlowChart;
+        private ChartTypes _LastNewChartType = ChartTypes.Flowchart;
         #endregion
 
         /// <summary>

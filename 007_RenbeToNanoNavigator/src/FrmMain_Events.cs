@@ -44,15 +44,15 @@ namespace RenbeTo.NanoNavigator
          }
 
          //check for close option from file bar
-         if (_CloseOption == CloseOptions.Cancel)
+         if (_CloseOption == CloseOptions.Canceled)
          {
-            _CloseOption = CloseOptions.None;    //reset close option for next time
+            _CloseOption = CloseOptions.Unknown;    //reset close option for next time
             return;
          }
-         else if (_CloseOption == CloseOptions.None && !_NoSaveClose)
+         else if (_CloseOption == CloseOptions.Unknown && !_NoSaveClose)
          {
             //check for changes in the project
-            if (((_Project != null) && (_Project.ChangesMade == NanoProject.ChangeTypes.FromCodeModules)) ||
+            if (((_Project != null) && (_Project.ChangesMade == NanoProject.ChangeTypes.Changes)) ||
                 ((_MessageEditor != null) && _MessageEditor.HasPendingChange))
             {
                // The prompt sets _CloseOption, which the switch below acts on.
@@ -62,14 +62,14 @@ namespace RenbeTo.NanoNavigator
 
          switch (_CloseOption)
          {
-            case CloseOptions.SaveProject:
+            case CloseOptions.SaveAll:
                if (_DataItemEditor != null)
                {
                   // A cell edit that fails to commit keeps the window open and resets the option
                   // so the next close asks again.
                   if (!_DataItemEditor.SaveCurrentEditCell())
                   {
-                     _CloseOption = CloseOptions.None;
+                     _CloseOption = CloseOptions.Unknown;
                      e.Cancel = true;
                      return;
                   }
@@ -82,7 +82,7 @@ namespace RenbeTo.NanoNavigator
                {
                   // Cloned and duplicated projects go through the menu save handler instead of
                   // Save().
-                  if (_Project.CreationMode == CreationMode.Cloned || _Project.CreationMode == CreationMode.Duplicated)
+                  if (_Project.CreationMode == CreationMode.New || _Project.CreationMode == CreationMode.Uploaded)
                   {
                      mnuFileSaveProject_Click(null, null);
                   }
@@ -92,7 +92,7 @@ namespace RenbeTo.NanoNavigator
                      if (_Project.HasErrors)
                      {
                         MessageBox.Show(_Project.ErrorList.ToFormattedList(), Nano_Resources.MsgBox_nanoNavigator, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                        _CloseOption = CloseOptions.None;    //reset close option for next time
+                        _CloseOption = CloseOptions.Unknown;    //reset close option for next time
                         // A save error keeps the window open so no changes are lost.
                         e.Cancel = true;
                      }
@@ -100,8 +100,8 @@ namespace RenbeTo.NanoNavigator
                }
                break;
 
-            case CloseOptions.Cancel:
-               _CloseOption = CloseOptions.None;    //reset close option for next time
+            case CloseOptions.Canceled:
+               _CloseOption = CloseOptions.Unknown;    //reset close option for next time
                e.Cancel = true;                     //cancel the closing
                return;                              //bail out
          }
@@ -110,7 +110,7 @@ namespace RenbeTo.NanoNavigator
          // only shown and do not stop the close.
          if (_Project != null)
          {
-            if (_Project.ChangesMade == NanoProject.ChangeTypes.SaveRequired)
+            if (_Project.ChangesMade == NanoProject.ChangeTypes.Changes)
             {
                if (_NoSaveClose == false)
                {
@@ -372,7 +372,7 @@ namespace RenbeTo.NanoNavigator
                   // now clear the last session window if it exists
                   if (lastSession != null)
                   {
-                     lastSession.Invalidate(RedrawModes.PaintStatusAndBorder);// VARNANO18997 - Refresh the last session
+                     lastSession.Invalidate(RedrawModes.All);// VARNANO18997 - Refresh the last session
                   }
                }
                else
@@ -608,11 +608,11 @@ namespace RenbeTo.NanoNavigator
          {
             tsbtnPaste.Enabled = enableState;
          }
-         if ((items & EditMenuItems.Undo) == EditMenuItems.Undo)
+         if ((items & EditMenuItems.UnDo) == EditMenuItems.UnDo)
          {
             tsbtnUnDo.Enabled = enableState;
          }
-         if ((items & EditMenuItems.Redo) == EditMenuItems.Redo)
+         if ((items & EditMenuItems.ReDo) == EditMenuItems.ReDo)
          {
             tsbtnReDo.Enabled = enableState;
          }

@@ -24,22 +24,22 @@ namespace RenbeTo.NanoNavigator
          tsbtnCompare.Tag = BlockTypes.Compare;
          // Each button's Tag carries the block or ladder element type it creates when dragged onto
          // an editor.
-         tsbtnControl.Tag = BlockTypes.ControlCPU;
+         tsbtnControl.Tag = BlockTypes.Control;
          tsbtnDecision.Tag = BlockTypes.Decision;
          tsbtnMath.Tag = BlockTypes.Math;
          tsbtnMessage.Tag = BlockTypes.Message;
          tsbtnMove.Tag = BlockTypes.Move;
          tsbtnWait.Tag = BlockTypes.Wait;
-         tsbtnNote.Tag = BlockTypes.Annotation;
-         tsbtnContactDecision.Tag = LadderElementTypes.ContactDecision;
-         tsbtnContactCompare.Tag = LadderElementTypes.ContactCompare;
-         tsbtnCoilControl.Tag = LadderElementTypes.CoilControl;
-         tsbtnCoilMath.Tag = LadderElementTypes.CoilMath;
-         tsbtnCoilMessage.Tag = LadderElementTypes.CoilMessage;
-         tsbtnCoilMove.Tag = LadderElementTypes.CoilMove;
-         tsbtnRung.Tag = LadderElementTypes.NOP;
+         tsbtnNote.Tag = BlockTypes.Note;
+         tsbtnContactDecision.Tag = LadderElementTypes.DecisionContact;
+         tsbtnContactCompare.Tag = LadderElementTypes.CompareContact;
+         tsbtnCoilControl.Tag = LadderElementTypes.ControlCoil;
+         tsbtnCoilMath.Tag = LadderElementTypes.MathCoil;
+         tsbtnCoilMessage.Tag = LadderElementTypes.MessageCoil;
+         tsbtnCoilMove.Tag = LadderElementTypes.MoveCoil;
+         tsbtnRung.Tag = LadderElementTypes.Rung;
          tsbtnLDVertBar.Tag = LadderElementTypes.VertBar;
-         tsbtnContactNoOp.Tag = LadderElementTypes.ContactNoOp;
+         tsbtnContactNoOp.Tag = LadderElementTypes.HorzBar;
 
          // Set tool bar images
          _MainToolBarImages = MainToolBarImageListNN;
@@ -337,7 +337,7 @@ namespace RenbeTo.NanoNavigator
 
          switch (connectionAction)
          {
-            case ConnectionManagerActions.Cancel:
+            case ConnectionManagerActions.Nothing:
                // EndUser selected Cancel, do not attempt to connect
                return false;
 
@@ -346,7 +346,7 @@ namespace RenbeTo.NanoNavigator
                StartupConnectNewProject(nanoLCConfigurationFromService, ref TryAgain);
                break;
 
-            case ConnectionManagerActions.Upload:
+            case ConnectionManagerActions.UploadProject:
                if (!UploadProject())
                {
                   // A failed upload drops any partly loaded project, so the caller's retry starts
@@ -356,7 +356,7 @@ namespace RenbeTo.NanoNavigator
                }
                break;
 
-            case ConnectionManagerActions.ReconnectOnly:
+            case ConnectionManagerActions.MergeProject:
                // EndUser simply reconnected, return
                break;
 

@@ -184,7 +184,7 @@ namespace RenbeTo.NanoNavigator
 			// uses its size for the default window size.
 			ConstructSimulatorUI();
 
-			_SimulatorEnabled = (_Host.NanoLC.Device == NanoDeviceTypes.Simulator);
+			_SimulatorEnabled = (_Host.NanoLC.Device == NanoDeviceTypes.nanoSimulator);
 
 
 			// Always clear the query lists before starting debugging.
@@ -629,7 +629,7 @@ namespace RenbeTo.NanoNavigator
 
 		private void FrmMonitor_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			HelpID ID = _SimulatorEnabled ? HelpID.RunSimulator : HelpID.RunLogic;
+			HelpID ID = _SimulatorEnabled ? HelpID.Dialog_Simulator : HelpID.Dialog_Monitor;
 
 			Help.ShowHelp(this, ProductHelp.HelpFile, HelpNavigator.TopicId, ProductHelp.Keywords[ID]);
 		}
@@ -639,7 +639,7 @@ namespace RenbeTo.NanoNavigator
 			// These are cleared on every mouse down. A left click, or a click on a header, leaves
 			// no target, and the menu then comes up empty and is not shown.
 			_GridContextRow = null;
-			_GridContextDIType = DITypes.NONE;
+			_GridContextDIType = DITypes.DINULL;
 
 			if (e.Button != MouseButtons.Right)
 			{
@@ -663,7 +663,7 @@ namespace RenbeTo.NanoNavigator
 			if (IsSystemFlag(_GridContextRow))
 			{
 				_GridContextRow = null;
-				_GridContextDIType = DITypes.NONE;
+				_GridContextDIType = DITypes.DINULL;
 			}
 		}
 		private void DebugGrid_CellContextMenuStripNeeded(object sender, DataGridViewCellContextMenuStripNeededEventArgs e)
@@ -678,8 +678,8 @@ namespace RenbeTo.NanoNavigator
 
 			switch (_GridContextDIType)
 			{
-				case DITypes.LOGIC:
-				case DITypes.CONTROL:
+				case DITypes.DIFLAG:
+				case DITypes.DISYSFLAG:
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_TurnOn, null, TurnOn_Click);
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_TurnOff, null, TurnOff_Click);
 					_GridContextMenu.Items.Add("-");
@@ -688,21 +688,21 @@ namespace RenbeTo.NanoNavigator
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_UnForce, null, UnForce_Click);
 					break;
 
-				case DITypes.INPUT:
+				case DITypes.DIINPUT:
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_ForceOn, null, ForceOn_Click);
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_ForceOff, null, ForceOff_Click);
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_UnForce, null, UnForce_Click);
 					break;
 
-				case DITypes.DATA:
+				case DITypes.DIREGISTER:
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_SetValue, null, SetValue_Click);
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_ZeroValue, null, ZeroValue_Click);
 					break;
 
-				case DITypes.TIMER:
-				case DITypes.COUNTER:
+				case DITypes.DITMRCNTR:
+				case DITypes.DIHSC:
 					// Don't allow setting the accumulator of a timer
-					if (_GridContextDIType != DITypes.TIMER)
+					if (_GridContextDIType != DITypes.DITMRCNTR)
 					{
 						_GridContextMenu.Items.Add(Nano_Resources.Debug_SetAccumulator, null, SetAccumulator_Click);
 					}
@@ -712,14 +712,14 @@ namespace RenbeTo.NanoNavigator
 					_GridContextMenu.Items.Add(Nano_Resources.Debug_ZeroPreset, null, ZeroPreset_Click);
 					break;
 
-				case DITypes.OUTPUT:
+				case DITypes.DIOUTPUT:
 					// Don't allow modifying outputs
 					break;
 			}
 
 			// Remove the saved grid row and cell
 			_GridContextRow = null;
-			_GridContextDIType = DITypes.NONE;	
+			_GridContextDIType = DITypes.DINULL;	
 		}
 
 
@@ -862,16 +862,16 @@ namespace RenbeTo.NanoNavigator
 			string strValue = "0";
 			switch ((DISubTypes)row[RowSubTypeNum])
 			{
-				case DISubTypes.DATE:
+				case DISubTypes.Date:
 					strValue = "1/1/2000";
 					break;
-				case DISubTypes.TIMEOFDAY:
+				case DISubTypes.Time:
 					strValue = "00:00:00";
 					break;
-				case DISubTypes.TIMESTAMP:
+				case DISubTypes.HrsMinSec:
 					strValue = "00:00:00";
 					break;
-				case DISubTypes.REAL:
+				case DISubTypes.MSec:
 					strValue = "0.000";
 					break;
 			}
@@ -947,16 +947,16 @@ namespace RenbeTo.NanoNavigator
 			string strValue = "0";
 			switch ((DISubTypes)row[RowSubTypeNum])
 			{
-				case DISubTypes.DATE:
+				case DISubTypes.Date:
 					strValue = "1/1/2000";
 					break;
-				case DISubTypes.TIMEOFDAY:
+				case DISubTypes.Time:
 					strValue = "00:00:00";
 					break;
-				case DISubTypes.TIMESTAMP:
+				case DISubTypes.HrsMinSec:
 					strValue = "00:00:00";
 					break;
-				case DISubTypes.REAL:
+				case DISubTypes.MSec:
 					strValue = "0.000";
 					break;
 			}
@@ -1456,7 +1456,7 @@ namespace RenbeTo.NanoNavigator
 						{
 							switch (_ActiveFlowchart.Type)
 							{
-								case ChartTypes.FlowChart:
+								case ChartTypes.Flowchart:
 									if (_ActiveBlock == null)
 									{
 										this.Text = string.Format(Nano_Resources.DebugInfo_Title_BlockGrid_NoBlock, title, _ActiveFlowchart.Name);
@@ -1467,8 +1467,8 @@ namespace RenbeTo.NanoNavigator
 									}
 									break;
 
-								case ChartTypes.Ladder:
-									if (_ActiveBlock == null || _ActiveBlock.Type == BlockTypes.Branch)
+								case ChartTypes.LadderChart:
+									if (_ActiveBlock == null || _ActiveBlock.Type == BlockTypes.NoOp)
 									{
 										this.Text = string.Format(Nano_Resources.DebugInfo_Title_BlockGrid_NoElement, title, _ActiveFlowchart.Name);
 									}
@@ -1519,7 +1519,7 @@ namespace RenbeTo.NanoNavigator
 			else
 			{
 				// Tell the grid about the chart type
-				if (_ActiveFlowchart.Type == ChartTypes.FlowChart)
+				if (_ActiveFlowchart.Type == ChartTypes.Flowchart)
 				{
 					// Update the tab texts
 					tabFlowchart.Text = Nano_Resources.Monitor_ChartTab_FCE;
@@ -1696,12 +1696,12 @@ namespace RenbeTo.NanoNavigator
 			// Always refresh because STP can change
 			_Project.DebugDS.Tables[(int)DebugWindowTabs.SystemFlags].Clear();
 			// Load all the system flags
-			DataView diView = _Project.GetDataItemView(DITypes.CONTROL);
+			DataView diView = _Project.GetDataItemView(DITypes.DISYSFLAG);
 			// The loop starts at FirstSystemFlagIndex and stops at the view's row count. It relies
 			// on the GetDataItem index lining up with the CONTROL view.
 			for (int j = _Project.FirstSystemFlagIndex; j < diView.Count; j++)
 			{
-				this.AddDebugRow(_Project.GetDataItem(DITypes.CONTROL, j).ID, DebugWindowTabs.SystemFlags);
+				this.AddDebugRow(_Project.GetDataItem(DITypes.DISYSFLAG, j).ID, DebugWindowTabs.SystemFlags);
 			}
 			_Project.DebugDS.Tables[(int)DebugWindowTabs.SystemFlags].DefaultView.Sort = "Logical_ID";
 
