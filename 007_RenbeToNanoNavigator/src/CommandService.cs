@@ -79,7 +79,7 @@ namespace RenbeTo.NanoNavigator
 				if (_LogFilePath == string.Empty)
 				{
 					DateTime Now = DateTime.Now;
-					_LogFilePath = App.PreferencesPath + "\\" + string.Format("AutomationLog,{0:yy}{0:MM}{0:dd},{0:HH}{0:mm}{0:ss}", Now) + ".ACmd";
+					_LogFilePath = Path.Combine(App.PreferencesPath, string.Format("AutomationLog,{0:yy}{0:MM}{0:dd},{0:HH}{0:mm}{0:ss}", Now) + ".ACmd");
 
 					string domainInfo = "Release";
 					_LogInfo = string.Format("Automation Command Log, nanoNavigator, v.{0}, {1} ",

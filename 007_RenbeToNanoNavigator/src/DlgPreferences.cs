@@ -1135,7 +1135,7 @@ namespace RenbeTo.NanoNavigator
             _Preferences.UpdateDataElement( "Left", "0" );
 
             // This is the only point where the set is written with the positions zeroed.
-            _Preferences.SaveAs( App.PreferencesPath + "\\" + App.DefaultProjectPreferencesFile );
+            _Preferences.SaveAs( Path.Combine(App.PreferencesPath, App.DefaultProjectPreferencesFile) );
 
             _Preferences.Prefix = "Nano.ProjectInformation.Position";
             _Preferences.UpdateDataElement( "Width", Convert.ToString( PIs.Width ) );
@@ -1171,13 +1171,13 @@ namespace RenbeTo.NanoNavigator
               // The template shipped in the application folder overwrites the copy in the
               // preferences folder (append is false). The project is then reset from that fresh
               // copy.
-              using ( StreamReader sr = new StreamReader( App.AppPath + "\\" + App.DefaultProjectPreferencesFile ) )
+              using ( StreamReader sr = new StreamReader( Path.Combine(App.AppPath, App.DefaultProjectPreferencesFile) ) )
               {
                 Out = sr.ReadToEnd();
                 sr.Close();
               }
 
-              using ( StreamWriter sw = new StreamWriter( App.PreferencesPath + "\\" + App.DefaultProjectPreferencesFile, false ) )
+              using ( StreamWriter sw = new StreamWriter( Path.Combine(App.PreferencesPath, App.DefaultProjectPreferencesFile), false ) )
               {
                 sw.Write( Out );
                 sw.Flush();
@@ -1189,7 +1189,7 @@ namespace RenbeTo.NanoNavigator
             {
               // If the copy fails, the error is shown and the switch ends without closing. The
               // dialog stays open and the project preferences are untouched.
-              MessageBox.Show( String.Format( Nano_Resources.Preferences_ResetPreferencesCopyError, App.AppPath + "\\" + App.DefaultProjectPreferencesFile, App.PreferencesPath + "\\" + App.DefaultProjectPreferencesFile, x.Message ), Nano_Resources.MsgBox_Preferences, MessageBoxButtons.OK, MessageBoxIcon.Error );
+              MessageBox.Show( String.Format( Nano_Resources.Preferences_ResetPreferencesCopyError, Path.Combine(App.AppPath, App.DefaultProjectPreferencesFile), Path.Combine(App.PreferencesPath, App.DefaultProjectPreferencesFile), x.Message ), Nano_Resources.MsgBox_Preferences, MessageBoxButtons.OK, MessageBoxIcon.Error );
               break;
             }
 

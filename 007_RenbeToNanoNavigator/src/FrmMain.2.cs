@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using RenbeTo.NanoNavigator.Resources;
 using NanoProject;
@@ -207,7 +208,7 @@ namespace RenbeTo.NanoNavigator
                 // This keeps the directory including its trailing backslash. For example,
                 // C:\p\a.n32 gives C:\p\, and the file is then named from the controller's project
                 // name, not the local one.
-                string logFileDir = _Project.FilePath.Substring(0, _Project.FilePath.LastIndexOf("\\") + 1);
+                string logFileDir = _Project.FilePath.Substring(0, _Project.FilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 buffer.WriteToLogFile(logFileDir + _nanoLC.ProjectInfo.Name + ".Upload.Bin");
             }
 

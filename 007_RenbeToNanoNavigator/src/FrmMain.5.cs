@@ -484,7 +484,7 @@ namespace RenbeTo.NanoNavigator
                 // Parsing Height or Width failed, so the user preferences file is treated as bad:
                 // it is saved to UserPreferences.bak, and any earlier backup is deleted first so
                 // SaveAs writes a fresh copy.
-                var restoreFile = App.PreferencesPath + @"\UserPreferences.bak";
+                var restoreFile = Path.Combine(App.PreferencesPath, "UserPreferences.bak");
                 var backupFileInfo = new FileInfo(restoreFile);
                 if (backupFileInfo.Exists) File.Delete(restoreFile);
                 App.PrefMgr[PrefType.User].SaveAs(restoreFile);
@@ -497,9 +497,9 @@ namespace RenbeTo.NanoNavigator
 
                 // The user file is replaced by the copy shipped in the application folder, then
                 // reloaded, so the live preferences start from that copy's values.
-                var currentFile = App.PreferencesPath + @"\" + App.UserPreferencesFile;
+                var currentFile = Path.Combine(App.PreferencesPath, App.UserPreferencesFile);
                 File.Delete(currentFile);
-                File.Copy(App.AppPath + @"\" + App.UserPreferencesFile, currentFile);
+                File.Copy(Path.Combine(App.AppPath, App.UserPreferencesFile), currentFile);
                 App.PrefMgr[PrefType.User].Load(App.PreferencesPath, App.UserPreferencesFile, false);
 
                 // The prefix is set again after Load, because the keys read below ("Top", "Left"

@@ -365,8 +365,8 @@ namespace RenbeTo.NanoNavigator
             // example, "C:\p\Line1.nano" gives the name "Line1" and the path "C:\p\". A path
             // without a "." makes LastIndexOf return -1, and Substring then throws.
             projectName = projectFile.Substring(0, projectFile.LastIndexOf("."));
-            projectName = projectName.Substring(projectName.LastIndexOf("\\") + 1);
-            projectPath = projectFile.Substring(0, projectFile.LastIndexOf("\\") + 1);
+            projectName = projectName.Substring(projectName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            projectPath = projectFile.Substring(0, projectFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
             if (_MonitorForm != null)
             {

@@ -122,7 +122,7 @@ namespace RenbeTo.NanoNavigator
                 projectSave.InitialDirectory = App.PrefMgr[PrefType.User].Item("LastDirectory");
                 if (projectSave.InitialDirectory.Equals("None"))
                 {
-                    projectSave.InitialDirectory = "C:\\";
+                    projectSave.InitialDirectory = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
                 }
                 projectSave.Filter = App.OpenSaveDialogFileFilter;
                 projectSave.DefaultExt = App.ProjectFileExtention;
@@ -144,8 +144,8 @@ namespace RenbeTo.NanoNavigator
             // stem "Line1", folder "C:\Work\" and file path "C:\Work\Line1." plus the extension. A
             // name with no dot makes LastIndexOf return -1 and Substring throw.
             string Filename = fileName.Substring(0, fileName.LastIndexOf("."));
-            Filename = Filename.Substring(Filename.LastIndexOf("\\") + 1);
-            projectPath = fileName.Substring(0, fileName.LastIndexOf("\\") + 1);
+            Filename = Filename.Substring(Filename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            projectPath = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             this._Project.FilePath = projectPath + Filename + "." + App.ProjectFileExtention;
             App.PrefMgr[PrefType.User].UpdateDataElement("LastDirectory", projectPath);
             // Marking the project as New makes later plain saves go through the Save dialog path
@@ -179,11 +179,11 @@ namespace RenbeTo.NanoNavigator
         private void SaveFileDialog_FileOK(object sender, CancelEventArgs e)
         {
             string path = ((FileDialog)sender).FileName;
-            // Cancels the dialog's OK when the chosen path ends in a backslash and then any single
+            // Cancels the dialog's OK when the chosen path ends in a path separator and then any single
             // character before the project extension, so a name like "x.ext" with a one-character
             // stem is refused and the dialog stays open. The pattern is case-insensitive and the
             // extension text is placed into the regex as it stands.
-            if (Regex.IsMatch(path, "\\\\." + App.ProjectFileExtention + "$", RegexOptions.IgnoreCase))
+            if (Regex.IsMatch(path, Regex.Escape(Path.DirectorySeparatorChar.ToString()) + "." + App.ProjectFileExtention + "$", RegexOptions.IgnoreCase))
             {
                 e.Cancel = true;
             }
@@ -208,7 +208,7 @@ namespace RenbeTo.NanoNavigator
                     projectSave.FileOk += new CancelEventHandler(this.SaveFileDialog_FileOK);
                     if (projectSave.InitialDirectory.Equals("None"))
                     {
-                        projectSave.InitialDirectory = "C:\\";
+                        projectSave.InitialDirectory = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
                     }
                     projectSave.FileName = this._Project.Name + "." + App.ProjectFileExtention;
                     projectSave.Filter = App.OpenSaveDialogFileFilter;
@@ -227,8 +227,8 @@ namespace RenbeTo.NanoNavigator
                     return;
                 }
                 string Filename = fileName.Substring(0, fileName.LastIndexOf("."));
-                Filename = Filename.Substring(Filename.LastIndexOf("\\") + 1);
-                projectPath = fileName.Substring(0, fileName.LastIndexOf("\\") + 1);
+                Filename = Filename.Substring(Filename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                projectPath = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 this._Project.FilePath = projectPath + Filename + "." + App.ProjectFileExtention;
                 App.PrefMgr[PrefType.User].UpdateDataElement("LastDirectory", projectPath);
                 // The name is replaced only while it still holds the placeholder, so a name set by
@@ -314,7 +314,7 @@ namespace RenbeTo.NanoNavigator
                 openProj.InitialDirectory = App.PrefMgr[PrefType.User].Item("LastDirectory");
                 if (openProj.InitialDirectory.Equals("None"))
                 {
-                    openProj.InitialDirectory = "C:\\";
+                    openProj.InitialDirectory = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
                 }
                 openProj.Title = Nano_Resources.Project_OpenDialogTitle;
                 openProj.Filter = App.OpenSaveDialogFileFilter;
@@ -621,7 +621,7 @@ namespace RenbeTo.NanoNavigator
                 this._nanoLC.Disconnect();
                 if (App.Config_CompileLogsEnabled)
                 {
-                    compiled.WriteToLogFile(App.PreferencesPath + "\\Project.Upload.Bin");
+                    compiled.WriteToLogFile(Path.Combine(App.PreferencesPath, "Project.Upload.Bin"));
                 }
             }
             this._Project.ErrorList.ResetErrors();

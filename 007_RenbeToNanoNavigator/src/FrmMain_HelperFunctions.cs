@@ -146,7 +146,8 @@ namespace RenbeTo.NanoNavigator
 
                case "/disableheartbeat":
                   // Task# 53222 - make hidden command line switch to DISABLE the heartbeat mechanism
-                  BaseCommService.IsHeartBeatDisabled = true;
+                  // FrmMain is created before its services are injected, so the registered service is asked directly.
+                  ServiceInjector.GetService<IBaseCommService>().IsHeartBeatDisabled = true;
                   break;
 
                case "/automationlogs":

@@ -329,7 +329,7 @@ namespace RenbeTo.NanoNavigator
 				// The window is placed at the host's right and bottom edges, inset by two scroll
 				// bar widths. With host Right = 1600, scroll bar = 17 and width = 600, X = 1600 -
 				// (34 + 600) = 966.
-				location = new Point(_Host.Right - (2 * Win32API.GetSystemMetrics(SM_CXVSCROLL) + size.Width), _Host.Top + (_Host.ClientRectangle.Height - 2 * Win32API.GetSystemMetrics(SM_CYHSCROLL)) - size.Height);
+				location = new Point(_Host.Right - (2 * SystemInformation.VerticalScrollBarWidth + size.Width), _Host.Top + (_Host.ClientRectangle.Height - 2 * SystemInformation.HorizontalScrollBarHeight) - size.Height);
 			}
 			else
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Diagnostics;
 using System.Windows.Forms;
 using System.Threading;
 using System.Globalization;
@@ -105,34 +106,17 @@ namespace RenbeTo.NanoNavigator
         /// <param name="windowTitle">Title of the active window</param>
         private static void FocusPreviousInstance(string windowTitle)
         {
-            // This walks the top-level windows in z-order from the topmost, so the first matching
-            // title is the highest window in that order.
-            IntPtr hWnd = Win32API.GetTopWindow(IntPtr.Zero);
-
-            StringBuilder sb = new StringBuilder(256);
-            bool titleFound = false;
-            while ((hWnd != IntPtr.Zero) && !titleFound)
+            // The main windows of the running processes are searched for the first whose title
+            // starts with windowTitle, so a window whose title is "nanoNavigator - <project>"
+            // still counts. Any other window whose title starts with the same text is found just
+            // as well. Where the runtime gives no window titles, nothing is found.
+            foreach (Process process in Process.GetProcesses())
             {
-                // The title is cut off at 256 characters, which is enough here because only the
-                // prefix is compared.
-                Win32API.GetWindowText(hWnd, sb, sb.Capacity);
-
-                // This is a prefix match, so a window whose title is "nanoNavigator - <project>"
-                // still counts. Any other top-level window whose title starts with the same text
-                // is found just as well.
-                titleFound = sb.ToString().StartsWith(windowTitle); // Found the window
-                if (!titleFound)
+                if ((process.MainWindowTitle ?? string.Empty).StartsWith(windowTitle))
                 {
-                    hWnd = Win32API.GetWindow(hWnd, GW_HWNDNEXT);
+                    Microsoft.VisualBasic.Interaction.AppActivate(process.Id);
+                    break;
                 }
-            }
-
-            if (titleFound)
-            {
-                // The window is restored first, so that a minimized instance becomes visible
-                // before it is given the foreground.
-                Win32API.ShowWindow(hWnd, SW_RESTORE);
-                Win32API.SetForegroundWindow(hWnd);
             }
         }
 
