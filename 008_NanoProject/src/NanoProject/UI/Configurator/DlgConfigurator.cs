@@ -25,6 +25,11 @@ namespace NanoProject.UI.Configurator
         private static readonly ModuleTypes[] _SlotTypes = new ModuleTypes[] {
             ModuleTypes.IOSlot1, ModuleTypes.IOSlot2, ModuleTypes.IOSlot3, ModuleTypes.ComSlot };
 
+        /// <summary>
+        /// Hardware ID of the GSM module in the communication slot.
+        /// </summary>
+        private const uint GSMHardwareID = 2;
+
         private IHost _Host;
         private IProject _Project;
         private INanoComm _NanoLC;
@@ -32,6 +37,7 @@ namespace NanoProject.UI.Configurator
         private NanoConfig _Configuration;
         private DataView[] _ModuleViews;
         private DialogResult _Result = DialogResult.Cancel;
+        private bool _Loading;
 
         private Label lblBase;
         private Button btnBaseUnit;
@@ -106,9 +112,11 @@ namespace NanoProject.UI.Configurator
                 cboSlot[i].DropDownStyle = ComboBoxStyle.DropDownList;
                 cboSlot[i].Location = new Point(106, top);
                 cboSlot[i].Size = new Size(166, 21);
-                cboSlot[i].SelectionChangeCommitted += new EventHandler(cboSlot_SelectionChangeCommitted);
+                cboSlot[i].Name = "cbo" + _SlotTypes[i];
+                cboSlot[i].SelectedIndexChanged += new EventHandler(cboSlot_SelectedIndexChanged);
 
                 btnSlot[i] = new Button();
+                btnSlot[i].Name = "btn" + _SlotTypes[i];
                 btnSlot[i].Location = new Point(278, top);
                 btnSlot[i].Size = new Size(100, 23);
                 btnSlot[i].Text = "Configure...";
@@ -118,6 +126,7 @@ namespace NanoProject.UI.Configurator
             }
 
             int bottom = 48 + n * 30 + 12;
+            btnOK.Name = "btnOK";
             btnOK.Location = new Point(222, bottom);
             btnOK.Size = new Size(75, 23);
             btnOK.Text = "OK";
@@ -161,6 +170,7 @@ namespace NanoProject.UI.Configurator
                 : string.Format("{0}  {1}", baseRow["ModelNumber"], baseRow["Description"]);
             btnBaseUnit.Enabled = baseRow != null;
 
+            _Loading = true;
             for (int i = 0; i < _SlotTypes.Length; i++)
             {
                 cboSlot[i].DisplayMember = "ModelNumber";
@@ -170,6 +180,7 @@ namespace NanoProject.UI.Configurator
                 cboSlot[i].Enabled = !host.IsOnline;
                 UpdateSlotButton(i);
             }
+            _Loading = false;
             btnOK.Enabled = !host.IsOnline;
             // Without a cancel choice the dialog is left through OK; online it only closes.
             btnCancel.Visible = allowCancel || host.IsOnline;
@@ -194,9 +205,6 @@ namespace NanoProject.UI.Configurator
                 table.Columns.Add("Description", typeof(string));
                 table.Columns.Add("AINCount", typeof(int));
                 table.Columns.Add("AOUTCount", typeof(int));
-                if (type != ModuleTypes.NanoBase)
-                    table.Rows.Add(0, string.Empty, 0u, false, string.Empty, 0, 0);
-
                 uint configured = configuration.ModuleConfigList[type].HardwareID;
                 foreach (ConfigurationDataSet.NanoModuleRow row in configDS.NanoModule.Select(
                     string.Format("TypeID={0}", NanoConfig.ModuleTypeID[type]), "ModelNumber"))
@@ -208,6 +216,15 @@ namespace NanoProject.UI.Configurator
                         row.IsNull("Description") ? string.Empty : row.Description,
                         row.IsNull("AINCount") ? 0 : row.AINCount,
                         row.IsNull("AOUTCount") ? 0 : row.AOUTCount);
+                }
+                // A slot can stay empty: the catalogue's own "none" row (hardware ID 0) stands for
+                // that, else an empty row is added.
+                if (type != ModuleTypes.NanoBase && table.Select("HardwareID=0").Length == 0)
+                    table.Rows.InsertAt(table.NewRow(), 0);
+                foreach (DataRow row in table.Select("HardwareID IS NULL"))
+                {
+                    row["ID"] = 0; row["ModelNumber"] = string.Empty; row["HardwareID"] = 0u; row["RequiresConfig"] = false;
+                    row["Description"] = string.Empty; row["AINCount"] = 0; row["AOUTCount"] = 0;
                 }
                 views[(int)type] = table.DefaultView;
             }
@@ -266,12 +283,18 @@ namespace NanoProject.UI.Configurator
             DataRowView rv = cboSlot[i].SelectedItem as DataRowView;
             bool configurable = rv != null && (uint)rv["HardwareID"] != 0 &&
                 ((bool)rv["RequiresConfig"] || (int)rv["AINCount"] > 0 || (int)rv["AOUTCount"] > 0);
+            // The communication slot's dialog configures the Ethernet module; the GSM module
+            // (hardware ID 2) has none here.
+            if (_SlotTypes[i] == ModuleTypes.ComSlot && rv != null && (uint)rv["HardwareID"] == GSMHardwareID)
+                configurable = false;
             btnSlot[i].Enabled = configurable;
         }
 
-        private void cboSlot_SelectionChangeCommitted(object sender, EventArgs e)
+        private void cboSlot_SelectedIndexChanged(object sender, EventArgs e)
         {
             int i = Array.IndexOf(cboSlot, sender);
+            if (_Loading || cboSlot[i].SelectedIndex < 0)
+                return;
             DataRowView rv = (DataRowView)cboSlot[i].SelectedItem;
             _Configuration.ModuleConfigList[_SlotTypes[i]].HardwareID = (uint)rv["HardwareID"];
             // Counts and first indexes follow the new module, so the module dialogs number their

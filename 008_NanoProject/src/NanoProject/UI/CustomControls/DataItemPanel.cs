@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -111,7 +111,7 @@ namespace NanoProject.UI.CustomControls
 			this._ShowRetentiveColumn = _Project.Configuration.BaseSupportsRetentive;
 			// The log column appears only when the GSM module's HardwareID is 2 and a log IP is
 			// set. Otherwise "Points to Log" is left out of every type.
-			this._ShowLogColumn = _Project.Configuration.ModuleConfigList[ModuleTypes.GSM].HardwareID == 2 && _Project.GSMConfiguration.Log_IP != 0;
+			this._ShowLogColumn = _Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot].HardwareID == 2 && _Project.GSMConfiguration.Log_IP != 0;
 
 			// Width left after a vertical scrollbar (system metric 2 is the vertical scrollbar
 			// width), less 2 pixels. For example, a host width of 800 with a 17-pixel scrollbar
@@ -123,10 +123,10 @@ namespace NanoProject.UI.CustomControls
 
 			// The preference prefix must be set before reading any font or color, because every
 			// following lookup is relative to it. SetPreferences repeats this for the same reason.
-			Utilities.App.PrefMgr[Utilities.PrefType.User].Prefix = "Nano.DataItemEditor";
-			Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			Utilities.App.PrefMgr[Utilities.PrefType.Project].Prefix = "Nano.DataItemEditor";
+			Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 			Size buttonSize = new Size();
 
 			using (Graphics g = Graphics.FromHwnd(Handle))
@@ -161,7 +161,7 @@ namespace NanoProject.UI.CustomControls
 			panel1.Size = new Size(panelWidth, _CollapsedHeight);
 			panel1.Dock = DockStyle.Top;
 			panel1.TabStop = false;
-			panel1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			panel1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 			panel1.Paint += new PaintEventHandler(CollapsedPanel_Paint);
 
 			button1.Name = "Button1";
@@ -190,9 +190,9 @@ namespace NanoProject.UI.CustomControls
 			label1.Location = new Point(30, 4);
 			label1.Visible = true;
 			label1.Enabled = true;
-			label1.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			label1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			label1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			label1.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			label1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			label1.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 			label1.Text = DataItem.DITypeLocalized[_Type];
 
 			// Inside the header the button is Controls[0] and the label is Controls[1].
@@ -207,8 +207,8 @@ namespace NanoProject.UI.CustomControls
 			grid1.Location = new Point(2, label1.Height + 5);
 			grid1.Visible = false;
 			grid1.Enabled = false;
-			grid1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			grid1.BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
+			grid1.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			grid1.BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
 			grid1.AllowUserToAddRows = false;
 			grid1.RowHeadersVisible = false;
 			grid1.AllowUserToDeleteRows = false;
@@ -241,6 +241,9 @@ namespace NanoProject.UI.CustomControls
 				grid1.ReadOnly = true;
 
 			_BS = new BindingSource();
+			// The binding source hands its filter down to the project's shared view (Mono does so
+			// on binding), so it carries the view's own filter.
+			_BS.Filter = _Project.GetDataItemView(_Type).RowFilter;
 			_BS.DataSource = _Project.GetDataItemView(_Type);
 			grid1.DataSource = _BS;
 			//Calculate initial panel height based on number of rows and current system prefs
@@ -253,12 +256,12 @@ namespace NanoProject.UI.CustomControls
 			Controls.Add(panel1);
 
 			//set datagrid appearance
-			grid1.DefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			grid1.DefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
-			grid1.DefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridFont");
-			grid1.ColumnHeadersDefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderFontColor");
-			grid1.ColumnHeadersDefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderBackColor");
-			grid1.ColumnHeadersDefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridHeaderFont");
+			grid1.DefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			grid1.DefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
+			grid1.DefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridFont");
+			grid1.ColumnHeadersDefaultCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderFontColor");
+			grid1.ColumnHeadersDefaultCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderBackColor");
+			grid1.ColumnHeadersDefaultCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridHeaderFont");
 
 			//Common First Column
 			int CurrentDisplayIndex = 0;
@@ -308,13 +311,13 @@ namespace NanoProject.UI.CustomControls
 
 			CurrentDisplayIndex++;
 
-			// Every case adds its type-specific columns and then jumps to DITypes.Description, so
+			// Every case adds its type-specific columns and then jumps to DITypes.DIAIN, so
 			// the description column is always the last, fill-width column.
 			switch (dataType)
 			{
-				case DITypes.PermBoolInputs:
+				case DITypes.DIINPUT:
 					if (!this._ShowLogColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Points to Log
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -329,10 +332,10 @@ namespace NanoProject.UI.CustomControls
 					checkBoxColumn.ValueType = typeof(bool);
 					checkBoxColumn.Name = "Points_to_Log";
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.PermBoolOutputs:
+					goto case DITypes.DIAIN;
+				case DITypes.DIFKEY:
 					if (!this._ShowLogColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Points to Log
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -344,8 +347,8 @@ namespace NanoProject.UI.CustomControls
 					checkBoxColumn.ValueType = typeof(bool);
 					checkBoxColumn.Name = "Points_to_Log";
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.PermBoolFlags:
+					goto case DITypes.DIAIN;
+				case DITypes.DIFLAG:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -372,7 +375,7 @@ namespace NanoProject.UI.CustomControls
 						CurrentDisplayIndex++;
 					}
 					if (!this._ShowInitialValueColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Initial Value
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -385,8 +388,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.TempBoolFlags:
+					goto case DITypes.DIAIN;
+				case DITypes.DISYSFLAG:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -413,7 +416,7 @@ namespace NanoProject.UI.CustomControls
 						CurrentDisplayIndex++;
 					}
 					if (!this._ShowInitialValueColumn)
-						goto case DITypes.Description;
+						goto case DITypes.DIAIN;
 
 					//Initial Value
 					grid1.Columns.Add(new DataGridViewCheckBoxColumn());
@@ -426,8 +429,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.CoilOutputs:
+					goto case DITypes.DIAIN;
+				case DITypes.DIOUTPUT:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -475,7 +478,7 @@ namespace NanoProject.UI.CustomControls
 					// Coil outputs may only be pulse or flash timers, so the list is filtered to
 					// those two subtype IDs. This view is owned by the panel and disposed in
 					// Dispose.
-					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.PulseTimer) + " OR ID=" + Convert.ToInt64(DISubTypes.FlashTimer), string.Empty, DataViewRowState.CurrentRows);
+					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.MSec) + " OR ID=" + Convert.ToInt64(DISubTypes.HrsMinSec), string.Empty, DataViewRowState.CurrentRows);
 					comboColumn.DisplayMember = "Description";
 					comboColumn.ValueMember = "ID";
 					comboColumn.DataPropertyName = "SubType_ID";
@@ -502,8 +505,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.TimerCounters:
+					goto case DITypes.DIAIN;
+				case DITypes.DITMRCNTR:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -540,7 +543,7 @@ namespace NanoProject.UI.CustomControls
 					// subtypes so the Seconds and HundredMS entries can carry timer-specific
 					// labels without changing the project's shared table.
 					_TimerSubTypeDT = _Project.SubTypeDT.Clone();
-					using (DataView tempView = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.SingleTimer) + " OR ID=" + Convert.ToInt64(DISubTypes.DoubleTimer) + " OR ID=" + Convert.ToInt64(DISubTypes.Seconds) + " OR ID=" + Convert.ToInt64(DISubTypes.HundredMS), string.Empty, DataViewRowState.CurrentRows))
+					using (DataView tempView = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.Counter) + " OR ID=" + Convert.ToInt64(DISubTypes.Unconfigured) + " OR ID=" + Convert.ToInt64(DISubTypes.HrsMinSec) + " OR ID=" + Convert.ToInt64(DISubTypes.MSec), string.Empty, DataViewRowState.CurrentRows))
 					{
 						foreach (DataRowView rowView in tempView)
 						{
@@ -550,14 +553,14 @@ namespace NanoProject.UI.CustomControls
 							// reach the enum.
 							switch ((DISubTypes)(int)Convert.ToInt64(rowView["ID"]))
 							{
-								case DISubTypes.SingleTimer:
-								case DISubTypes.DoubleTimer:
+								case DISubTypes.Counter:
+								case DISubTypes.Unconfigured:
 									newRow["Description"] = rowView["Description"];
 									break;
-								case DISubTypes.Seconds:
+								case DISubTypes.HrsMinSec:
 									newRow["Description"] = Resources.Resources.DataItemEditor_TimerCounterSeconds;
 									break;
-								case DISubTypes.HundredMS:
+								case DISubTypes.MSec:
 									newRow["Description"] = Resources.Resources.DataItemEditor_TimerCounterDuration;
 									break;
 							}
@@ -587,8 +590,8 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.DisplayIndex = CurrentDisplayIndex;
 
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
-				case DITypes.HoldingRegisters:
+					goto case DITypes.DIAIN;
+				case DITypes.DIREGISTER:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -622,7 +625,7 @@ namespace NanoProject.UI.CustomControls
 					comboColumn.DisplayIndex = CurrentDisplayIndex;
 					// Registers offer the numeric formats plus the two time-based subtypes.
 					// Dispose releases this view through _RegisterTypeComboColumn.
-					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.Byte) + " OR ID=" + Convert.ToInt64(DISubTypes.Signed) + " OR ID=" + Convert.ToInt64(DISubTypes.UnSigned) + " OR ID=" + Convert.ToInt64(DISubTypes.Float) + " OR ID=" + Convert.ToInt64(DISubTypes.BCD) + " OR ID=" + Convert.ToInt64(DISubTypes.HundredMS) + " OR ID=" + Convert.ToInt64(DISubTypes.Seconds), string.Empty, DataViewRowState.CurrentRows);
+					comboColumn.DataSource = new DataView(_Project.SubTypeDT, "ID=" + Convert.ToInt64(DISubTypes.Integer) + " OR ID=" + Convert.ToInt64(DISubTypes.Date) + " OR ID=" + Convert.ToInt64(DISubTypes.Time) + " OR ID=" + Convert.ToInt64(DISubTypes.DayOfWeek) + " OR ID=" + Convert.ToInt64(DISubTypes.Counter) + " OR ID=" + Convert.ToInt64(DISubTypes.MSec) + " OR ID=" + Convert.ToInt64(DISubTypes.HrsMinSec), string.Empty, DataViewRowState.CurrentRows);
 					comboColumn.DisplayMember = "Description";
 					comboColumn.ValueMember = "ID";
 					comboColumn.DataPropertyName = "SubType_ID";
@@ -650,8 +653,8 @@ namespace NanoProject.UI.CustomControls
 
 						CurrentDisplayIndex++;
 					}
-					goto case DITypes.Description;
-				case DITypes.InputRegisters:
+					goto case DITypes.DIAIN;
+				case DITypes.DIHSC:
 					if (this._ShowLogColumn)
 					{
 						//Points to Log
@@ -676,9 +679,9 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 					textboxColumn.DisplayIndex = CurrentDisplayIndex;
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
+					goto case DITypes.DIAIN;
 
-				case DITypes.Strings:
+				case DITypes.DIMESSAGE:
 					//Subtype
 					grid1.Columns.Add(new DataGridViewComboBoxColumn());
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
@@ -698,9 +701,10 @@ namespace NanoProject.UI.CustomControls
 					}
 					comboColumn.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 					CurrentDisplayIndex++;
-					goto case DITypes.Description;
+					goto case DITypes.DIAIN;
 
-				case DITypes.Description:
+				case DITypes.DIAOUT:
+				case DITypes.DIAIN:
 					//Description
 					textboxColumn.ValueType = typeof(System.Int32);
 					grid1.Columns.Add(new DataGridViewTextBoxColumn());
@@ -829,24 +833,24 @@ namespace NanoProject.UI.CustomControls
 		/// </summary>
 		public void SetPreferences()
 		{
-			Utilities.App.PrefMgr[Utilities.PrefType.User].Prefix = "Nano.DataItemEditor";
-			Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
+			Utilities.App.PrefMgr[Utilities.PrefType.Project].Prefix = "Nano.DataItemEditor";
+			Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
 
-			Controls[2].Controls[1].Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("HeaderFont");
-			Controls[2].Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("HeaderFontColor");
-			Controls[2].Controls[1].BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("BackColor");
-			Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			((DataGridView)Controls[0]).BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
+			Controls[2].Controls[1].Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("HeaderFont");
+			Controls[2].Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("HeaderFontColor");
+			Controls[2].Controls[1].BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("BackColor");
+			Controls[1].ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			((DataGridView)Controls[0]).BackgroundColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
 			DataGridViewCellStyle tempCellStyle = ((DataGridView)Controls[0]).DefaultCellStyle;
-			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridFontColor");
-			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridBackColor");
-			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridFont");
+			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridFontColor");
+			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridBackColor");
+			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridFont");
 			tempCellStyle = ((DataGridView)Controls[0]).ColumnHeadersDefaultCellStyle;
-			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderFontColor");
-			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.User].GetColor("GridHeaderBackColor");
-			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.User].Font("GridHeaderFont");
+			tempCellStyle.ForeColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderFontColor");
+			tempCellStyle.BackColor = Utilities.App.PrefMgr[Utilities.PrefType.Project].GetColor("GridHeaderBackColor");
+			tempCellStyle.Font = Utilities.App.PrefMgr[Utilities.PrefType.Project].Font("GridHeaderFont");
 
 		}
 
@@ -983,7 +987,7 @@ namespace NanoProject.UI.CustomControls
 		/// </summary>
 		private void DataItemGrid_RowsAdded(object sender, EventArgs e)
 		{
-			if (this._Type == DITypes.PermBoolFlags)
+			if (this._Type == DITypes.DIFLAG)
 			{
 				for (int i = this._Project.FirstSystemFlagIndex; i < ((DataGridView)Controls[0]).Rows.Count; i++)
 				{
@@ -992,7 +996,7 @@ namespace NanoProject.UI.CustomControls
 					((DataGridView)Controls[0]).Rows[i].DefaultCellStyle.ForeColor = Color.Gray;
 				}
 			}
-			else if (this._Type == DITypes.HoldingRegisters)
+			else if (this._Type == DITypes.DIREGISTER)
 			{
 				for (int i = this._Project.FirstSystemRegisterIndex; i < ((DataGridView)Controls[0]).Rows.Count; i++)
 				{
@@ -1148,13 +1152,13 @@ namespace NanoProject.UI.CustomControls
 			_BS = null;
 			switch (_Type)
 			{
-				case DITypes.CoilOutputs:
+				case DITypes.DIOUTPUT:
 					((DataView)((DataGridViewComboBoxColumn)((DataGridView)Controls[0]).Columns[_OutputTypeComboColumn]).DataSource).Dispose();
 					break;
-				case DITypes.TimerCounters:
+				case DITypes.DITMRCNTR:
 					_TimerSubTypeDT.Dispose();
 					break;
-				case DITypes.HoldingRegisters:
+				case DITypes.DIREGISTER:
 					((DataView)((DataGridViewComboBoxColumn)((DataGridView)Controls[0]).Columns[_RegisterTypeComboColumn]).DataSource).Dispose();
 					break;
 			}
