@@ -203,7 +203,7 @@ namespace NanoProject.UI
                    // segment inside the same cell, from RightEdge to EastLeft2 heading Right. This
                    // is done only when the line is not a branch continuing a prepended path.
                    BlockAddress twodaddress= recordRoute.Segments[0].Start.Address;
-                   recordRoute.Segments.Insert(0, new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, twodaddress), new SegmentPoint(false, false, Anchors.Right, twodaddress), LineTypes.Solid, Directions.Right, -1));
+                   recordRoute.Segments.Insert(0, new Segment(new SegmentPoint(true, false, Anchors.BlockRightSide, twodaddress), new SegmentPoint(false, false, Anchors.Right, twodaddress), LineTypes.Normal, Directions.Right, -1));
                  }
 
          List<Directions> assemblyList = new List<Directions>();
@@ -628,8 +628,8 @@ namespace NanoProject.UI
                       if (testForNotRoot.Row + _Cells[testForNotRoot].Block.Height -1 != bestPath.End.Address.Row)
                       {
                          // we are more than one row from the root cell - and the end point is on the desitination
-                         if ((bestPath.End.Anchor.OnTheLeft() && bestPath.End.Address.Col < endPoint.Address.Col)
-                          || (bestPath.End.Anchor.OnTheRight() && bestPath.End.Address.Col > endPoint.Address.Col))
+                         if ((FCEUtil.OnTheLeft(bestPath.End.Anchor) && bestPath.End.Address.Col < endPoint.Address.Col)
+                          || (FCEUtil.OnTheRight(bestPath.End.Anchor) && bestPath.End.Address.Col > endPoint.Address.Col))
                          {
                             // and the block part of the route end is on the destination side of the block we are going to
 
