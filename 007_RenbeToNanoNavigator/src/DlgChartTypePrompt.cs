@@ -23,12 +23,14 @@ namespace RenbeTo.NanoNavigator
             ClientSize = new Size(330, 60);
 
             Button btnFlowchart = new Button();
+            btnFlowchart.Name = "btnFlowchart";
             btnFlowchart.Text = "Standard Flowchart";
             btnFlowchart.Bounds = new Rectangle(12, 16, 147, 28);
             btnFlowchart.Click += delegate { Choose(ChartTypes.Flowchart); };
             Controls.Add(btnFlowchart);
 
             Button btnLadder = new Button();
+            btnLadder.Name = "btnLadder";
             btnLadder.Text = "Relay Ladder Chart";
             btnLadder.Bounds = new Rectangle(171, 16, 147, 28);
             btnLadder.Click += delegate { Choose(ChartTypes.LadderChart); };

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 using System.Threading;
 using System.Globalization;
@@ -45,11 +46,14 @@ namespace RenbeTo.NanoNavigator
             // ("nanoNavigator.SingletonMutex.SingletonMutex"). Every instance builds the same
             // string, so they all contend for one named mutex. The using block holds it until
             // Application.Run returns.
+            // Mono keeps a named mutex inside its own process, so a lock on a file in the temp
+            // folder (one per user) is held beside it; the lock is released when the process ends.
             using (Mutex mutex = new Mutex(false, mutexName + ".SingletonMutex"))
+            using (FileStream instanceLock = new FileStream(Path.Combine(Path.GetTempPath(), mutexName + "." + Environment.UserName), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
                 // A zero timeout makes this a non-blocking probe. A second launch gets false at
                 // once, focuses the first window and exits without starting any UI.
-                if (!mutex.WaitOne(0, false)) // Already running
+                if (!mutex.WaitOne(0, false) || !LockInstanceFile(instanceLock)) // Already running
                 {
                     FocusPreviousInstance(windowTitle);
                     return;
@@ -97,6 +101,22 @@ namespace RenbeTo.NanoNavigator
                 // so the exception handler no longer sees a stale form.
                 _mainForm.Dispose();
                 _mainForm = null;
+            }
+        }
+
+        /// <summary>
+        /// Locks the first byte of the instance file; false when another process holds it.
+        /// </summary>
+        private static bool LockInstanceFile(FileStream instanceLock)
+        {
+            try
+            {
+                instanceLock.Lock(0, 1);
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
             }
         }
 

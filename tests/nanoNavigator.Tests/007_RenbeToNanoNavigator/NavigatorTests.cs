@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CysaTor;
+using NanoBaseComm;
+using NanoBaseComm.UI;
+using NanoFlashUpdater;
+using NanoProject;
+using NanoProject.UI;
+using NanoSimulatorNS;
+using RenbeTo.NanoNavigator;
+using Utilities;
+using Xunit;
+
+namespace nanoNavigator.Tests.Navigator
+{
+    /// <summary>
+    /// The program as Startup joins it: its services, the main window and the dialogs the main
+    /// window opens, answered by a driver as a user would answer them.
+    /// </summary>
+    public class NavigatorTests
+    {
+        private static bool _ServicesUp;
+
+        /// <summary>
+        /// Registers the services as Startup.Main does and builds a main window with its own
+        /// command service.
+        /// </summary>
+        private static FrmMain NewMainWindow()
+        {
+            if (!_ServicesUp)
+            {
+                typeof(Startup).GetMethod("InitAppSettings", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                ServiceInjector.AddService(new ProjectService());
+                ServiceInjector.AddService(new CompilerService());
+                ServiceInjector.AddService(new BaseCommService());
+                ServiceInjector.AddService(new BaseCommUIService());
+                ServiceInjector.AddService(new FlashUpdaterService());
+                ServiceInjector.AddService(new ProjectUIService());
+                ServiceInjector.AddService(new SimulatorService());
+                _ServicesUp = true;
+            }
+            FrmMain main = new FrmMain(new string[0]);
+            ServiceInjector.Inject(main);
+            main.CommandService = new CommandService(main);
+            return main;
+        }
+
+        /// <summary>
+        /// Answers the dialogs that open while it runs: the startup dialog creates a project, the
+        /// configurator keeps its configuration, the chart prompt picks a flowchart, the save
+        /// dialog gets SaveAs, and a message box is noted and answered No.
+        /// </summary>
+        private sealed class DialogDriver : IDisposable
+        {
+            private readonly System.Windows.Forms.Timer _Timer = new System.Windows.Forms.Timer();
+            private readonly HashSet<Form> _Handled = new HashSet<Form>();
+            public readonly List<string> Messages = new List<string>();
+            public string SaveAs;
+
+            public DialogDriver()
+            {
+                _Timer.Interval = 100;
+                _Timer.Tick += delegate { Drive(); };
+                _Timer.Start();
+            }
+
+            private void Drive()
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (!form.Visible || _Handled.Contains(form))
+                        continue;
+                    string type = form.GetType().Name;
+                    if (type == "DlgStartup")
+                        Click(form, c => c.Name == "btnCreateNew");
+                    else if (type == "DlgConfigurator")
+                        Click(form, c => c.Name == "btnOK");
+                    else if (type == "DlgChartTypePrompt")
+                        Click(form, c => c.Name == "btnFlowchart");
+                    else if (form.GetType().FullName.Contains("CommonDialog"))
+                    {
+                        form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = SaveAs;
+                        Click(form, c => c.Text == "Save");
+                    }
+                    else if (type == "MessageBoxForm")
+                    {
+                        Messages.Add(form.Text);
+                        Click(form, c => c.Text == "No" || c.Text == "OK");
+                    }
+                    else
+                        continue;
+                    _Handled.Add(form);
+                }
+            }
+
+            private static void Click(Control parent, Func<Control, bool> which)
+            {
+                foreach (Control c in parent.Controls)
+                {
+                    if (c is Button && which(c))
+                    {
+                        ((Button)c).PerformClick();
+                        return;
+                    }
+                    Click(c, which);
+                }
+            }
+
+            public void Dispose()
+            {
+                _Timer.Dispose();
+            }
+        }
+
+        private static void ClickMenu(FrmMain main, string name)
+        {
+            ToolStripMenuItem item = (ToolStripMenuItem)main.MainMenuStrip.Items.Find(name, true).Single();
+            Assert.True(item.Enabled, name + " is disabled");
+            item.PerformClick();
+        }
+
+        [Fact]
+        public void MainWindowCreatesAProjectAddsALadderChartAndSavesIt()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "NavigatorTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
+            using (DialogDriver driver = new DialogDriver { SaveAs = file })
+            using (FrmMain main = NewMainWindow())
+            {
+                // Load runs the splash and the startup dialog, whose "Create New" makes the project.
+                main.Show();
+                Assert.NotNull(main.Project);
+                Assert.Equal(new[] { ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type));
+
+                ClickMenu(main, "relayLadderChartToolStripMenuItem");
+                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type));
+
+                ClickMenu(main, "mnuFileSave");
+                Assert.Empty(driver.Messages);
+                Assert.True(File.Exists(file));
+
+                IProject saved = new ProjectService().CreateProject(CreationMode.Existing);
+                saved.Load(file);
+                Assert.False(saved.HasErrors, saved.ErrorList.ToFormattedList());
+                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, saved.FlowCharts.Select(c => c.Type));
+                main.Close();
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void AutomationLogWrittenByTheCommandServicePlaysBack()
+        {
+            bool logging = App.Config_AutomationLoggingEnabled;
+            App.Config_AutomationLoggingEnabled = true;
+            foreach (string old in Directory.GetFiles(App.PreferencesPath, "AutomationLog,*.ACmd"))
+                File.Delete(old);
+            try
+            {
+                using (DialogDriver driver = new DialogDriver())
+                using (FrmMain main = NewMainWindow())
+                {
+                    main.Show();
+                    // File > New closes the project and makes a new one, then a ladder chart is
+                    // added; each goes through the command service, which logs it.
+                    ClickMenu(main, "mnuFileNew");
+                    ClickMenu(main, "relayLadderChartToolStripMenuItem");
+                    IProject recorded = main.Project;
+                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, recorded.FlowCharts.Select(c => c.Type));
+
+                    string log = Directory.GetFiles(App.PreferencesPath, "AutomationLog,*.ACmd").Single();
+                    CommandService playback = new CommandService(main);
+                    playback.DeSerialize(log);
+                    Assert.Equal(new[] { "ACmd.Nano.ProjectClose()", "ACmd.Nano.ProjectNew(<XmlConfig></XmlConfig>)", "ACmd.Nano.ChartNew(Type=LadderChart)" }, playback.PlayBackStrings);
+
+                    for (int i = 0; i < 3; i++)
+                        playback.PlayBackStep();
+
+                    Assert.NotSame(recorded, main.Project);
+                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type));
+                    Assert.Equal(3, playback.CurrentPlaybackStep);
+                    main.Close();
+                }
+            }
+            finally
+            {
+                App.Config_AutomationLoggingEnabled = logging;
+            }
+        }
+
+        [Fact]
+        public void SecondStartWhileOneRunsExits()
+        {
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(FrmMain).Assembly.Location), "nanoNavigator.exe");
+            Process first = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false });
+            try
+            {
+                // The first instance holds the instance lock once it is past the single-instance check.
+                string lockFile = Path.Combine(Path.GetTempPath(), "nanoNavigator.SingletonMutex." + Environment.UserName);
+                Stopwatch wait = Stopwatch.StartNew();
+                while (!IsLocked(lockFile))
+                {
+                    Assert.False(first.HasExited, "the first instance ended");
+                    Assert.True(wait.Elapsed < TimeSpan.FromSeconds(60), "the first instance did not start");
+                    Thread.Sleep(200);
+                }
+
+                using (Process second = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false }))
+                {
+                    Assert.True(second.WaitForExit(60000), "the second instance kept running");
+                    Assert.Equal(0, second.ExitCode);
+                }
+                Assert.False(first.HasExited);
+            }
+            finally
+            {
+                if (!first.HasExited)
+                    first.Kill();
+                first.Dispose();
+            }
+        }
+
+        private static bool IsLocked(string file)
+        {
+            if (!File.Exists(file))
+                return false;
+            using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+            {
+                try
+                {
+                    stream.Lock(0, 1);
+                    stream.Unlock(0, 1);
+                    return false;
+                }
+                catch (IOException)
+                {
+                    return true;
+                }
+            }
+        }
+    }
+}
