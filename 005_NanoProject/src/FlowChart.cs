@@ -332,8 +332,9 @@ namespace NanoProject
 
         /// <summary>
         /// Reads the chart's blocks with their connections, its connectors with their points and
-        /// its notes from the DataSet rows of the given FlowChart row ID. Blocks whose type or
-        /// expression can't be read are reported in ErrorList. A ladder chart also gets its rungs.
+        /// its notes from the DataSet rows of the given FlowChart row ID, and adds the blocks'
+        /// cross-references. Blocks whose type or expression can't be read are reported in
+        /// ErrorList. A ladder chart also gets its rungs.
         /// </summary>
         public void Load(long flowchartID, ProjectDataSet projectDS)
         {
@@ -416,6 +417,11 @@ namespace NanoProject
             }
 
             OriginalChartSize = new BlockAddress(maxRow, maxCol);
+            if (_Project != null)
+            {
+                // Nothing else builds the references of a loaded chart.
+                UpdateXRef();
+            }
             ResetChangesMade();
         }
 
@@ -475,9 +481,14 @@ namespace NanoProject
                         row["FlowChart_ID"] = _DAL_ID;
                         WriteBlockRow(row, block);
                         ds.Block.Rows.Add(row);
-                        // The block's cross-references move with it to its stored ID.
-                        foreach (DataRow xref in _Project.XRef.Select(string.Format("Flowchart_ID={0} AND Block_ID={1}", _DAL_ID, block.DAL_ID)))
-                            xref["Block_ID"] = row["ID"];
+                        // The block's cross-references move with it to its stored ID, when its
+                        // old ID was its own.
+                        long oldID = block.DAL_ID;
+                        if (_Blocks.FindAll(delegate(BlockBase b) { return b.DAL_ID == oldID; }).Count == 1)
+                        {
+                            foreach (DataRow xref in _Project.XRef.Select(string.Format("Flowchart_ID={0} AND Block_ID={1}", _DAL_ID, oldID)))
+                                xref["Block_ID"] = row["ID"];
+                        }
                         block.DAL_ID = Convert.ToInt64(row["ID"]);
                     }
                     else
