@@ -53,8 +53,8 @@ namespace nanoNavigator.Tests.Navigator
 
         /// <summary>
         /// Answers the dialogs that open while it runs: the startup dialog creates a project, the
-        /// configurator keeps its configuration, the chart prompt picks a flowchart, the save
-        /// dialog gets SaveAs, and a message box is noted and answered No.
+        /// configurator keeps its configuration, the chart prompt picks a flowchart, a new chart
+        /// keeps its name, the save dialog gets SaveAs, and a message box is noted and answered No.
         /// </summary>
         private sealed class DialogDriver : IDisposable
         {
@@ -62,6 +62,7 @@ namespace nanoNavigator.Tests.Navigator
             private readonly HashSet<Form> _Handled = new HashSet<Form>();
             public readonly List<string> Messages = new List<string>();
             public string SaveAs;
+            public FrmMain Main;
 
             public DialogDriver()
             {
@@ -79,10 +80,13 @@ namespace nanoNavigator.Tests.Navigator
                     string type = form.GetType().Name;
                     if (type == "DlgStartup")
                         Click(form, c => c.Name == "btnCreateNew");
-                    else if (type == "DlgConfigurator")
-                        Click(form, c => c.Name == "btnOK");
+                    else if (type == "DlgConfigurator" || type == "DlgFlowChartRename")
+                        Click(form, c => c.Text == "OK");
                     else if (type == "DlgChartTypePrompt")
+                    {
+                        ChooseBaseUnit(Main.Project);
                         Click(form, c => c.Name == "btnFlowchart");
+                    }
                     else if (form.GetType().FullName.Contains("CommonDialog"))
                     {
                         form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = SaveAs;
@@ -91,12 +95,39 @@ namespace nanoNavigator.Tests.Navigator
                     else if (type == "MessageBoxForm")
                     {
                         Messages.Add(form.Text);
-                        Click(form, c => c.Text == "No" || c.Text == "OK");
+                        Click(form, c => c.Text.Replace("&", "") == "No" || c.Text.Replace("&", "") == "OK");
+                    }
+                    else if (form.Modal && type != "FrmSplashScreen")
+                    {
+                        // A dialog the job does not expect is noted and closed, so the test ends.
+                        Messages.Add(type);
+                        form.Close();
                     }
                     else
                         continue;
                     _Handled.Add(form);
                 }
+            }
+
+            /// <summary>
+            /// The configurator offers no base unit for a new project yet, so the driver picks a
+            /// nanoLC7 between the configurator and the chart prompt, as the project loads a base.
+            /// </summary>
+            private static void ChooseBaseUnit(IProject project)
+            {
+                if (project.Configuration.BaseID != 0)
+                    return;
+                project.Configuration.BaseID = 7;
+                project.LoadBaseUnitConfiguration(true);
+                System.Data.DataRow row = project.ConfigurationDS.Tables["NanoModule"].Select("TypeID=0 AND HardwareID=7")[0];
+                NanoConfig.ModuleConfig baseConfig = new NanoConfig.ModuleConfig(project.Configuration.ModuleConfigList[ModuleTypes.NanoBase]);
+                baseConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(row["DINCount"]);
+                baseConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(row["DOUTCount"]);
+                baseConfig.Count[DITypes.DIAIN] = Convert.ToInt32(row["AINCount"]);
+                baseConfig.Count[DITypes.DIHSC] = Convert.ToInt32(row["HSCCount"]);
+                baseConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(row["SystemFlagCount"]);
+                project.ChangeModuleConfig(baseConfig, true);
+                project.Configuration.InitializeIOStats(project.ConfigurationDS);
             }
 
             private static void Click(Control parent, Func<Control, bool> which)
@@ -120,7 +151,8 @@ namespace nanoNavigator.Tests.Navigator
 
         private static void ClickMenu(FrmMain main, string name)
         {
-            ToolStripMenuItem item = (ToolStripMenuItem)main.MainMenuStrip.Items.Find(name, true).Single();
+            // The main window's own item: an editor merges its items of the same name into the menu.
+            ToolStripMenuItem item = (ToolStripMenuItem)typeof(FrmMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
             Assert.True(item.Enabled, name + " is disabled");
             item.PerformClick();
         }
@@ -132,13 +164,14 @@ namespace nanoNavigator.Tests.Navigator
             using (DialogDriver driver = new DialogDriver { SaveAs = file })
             using (FrmMain main = NewMainWindow())
             {
+                driver.Main = main;
                 // Load runs the splash and the startup dialog, whose "Create New" makes the project.
                 main.Show();
                 Assert.NotNull(main.Project);
-                Assert.Equal(new[] { ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type));
+                Assert.Equal(new[] { ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
 
                 ClickMenu(main, "relayLadderChartToolStripMenuItem");
-                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type));
+                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
 
                 ClickMenu(main, "mnuFileSave");
                 Assert.Empty(driver.Messages);
@@ -147,7 +180,7 @@ namespace nanoNavigator.Tests.Navigator
                 IProject saved = new ProjectService().CreateProject(CreationMode.Existing);
                 saved.Load(file);
                 Assert.False(saved.HasErrors, saved.ErrorList.ToFormattedList());
-                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, saved.FlowCharts.Select(c => c.Type));
+                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, saved.FlowCharts.Select(c => c.Type).ToArray());
                 main.Close();
             }
             File.Delete(file);
@@ -165,13 +198,14 @@ namespace nanoNavigator.Tests.Navigator
                 using (DialogDriver driver = new DialogDriver())
                 using (FrmMain main = NewMainWindow())
                 {
+                    driver.Main = main;
                     main.Show();
                     // File > New closes the project and makes a new one, then a ladder chart is
                     // added; each goes through the command service, which logs it.
                     ClickMenu(main, "mnuFileNew");
                     ClickMenu(main, "relayLadderChartToolStripMenuItem");
                     IProject recorded = main.Project;
-                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, recorded.FlowCharts.Select(c => c.Type));
+                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, recorded.FlowCharts.Select(c => c.Type).ToArray());
 
                     string log = Directory.GetFiles(App.PreferencesPath, "AutomationLog,*.ACmd").Single();
                     CommandService playback = new CommandService(main);
@@ -182,7 +216,7 @@ namespace nanoNavigator.Tests.Navigator
                         playback.PlayBackStep();
 
                     Assert.NotSame(recorded, main.Project);
-                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type));
+                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
                     Assert.Equal(3, playback.CurrentPlaybackStep);
                     main.Close();
                 }
