@@ -106,11 +106,11 @@ namespace RenbeTo.NanoNavigator
                return;                              //bail out
          }
 
-         // SaveRequired changes are saved without a prompt unless no-save close is set; errors are
+         // Preference-only changes are saved without a prompt unless no-save close is set; errors are
          // only shown and do not stop the close.
          if (_Project != null)
          {
-            if (_Project.ChangesMade == NanoProject.ChangeTypes.Changes)
+            if (_Project.ChangesMade == NanoProject.ChangeTypes.PreferencesOnly)
             {
                if (_NoSaveClose == false)
                {
