@@ -707,7 +707,7 @@ namespace RenbeTo.NanoNavigator
                             _MessageEditor.SaveOpenMessage();
                         }
                         _LogicEditorSessions.ForEach(FlowChartSave);
-                        // New or config-only projects have no file yet, so they go through the
+                        // New or uploaded projects have no file yet, so they go through the
                         // Save Project menu path instead.
                         if (_Project.CreationMode == CreationMode.New || _Project.CreationMode == CreationMode.Uploaded)
                         {
@@ -999,7 +999,7 @@ namespace RenbeTo.NanoNavigator
                 {
                     chartTypePrompt.Text = Nano_Resources.DlgFirstChartTypePrompt;
                     chartTypePrompt.ShowDialog();
-                    // Whatever the dialog result, the prompt's ChartType is taken. An Unknown type
+                    // Whatever the dialog result, the prompt's ChartType is taken. A None type
                     // makes NewChart return without creating a chart.
                     LastNewChartType = chartTypePrompt.ChartType;
                 }
@@ -1031,7 +1031,7 @@ namespace RenbeTo.NanoNavigator
         /// <param name="chartType">Type of new chart</param>
         internal bool NewChart(ChartTypes chartType)
         {
-            // Unknown counts as success and creates nothing.
+            // None counts as success and creates nothing.
             if (chartType == ChartTypes.None)
             {
                 return true;
@@ -1065,7 +1065,7 @@ namespace RenbeTo.NanoNavigator
 
             switch (chartType)
             {
-                // A Data_Design chart adds no editor, so the session read below would be the last
+                // A None chart adds no editor, so the session read below would be the last
                 // one that already existed.
                 case ChartTypes.None:
                     break;

@@ -196,7 +196,7 @@ namespace RenbeTo.NanoNavigator
                 return;
             }
             App.PrefMgr[PrefType.User].Prefix = "User";
-            // New and Converted projects have no file yet, so the user must pick one before
+            // New and uploaded projects have no file yet, so the user must pick one before
             // anything is saved; cancelling here returns before any chart or message is flushed.
             if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
             {
@@ -476,7 +476,7 @@ namespace RenbeTo.NanoNavigator
                 prompt.ShowDialog();
                 this._LastNewChartType = prompt.ChartType;
             }
-            // Undefined means the chart-type prompt was dismissed, so the project starts with no
+            // None means the chart-type prompt was dismissed, so the project starts with no
             // chart.
             if (this._LastNewChartType != ChartTypes.None)
             {

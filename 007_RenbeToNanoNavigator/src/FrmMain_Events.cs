@@ -80,7 +80,7 @@ namespace RenbeTo.NanoNavigator
                }
                if (_Project != null)
                {
-                  // Cloned and duplicated projects go through the menu save handler instead of
+                  // Projects with no file yet (new or uploaded) go through the menu save handler instead of
                   // Save().
                   if (_Project.CreationMode == CreationMode.New || _Project.CreationMode == CreationMode.Uploaded)
                   {
