@@ -535,9 +535,9 @@ namespace RenbeTo.NanoNavigator
             Cursor.Current = Cursors.WaitCursor;
             _nanoLC.Errors.ResetErrors();
 
-            // The port name is upper-cased so the COM3/COM4 comparison below matches regardless of
-            // how it was stored.
-            string primary = App.PrefMgr[PrefType.User].Item("Primary").ToUpper();
+            // The port name is compared upper-cased, so the COM3/COM4 check below matches regardless
+            // of how it was stored; it is opened as stored (device paths are case-sensitive).
+            string primary = App.PrefMgr[PrefType.User].Item("Primary");
             if (!_nanoLC.Connect(primary))
             {
                 // Only the first error is examined to pick the message; other failures fall
@@ -549,7 +549,7 @@ namespace RenbeTo.NanoNavigator
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Warning);
                 }
-                else if (primary == "COM3" || primary == "COM4")
+                else if (primary.ToUpper() == "COM3" || primary.ToUpper() == "COM4")
                 {
                     MessageBox.Show(RichText.Format(NanoBaseComm.UI.Resources.Resources.nanoLC_Connect_COM3COM4Error),
                                     NanoBaseComm.UI.Resources.Resources.MsgBox_nanoLC_Connect,
