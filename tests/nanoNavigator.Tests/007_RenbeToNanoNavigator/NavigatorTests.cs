@@ -158,7 +158,7 @@ namespace nanoNavigator.Tests.Navigator
         }
 
         [Fact]
-        public void MainWindowCreatesAProjectAddsALadderChartAndSavesIt()
+        public void MainWindowCreatesAProjectAddsAChartAndSavesIt()
         {
             string file = Path.Combine(Path.GetTempPath(), "NavigatorTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
             using (DialogDriver driver = new DialogDriver { SaveAs = file })
@@ -170,8 +170,8 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.NotNull(main.Project);
                 Assert.Equal(new[] { ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
 
-                ClickMenu(main, "relayLadderChartToolStripMenuItem");
-                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
+                ClickMenu(main, "standardFlowChartToolStripMenuItem");
+                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
 
                 ClickMenu(main, "mnuFileSave");
                 Assert.Empty(driver.Messages);
@@ -180,7 +180,7 @@ namespace nanoNavigator.Tests.Navigator
                 IProject saved = new ProjectService().CreateProject(CreationMode.Existing);
                 saved.Load(file);
                 Assert.False(saved.HasErrors, saved.ErrorList.ToFormattedList());
-                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, saved.FlowCharts.Select(c => c.Type).ToArray());
+                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.Flowchart }, saved.FlowCharts.Select(c => c.Type).ToArray());
                 main.Close();
             }
             File.Delete(file);
@@ -200,23 +200,23 @@ namespace nanoNavigator.Tests.Navigator
                 {
                     driver.Main = main;
                     main.Show();
-                    // File > New closes the project and makes a new one, then a ladder chart is
+                    // File > New closes the project and makes a new one, then a flowchart is
                     // added; each goes through the command service, which logs it.
                     ClickMenu(main, "mnuFileNew");
-                    ClickMenu(main, "relayLadderChartToolStripMenuItem");
+                    ClickMenu(main, "standardFlowChartToolStripMenuItem");
                     IProject recorded = main.Project;
-                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, recorded.FlowCharts.Select(c => c.Type).ToArray());
+                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.Flowchart }, recorded.FlowCharts.Select(c => c.Type).ToArray());
 
                     string log = Directory.GetFiles(App.PreferencesPath, "AutomationLog,*.ACmd").Single();
                     CommandService playback = new CommandService(main);
                     playback.DeSerialize(log);
-                    Assert.Equal(new[] { "ACmd.Nano.ProjectClose()", "ACmd.Nano.ProjectNew(<XmlConfig></XmlConfig>)", "ACmd.Nano.ChartNew(Type=LadderChart)" }, playback.PlayBackStrings);
+                    Assert.Equal(new[] { "ACmd.Nano.ProjectClose()", "ACmd.Nano.ProjectNew(<XmlConfig></XmlConfig>)", "ACmd.Nano.ChartNew(Type=Flowchart)" }, playback.PlayBackStrings);
 
                     for (int i = 0; i < 3; i++)
                         playback.PlayBackStep();
 
                     Assert.NotSame(recorded, main.Project);
-                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.LadderChart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
+                    Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
                     Assert.Equal(3, playback.CurrentPlaybackStep);
                     main.Close();
                 }
