@@ -7,20 +7,14 @@ using System.IO;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
-using NanoUpdaterC;
 using Utilities;
 using NanoProject;
 using CysaTor;
 using NanoProject.Blocks;
-using NanoProject.Device;
 using NanoProject.UI;
 using NanoProject.UI.LogicEditor;
 using NanoBaseComm;
 using NanoSimulatorNS;
-using RenbeTo.NanoNavigator.AboutBox;
-using RenbeTo.NanoNavigator.SetupProjectWizard;
-using NanoDDE;
-using NanoProject.UI.RunTimeMonitor;
 using RenbeTo.NanoNavigator.Resources;
 using RenbeTo.NanoNavigator.Properties;
 using System.ComponentModel;
@@ -80,7 +74,7 @@ namespace RenbeTo.NanoNavigator
             // Set the Min Size of the Main application
             MinimumSize = new Size(960, 720);
             _NoSaveClose = false;
-            _CloseOption = CloseOptions.DoNothing;
+            _CloseOption = CloseOptions.Unknown;
 
             // easy-trac init
             _CurrentEasyTracSession = null;
@@ -454,7 +448,7 @@ namespace RenbeTo.NanoNavigator
         {
             // The default controller type is set before the toolbars are built and before any
             // project is opened.
-            _DefaultControlerType = NanoDeviceTypes.NanoL20;
+            _DefaultControlerType = NanoDeviceTypes.nanoLC;
 
             InitToolstrips();
             HookChartEvents();
@@ -490,7 +484,7 @@ namespace RenbeTo.NanoNavigator
                 // Parsing Height or Width failed, so the user preferences file is treated as bad:
                 // it is saved to UserPreferences.bak, and any earlier backup is deleted first so
                 // SaveAs writes a fresh copy.
-                var restoreFile = App.PreferencesPath + @"\UserPreferences.bak";
+                var restoreFile = Path.Combine(App.PreferencesPath, "UserPreferences.bak");
                 var backupFileInfo = new FileInfo(restoreFile);
                 if (backupFileInfo.Exists) File.Delete(restoreFile);
                 App.PrefMgr[PrefType.User].SaveAs(restoreFile);
@@ -503,9 +497,9 @@ namespace RenbeTo.NanoNavigator
 
                 // The user file is replaced by the copy shipped in the application folder, then
                 // reloaded, so the live preferences start from that copy's values.
-                var currentFile = App.PreferencesPath + @"\" + App.UserPreferencesFile;
+                var currentFile = Path.Combine(App.PreferencesPath, App.UserPreferencesFile);
                 File.Delete(currentFile);
-                File.Copy(App.AppPath + @"\" + App.UserPreferencesFile, currentFile);
+                File.Copy(Path.Combine(App.AppPath, App.UserPreferencesFile), currentFile);
                 App.PrefMgr[PrefType.User].Load(App.PreferencesPath, App.UserPreferencesFile, false);
 
                 // The prefix is set again after Load, because the keys read below ("Top", "Left"

@@ -3,7 +3,6 @@ using NanoBaseComm;
 using CysaTor;
 using NanoProject;
 using NanoProject.UI;
-using NanoProject.UI.Events;
 using NanoProject.UI.LogicEditor;
 using NanoProject.UI.Resources;
 using NanoSimulatorNS;
@@ -22,8 +21,8 @@ namespace RenbeTo.NanoNavigator
     {
         private void OnNewLadderChart()
         {
-            this._LastNewChartType = ChartTypes.Ladder;
-            NewChartParameter args = new NewChartParameter(ChartTypes.Ladder);
+            this._LastNewChartType = ChartTypes.LadderChart;
+            NewChartParameter args = new NewChartParameter(ChartTypes.LadderChart);
             NewChartCommand command = new NewChartCommand(this, args);
             this.CommandService.Execute(command);
         }
@@ -64,7 +63,7 @@ namespace RenbeTo.NanoNavigator
             }
             // Only designer changes or an unsaved message edit trigger the prompt. Cancel, or a
             // failed save of an existing project, aborts the close and leaves the project open.
-            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
+            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.Changes) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
             {
                 DialogResult changeResult = MessageBox.Show(Nano_Resources.Project_ChangesMadeOnNew, Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (changeResult == DialogResult.Cancel)
@@ -73,7 +72,7 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.CloseProject;
+                    this._CloseOption = CloseOptions.Normal;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
@@ -81,7 +80,7 @@ namespace RenbeTo.NanoNavigator
                     this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
                     // A project without a file goes through the Save menu handler so the user is
                     // asked for a path. If that dialog is cancelled, the close still goes ahead.
-                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
                     }
@@ -103,7 +102,7 @@ namespace RenbeTo.NanoNavigator
             this.LaunchStartup();
         }
 
-        private bool OnSaveProjectAs()
+        internal bool OnSaveProjectAs()
         {
             FrmLogicEditorBase frmLeActive = this.ActiveMdiChild as FrmLogicEditorBase;
             if (frmLeActive != null)
@@ -123,7 +122,7 @@ namespace RenbeTo.NanoNavigator
                 projectSave.InitialDirectory = App.PrefMgr[PrefType.User].Item("LastDirectory");
                 if (projectSave.InitialDirectory.Equals("None"))
                 {
-                    projectSave.InitialDirectory = "C:\\";
+                    projectSave.InitialDirectory = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
                 }
                 projectSave.Filter = App.OpenSaveDialogFileFilter;
                 projectSave.DefaultExt = App.ProjectFileExtention;
@@ -145,8 +144,8 @@ namespace RenbeTo.NanoNavigator
             // stem "Line1", folder "C:\Work\" and file path "C:\Work\Line1." plus the extension. A
             // name with no dot makes LastIndexOf return -1 and Substring throw.
             string Filename = fileName.Substring(0, fileName.LastIndexOf("."));
-            Filename = Filename.Substring(Filename.LastIndexOf("\\") + 1);
-            projectPath = fileName.Substring(0, fileName.LastIndexOf("\\") + 1);
+            Filename = Filename.Substring(Filename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            projectPath = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             this._Project.FilePath = projectPath + Filename + "." + App.ProjectFileExtention;
             App.PrefMgr[PrefType.User].UpdateDataElement("LastDirectory", projectPath);
             // Marking the project as New makes later plain saves go through the Save dialog path
@@ -180,26 +179,26 @@ namespace RenbeTo.NanoNavigator
         private void SaveFileDialog_FileOK(object sender, CancelEventArgs e)
         {
             string path = ((FileDialog)sender).FileName;
-            // Cancels the dialog's OK when the chosen path ends in a backslash and then any single
+            // Cancels the dialog's OK when the chosen path ends in a path separator and then any single
             // character before the project extension, so a name like "x.ext" with a one-character
             // stem is refused and the dialog stays open. The pattern is case-insensitive and the
             // extension text is placed into the regex as it stands.
-            if (Regex.IsMatch(path, "\\\\." + App.ProjectFileExtention + "$", RegexOptions.IgnoreCase))
+            if (Regex.IsMatch(path, Regex.Escape(Path.DirectorySeparatorChar.ToString()) + "." + App.ProjectFileExtention + "$", RegexOptions.IgnoreCase))
             {
                 e.Cancel = true;
             }
         }
 
-        private void OnSaveProject()
+        internal void OnSaveProject()
         {
             if (this._DataItemEditor != null && !this._DataItemEditor.SaveCurrentEditCell())
             {
                 return;
             }
             App.PrefMgr[PrefType.User].Prefix = "User";
-            // New and Converted projects have no file yet, so the user must pick one before
+            // New and uploaded projects have no file yet, so the user must pick one before
             // anything is saved; cancelling here returns before any chart or message is flushed.
-            if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+            if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
             {
                 string fileName = string.Empty;
                 string projectPath = string.Empty;
@@ -209,7 +208,7 @@ namespace RenbeTo.NanoNavigator
                     projectSave.FileOk += new CancelEventHandler(this.SaveFileDialog_FileOK);
                     if (projectSave.InitialDirectory.Equals("None"))
                     {
-                        projectSave.InitialDirectory = "C:\\";
+                        projectSave.InitialDirectory = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
                     }
                     projectSave.FileName = this._Project.Name + "." + App.ProjectFileExtention;
                     projectSave.Filter = App.OpenSaveDialogFileFilter;
@@ -228,8 +227,8 @@ namespace RenbeTo.NanoNavigator
                     return;
                 }
                 string Filename = fileName.Substring(0, fileName.LastIndexOf("."));
-                Filename = Filename.Substring(Filename.LastIndexOf("\\") + 1);
-                projectPath = fileName.Substring(0, fileName.LastIndexOf("\\") + 1);
+                Filename = Filename.Substring(Filename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                projectPath = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 this._Project.FilePath = projectPath + Filename + "." + App.ProjectFileExtention;
                 App.PrefMgr[PrefType.User].UpdateDataElement("LastDirectory", projectPath);
                 // The name is replaced only while it still holds the placeholder, so a name set by
@@ -277,7 +276,7 @@ namespace RenbeTo.NanoNavigator
             }
             // This uses the same save-before-leave rules as OnCloseProject, but with the "changes
             // made on open" prompt text.
-            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
+            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.Changes) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
             {
                 DialogResult changeResult = MessageBox.Show(Nano_Resources.Project_ChangesMadeOnOpen, Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (changeResult == DialogResult.Cancel)
@@ -286,13 +285,13 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.CloseProject;
+                    this._CloseOption = CloseOptions.Normal;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
                     }
                     this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
-                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
                     }
@@ -315,7 +314,7 @@ namespace RenbeTo.NanoNavigator
                 openProj.InitialDirectory = App.PrefMgr[PrefType.User].Item("LastDirectory");
                 if (openProj.InitialDirectory.Equals("None"))
                 {
-                    openProj.InitialDirectory = "C:\\";
+                    openProj.InitialDirectory = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
                 }
                 openProj.Title = Nano_Resources.Project_OpenDialogTitle;
                 openProj.Filter = App.OpenSaveDialogFileFilter;
@@ -361,7 +360,7 @@ namespace RenbeTo.NanoNavigator
             {
                 frmLeActive.ResetDrawMode();
             }
-            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
+            if ((this._Project != null && this._Project.ChangesMade == ChangeTypes.Changes) || (this._MessageEditor != null && this._MessageEditor.HasPendingChange))
             {
                 DialogResult changeResult = MessageBox.Show(Nano_Resources.Project_ChangesMadeOnNew, Nano_Resources.MsgBox_ChangesMade, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (changeResult == DialogResult.Cancel)
@@ -370,13 +369,13 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.CloseProject;
+                    this._CloseOption = CloseOptions.Normal;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
                     }
                     this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
-                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Converted)
+                    if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
                     }
@@ -450,22 +449,22 @@ namespace RenbeTo.NanoNavigator
                     }
                     // The base unit configuration is loaded before the counts are copied and the
                     // module config is applied.
-                    if (type == ModuleTypes.Base)
+                    if (type == ModuleTypes.NanoBase)
                     {
                         this._Project.Configuration.BaseID = nanoConfig.BaseID;
                         this._Project.LoadBaseUnitConfiguration(true);
                     }
-                    moduleConfig.Count[DITypes.Input] = Convert.ToInt32(rows[0]["DINCount"]);
-                    moduleConfig.Count[DITypes.Output] = Convert.ToInt32(rows[0]["DOUTCount"]);
-                    moduleConfig.Count[DITypes.Analog_Input] = Convert.ToInt32(rows[0]["AINCount"]);
-                    moduleConfig.Count[DITypes.Analog_Output] = Convert.ToInt32(rows[0]["AOUTCount"]);
-                    moduleConfig.Count[DITypes.High_Speed_Clock] = Convert.ToInt32(rows[0]["HSCCount"]);
-                    moduleConfig.Count[DITypes.Flag] = Convert.ToInt32(rows[0]["FlagCount"]);
-                    moduleConfig.Count[DITypes.Register] = Convert.ToInt32(rows[0]["RegisterCount"]);
-                    moduleConfig.Count[DITypes.Timer_Counter] = Convert.ToInt32(rows[0]["TmrCntrCount"]);
-                    moduleConfig.Count[DITypes.System_Flag] = Convert.ToInt32(rows[0]["SystemFlagCount"]);
-                    moduleConfig.Count[DITypes.System_Reg] = Convert.ToInt32(rows[0]["SystemRegCount"]);
-                    moduleConfig.Count[DITypes.Messages] = Convert.ToInt32(rows[0]["MessageCount"]);
+                    moduleConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(rows[0]["DINCount"]);
+                    moduleConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(rows[0]["DOUTCount"]);
+                    moduleConfig.Count[DITypes.DIAIN] = Convert.ToInt32(rows[0]["AINCount"]);
+                    moduleConfig.Count[DITypes.DIAOUT] = Convert.ToInt32(rows[0]["AOUTCount"]);
+                    moduleConfig.Count[DITypes.DIHSC] = Convert.ToInt32(rows[0]["HSCCount"]);
+                    moduleConfig.Count[DITypes.DIFLAG] = Convert.ToInt32(rows[0]["FlagCount"]);
+                    moduleConfig.Count[DITypes.DIREGISTER] = Convert.ToInt32(rows[0]["RegisterCount"]);
+                    moduleConfig.Count[DITypes.DITMRCNTR] = Convert.ToInt32(rows[0]["TmrCntrCount"]);
+                    moduleConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(rows[0]["SystemFlagCount"]);
+                    moduleConfig.Count[DITypes.DISYSREGISTER] = Convert.ToInt32(rows[0]["SystemRegCount"]);
+                    moduleConfig.Count[DITypes.DIMESSAGE] = Convert.ToInt32(rows[0]["MessageCount"]);
                     this._Project.ChangeModuleConfig(moduleConfig, true);
                 }
             }
@@ -477,9 +476,9 @@ namespace RenbeTo.NanoNavigator
                 prompt.ShowDialog();
                 this._LastNewChartType = prompt.ChartType;
             }
-            // Undefined means the chart-type prompt was dismissed, so the project starts with no
+            // None means the chart-type prompt was dismissed, so the project starts with no
             // chart.
-            if (this._LastNewChartType != ChartTypes.Undefined)
+            if (this._LastNewChartType != ChartTypes.None)
             {
                 this.NewChart(this._LastNewChartType);
             }
@@ -505,8 +504,8 @@ namespace RenbeTo.NanoNavigator
             {
                 this._nanoCommSimulator.Dispose();
             }
-            this._nanoCommSerial = this.BaseCommService.CreateComm(project, NanoDeviceTypes.Serial);
-            this._nanoMM = this.BaseCommService.CreateComm(project, NanoDeviceTypes.MM);
+            this._nanoCommSerial = this.BaseCommService.CreateComm(project, NanoDeviceTypes.nanoLC);
+            this._nanoMM = this.BaseCommService.CreateComm(project, NanoDeviceTypes.nanoMM);
             if (App.Config_SimulatorEnabled)
             {
                 this._nanoCommSimulator = this.SimulatorService.CreateComm();
@@ -622,7 +621,7 @@ namespace RenbeTo.NanoNavigator
                 this._nanoLC.Disconnect();
                 if (App.Config_CompileLogsEnabled)
                 {
-                    compiled.WriteToLogFile(App.PreferencesPath + "\\Project.Upload.Bin");
+                    compiled.WriteToLogFile(Path.Combine(App.PreferencesPath, "Project.Upload.Bin"));
                 }
             }
             this._Project.ErrorList.ResetErrors();
@@ -671,7 +670,7 @@ namespace RenbeTo.NanoNavigator
             {
                 pendingMessageHasChanged = this._MessageEditor.HasPendingChange;
             }
-            if ((promptForSave && this._Project.ChangesMade == ChangeTypes.DesignerChanges) || pendingMessageHasChanged)
+            if ((promptForSave && this._Project.ChangesMade == ChangeTypes.Changes) || pendingMessageHasChanged)
             {
                 DialogResult changeResult = System.Windows.Forms.DialogResult.Cancel;
                 if (this._Project.CreationMode == CreationMode.New)
@@ -706,14 +705,14 @@ namespace RenbeTo.NanoNavigator
                         session.Save();
                     }
                 }
-                if (this._Project.ChangesMade == ChangeTypes.DesignerChanges)
+                if (this._Project.ChangesMade == ChangeTypes.Changes)
                 {
                     this.mnuFileSaveProject_Click(null, null);
                 }
             }
             // If the save was cancelled or failed and left designer changes, the result is Cancel,
             // so the caller does not go ahead.
-            if (this._Project.ChangesMade == ChangeTypes.DesignerChanges)
+            if (this._Project.ChangesMade == ChangeTypes.Changes)
             {
                 return System.Windows.Forms.DialogResult.Cancel;
             }

@@ -1,5 +1,7 @@
 using System;
 using System.Text;
+using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 using System.Threading;
 using System.Globalization;
@@ -44,11 +46,14 @@ namespace RenbeTo.NanoNavigator
             // ("nanoNavigator.SingletonMutex.SingletonMutex"). Every instance builds the same
             // string, so they all contend for one named mutex. The using block holds it until
             // Application.Run returns.
+            // Mono keeps a named mutex inside its own process, so a lock on a file in the temp
+            // folder (one per user) is held beside it; the lock is released when the process ends.
             using (Mutex mutex = new Mutex(false, mutexName + ".SingletonMutex"))
+            using (FileStream instanceLock = new FileStream(Path.Combine(Path.GetTempPath(), mutexName + "." + Environment.UserName), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
                 // A zero timeout makes this a non-blocking probe. A second launch gets false at
                 // once, focuses the first window and exits without starting any UI.
-                if (!mutex.WaitOne(0, false)) // Already running
+                if (!mutex.WaitOne(0, false) || !LockInstanceFile(instanceLock)) // Already running
                 {
                     FocusPreviousInstance(windowTitle);
                     return;
@@ -100,39 +105,38 @@ namespace RenbeTo.NanoNavigator
         }
 
         /// <summary>
+        /// Locks the first byte of the instance file; false when another process holds it.
+        /// </summary>
+        private static bool LockInstanceFile(FileStream instanceLock)
+        {
+            try
+            {
+                instanceLock.Lock(0, 1);
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Brings the previous instance of nanoNavigator application to front
         /// </summary>
         /// <param name="windowTitle">Title of the active window</param>
         private static void FocusPreviousInstance(string windowTitle)
         {
-            // This walks the top-level windows in z-order from the topmost, so the first matching
-            // title is the highest window in that order.
-            IntPtr hWnd = Win32API.GetTopWindow(IntPtr.Zero);
-
-            StringBuilder sb = new StringBuilder(256);
-            bool titleFound = false;
-            while ((hWnd != IntPtr.Zero) && !titleFound)
+            // The main windows of the running processes are searched for the first whose title
+            // starts with windowTitle, so a window whose title is "nanoNavigator - <project>"
+            // still counts. Any other window whose title starts with the same text is found just
+            // as well. Where the runtime gives no window titles, nothing is found.
+            foreach (Process process in Process.GetProcesses())
             {
-                // The title is cut off at 256 characters, which is enough here because only the
-                // prefix is compared.
-                Win32API.GetWindowText(hWnd, sb, sb.Capacity);
-
-                // This is a prefix match, so a window whose title is "nanoNavigator - <project>"
-                // still counts. Any other top-level window whose title starts with the same text
-                // is found just as well.
-                titleFound = sb.ToString().StartsWith(windowTitle); // Found the window
-                if (!titleFound)
+                if ((process.MainWindowTitle ?? string.Empty).StartsWith(windowTitle))
                 {
-                    hWnd = Win32API.GetWindow(hWnd, GW_HWNDNEXT);
+                    Microsoft.VisualBasic.Interaction.AppActivate(process.Id);
+                    break;
                 }
-            }
-
-            if (titleFound)
-            {
-                // The window is restored first, so that a minimized instance becomes visible
-                // before it is given the foreground.
-                Win32API.ShowWindow(hWnd, SW_RESTORE);
-                Win32API.SetForegroundWindow(hWnd);
             }
         }
 
