@@ -62,7 +62,6 @@ namespace nanoNavigator.Tests.Navigator
             private readonly HashSet<Form> _Handled = new HashSet<Form>();
             public readonly List<string> Messages = new List<string>();
             public string SaveAs;
-            public FrmMain Main;
 
             public DialogDriver()
             {
@@ -83,10 +82,7 @@ namespace nanoNavigator.Tests.Navigator
                     else if (type == "DlgConfigurator" || type == "DlgFlowChartRename")
                         Click(form, c => c.Text == "OK");
                     else if (type == "DlgChartTypePrompt")
-                    {
-                        ChooseBaseUnit(Main.Project);
                         Click(form, c => c.Name == "btnFlowchart");
-                    }
                     else if (form.GetType().FullName.Contains("CommonDialog"))
                     {
                         form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = SaveAs;
@@ -107,27 +103,6 @@ namespace nanoNavigator.Tests.Navigator
                         continue;
                     _Handled.Add(form);
                 }
-            }
-
-            /// <summary>
-            /// The configurator offers no base unit for a new project yet, so the driver picks a
-            /// nanoLC7 between the configurator and the chart prompt, as the project loads a base.
-            /// </summary>
-            private static void ChooseBaseUnit(IProject project)
-            {
-                if (project.Configuration.BaseID != 0)
-                    return;
-                project.Configuration.BaseID = 7;
-                project.LoadBaseUnitConfiguration(true);
-                System.Data.DataRow row = project.ConfigurationDS.Tables["NanoModule"].Select("TypeID=0 AND HardwareID=7")[0];
-                NanoConfig.ModuleConfig baseConfig = new NanoConfig.ModuleConfig(project.Configuration.ModuleConfigList[ModuleTypes.NanoBase]);
-                baseConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(row["DINCount"]);
-                baseConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(row["DOUTCount"]);
-                baseConfig.Count[DITypes.DIAIN] = Convert.ToInt32(row["AINCount"]);
-                baseConfig.Count[DITypes.DIHSC] = Convert.ToInt32(row["HSCCount"]);
-                baseConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(row["SystemFlagCount"]);
-                project.ChangeModuleConfig(baseConfig, true);
-                project.Configuration.InitializeIOStats(project.ConfigurationDS);
             }
 
             private static void Click(Control parent, Func<Control, bool> which)
@@ -164,7 +139,6 @@ namespace nanoNavigator.Tests.Navigator
             using (DialogDriver driver = new DialogDriver { SaveAs = file })
             using (FrmMain main = NewMainWindow())
             {
-                driver.Main = main;
                 // Load runs the splash and the startup dialog, whose "Create New" makes the project.
                 main.Show();
                 Assert.NotNull(main.Project);
@@ -198,8 +172,7 @@ namespace nanoNavigator.Tests.Navigator
                 using (DialogDriver driver = new DialogDriver())
                 using (FrmMain main = NewMainWindow())
                 {
-                    driver.Main = main;
-                    main.Show();
+                        main.Show();
                     // File > New closes the project and makes a new one, then a flowchart is
                     // added; each goes through the command service, which logs it.
                     ClickMenu(main, "mnuFileNew");
