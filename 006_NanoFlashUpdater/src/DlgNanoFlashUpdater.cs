@@ -289,6 +289,8 @@ namespace NanoFlashUpdater
       }
       set
       {
+        // Unchanged text is not taken again (Mono's binding pushes it on every validation).
+        if (value == _SfxPathname) return;
         try 
         {
           // On empty text, invalid characters or other path errors this throws. The catch blocks
