@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using CysaTor;
 using NanoBaseComm;
 using NanoFlashUpdater;
@@ -163,6 +164,58 @@ namespace nanoNavigator.Tests.NanoFlashUpdaterTests
                 Assert.Equal(FlashUpdater.StatusT.CANCELLED, end.OverallStatus);
                 Assert.Contains(_States, s => s.Stage == FlashUpdater.StageT.PROGRAM_BASE_APPLICATION && s.StageStatus == FlashUpdater.StatusT.CANCELLED);
                 Assert.DoesNotContain(_States, s => s.BootLoaderMode == FlashUpdater.BootloaderModeT.VERIFYING);
+            }
+        }
+        [Fact]
+        public void TheUpdaterDialogProgramsTheBaseFromStartToTheSuccessMessage()
+        {
+            using (var device = new NanoDevice("--revision 1.05 --display-revision 0.0"))
+            {
+                string package = Package(HexImage("nanoBase,7,1.07.hex", 12000, "BASE:1.07"));
+                int messageBoxes = 0;
+                string status = null;
+                bool started = false;
+                // The user: picks the package, presses Start, answers OK to each message box, then Close once
+                // the run has ended (Close enabled, the status no longer the startup text).
+                EventHandler idle = (sender, args) =>
+                {
+                    Form top = Application.OpenForms.Cast<Form>().LastOrDefault();
+                    var dialog = top as DlgNanoFlashUpdater;
+                    if (top != null && top.GetType().Name == "MessageBoxForm")
+                    {
+                        messageBoxes++;
+                        top.DialogResult = DialogResult.OK;
+                    }
+                    else if (dialog != null && !started)
+                    {
+                        started = true;
+                        dialog.Controls.Find("FileNameTextBox", true)[0].Text = package;
+                        dialog.SfxPathname = package;
+                        ((Button)dialog.Controls.Find("BtnStart", true)[0]).PerformClick();
+                    }
+                    else if (dialog != null && dialog.Controls.Find("BtnClose", true)[0].Enabled
+                        && dialog.Controls.Find("StatusTextBox", true)[0].Text != NanoFlashUpdater.Resources.NanoMaintenance.StatusAreaStartupTextStr)
+                    {
+                        status = dialog.Controls.Find("StatusTextBox", true)[0].Text;
+                        ((Button)dialog.Controls.Find("BtnClose", true)[0]).PerformClick();
+                    }
+                };
+                Application.Idle += idle;
+                try
+                {
+                    var service = new FlashUpdaterService { BaseCommService = CommService() };
+                    service.ShowFlashUpdaterDialog(null, device.Port, uint.Parse(device.Port.Substring("/dev/ttyUSB".Length)), BaudRate.BAUD_RATE_19200, 11.0592, _Dir, string.Empty);
+                }
+                finally
+                {
+                    Application.Idle -= idle;
+                }
+
+                // The start confirmation and the success message.
+                Assert.Equal(2, messageBoxes);
+                Assert.Equal(NanoFlashUpdater.Resources.NanoMaintenance.FlashUpdateCompletedSuccessStr, status);
+                NanoRevision revision = Revision(device);
+                Assert.Equal(new byte[] { 1, 7 }, new[] { revision.BaseFW_MajorRev, revision.BaseFW_MinorRev });
             }
         }
     }
