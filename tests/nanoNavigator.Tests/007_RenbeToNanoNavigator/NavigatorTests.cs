@@ -11,6 +11,7 @@ using NanoBaseComm;
 using NanoBaseComm.UI;
 using NanoFlashUpdater;
 using NanoProject;
+using NanoProject.Blocks;
 using NanoProject.UI;
 using NanoSimulatorNS;
 using RenbeTo.NanoNavigator;
@@ -145,7 +146,9 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.Equal(new[] { ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
 
                 ClickMenu(main, "standardFlowChartToolStripMenuItem");
-                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.Flowchart }, main.Project.FlowCharts.Select(c => c.Type).ToArray());
+                ClickMenu(main, "relayLadderChartToolStripMenuItem");
+                ChartTypes[] types = { ChartTypes.Flowchart, ChartTypes.Flowchart, ChartTypes.LadderChart };
+                Assert.Equal(types, main.Project.FlowCharts.Select(c => c.Type).ToArray());
 
                 ClickMenu(main, "mnuFileSave");
                 Assert.Empty(driver.Messages);
@@ -154,7 +157,11 @@ namespace nanoNavigator.Tests.Navigator
                 IProject saved = new ProjectService().CreateProject(CreationMode.Existing);
                 saved.Load(file);
                 Assert.False(saved.HasErrors, saved.ErrorList.ToFormattedList());
-                Assert.Equal(new[] { ChartTypes.Flowchart, ChartTypes.Flowchart }, saved.FlowCharts.Select(c => c.Type).ToArray());
+                Assert.Equal(types, saved.FlowCharts.Select(c => c.Type).ToArray());
+                // The new ladder chart's first rung: a contact whose Yes leads to a coil in the last column.
+                Rung rung = saved.FlowCharts[2].FirstRung;
+                Assert.Equal(new BlockAddress(1, App.Product.MaxColIndex), rung.FirstCoil.Address);
+                Assert.Same(rung.FirstCoil, rung.FirstContact.FindConnection(ConnectionTypes.Yes).DestBlock);
                 main.Close();
             }
             File.Delete(file);

@@ -1130,8 +1130,9 @@ namespace NanoProject.UI
             }
         }
         /// <summary>
-        /// Builds a new blank chart on a 10-column by 5-row panel. The Enable block sits at cell
-        /// 0,0, and one rung is inserted at row 1.
+        /// Builds a new blank chart on a 5-row panel as wide as the product allows, as a rung's
+        /// coil sits in the last column. The Enable block sits at cell 0,0, and one rung is
+        /// inserted at row 1.
         /// </summary>
         public override void New()
         {
@@ -1140,9 +1141,8 @@ namespace NanoProject.UI
 
             // Setup the Controls
             int row = 5;
-            int col = 10;
-            // The arguments go in as columns first, then rows.
-            LadderChartContainer.SetPanelSize(col, row);
+            int col = App.Product.MaxNumberCols;
+            LadderChartContainer.SetPanelSize(row, col);
 
             // Create a cells array
             _Cells = new Cells(LadderChartContainer.NumberOfRows,
