@@ -231,7 +231,7 @@ namespace RenbeTo.NanoNavigator
 		{
 			// The preference prefix is shared state. LoadWindowSize and FormClosing leave it on
 			// the position prefix, so it is set back here before reading colors.
-			App.PrefMgr[PrefType.User].Prefix = "Nano.DebugWindow";
+			App.PrefMgr[PrefType.Project].Prefix = "Nano.DebugWindow";
             // Configure the uimanager user preferences for each grid
 			SetGridPreferences(DebugWindowTabs.FlowChart);
 			SetGridPreferences(DebugWindowTabs.Block);
@@ -258,20 +258,20 @@ namespace RenbeTo.NanoNavigator
 					break;
 			}
 
-			uiGrid.ForeColor = App.PrefMgr[PrefType.User].GetColor("GridFontColor");
-			uiGrid.BackgroundColor = App.PrefMgr[PrefType.User].GetColor("GridBackColor");
+			uiGrid.ForeColor = App.PrefMgr[PrefType.Project].GetColor("GridFontColor");
+			uiGrid.BackgroundColor = App.PrefMgr[PrefType.Project].GetColor("GridBackColor");
 			// This sets the font and back color for all cells in the grid
-			uiGrid.DefaultCellStyle.ForeColor = App.PrefMgr[PrefType.User].GetColor("GridFontColor");
-			uiGrid.DefaultCellStyle.BackColor = App.PrefMgr[PrefType.User].GetColor("GridBackColor");
-			uiGrid.DefaultCellStyle.Font = App.PrefMgr[PrefType.User].Font("GridFont");
+			uiGrid.DefaultCellStyle.ForeColor = App.PrefMgr[PrefType.Project].GetColor("GridFontColor");
+			uiGrid.DefaultCellStyle.BackColor = App.PrefMgr[PrefType.Project].GetColor("GridBackColor");
+			uiGrid.DefaultCellStyle.Font = App.PrefMgr[PrefType.Project].Font("GridFont");
 			// Header preferences are set seperately, via the Default HeaderCell Style Property
-			uiGrid.ColumnHeadersDefaultCellStyle.ForeColor = App.PrefMgr[PrefType.User].GetColor("GridHeaderFontColor");
-			uiGrid.ColumnHeadersDefaultCellStyle.BackColor = App.PrefMgr[PrefType.User].GetColor("GridHeaderBackColor");
-			uiGrid.ColumnHeadersDefaultCellStyle.Font = App.PrefMgr[PrefType.User].Font("GridHeaderFont");
+			uiGrid.ColumnHeadersDefaultCellStyle.ForeColor = App.PrefMgr[PrefType.Project].GetColor("GridHeaderFontColor");
+			uiGrid.ColumnHeadersDefaultCellStyle.BackColor = App.PrefMgr[PrefType.Project].GetColor("GridHeaderBackColor");
+			uiGrid.ColumnHeadersDefaultCellStyle.Font = App.PrefMgr[PrefType.Project].Font("GridHeaderFont");
 
 			// _ForcedCellStyle is created in FrmMonitor_Load, so this method must run after that.
 			// Each grid writes the same style, and the last grid configured decides the colors.
-			_ForcedCellStyle.BackColor = App.PrefMgr[PrefType.User].GetColor("ForcedColor");
+			_ForcedCellStyle.BackColor = App.PrefMgr[PrefType.Project].GetColor("ForcedColor");
 
 			_ValueCellStyle.BackColor = uiGrid.BackgroundColor;
 		
@@ -303,9 +303,9 @@ namespace RenbeTo.NanoNavigator
 
 		private void LoadWindowSize()
 		{
-			App.PrefMgr[PrefType.User].Prefix = "Nano.DebugWindow.Position";
-			Size size = new Size(Convert.ToInt32(App.PrefMgr[PrefType.User].Item("Width")), Convert.ToInt32(App.PrefMgr[PrefType.User].Item("Height")));
-			Point location = new Point(Convert.ToInt32(App.PrefMgr[PrefType.User].Item("Left")), Convert.ToInt32(App.PrefMgr[PrefType.User].Item("Top")));
+			App.PrefMgr[PrefType.Project].Prefix = "Nano.DebugWindow.Position";
+			Size size = new Size(Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Width")), Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Height")));
+			Point location = new Point(Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Left")), Convert.ToInt32(App.PrefMgr[PrefType.Project].Item("Top")));
 			// Calculate the size of the border around the window
 			int xborder = this.Width - this.ClientSize.Width;
 			int yborder = this.Height - this.ClientSize.Height;
@@ -408,15 +408,15 @@ namespace RenbeTo.NanoNavigator
 						Height -= SimulatorControl.Height;
 					}
 
-					App.PrefMgr[PrefType.User].Prefix = "Nano.DebugWindow.Position";
-					App.PrefMgr[PrefType.User].UpdateDataElement("Width", Convert.ToString(this.Width));
-					App.PrefMgr[PrefType.User].UpdateDataElement("Height", Convert.ToString(Height));
-					App.PrefMgr[PrefType.User].UpdateDataElement("Top", Convert.ToString(this.Top));
-					App.PrefMgr[PrefType.User].UpdateDataElement("Left", Convert.ToString(this.Left));
+					App.PrefMgr[PrefType.Project].Prefix = "Nano.DebugWindow.Position";
+					App.PrefMgr[PrefType.Project].UpdateDataElement("Width", Convert.ToString(this.Width));
+					App.PrefMgr[PrefType.Project].UpdateDataElement("Height", Convert.ToString(Height));
+					App.PrefMgr[PrefType.Project].UpdateDataElement("Top", Convert.ToString(this.Top));
+					App.PrefMgr[PrefType.Project].UpdateDataElement("Left", Convert.ToString(this.Left));
 				}
 
 				// Save the user preferences
-				_Project.Preferences = App.PrefMgr[PrefType.User].GetPreferencesContent();
+				_Project.Preferences = App.PrefMgr[PrefType.Project].GetPreferencesContent();
 			}
 			
 		}
@@ -1696,12 +1696,12 @@ namespace RenbeTo.NanoNavigator
 			// Always refresh because STP can change
 			_Project.DebugDS.Tables[(int)DebugWindowTabs.SystemFlags].Clear();
 			// Load all the system flags
-			DataView diView = _Project.GetDataItemView(DITypes.DISYSFLAG);
+			DataView diView = _Project.GetDataItemView(DITypes.DIFLAG);
 			// The loop starts at FirstSystemFlagIndex and stops at the view's row count. It relies
-			// on the GetDataItem index lining up with the CONTROL view.
+			// on the GetDataItem index lining up with the flag view.
 			for (int j = _Project.FirstSystemFlagIndex; j < diView.Count; j++)
 			{
-				this.AddDebugRow(_Project.GetDataItem(DITypes.DISYSFLAG, j).ID, DebugWindowTabs.SystemFlags);
+				this.AddDebugRow(_Project.GetDataItem(DITypes.DIFLAG, j).ID, DebugWindowTabs.SystemFlags);
 			}
 			_Project.DebugDS.Tables[(int)DebugWindowTabs.SystemFlags].DefaultView.Sort = "Logical_ID";
 

@@ -13,6 +13,9 @@ using NanoFlashUpdater;
 using NanoProject;
 using NanoProject.UI;
 using NanoSimulatorNS;
+using NanoSimulatorNS.UI;
+using NanoProject.Blocks;
+using nanoNavigator.Tests.NanoSimulatorNS;
 using RenbeTo.NanoNavigator;
 using Utilities;
 using Xunit;
@@ -198,6 +201,56 @@ namespace nanoNavigator.Tests.Navigator
             {
                 App.Config_AutomationLoggingEnabled = logging;
             }
+        }
+
+        [Fact]
+        public void SimulatorRunsTheProjectInTheMonitorWindow()
+        {
+            App.Config_SimulatorEnabled = true;
+            // Before it compiles, the simulator saves the new project.
+            string file = Path.Combine(Path.GetTempPath(), "SimulatorTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
+            using (DialogDriver driver = new DialogDriver { SaveAs = file })
+            using (FrmMain main = NewMainWindow())
+            {
+                main.Show();
+                // The new project's chart: enable, "I1 ON?" yes: "O1 on", no: "O1 off", back to the decision.
+                IProject project = main.Project;
+                FlowChart chart = project.FlowCharts[0];
+                DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
+                SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
+                decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+                ControlBlock on = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 0);
+                SimulatorTests.SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+                on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+                ControlBlock off = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 1);
+                SimulatorTests.SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+                off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
+                chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
+                decision.UpdateConnection(ConnectionTypes.Yes, on);
+                decision.UpdateConnection(ConnectionTypes.No, off);
+                on.UpdateConnection(ConnectionTypes.Out, decision);
+                off.UpdateConnection(ConnectionTypes.Out, decision);
+
+                typeof(FrmMain).GetMethod("OnToggleSimulator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+                Assert.Empty(driver.Messages);
+                FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                SimulatorUIControl panel = SimulatorTests.All(monitor).OfType<SimulatorUIControl>().Single();
+                Assert.True(panel.Visible);
+                panel.Simulator.Start();
+
+                // A right click latches I1 on; the program turns O1 on, and off again when I1 is released.
+                List<DigitalIOPoint> points = SimulatorTests.All(panel).OfType<DigitalIOPoint>().ToList();
+                Func<DITypes, DigitalIOPoint> point = type => points.First(p => p.Controls.Cast<Control>().Any(c => c.Text == DataItem.MakeLogicalID(type, 0)));
+                MethodInfo mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                mouseDown.Invoke(point(DITypes.DIINPUT).Controls["pnlIOPoint"], new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
+                SimulatorTests.Pump(() => point(DITypes.DIOUTPUT).State);
+                mouseDown.Invoke(point(DITypes.DIINPUT).Controls["pnlIOPoint"], new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
+                SimulatorTests.Pump(() => !point(DITypes.DIOUTPUT).State);
+                panel.Simulator.Stop();
+                monitor.Close();
+                main.Close();
+            }
+            File.Delete(file);
         }
 
         [Fact]

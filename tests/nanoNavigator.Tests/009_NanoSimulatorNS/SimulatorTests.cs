@@ -80,14 +80,14 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
             return project;
         }
 
-        private static void SetOperand(ExpressionOperand operand, IProject project, DITypes type, int index)
+        internal static void SetOperand(ExpressionOperand operand, IProject project, DITypes type, int index)
         {
             operand.DiType = type;
             operand.LogicalIndex = index;
             operand.DiSubType = project.GetDataItem(type, index).SubType;
         }
 
-        private static T Add<T>(FlowChart chart, T block, int row, int col) where T : BlockBase
+        internal static T Add<T>(FlowChart chart, T block, int row, int col) where T : BlockBase
         {
             block.Address = new BlockAddress(row, col);
             chart.AddBlock(block, true);
@@ -331,7 +331,7 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
             }
         }
 
-        private static void Pump(Func<bool> condition)
+        internal static void Pump(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(5);
             while (!condition() && DateTime.Now < end)
@@ -339,7 +339,7 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
             Assert.True(condition());
         }
 
-        private static IEnumerable<Control> All(Control parent)
+        internal static IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
             {
