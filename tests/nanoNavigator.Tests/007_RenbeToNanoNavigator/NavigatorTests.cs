@@ -236,6 +236,7 @@ namespace nanoNavigator.Tests.Navigator
                 FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
                 SimulatorUIControl panel = SimulatorTests.All(monitor).OfType<SimulatorUIControl>().Single();
                 Assert.True(panel.Visible);
+                Assert.True(panel.Parent.Height >= panel.Height, "the monitor's top split cuts the simulator panel");
                 panel.Simulator.Start();
 
                 // A right click latches I1 on; the program turns O1 on, and off again when I1 is released.
