@@ -388,8 +388,9 @@ namespace RenbeTo.NanoNavigator
                else
                {
                   DebugFlowChart(_CurrentEasyTracSession.FlowChart);
-                  // SA 63592 - to activate window while debugging without losing debug focus.
-                  _CurrentEasyTracSession.Activate();
+                  // SA 63592 - to focus the window while debugging without losing debug focus (Activate
+                  // would raise this event again under Mono, without end).
+                  _CurrentEasyTracSession.Focus();
                }
             }
          }
