@@ -134,8 +134,8 @@ namespace RenbeTo.NanoNavigator
          string arg;
          for (int i = 0; i < args.Length; i++)
          {
-            // The file path is lower-cased as well, so _CmdLineFile never keeps the original
-            // letter case.
+            // The project file named first keeps its letter case (file names are case-sensitive
+            // on some systems); an upload file is lower-cased with the switch.
             arg = args[i].ToLower();
             switch (arg)
             {
@@ -215,9 +215,10 @@ namespace RenbeTo.NanoNavigator
                   }
                   // VARNANO19389 - allow file to be opened if not flagged as a command line option
                   // NOTE the command line file can only be specified as the first CMD LINE PARAMETER
-                  else if (i == 0 && !arg.StartsWith("/"))
+                  // An absolute path that starts with "/" is a file, not a switch, when it exists.
+                  else if (i == 0 && (!arg.StartsWith("/") || System.IO.File.Exists(args[i])))
                   {
-                     _CmdLineFile = arg;
+                     _CmdLineFile = args[i];
                      _UploadFromFile = false;
                   }
                   break;
