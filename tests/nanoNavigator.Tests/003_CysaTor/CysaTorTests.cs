@@ -28,9 +28,9 @@ namespace nanoNavigator.Tests.CysaTor
         /// A project for a nanoLC7 (hardware ID 7 in the catalogue), set up the way the program
         /// sets one up for the connected controller.
         /// </summary>
-        private IProject NewProject(string name)
+        internal static IProject NewProject(string name)
         {
-            IProject project = _ProjectService.CreateProject(CreationMode.New);
+            IProject project = new ProjectService().CreateProject(CreationMode.New);
             Assert.True(project.New());
             project.Name = name;
             project.Configuration.BaseID = 7;

@@ -20,8 +20,6 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
     /// </summary>
     public class SimulatorTests
     {
-        private readonly ProjectService _ProjectService = new ProjectService();
-
         public SimulatorTests()
         {
             if (global::Utilities.App.Config_GSMSettings == null)
@@ -34,20 +32,7 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
         /// </summary>
         private IProject NewProject()
         {
-            IProject project = _ProjectService.CreateProject(CreationMode.New);
-            Assert.True(project.New());
-            project.Name = "Press";
-            project.Configuration.BaseID = 7;
-            project.LoadBaseUnitConfiguration(true);
-            DataRow row = project.ConfigurationDS.Tables["NanoModule"].Select("TypeID=0 AND HardwareID=7")[0];
-            NanoConfig.ModuleConfig baseConfig = new NanoConfig.ModuleConfig(project.Configuration.ModuleConfigList[ModuleTypes.NanoBase]);
-            baseConfig.Count[DITypes.DIINPUT] = Convert.ToInt32(row["DINCount"]);
-            baseConfig.Count[DITypes.DIOUTPUT] = Convert.ToInt32(row["DOUTCount"]);
-            baseConfig.Count[DITypes.DIAIN] = Convert.ToInt32(row["AINCount"]);
-            baseConfig.Count[DITypes.DIHSC] = Convert.ToInt32(row["HSCCount"]);
-            baseConfig.Count[DITypes.DISYSFLAG] = Convert.ToInt32(row["SystemFlagCount"]);
-            project.ChangeModuleConfig(baseConfig, true);
-            project.Configuration.InitializeIOStats(project.ConfigurationDS);
+            IProject project = nanoNavigator.Tests.CysaTor.CysaTorTests.NewProject("Press");
             project.ProjectDS.DataItem.Select(string.Format("DataType_ID={0} AND Logical_ID='{1}'", (int)DITypes.DIREGISTER,
                 DataItem.MakeLogicalID(DITypes.DIREGISTER, 0)))[0]["SubType_ID"] = (long)DISubTypes.Integer;
 
