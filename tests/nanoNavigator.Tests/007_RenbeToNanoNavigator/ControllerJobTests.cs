@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using NanoBaseComm;
+using NanoProject;
+using NanoProject.Blocks;
+using nanoNavigator.Tests.NanoBaseCommTests;
+using nanoNavigator.Tests.NanoSimulatorNS;
+using RenbeTo.NanoNavigator;
+using Utilities;
+using Xunit;
+
+namespace nanoNavigator.Tests.Navigator
+{
+    /// <summary>
+    /// The Controller menu of the main window against the device stand-in, each job through the
+    /// menu item's own handler.
+    /// </summary>
+    public class ControllerJobTests
+    {
+        /// <summary>
+        /// Answers what opens while a job runs: the startup dialog with the given button, the
+        /// connection wizard's Finish (a new project for the controller), a flowchart for the
+        /// chart prompt, the save dialog with a new file; each message box's text is noted and it
+        /// is answered OK; any other dialog is noted and closed.
+        /// </summary>
+        private sealed class Driver : IDisposable
+        {
+            private readonly Timer _Timer = new Timer { Interval = 100 };
+            private readonly HashSet<Form> _Handled = new HashSet<Form>();
+            public readonly List<string> Messages = new List<string>();
+            public readonly string File = Path.Combine(Path.GetTempPath(), "ControllerTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
+
+            public Driver(string startupButton)
+            {
+                _Timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !_Handled.Contains(f)).ToArray())
+                    {
+                        string type = form.GetType().Name;
+                        if (type == "DlgStartup")
+                            Click(form, startupButton);
+                        else if (type == "DlgConnectionWizard")
+                        {
+                            if (!form.Controls.Find("btnFinish", true)[0].Enabled)
+                                continue;
+                            Click(form, "btnFinish");
+                        }
+                        else if (type == "DlgChartTypePrompt")
+                            Click(form, "btnFlowchart");
+                        else if (form.GetType().FullName.Contains("CommonDialog"))
+                        {
+                            form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = File;
+                            form.Controls.OfType<Button>().First(c => c.Text == "Save").PerformClick();
+                        }
+                        else if (type == "MessageBoxForm")
+                        {
+                            Messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+                            form.Controls.OfType<Button>().First(c => c.Text.Replace("&", "") == "OK").PerformClick();
+                        }
+                        else if (form.Modal && type != "FrmSplashScreen")
+                        {
+                            Messages.Add(type);
+                            form.Close();
+                        }
+                        else
+                            continue;
+                        _Handled.Add(form);
+                    }
+                };
+                _Timer.Start();
+            }
+
+            private static void Click(Form form, string name)
+            {
+                ((Button)form.Controls.Find(name, true)[0]).PerformClick();
+            }
+
+            public void Dispose()
+            {
+                _Timer.Dispose();
+                System.IO.File.Delete(File);
+            }
+        }
+
+        private static void ClickMenu(FrmMain main, string name)
+        {
+            ToolStripMenuItem item = (ToolStripMenuItem)typeof(FrmMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+            Assert.True(item.Enabled, name + " is disabled");
+            item.PerformClick();
+        }
+
+        /// <summary>
+        /// Connects from the startup dialog to the controller on the stored port, and returns the
+        /// main window with the new project made for it.
+        /// </summary>
+        private static FrmMain Connect(NanoDevice device)
+        {
+            Preferences prefs = App.PrefMgr[PrefType.User];
+            prefs.Prefix = "User.Communications";
+            prefs.UpdateDataElement("Primary", device.Port);
+            FrmMain main = NavigatorTests.NewMainWindow();
+            main.Show();
+            Assert.NotNull(main.Project);
+            return main;
+        }
+
+        [Fact]
+        public void DownloadRunMonitorAndStopTheControllerFromTheMainWindow()
+        {
+            using (NanoDevice device = new NanoDevice())
+            using (Driver driver = new Driver("btnConnect"))
+            using (FrmMain main = Connect(device))
+            {
+                // The project made for the connected controller: a nanoLC7, with "I1 ON?" yes: "O1 on", no: "O1 off".
+                IProject project = main.Project;
+                Assert.Equal(7u, project.Configuration.BaseID);
+                FlowChart chart = project.FlowCharts[0];
+                DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
+                SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
+                decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+                ControlBlock on = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 0);
+                SimulatorTests.SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+                on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+                ControlBlock off = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 1);
+                SimulatorTests.SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+                off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
+                chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
+                decision.UpdateConnection(ConnectionTypes.Yes, on);
+                decision.UpdateConnection(ConnectionTypes.No, off);
+                on.UpdateConnection(ConnectionTypes.Out, decision);
+                off.UpdateConnection(ConnectionTypes.Out, decision);
+
+                ClickMenu(main, "mnuDownload");
+                Assert.Equal("Download complete.", driver.Messages.Last());
+                Assert.True(File.Exists(driver.File));
+
+                ClickMenu(main, "mnuRun");
+                Assert.Equal(NanoModes.Running, main.NanoLC.Status.Mode);
+
+                // The monitor compares the controller's program with the project and shows its
+                // data items; a value written to the controller from the monitor comes back.
+                int messages = driver.Messages.Count;
+                ClickMenu(main, "mnuMonitor");
+                Assert.True(main.IsMonitoring, string.Join("; ", driver.Messages.Skip(messages)));
+                FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                DataGridView grid = (DataGridView)monitor.Controls.Find("dgvFlowchart", true)[0];
+                DataGridViewRow input = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == DataItem.MakeLogicalID(DITypes.DIINPUT, 0));
+                grid.CurrentCell = input.Cells[0];
+                typeof(FrmMonitor).GetMethod("TurnOn_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(monitor, new object[] { null, EventArgs.Empty });
+                SimulatorTests.Pump(() => Equals(((System.Data.DataRowView)input.DataBoundItem)["Value"], "ON"));
+
+                ClickMenu(main, "mnuStop");
+                Assert.Equal(NanoModes.Stopped, main.NanoLC.Status.Mode);
+                ClickMenu(main, "mnuMonitor");
+                Assert.False(main.IsMonitoring);
+                Assert.Empty(Application.OpenForms.OfType<FrmMonitor>());
+                Assert.Equal(messages, driver.Messages.Count);
+                main.Close();
+            }
+        }
+    }
+}
