@@ -33,6 +33,9 @@ namespace RenbeTo.NanoNavigator
 
 			//Add any initialization after the InitializeComponent() call.
 			_GridContextMenu = new System.Windows.Forms.ContextMenuStrip();
+			// The grids also carry the menu as their own, filled as it opens and kept shut while
+			// empty: Mono's grid never raises CellContextMenuStripNeeded.
+			_GridContextMenu.Opening += delegate(object sender, CancelEventArgs e) { LoadGridContextMenu(); e.Cancel = _GridContextMenu.Items.Count == 0; };
 			// A single-element array is reused for every command. A field that a handler does not
 			// assign keeps its value from the previous command, for example TCField after a timer
 			// or counter edit.
@@ -472,6 +475,7 @@ namespace RenbeTo.NanoNavigator
 			uiGrid.DataError += new DataGridViewDataErrorEventHandler(DebugGrid_DataError);
 			uiGrid.CellContentClick += new DataGridViewCellEventHandler(DebugGrid_CellContentClick);
 			uiGrid.CellContextMenuStripNeeded += new DataGridViewCellContextMenuStripNeededEventHandler(DebugGrid_CellContextMenuStripNeeded);
+			uiGrid.ContextMenuStrip = _GridContextMenu;
 			// The grid's scroll bars are child controls. Only the ones present at setup get the
 			// handler.
 			foreach (Control ctl in uiGrid.Controls)

@@ -142,15 +142,17 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.Equal(NanoModes.Running, main.NanoLC.Status.Mode);
 
                 // The monitor compares the controller's program with the project and shows its
-                // data items; a value written to the controller from the monitor comes back.
+                // data items; an input forced on from the grid's menu reads back on.
                 int messages = driver.Messages.Count;
                 ClickMenu(main, "mnuMonitor");
                 Assert.True(main.IsMonitoring, string.Join("; ", driver.Messages.Skip(messages)));
                 FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
                 DataGridView grid = (DataGridView)monitor.Controls.Find("dgvFlowchart", true)[0];
                 DataGridViewRow input = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == DataItem.MakeLogicalID(DITypes.DIINPUT, 0));
-                grid.CurrentCell = input.Cells[0];
-                typeof(FrmMonitor).GetMethod("TurnOn_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(monitor, new object[] { null, EventArgs.Empty });
+                MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0);
+                typeof(DataGridView).GetMethod("OnCellMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(0, input.Index, 1, 1, right) });
+                grid.ContextMenuStrip.Show(grid, 1, 1);
+                grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Force On").PerformClick();
                 SimulatorTests.Pump(() => Equals(((System.Data.DataRowView)input.DataBoundItem)["Value"], "ON"));
 
                 ClickMenu(main, "mnuStop");
