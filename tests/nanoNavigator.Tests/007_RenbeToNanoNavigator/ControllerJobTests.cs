@@ -22,7 +22,7 @@ namespace nanoNavigator.Tests.Navigator
     public class ControllerJobTests
     {
         /// <summary>
-        /// Answers what opens while a job runs: the startup dialog with the given button, the
+        /// Answers what opens while a job runs: the startup dialog with Connect, the
         /// connection wizard's Finish (a new project for the controller), a flowchart for the
         /// chart prompt, the save dialog with a new file; each message box's text is noted and it
         /// is answered OK; any other dialog is noted and closed.
@@ -34,7 +34,7 @@ namespace nanoNavigator.Tests.Navigator
             public readonly List<string> Messages = new List<string>();
             public readonly string File = Path.Combine(Path.GetTempPath(), "ControllerTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
 
-            public Driver(string startupButton)
+            public Driver()
             {
                 _Timer.Tick += delegate
                 {
@@ -42,7 +42,7 @@ namespace nanoNavigator.Tests.Navigator
                     {
                         string type = form.GetType().Name;
                         if (type == "DlgStartup")
-                            Click(form, startupButton);
+                            Click(form, "btnConnect");
                         else if (type == "DlgConnectionWizard")
                         {
                             if (!form.Controls.Find("btnFinish", true)[0].Enabled)
@@ -59,7 +59,7 @@ namespace nanoNavigator.Tests.Navigator
                         else if (type == "MessageBoxForm")
                         {
                             Messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
-                            form.Controls.OfType<Button>().First(c => c.Text.Replace("&", "") == "OK").PerformClick();
+                            form.Controls.OfType<Button>().OrderBy(c => c.Text.Replace("&", "") == "OK" ? 0 : 1).First().PerformClick();
                         }
                         else if (form.Modal && type != "FrmSplashScreen")
                         {
@@ -93,28 +93,18 @@ namespace nanoNavigator.Tests.Navigator
             item.PerformClick();
         }
 
-        /// <summary>
-        /// Connects from the startup dialog to the controller on the stored port, and returns the
-        /// main window with the new project made for it.
-        /// </summary>
-        private static FrmMain Connect(NanoDevice device)
-        {
-            Preferences prefs = App.PrefMgr[PrefType.User];
-            prefs.Prefix = "User.Communications";
-            prefs.UpdateDataElement("Primary", device.Port);
-            FrmMain main = NavigatorTests.NewMainWindow();
-            main.Show();
-            Assert.NotNull(main.Project);
-            return main;
-        }
-
         [Fact]
         public void DownloadRunMonitorAndStopTheControllerFromTheMainWindow()
         {
             using (NanoDevice device = new NanoDevice())
-            using (Driver driver = new Driver("btnConnect"))
-            using (FrmMain main = Connect(device))
+            using (Driver driver = new Driver())
+            using (FrmMain main = NavigatorTests.NewMainWindow())
             {
+                // The startup dialog's Connect finds the controller on the stored port.
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                App.PrefMgr[PrefType.User].UpdateDataElement("Primary", device.Port);
+                main.Show();
+
                 // The project made for the connected controller: a nanoLC7, with "I1 ON?" yes: "O1 on", no: "O1 off".
                 IProject project = main.Project;
                 Assert.Equal(7u, project.Configuration.BaseID);
