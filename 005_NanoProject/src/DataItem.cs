@@ -700,6 +700,7 @@ namespace NanoProject
                 case DITypes.DIINPUT:
                 case DITypes.DIFLAG:
                 case DITypes.DIOUTPUT:
+                case DITypes.DIFKEY:
                     if(value == 0)
                         return Project_Resources.DataItem_BitText_OFF ;
                     else

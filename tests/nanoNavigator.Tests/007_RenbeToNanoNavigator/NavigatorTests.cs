@@ -60,7 +60,7 @@ namespace nanoNavigator.Tests.Navigator
         /// configurator keeps its configuration, the chart prompt picks a flowchart, a new chart
         /// keeps its name, the save dialog gets SaveAs, and a message box is noted and answered No.
         /// </summary>
-        private sealed class DialogDriver : IDisposable
+        internal sealed class DialogDriver : IDisposable
         {
             private readonly System.Windows.Forms.Timer _Timer = new System.Windows.Forms.Timer();
             private readonly HashSet<Form> _Handled = new HashSet<Form>();
