@@ -36,7 +36,7 @@ namespace nanoNavigator.Tests.NanoBaseCommUITests
         }
 
         /// <summary>Runs user once the open dialog of type T satisfies ready; returns the handler to remove.</summary>
-        static EventHandler User<T>(Func<T, bool> ready, Action<T> user) where T : Form
+        internal static EventHandler User<T>(Func<T, bool> ready, Action<T> user) where T : Form
         {
             EventHandler idle = null;
             idle = (s, e) =>
@@ -51,7 +51,7 @@ namespace nanoNavigator.Tests.NanoBaseCommUITests
             return idle;
         }
 
-        static Control Find(Form form, string name)
+        internal static Control Find(Form form, string name)
         {
             return form.Controls.Find(name, true)[0];
         }
