@@ -357,9 +357,11 @@ namespace NanoProject.UI
             // raises.
             Visible = false;
 
-            // Callback first, then Close, so the caller acts while the form still exists.
+            // Callback first, then Close, so the caller acts while the form still exists. Close
+            // waits until the grid's click is done: Mono's grid reads the clicked cell after this
+            // event, and closing here has emptied its rows.
             _FoundDataItemCallBack (_LogicalID);
-            Close ();
+            BeginInvoke (new MethodInvoker (Close));
         }
 
         // .................................................................................................

@@ -33,7 +33,7 @@ namespace NanoProject.UI
             maxInstructionSize.Height *= 1.1f;
 
             var instructionRectListPos = new PointF(35, 35);
-            var rightOperandRectListPos = new PointF(maxInstructionSize.Width, 35);
+            var rightOperandRectListPos = new PointF(instructionRectListPos.X + maxInstructionSize.Width, 35);
             bool isNextYAvailableForInstruction = true;
             for (int index = 0; index < targetCell.Block.InsideBlockOperatorList.Count; index++)
             {

@@ -163,8 +163,8 @@ namespace NanoProject.UI.BlockEditDialogs
             _Block = (ControlBlock)block;
             _ChartType = editor.FlowChart.Type;
 
-            // Ladder charts highlight the first item; coil control blocks only use a single item
-            if (editor.FlowChart.Type == ChartTypes.LadderChart)
+            // Flowcharts highlight the first item; ladder coil control blocks only use a single item
+            if (editor.FlowChart.Type == ChartTypes.Flowchart)
             {
                 grpItem0.BackColor = Color.Gainsboro;
             }
@@ -248,8 +248,8 @@ namespace NanoProject.UI.BlockEditDialogs
             _ActiveGroup = grpItem0;
 
             // No move up/move down when online or for coil control
-            btnMoveDown.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.LadderChart)) ? true : false);
-            btnMoveUp.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.LadderChart)) ? true : false);
+            btnMoveDown.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.Flowchart)) ? true : false);
+            btnMoveUp.Enabled = (((!_Host.IsOnline) && (editor.FlowChart.Type == ChartTypes.Flowchart)) ? true : false);
 
             // Online mode is read-only: nothing can be saved, so Cancel becomes a Close button.
             if (_Host.IsOnline)
@@ -390,10 +390,10 @@ namespace NanoProject.UI.BlockEditDialogs
             }
 
 
-            // Only ladder charts move the highlight between groups
-            if (_ChartType == ChartTypes.LadderChart)
+            // Only flowcharts move the highlight between groups
+            if (_ChartType == ChartTypes.Flowchart)
             {
-                // Coil charts keep their single group unhighlighted.
+                // The highlight moves from the last group to this one.
                 _ActiveGroup.BackColor = Color.Transparent;
 
                 _ActiveGroup = (GroupBox)sender;
