@@ -119,6 +119,7 @@ namespace NanoProject.UI.BlockEditDialogs
                 btnFind[i].Location = new Point(308, top);
                 btnFind[i].Size = new Size(20, 20);
                 btnFind[i].Text = "...";
+                btnFind[i].BackColor = Color.LightSteelBlue;
                 btnFind[i].TabStop = false;
 
                 cboCondition[i] = new ComboBox();
