@@ -204,9 +204,8 @@ namespace nanoNavigator.Tests.NanoProjectTests
                 SetOperand(compare.SecondOperand, DITypes.DICURRENTDATE, DISubTypes.Date, 0);
                 Assert.False(compareRules.IsExpressionValid(compare));
                 Assert.Equal(ComparisonRules.ValidityLevel.Operator, compareRules.GetExpressionValidityLevel(compare));
-                // A constant is never compared with a constant.
-                SetOperand(compare.FirstOperand, DITypes.DICONSTANT, DISubTypes.Integer, 0);
-                SetOperand(compare.SecondOperand, DITypes.DICONSTANT, DISubTypes.Integer, 0);
+                // The current date is never compared with itself.
+                SetOperand(compare.FirstOperand, DITypes.DICURRENTDATE, DISubTypes.Date, 0);
                 Assert.False(compareRules.IsExpressionValid(compare));
 
                 MathExpression math = new MathBlock(chart).Expression;
@@ -214,6 +213,9 @@ namespace nanoNavigator.Tests.NanoProjectTests
                 SetOperand(math.FirstOperand, DITypes.DIREGISTER, DISubTypes.Integer, 0);
                 math.Operator.Type = MathOperator.OpTypes.Plus;
                 SetOperand(math.SecondOperand, DITypes.DICONSTANT, DISubTypes.Integer, 0);
+                Assert.True(mathRules.IsExpressionValid(math));
+                // A Move from a constant is checked as that constant plus a constant 0 (DlgEditMove).
+                SetOperand(math.FirstOperand, DITypes.DICONSTANT, DISubTypes.Integer, 0);
                 Assert.True(mathRules.IsExpressionValid(math));
 
                 // A date register can't hold the sum of two integers, and a constant is no result.
