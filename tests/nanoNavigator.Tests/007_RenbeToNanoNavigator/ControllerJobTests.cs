@@ -96,6 +96,22 @@ namespace nanoNavigator.Tests.Navigator
         [Fact]
         public void DownloadRunMonitorAndStopTheControllerFromTheMainWindow()
         {
+            App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+            string primary = App.PrefMgr[PrefType.User].Item("Primary");
+            try
+            {
+                ConnectDownloadRunMonitorAndStop();
+            }
+            finally
+            {
+                // Other tests read the stored port as the preferences file seeds it.
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                App.PrefMgr[PrefType.User].UpdateDataElement("Primary", primary);
+            }
+        }
+
+        static void ConnectDownloadRunMonitorAndStop()
+        {
             using (NanoDevice device = new NanoDevice())
             using (Driver driver = new Driver())
             using (FrmMain main = NavigatorTests.NewMainWindow())
