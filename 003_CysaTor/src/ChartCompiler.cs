@@ -572,7 +572,7 @@ namespace CysaTor
 
                 // save the largest offset of this chart
                 flowchart.OriginalChartSize = new NanoProject.Blocks.BlockAddress(
-                    Math.Max(flowchart.OriginalChartSize.Row, block.Row), flowchart.OriginalChartSize.Col);
+                    Math.Max(flowchart.OriginalChartSize.Row, block.Row), Math.Max(flowchart.OriginalChartSize.Col, block.Col));
             }
 
             // restore chart size, don't save the allocated size
@@ -727,6 +727,8 @@ namespace CysaTor
                             nop.SwapYesNo();
                             nop.Address = new NanoProject.Blocks.BlockAddress(workingBlock.Row, workingBlock.Col + 1);
                             nop.UpdateConnection(NanoProject.ConnectionTypes.Yes, conn.DestBlock);
+                            // Like every contact of a rung, the nop's No leads where the contact's No does.
+                            nop.UpdateConnection(NanoProject.ConnectionTypes.No, block.FindConnection(NanoProject.ConnectionTypes.No).DestBlock);
                             conn.DestBlock = nop;
                             flowchart.AddBlock(nop, false);
                             // Continue from the nop

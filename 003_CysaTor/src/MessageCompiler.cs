@@ -43,13 +43,14 @@ namespace CysaTor
             int already = compileBuffer.Count;
             bool ret = true;
 
-            // The first byte is the data entry type. Unconfigured (no data entry) is written as 0x00 and Counter as
-            // 0x01; every other type is written as its enum value. UncompileMessage reads this
-            // byte back the same way.
+            // The first byte is the data entry type. A blank message is written as 0x00 and read
+            // back without a body; a message without data entry as 0x01 (as Counter), whose body
+            // holds all of its fields; every other type is written as its enum value.
+            // UncompileMessage reads this byte back the same way.
             switch (message.DataEntryType)
             {
                 case DISubTypes.Unconfigured:
-                    compileBuffer.Add(0x00);
+                    compileBuffer.Add(message.IsBlank() ? (byte)0x00 : (byte)0x01);
                     break;
 
                 case DISubTypes.Counter:
@@ -62,9 +63,9 @@ namespace CysaTor
             }
 
             //
-            // If the message uses data entry, output the data entry locations.
+            // Unless the message is blank, output the data entry location and the fields.
             //
-            if (message.DataEntryType != DISubTypes.Unconfigured)
+            if (message.DataEntryType != DISubTypes.Unconfigured || !message.IsBlank())
             {
                 bool isDouble = message.ScaleFactor == 2.0f;
 
@@ -138,7 +139,7 @@ namespace CysaTor
                 // to not display things, but now with an automatic human
                 // entry location at the first line, it doesn't work.
                 //
-                if (message.DataEntryType == DISubTypes.Counter)
+                if (message.DataEntryType == DISubTypes.Counter || message.DataEntryType == DISubTypes.Unconfigured)
                 {
                     compileBuffer.Add((byte)message.MessageFields.Count);
                 }

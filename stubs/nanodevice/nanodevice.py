@@ -13,7 +13,8 @@ Response codes: 0x01 OK, 0x02 NAK, 0x0c bad CRC received, 0x0d record out of seq
 0x0e command ignored in this state, 0x11 schema not supported.
 
 Usage: nanodevice.py [--port /dev/ttyUSB9] [--config FILE (125 bytes)] [--revision 1.05]
-                     [--display-revision 1.00] [--schema-max 4] [--image FILE]
+                     [--display-revision 1.00] [--schema-max 4] [--image FILE] [--memory-module]
+--memory-module answers Connect as a memory module (device type 2), which keeps an image the same way.
 Prints "ready <port>" when listening. Signals, for tests: SIGUSR1 sends the next reply with a
 bad CRC, SIGUSR2 leaves the next command unanswered. SIGTERM/SIGINT remove the link and exit.
 
@@ -28,7 +29,7 @@ OK, NAK, REMOTE_CRC, REMOTE_SEQ, IGNORED, BAD_SCHEMA = 0x01, 0x02, 0x0C, 0x0D, 0
 # run modes (status byte, top bit clear) and stop reasons (top bit set)
 RUNNING, RUNNING_NO_PROJ, STOPPED = 0, 1, 2
 STOP_NONE, STOP_NO_PROJECT = 0, 1
-DEVICE_NANOLC = 1
+DEVICE_NANOLC, DEVICE_NANOMM = 1, 2
 PROJECT_INFO_LEN, CONFIG_LEN, RECORD_SIZE, MAX_EASYTRAC = 33, 125, 128, 4
 
 
@@ -43,7 +44,7 @@ def crc16(data):
 
 class NanoDevice:
     def __init__(self, args):
-        self.device_type = DEVICE_NANOLC
+        self.device_type = DEVICE_NANOMM if args.memory_module else DEVICE_NANOLC
         base = [int(x) for x in args.revision.split('.')]
         disp = [int(x) for x in args.display_revision.split('.')]
         self.revision = bytes([base[0], base[1], disp[0], disp[1], args.schema_max])
@@ -306,6 +307,7 @@ def main():
     ap.add_argument('--revision', default='1.05')
     ap.add_argument('--display-revision', default='1.00')
     ap.add_argument('--schema-max', type=int, default=4)
+    ap.add_argument('--memory-module', action='store_true')
     args = ap.parse_args()
     device = NanoDevice(args)
     link = Link(device, args.port)

@@ -237,6 +237,7 @@ namespace nanoNavigator.Tests.CysaTor
                 NoOpBlock noOp = Add(ladder, new NoOpBlock(ladder), rung.FirstRow, col);
                 rung.AddBlock(noOp);
                 noOp.UpdateConnection(ConnectionTypes.Yes, link);
+                noOp.UpdateConnection(ConnectionTypes.No, rung.RungEnd);
                 link = noOp;
             }
             contact.UpdateConnection(ConnectionTypes.Yes, link);

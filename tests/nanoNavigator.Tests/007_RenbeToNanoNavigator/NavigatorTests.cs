@@ -35,7 +35,7 @@ namespace nanoNavigator.Tests.Navigator
         /// Registers the services as Startup.Main does and builds a main window with its own
         /// command service.
         /// </summary>
-        private static FrmMain NewMainWindow()
+        internal static FrmMain NewMainWindow()
         {
             if (!_ServicesUp)
             {

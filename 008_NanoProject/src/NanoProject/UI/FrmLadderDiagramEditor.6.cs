@@ -276,7 +276,7 @@ namespace NanoProject.UI {
                         case BlockTypes.Decision:
                         case BlockTypes.Compare:
                         case BlockTypes.NoOp:
-                            conn = block.FindConnection(ConnectionTypes.Out);
+                            conn = block.FindConnection(ConnectionTypes.Yes);
                             DestBlock = conn.DestBlock;
                             if (!conn.Routed && block.Row != DestBlock.Row) {
                                 IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.Center), false, false, false, false);

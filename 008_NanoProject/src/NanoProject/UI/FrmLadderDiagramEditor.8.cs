@@ -565,7 +565,7 @@ namespace NanoProject.UI
 
             switch (targetCell.Block.Type)
             {
-                case BlockTypes.Decision:
+                case BlockTypes.Enable:
                     Layout_OneDestinationBlockText(targetCell);
                     // Enable-block metrics are recalculated from the height of the laid-out text,
                     // so this has to follow the layout.
@@ -573,7 +573,7 @@ namespace NanoProject.UI
                     break;
 
                 case BlockTypes.Compare:
-                case BlockTypes.Enable:
+                case BlockTypes.Decision:
                     // In block paint mode the block-style layout is used; otherwise the ladder
                     // contact or coil layout is used.
                     if (_BlockPaintMode)
