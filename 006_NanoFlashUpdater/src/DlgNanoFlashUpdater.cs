@@ -617,6 +617,8 @@ namespace NanoFlashUpdater
                 bool retryFlashUpdate = false;
                 if (currOverallStatus == FlashUpdater.StatusT.SUCCESS)
                 {
+                  // Close then ends the dialog with OK: the caller's view of the device is out of date.
+                  BtnClose.DialogResult = DialogResult.OK;
                   // The bootloader was already running and the run succeeded. If the base was
                   // programmed, the user may continue with the display through a retry after a
                   // power cycle. Otherwise the status returns to the startup text with no box.

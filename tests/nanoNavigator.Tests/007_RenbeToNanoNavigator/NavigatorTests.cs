@@ -35,7 +35,7 @@ namespace nanoNavigator.Tests.Navigator
         /// Registers the services as Startup.Main does and builds a main window with its own
         /// command service.
         /// </summary>
-        internal static FrmMain NewMainWindow()
+        internal static FrmMain NewMainWindow(params string[] args)
         {
             if (!_ServicesUp)
             {
@@ -49,7 +49,7 @@ namespace nanoNavigator.Tests.Navigator
                 ServiceInjector.AddService(new SimulatorService());
                 _ServicesUp = true;
             }
-            FrmMain main = new FrmMain(new string[0]);
+            FrmMain main = new FrmMain(args);
             ServiceInjector.Inject(main);
             main.CommandService = new CommandService(main);
             return main;

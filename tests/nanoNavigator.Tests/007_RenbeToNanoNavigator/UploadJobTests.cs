@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using CysaTor;
+using NanoBaseComm;
+using NanoBaseComm.UI;
+using NanoFlashUpdater;
 using NanoProject;
 using NanoProject.Blocks;
 using NanoProject.UI;
@@ -28,6 +34,9 @@ namespace nanoNavigator.Tests.Navigator
         public UploadJobTests()
         {
             Directory.CreateDirectory(_Dir);
+            // The program's start sets this from its settings before any project is made.
+            if (App.Config_GSMSettings == null)
+                App.Config_GSMSettings = string.Empty;
             App.PrefMgr[PrefType.User].Prefix = "User.Communications";
             _PrimaryPort = App.PrefMgr[PrefType.User].Item("Primary");
             _MemoryPort = App.PrefMgr[PrefType.User].Item("Memory");
@@ -52,6 +61,8 @@ namespace nanoNavigator.Tests.Navigator
             readonly HashSet<Form> _Handled = new HashSet<Form>();
             public readonly List<string> Messages = new List<string>();
             public readonly Dictionary<string, string> Clicks = new Dictionary<string, string>();
+            /// <summary>Answers a dialog first; true once the dialog is dealt with.</summary>
+            public Func<Form, bool> Custom = form => false;
 
             public Driver()
             {
@@ -62,7 +73,12 @@ namespace nanoNavigator.Tests.Navigator
                         string type = form.GetType().Name, button;
                         if (type == "FrmSplashScreen")
                             continue;
-                        if (type == "MessageBoxForm")
+                        if (Custom(form))
+                        {
+                        }
+                        else if (form.Controls.Find("BtnStart", true).Length > 0 || type == "DlgConnectionWizard" && !Clicks.ContainsKey(type))
+                            continue;
+                        else if (type == "MessageBoxForm")
                         {
                             FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                             Messages.Add(text == null ? form.Text : (string)text.GetValue(form));
@@ -91,7 +107,7 @@ namespace nanoNavigator.Tests.Navigator
                 return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
             }
 
-            static bool Click(Control parent, string a, string b)
+            public static bool Click(Control parent, string a, string b)
             {
                 foreach (Control c in parent.Controls)
                 {
@@ -158,6 +174,7 @@ namespace nanoNavigator.Tests.Navigator
             foreach (BlockBase block in ladder.Blocks)
                 block.ExpressionToString();
             project.Messages[0].AddMessageField(0, "Tank full");
+            project.Messages[0].Save();
 
             CompileBuffer compiled;
             Assert.True(new CompilerService { ProjectService = new ProjectService() }.CompileProject(project, ProjectSchema.MaxBinarySchema, out compiled));
@@ -204,6 +221,143 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.Equal(new[] { "Upload complete.", "DlgFlowChartExplorer" }, driver.Messages);
                 AssertUploaded(main);
                 main.Close();
+            }
+        }
+        [Fact]
+        public void ConnectToAControllerWithoutAProgramMakesAProjectWithItsConfiguration()
+        {
+            // The controller is a nanoLC3: its base unit has hardware ID 3.
+            NanoConfig config = new NanoConfig { BaseID = 3 };
+            config.ModuleConfigList[ModuleTypes.NanoBase].HardwareID = 3;
+            byte[] bytes = new byte[NanoConfig.TotalConfigSize];
+            int offset = 0;
+            config.ToByteBuf(0, null, bytes, ref offset);
+            File.WriteAllBytes(Path.Combine(_Dir, "config.bin"), bytes);
+            using (NanoDevice device = new NanoDevice("--config " + Path.Combine(_Dir, "config.bin")))
+            using (Driver driver = new Driver())
+            using (FrmMain main = NavigatorTests.NewMainWindow())
+            {
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                App.PrefMgr[PrefType.User].UpdateDataElement("Primary", device.Port);
+                driver.Clicks["DlgStartup"] = "btnConnect";
+                driver.Clicks["DlgConnectionWizard"] = "btnFinish";
+                driver.Clicks["DlgChartTypePrompt"] = "btnFlowchart";
+                main.Show();
+                Assert.Empty(driver.Messages);
+                Assert.Equal(3u, main.Project.Configuration.BaseID);
+                DataRow row = main.Project.ConfigurationDS.Tables["NanoModule"].Select("TypeID=0 AND HardwareID=3")[0];
+                Assert.Equal(Convert.ToInt32(row["DINCount"]), main.Project.Configuration.ModuleConfigList[ModuleTypes.NanoBase].Count[DITypes.DIINPUT]);
+                Assert.Equal(ChartTypes.Flowchart, main.Project.FlowCharts.Single().Type);
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void MemoryModuleTakesTheProjectGivesItBackAndIsCleared()
+        {
+            string file = Path.Combine(_Dir, "Uploaded." + App.ProjectFileExtention);
+            using (NanoDevice module = new NanoDevice("--memory-module"))
+            using (Driver driver = new Driver())
+            {
+                byte[] image;
+                IProject project = LadderProject(out image);
+                // As the program's new projects, it carries the default project preferences.
+                project.Preferences = App.PrefMgr[PrefType.User].GetPreferencesContent(App.PreferencesPath, App.DefaultProjectPreferencesFile);
+                project.SaveAs(file);
+                using (FrmMain main = NavigatorTests.NewMainWindow(file))
+                {
+                    App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                    App.PrefMgr[PrefType.User].UpdateDataElement("Memory", module.Port);
+                    main.Show();
+                    IProject opened = main.Project;
+                    foreach (string item in new[] { "mnuMemoryModuleDownload", "mnuMemoryModuleUpload", "clearProjectToolStripMenuItem" })
+                        ((ToolStripMenuItem)typeof(FrmMain).GetField(item, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main)).PerformClick();
+                    Assert.Equal(new[] { "DlgFlowChartExplorer", "The project was written to the memory module.", "The project was read from the memory module.",
+                        "DlgFlowChartExplorer", "The memory module was cleared." }, driver.Messages);
+                    Assert.NotSame(opened, main.Project);
+                    AssertUploaded(main);
+                    INanoComm comm = ServiceInjector.GetService<IBaseCommService>().CreateComm(null, NanoDeviceTypes.nanoMM);
+                    Assert.True(comm.Connect(module.Port) && comm.QueryConfig());
+                    Assert.True(comm.ProjectInfo.IsNullProject);
+                    comm.Dispose();
+                    main.Close();
+                }
+            }
+        }
+
+        [Fact]
+        public void AFirmwareUpdateFromTheConnectionWizardClosesTheWizard()
+        {
+            // A base image tagged for the device stand-in's bootloader, as an update package.
+            byte[] data = new byte[12000];
+            Encoding.ASCII.GetBytes("NANOFW:BASE:1.07\0").CopyTo(data, 0x100);
+            StringBuilder hex = new StringBuilder();
+            for (int address = 0; address < data.Length; address += 16)
+            {
+                List<byte> record = new List<byte> { 16, (byte)(address >> 8), (byte)address, 0 };
+                record.AddRange(data.Skip(address).Take(16));
+                record.Add((byte)(-record.Sum(b => b) & 0xFF));
+                hex.Append(':').Append(BitConverter.ToString(record.ToArray()).Replace("-", "")).Append('\n');
+            }
+            File.WriteAllText(Path.Combine(_Dir, "nanoBase,7,1.07.hex"), hex.Append(":00000001FF\n").ToString());
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "updatepackage")))
+                root = Path.GetDirectoryName(root);
+            string package = Path.Combine(_Dir, "update.exe");
+            Process.Start("sh", string.Format("\"{0}\" \"{1}\" \"{2}\"", Path.Combine(root, "stubs", "updatepackage", "makepackage.sh"), package, Path.Combine(_Dir, "nanoBase,7,1.07.hex"))).WaitForExit();
+
+            using (FrmMain main = NavigatorTests.NewMainWindow())
+            using (NanoDevice device = new NanoDevice("--revision 1.05 --display-revision 0.0"))
+            using (Driver driver = new Driver())
+            {
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                App.PrefMgr[PrefType.User].UpdateDataElement("Primary", device.Port);
+                App.Config_BootLoadModeEnabled = true;
+                // The user: Utilities, Update Firmware, the package, Start, and Close once the
+                // update has ended. A wizard still open a while later is noted and cancelled.
+                driver.Clicks["DlgNanoUtilities"] = "btnUpdateFirmware";
+                bool utilities = false, started = false, closed = false;
+                int waited = 0;
+                driver.Custom = form =>
+                {
+                    Control status = form.Controls.Find("StatusTextBox", true).FirstOrDefault();
+                    if (form.GetType().Name == "DlgConnectionWizard")
+                    {
+                        if (!utilities && form.Controls.Find("btnNanoUtilities", true)[0].Enabled)
+                        {
+                            utilities = true;
+                            form.BeginInvoke((Action)(() => Driver.Click(form, "btnNanoUtilities", "btnNanoUtilities")));
+                        }
+                        else if (closed && ++waited > 50)
+                        {
+                            driver.Messages.Add("the wizard stayed open");
+                            form.BeginInvoke((Action)(() => Driver.Click(form, "btnCancel", "btnCancel")));
+                            return true;
+                        }
+                    }
+                    else if (status != null && !started)
+                    {
+                        started = true;
+                        form.Controls.Find("FileNameTextBox", true)[0].Text = package;
+                        ((DlgNanoFlashUpdater)form).SfxPathname = package;
+                        form.BeginInvoke((Action)(() => Driver.Click(form, "BtnStart", "BtnStart")));
+                    }
+                    else if (status != null && form.Controls.Find("BtnClose", true)[0].Enabled && status.Text != NanoFlashUpdater.Resources.NanoMaintenance.StatusAreaStartupTextStr)
+                    {
+                        closed = true;
+                        form.BeginInvoke((Action)(() => Driver.Click(form, "BtnClose", "BtnClose")));
+                        return true;
+                    }
+                    return false;
+                };
+                NanoConfig config;
+                ConnectionManagerActions action;
+                ServiceInjector.GetService<IBaseCommUIService>().ShowConnectionWizard(main, out config, out action);
+                Assert.DoesNotContain("the wizard stayed open", driver.Messages);
+                INanoComm comm = ServiceInjector.GetService<IBaseCommService>().CreateComm(null, NanoDeviceTypes.nanoLC);
+                Assert.True(comm.Connect(device.Port) && comm.QueryRevision());
+                Assert.Equal(new byte[] { 1, 7 }, new[] { comm.Revision.BaseFW_MajorRev, comm.Revision.BaseFW_MinorRev });
+                comm.Dispose();
             }
         }
     }
