@@ -29,7 +29,7 @@ namespace nanoNavigator.Tests.Navigator
     public class UploadJobTests : IDisposable
     {
         readonly string _Dir = Path.Combine(Path.GetTempPath(), "upload-" + Guid.NewGuid().ToString("N"));
-        readonly string _PrimaryPort, _MemoryPort;
+        readonly string _PrimaryPort, _MemoryPort, _LastDirectory, _LastProject;
 
         public UploadJobTests()
         {
@@ -37,6 +37,10 @@ namespace nanoNavigator.Tests.Navigator
             // The program's start sets this from its settings before any project is made.
             if (App.Config_GSMSettings == null)
                 App.Config_GSMSettings = string.Empty;
+            // Opening a project notes its folder, which the save dialogs of later tests start in.
+            App.PrefMgr[PrefType.User].Prefix = "User";
+            _LastDirectory = App.PrefMgr[PrefType.User].Item("LastDirectory");
+            _LastProject = App.PrefMgr[PrefType.User].Item("LastProject");
             App.PrefMgr[PrefType.User].Prefix = "User.Communications";
             _PrimaryPort = App.PrefMgr[PrefType.User].Item("Primary");
             _MemoryPort = App.PrefMgr[PrefType.User].Item("Memory");
@@ -47,6 +51,9 @@ namespace nanoNavigator.Tests.Navigator
             App.PrefMgr[PrefType.User].Prefix = "User.Communications";
             App.PrefMgr[PrefType.User].UpdateDataElement("Primary", _PrimaryPort);
             App.PrefMgr[PrefType.User].UpdateDataElement("Memory", _MemoryPort);
+            App.PrefMgr[PrefType.User].Prefix = "User";
+            App.PrefMgr[PrefType.User].UpdateDataElement("LastDirectory", _LastDirectory);
+            App.PrefMgr[PrefType.User].UpdateDataElement("LastProject", _LastProject);
             Directory.Delete(_Dir, true);
         }
 
