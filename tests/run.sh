@@ -19,4 +19,5 @@ cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* "$out/"
 export MONO_IOMAP=all
 export XDG_CONFIG_HOME=$(mktemp -d)
 # libptyserial lets Mono's SerialPort open the device stand-in's pty (stubs/ptyserial).
-xvfb-run -a env LD_PRELOAD="$PWD/stubs/ptyserial/libptyserial.so" mono "$out/xunit.console.exe" "$out/nanoNavigator.Tests.dll" -parallel none -noshadow
+# A fresh HOME: Mono's file dialogs keep their last folder in ~/.mono.
+xvfb-run -a env HOME="$(mktemp -d)" LD_PRELOAD="$PWD/stubs/ptyserial/libptyserial.so" mono "$out/xunit.console.exe" "$out/nanoNavigator.Tests.dll" -parallel none -noshadow
