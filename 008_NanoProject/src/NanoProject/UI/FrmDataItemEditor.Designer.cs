@@ -88,7 +88,7 @@ namespace NanoProject.UI
 			this.Controls.Add(this.splitter1);
 			this.Controls.Add(this.grpCommand);
 			this.Name = "FrmDataItemEditor";
-			this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FrmDataItemEditor_FormClosed);
+			this.Closed += new System.EventHandler(this.FrmDataItemEditor_FormClosed);
 			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FrmDataItemEditor_FormClosing);
 			this.Resize += new System.EventHandler(this.FrmDataItemEditor_Resize);
 			this.grpCommand.ResumeLayout(false);

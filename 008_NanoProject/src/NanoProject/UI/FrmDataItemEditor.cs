@@ -291,7 +291,9 @@ namespace NanoProject.UI
 		/// </summary>
 		/// <param name="sender">Sender</param>
 		/// <param name="e">Event arguments</param>
-		private void FrmDataItemEditor_FormClosed(object sender, FormClosedEventArgs e)
+		/// <remarks>Handles Closed, raised before FormClosed: under Mono the MDI parent disposes a
+		/// closed child, panels included, from its own Closed handler.</remarks>
+		private void FrmDataItemEditor_FormClosed(object sender, EventArgs e)
 		{
 			// If project manager becomes null then project has been closed,
 			// so skip.
