@@ -1126,15 +1126,15 @@ namespace NanoProject.UI
             using (Graphics graphics = Graphics.FromHwnd(Handle))
             {
                 // Tries sizes from 6 points upward and keeps the size just before the first one
-                // whose bold "W" measures larger than the limit in both height and width. The
-                // smallest possible result is 5 points.
+                // whose bold "W" measures larger than the limit in height or width, so a character
+                // fits its panel. The smallest possible result is 5 points.
                 for (float size = 6F; _MessageFontSize == 0; size++)
                 {
                     using (Font font = new Font(_MessageFontFamily, size, FontStyle.Bold))
                     {
                         SizeF font_size = graphics.MeasureString("W", font);
 
-                        if ((int)font_size.Height > size_height_width &&
+                        if ((int)font_size.Height > size_height_width ||
                             (int)font_size.Width > size_height_width)
                         {
                             _MessageFontSize = size - 1F;
