@@ -1102,10 +1102,16 @@ namespace NanoProject.UI.CustomControls
 		}
 
 		/// <summary>
-		/// Shows the log bit of Attributes as the checkbox state.
+		/// Shows the log bit of Attributes as the checkbox state, and the cross-reference text in
+		/// its link cells (Mono draws a link cell's value only, not the column text).
 		/// </summary>
 		private void DataItemGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
+			if (e.ColumnIndex == 0 && e.Value == null)
+			{
+				e.Value = Resources.Resources.DataItemEditor_CrossReference_Button;
+				e.FormattingApplied = true;
+			}
 			if (((DataGridView)Controls[0]).Columns[e.ColumnIndex].Name == "Points_to_Log")
 			{
 				DataView dataItemView = this._Project.GetDataItemView(this._Type);
