@@ -78,6 +78,33 @@ namespace nanoNavigator.Tests.NanoProjectUI
         }
 
         [Fact]
+        public void DataItemEditorCrossReferenceLinkShowsAndOpensTheItemsReferences()
+        {
+            IProject project = UiTestHost.NewProject();
+            string opened = null;
+            FrmDataItemEditor.XRefSelectedDelegate onXRef = id => opened = id;
+            FrmDataItemEditor.XRefSelected += onXRef;
+            try
+            {
+                using (UiTestHost host = new UiTestHost())
+                using (FrmDataItemEditor editor = _Service.CreateDataItemEditor(host, project))
+                {
+                    editor.Show();
+                    DataItemPanel inputs = UiTestHost.Field<Panel>(editor, "DataItemsPanel").Controls.OfType<DataItemPanel>().First();
+                    DataGridView grid = (DataGridView)inputs.Controls[0];
+                    Assert.Equal(NanoProject.UI.Resources.Resources.DataItemEditor_CrossReference_Button, grid.Rows[1].Cells[0].FormattedValue);
+                    typeof(DataItemPanel).GetMethod("DataItemGrid_CellContentClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(inputs, new object[] { grid, new DataGridViewCellEventArgs(0, 1) });
+                }
+            }
+            finally
+            {
+                FrmDataItemEditor.XRefSelected -= onXRef;
+            }
+            Assert.Equal(project.GetDataItem(DITypes.DIINPUT, 1).Logical_ID, opened);
+        }
+
+        [Fact]
         public void MessageEditorCopiesTheShownMessageToTheChosenOne()
         {
             IProject project = UiTestHost.NewProject();
