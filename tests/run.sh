@@ -19,5 +19,6 @@ cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* "$out/"
 export MONO_IOMAP=all
 export XDG_CONFIG_HOME=$(mktemp -d)
 # libptyserial lets Mono's SerialPort open the device stand-in's pty (stubs/ptyserial).
-# A fresh HOME: Mono's file dialogs keep their last folder in ~/.mono.
-xvfb-run -a env HOME="$(mktemp -d)" LD_PRELOAD="$PWD/stubs/ptyserial/libptyserial.so" mono "$out/xunit.console.exe" "$out/nanoNavigator.Tests.dll" -parallel none -noshadow
+# A fresh HOME: Mono's file dialogs keep their last folder in ~/.mono and start in ~/Desktop.
+home=$(mktemp -d); mkdir "$home/Desktop"
+xvfb-run -a env HOME="$home" LD_PRELOAD="$PWD/stubs/ptyserial/libptyserial.so" mono "$out/xunit.console.exe" "$out/nanoNavigator.Tests.dll" -parallel none -noshadow
