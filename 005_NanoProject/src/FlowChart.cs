@@ -420,7 +420,9 @@ namespace NanoProject
             OriginalChartSize = new BlockAddress(maxRow, maxCol);
             if (_Project != null)
             {
-                // Nothing else builds the references of a loaded chart.
+                // Nothing else builds the references and the block texts of a loaded chart.
+                foreach (BlockBase block in _Blocks)
+                    block.UpdateBlockText();
                 UpdateXRef();
             }
             ResetChangesMade();

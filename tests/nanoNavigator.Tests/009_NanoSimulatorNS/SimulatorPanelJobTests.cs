@@ -22,6 +22,12 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
     /// </summary>
     public class SimulatorPanelJobTests
     {
+        public SimulatorPanelJobTests()
+        {
+            if (App.Config_GSMSettings == null)
+                App.Config_GSMSettings = string.Empty;
+        }
+
         private static void Simulate(Action<FrmMonitor, SimulatorUIControl, FlowChart> job)
         {
             App.Config_SimulatorEnabled = true;
@@ -108,6 +114,36 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
                 MouseDown(SimulatorTests.All(panel).First(c => c.Name == "lblKey0"), MouseButtons.Right);
                 SimulatorTests.Pump(() => on.EasyTracState.BlockState == EasyTracStates.Always && off.EasyTracState.BlockState == EasyTracStates.Never);
             });
+        }
+
+        [Fact]
+        public void AChartReadFromItsFileHasTheBlockTextsTheEditorTracks()
+        {
+            // The ladder editor lays out a contact from its block texts, so a chart opened from
+            // its file for tracking needs them.
+            IProject project = nanoNavigator.Tests.CysaTor.CysaTorTests.NewProject("Texts");
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
+            SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
+            decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+            decision.ExpressionToString();
+            decision.UpdateBlockText();
+            chart.Save(true);
+            string file = Path.Combine(Path.GetTempPath(), "Texts" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
+            project.SaveAs(file);
+            try
+            {
+                IProject read = new ProjectService().CreateProject(CreationMode.Existing);
+                read.Load(file);
+                BlockBase readDecision = read.FlowCharts[0].Blocks.Single(b => b.Type == BlockTypes.Decision);
+                Assert.NotEmpty(decision.OutsideBlockDiList);
+                Assert.Equal(decision.OutsideBlockDiList, readDecision.OutsideBlockDiList);
+                Assert.Equal(decision.InsideBlockOperandList, readDecision.InsideBlockOperandList);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
