@@ -265,7 +265,8 @@ namespace NanoSimulatorNS
 					}
 					status.BlockStatus[i] = (byte)(((int)yes << 6) | ((int)no << 4) | ((int)chart << 2) | (int)block);
 				}
-				if (resetHistory)
+				// While paused no scan adds to the history, so the last scan or step stays shown.
+				if (resetHistory && _Simulator.ScanMode == ScanModes.Running)
 					fcState.ResetEasyTracStates();
 			}
 			return true;

@@ -113,6 +113,14 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
                 SimulatorTests.Pump(() => off.EasyTracState.BlockState == EasyTracStates.Always && on.EasyTracState.BlockState == EasyTracStates.Never);
                 MouseDown(SimulatorTests.All(panel).First(c => c.Name == "lblKey0"), MouseButtons.Right);
                 SimulatorTests.Pump(() => on.EasyTracState.BlockState == EasyTracStates.Always && off.EasyTracState.BlockState == EasyTracStates.Never);
+
+                // Paused, the chart keeps showing the last single scan over the following updates.
+                MouseDown(panel.Controls["btnPause"], MouseButtons.Left);
+                MouseDown(panel.Controls["btnSingleScan"], MouseButtons.Left);
+                DateTime later = DateTime.Now.AddSeconds(1);
+                SimulatorTests.Pump(() => DateTime.Now > later);
+                Assert.Equal(EasyTracStates.Always, on.EasyTracState.BlockState);
+                Assert.Equal(EasyTracStates.Never, off.EasyTracState.BlockState);
             });
         }
 
