@@ -31,27 +31,27 @@ namespace RenbeTo.NanoNavigator
             MaximizeBox = false;
             MinimizeBox = false;
             ShowInTaskbar = false;
-            ClientSize = new Size(460, 40 + 26 * _Choices.Length);
+            ClientSize = new Size(540, 40 + 26 * _Choices.Length);
 
             for (int i = 0; i < _Choices.Length; i++)
             {
                 _Options[i] = new RadioButton();
                 _Options[i].Text = _Choices[i];
-                _Options[i].Bounds = new Rectangle(12, 8 + 26 * i, 436, 24);
+                _Options[i].Bounds = new Rectangle(12, 8 + 26 * i, 516, 24);
                 Controls.Add(_Options[i]);
             }
             _Options[(int)PreferencesSaveActions.UpdateProject].Checked = true;
 
             Button btnOK = new Button();
             btnOK.Text = "OK";
-            btnOK.Bounds = new Rectangle(292, ClientSize.Height - 30, 75, 24);
+            btnOK.Bounds = new Rectangle(372, ClientSize.Height - 30, 75, 24);
             btnOK.Click += btnOK_Click;
             Controls.Add(btnOK);
 
             Button btnCancel = new Button();
             btnCancel.Text = "Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.Bounds = new Rectangle(373, ClientSize.Height - 30, 75, 24);
+            btnCancel.Bounds = new Rectangle(453, ClientSize.Height - 30, 75, 24);
             Controls.Add(btnCancel);
 
             AcceptButton = btnOK;

@@ -230,7 +230,7 @@ namespace Utilities.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Device Programmes|*ncp.
+        ///   Looks up a localized string similar to Device Programmes|*.ncp.
         /// </summary>
         internal static string SaveFileDialog_Filter_Nano {
             get {

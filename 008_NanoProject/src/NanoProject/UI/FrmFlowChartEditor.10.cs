@@ -98,6 +98,27 @@ namespace NanoProject.UI
         }
 
         /// <summary>
+        /// Repaints the visible chart at once (ViewPort); All also repaints the row and column
+        /// selectors. A single cell is repainted through RedrawCell.
+        /// </summary>
+        public override void Invalidate(RedrawModes RedrawMode)
+        {
+            if (RedrawMode == RedrawModes.All)
+            {
+                RowSelectorPnl.Invalidate();
+                ColSelectorPnl.Invalidate();
+            }
+            else if (RedrawMode != RedrawModes.ViewPort)
+                return;
+            if (FlowChartContainer.FlowChart.IsDisposed)
+                return;
+            using (Graphics g = Graphics.FromHwnd(FlowChartContainer.FlowChart.Handle))
+            {
+                FCE_Paint(this, new PaintEventArgs(g, FlowChartContainer.FlowChart.ClientRectangle));
+            }
+        }
+
+        /// <summary>
         /// Paints one cell at the origin of g: background, grid (and anchors while a line is being
         /// drawn), the block, then the segments that pass through the cell.
         /// </summary>

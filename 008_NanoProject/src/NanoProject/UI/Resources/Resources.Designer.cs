@@ -359,7 +359,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cell {0}{1} is outside the chart..
+        ///   Looks up a localized string similar to Cell {0}{1} is already occupied by a block..
         /// </summary>
         public static string CCP_CantDropReason1 {
             get {
@@ -368,7 +368,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cell {0}{1} is already occupied by a block..
+        ///   Looks up a localized string similar to Cell {0}{1} is crossed by a connector..
         /// </summary>
         public static string CCP_CantDropReason2 {
             get {
@@ -377,7 +377,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cell {0}{1} is crossed by a connector..
+        ///   Looks up a localized string similar to A connector meets the top of cell {0}{1}, inside the block..
         /// </summary>
         public static string CCP_CantDropReason3 {
             get {
@@ -386,7 +386,7 @@ namespace NanoProject.UI.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cell {0}{1} is covered by a note..
+        ///   Looks up a localized string similar to A connector meets the bottom of cell {0}{1}, inside the block..
         /// </summary>
         public static string CCP_CantDropReason4 {
             get {
