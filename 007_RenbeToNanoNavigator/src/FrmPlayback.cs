@@ -32,7 +32,8 @@ namespace RenbeTo.NanoNavigator
         #region event handlers
         private void FrmPlayback_Load(object sender, EventArgs e)
         {
-            treePlayback.Paint += new PaintEventHandler(PlaybackTree_Paint);
+            // A TreeView raises no Paint event on Windows. Mono draws the tree itself and raises it
+            // afterwards, where PlaybackTree_Paint would clear the drawn commands, so it is not hooked.
             LoadPlaybackTree();  
         }
 

@@ -294,8 +294,9 @@ namespace NanoProject.UI
 		private void FrmDataItemEditor_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			// If project manager becomes null then project has been closed,
-			// so skip.
-			if (_Project != null)
+			// so skip. Under Mono an MDI child is disposed, its panels with it, before
+			// FormClosed; their state is then not stored.
+			if (_Project != null && !IsDisposed)
 			{
 				// Save the current state needed to be of each panel
 				// Set prefs prefix first
