@@ -35,7 +35,7 @@ namespace nanoNavigator.Tests.Navigator
         /// Registers the services as Startup.Main does and builds a main window with its own
         /// command service.
         /// </summary>
-        private static FrmMain NewMainWindow()
+        internal static FrmMain NewMainWindow()
         {
             if (!_ServicesUp)
             {
@@ -60,7 +60,7 @@ namespace nanoNavigator.Tests.Navigator
         /// configurator keeps its configuration, the chart prompt picks a flowchart, a new chart
         /// keeps its name, the save dialog gets SaveAs, and a message box is noted and answered No.
         /// </summary>
-        private sealed class DialogDriver : IDisposable
+        internal sealed class DialogDriver : IDisposable
         {
             private readonly System.Windows.Forms.Timer _Timer = new System.Windows.Forms.Timer();
             private readonly HashSet<Form> _Handled = new HashSet<Form>();
@@ -128,7 +128,7 @@ namespace nanoNavigator.Tests.Navigator
             }
         }
 
-        private static void ClickMenu(FrmMain main, string name)
+        internal static void ClickMenu(FrmMain main, string name)
         {
             // The main window's own item: an editor merges its items of the same name into the menu.
             ToolStripMenuItem item = (ToolStripMenuItem)typeof(FrmMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);

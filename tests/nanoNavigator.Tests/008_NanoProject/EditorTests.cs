@@ -49,7 +49,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
         /// A press, release and click of the left button at a point of a cell (unzoomed cell
         /// units), as the chart surface raises them.
         /// </summary>
-        private static void Click(FrmLogicEditorBase editor, ChartContainer container, int row, int col, PointF inCell)
+        internal static void Click(FrmLogicEditorBase editor, ChartContainer container, int row, int col, PointF inCell)
         {
             Rectangle cell = container.CellRectangleZoom(row, col);
             int x = cell.X + (int)(inCell.X * container.Zoom.sx);
