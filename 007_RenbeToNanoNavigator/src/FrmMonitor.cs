@@ -665,6 +665,15 @@ namespace RenbeTo.NanoNavigator
 				_GridContextRow = null;
 				_GridContextDIType = DITypes.DINULL;
 			}
+
+			// Mono's grid raises no CellContextMenuStripNeeded, so there the menu is shown here.
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				DataGridViewCellContextMenuStripNeededEventArgs needed = new DataGridViewCellContextMenuStripNeededEventArgs(e.ColumnIndex, e.RowIndex);
+				DebugGrid_CellContextMenuStripNeeded(clickedGrid, needed);
+				if (needed.ContextMenuStrip != null)
+					needed.ContextMenuStrip.Show(Cursor.Position);
+			}
 		}
 		private void DebugGrid_CellContextMenuStripNeeded(object sender, DataGridViewCellContextMenuStripNeededEventArgs e)
 		{

@@ -9,6 +9,9 @@ using NanoProject.Blocks;
 using NanoProject.UI;
 using NanoProject.UI.CustomControls;
 using NanoProject.UI.LogicEditor;
+using NanoSimulatorNS.UI;
+using nanoNavigator.Tests.NanoSimulatorNS;
+using RenbeTo.NanoNavigator.Resources;
 using nanoNavigator.Tests.NanoProjectUI;
 using RenbeTo.NanoNavigator;
 using Utilities;
@@ -167,6 +170,53 @@ namespace nanoNavigator.Tests.Navigator
                 }
             }
             File.WriteAllText(template, shipped);
+        }
+
+        [Fact]
+        public void MonitorGridMenuForcesAnInputOfTheSimulator()
+        {
+            App.Config_SimulatorEnabled = true;
+            string file = Path.Combine(Path.GetTempPath(), "MonitorTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
+            using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = file })
+            using (FrmMain main = NavigatorTests.NewMainWindow())
+            {
+                main.Show();
+                // "I1 ON?" yes: "O1 on", no: "O1 off", back to the decision.
+                IProject project = main.Project;
+                FlowChart chart = project.FlowCharts[0];
+                DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
+                SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
+                decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+                ControlBlock on = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 0);
+                SimulatorTests.SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+                on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+                ControlBlock off = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 1);
+                SimulatorTests.SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+                off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
+                chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
+                decision.UpdateConnection(ConnectionTypes.Yes, on);
+                decision.UpdateConnection(ConnectionTypes.No, off);
+                on.UpdateConnection(ConnectionTypes.Out, decision);
+                off.UpdateConnection(ConnectionTypes.Out, decision);
+                typeof(FrmMain).GetMethod("OnToggleSimulator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+                FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                SimulatorUIControl panel = SimulatorTests.All(monitor).OfType<SimulatorUIControl>().Single();
+                panel.Simulator.Start();
+
+                // A right click on I-00's row in the chart's grid, then Force On in its menu.
+                DataGridView grid = SimulatorTests.All(monitor).OfType<DataGridView>().First(g => g.Visible && g.Rows.Count > 0);
+                int row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == DataItem.MakeLogicalID(DITypes.DIINPUT, 0)).Index;
+                typeof(DataGridView).GetMethod("OnCellMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(0, row, 1, 1, new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0)) });
+                ContextMenuStrip menu = Field<ContextMenuStrip>(monitor, "_GridContextMenu");
+                Assert.True(menu.Visible);
+                menu.Items.Cast<ToolStripItem>().First(i => i.Text == Nano_Resources.Debug_ForceOn).PerformClick();
+                DigitalIOPoint output = SimulatorTests.All(panel).OfType<DigitalIOPoint>().First(p => p.Controls.Cast<Control>().Any(c => c.Text == DataItem.MakeLogicalID(DITypes.DIOUTPUT, 0)));
+                SimulatorTests.Pump(() => output.State);
+                panel.Simulator.Stop();
+                monitor.Close();
+                main.Close();
+            }
+            File.Delete(file);
         }
     }
 }
