@@ -486,7 +486,9 @@ namespace RenbeTo.NanoNavigator
 				}
 			}
 
-			// Link to the binding source
+			// Link to the binding source. Mono binds a grid's columns to the data only while the
+			// source holds its list, so the source gets its table's view first.
+			_BS[(int)TargetTab].DataSource = _Project.DebugDS.Tables[(int)TargetTab].DefaultView;
 			uiGrid.DataSource = _BS[(int)TargetTab];
 
 			{

@@ -212,6 +212,12 @@ namespace nanoNavigator.Tests.Navigator
                 menu.Items.Cast<ToolStripItem>().First(i => i.Text == Nano_Resources.Debug_ForceOn).PerformClick();
                 DigitalIOPoint output = SimulatorTests.All(panel).OfType<DigitalIOPoint>().First(p => p.Controls.Cast<Control>().Any(c => c.Text == DataItem.MakeLogicalID(DITypes.DIOUTPUT, 0)));
                 SimulatorTests.Pump(() => output.State);
+
+                // The Forces tab lists the forced input.
+                SimulatorTests.All(monitor).OfType<TabControl>().Single().SelectedIndex = (int)DebugWindowTabs.Forces;
+                SimulatorTests.Pump(() => SimulatorTests.All(monitor).OfType<DataGridView>().Any(g => g.Visible && g != grid && g.Rows.Count == 1));
+                DataGridView forces = SimulatorTests.All(monitor).OfType<DataGridView>().Single(g => g.Visible && g != grid);
+                Assert.Equal(DataItem.MakeLogicalID(DITypes.DIINPUT, 0), forces.Rows[0].Cells[0].Value);
                 panel.Simulator.Stop();
                 monitor.Close();
                 main.Close();
