@@ -486,11 +486,6 @@ namespace RenbeTo.NanoNavigator
 				}
 			}
 
-			// Link to the binding source. Mono binds a grid's columns to the data only while the
-			// source holds its list, so the source gets its table's view first.
-			_BS[(int)TargetTab].DataSource = _Project.DebugDS.Tables[(int)TargetTab].DefaultView;
-			uiGrid.DataSource = _BS[(int)TargetTab];
-
 			{
 				// The logical id column
 				DataGridViewTextBoxColumn col;
@@ -560,6 +555,12 @@ namespace RenbeTo.NanoNavigator
 				uiGrid.AutoSize = true;
 				uiGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
 			}
+
+			// Link to the binding source once the columns are there. Mono binds a grid's columns
+			// to the data only when it is linked and its source holds its list, so the source
+			// gets its table's view first.
+			_BS[(int)TargetTab].DataSource = _Project.DebugDS.Tables[(int)TargetTab].DefaultView;
+			uiGrid.DataSource = _BS[(int)TargetTab];
 
 
 		}
