@@ -128,7 +128,7 @@ namespace nanoNavigator.Tests.Navigator
             }
         }
 
-        private static void ClickMenu(FrmMain main, string name)
+        internal static void ClickMenu(FrmMain main, string name)
         {
             // The main window's own item: an editor merges its items of the same name into the menu.
             ToolStripMenuItem item = (ToolStripMenuItem)typeof(FrmMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
