@@ -140,7 +140,7 @@ namespace nanoNavigator.Tests.Navigator
         /// A nanoLC7 project whose ladder chart's rung drives an output coil in the last column,
         /// with a text-only message; compiled, it is what a controller holds after a download.
         /// </summary>
-        static IProject LadderProject(out byte[] image)
+        internal static IProject LadderProject(out byte[] image)
         {
             IProject project = CysaTorTests.NewProject("Uploaded");
             FlowChart ladder = project.AddFlowChart("Ladder", ChartTypes.LadderChart, true);

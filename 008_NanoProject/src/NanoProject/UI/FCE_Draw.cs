@@ -469,7 +469,7 @@ namespace NanoProject.UI
             // connection. Top is the exit drawn as the downward stub. Bottom is the exit drawn to
             // the right. The texts, connections and trace states are swapped together so each
             // label and colour stays with its exit.
-            if (Yes.SourceAnchor == NanoProject.Anchors.BottomLeft)
+            if (Yes.SourceAnchor == NanoProject.Anchors.BottomCenter)
             {
                 TopText = NanoProject.UI.Resources.Resources.Label_No;
                 BottomText = NanoProject.UI.Resources.Resources.Label_Yes;

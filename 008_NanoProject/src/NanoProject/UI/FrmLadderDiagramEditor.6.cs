@@ -245,7 +245,7 @@ namespace NanoProject.UI {
                                 // (4,2) linked to (5,3) qualifies, but one linked to (6,2) does
                                 // not.
                                 if ((Math.Abs(Address.Row - con.DestBlock.Row) <= 1) && (Math.Abs(Address.Col - con.DestBlock.Col) <= 1)) {
-                                    IPL_AutoRoute(new FlowChartPoint(Address, con.SourceAnchor), new FlowChartPoint(con.DestBlock.Address, Anchors.Center), false, false, false, false);
+                                    IPL_AutoRoute(new FlowChartPoint(Address, con.SourceAnchor), new FlowChartPoint(con.DestBlock.Address, Anchors.BlockTop), false, false, false, false);
                                     con.Routed = true;
                                 }
                             }
@@ -270,7 +270,7 @@ namespace NanoProject.UI {
                             conn = block.FindConnection(ConnectionTypes.Out);
                             if ((!conn.Routed)) {
                                 if ((conn.DestBlock.Col == App.Product.MaxColIndex))
-                                IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.Center), false, false, false, false);
+                                IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.BlockTop), false, false, false, false);
                             }
                             break;
                         case BlockTypes.Decision:
@@ -279,9 +279,9 @@ namespace NanoProject.UI {
                             conn = block.FindConnection(ConnectionTypes.Yes);
                             DestBlock = conn.DestBlock;
                             if (!conn.Routed && block.Row != DestBlock.Row) {
-                                IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.Center), false, false, false, false);
+                                IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.BlockTop), false, false, false, false);
                             }else {
-                                IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.Center), false, false, false, false);
+                                IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.BlockTop), false, false, false, false);
                             }
                             break;
                         case BlockTypes.None:

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CysaTor;
+using NanoProject;
+using NanoProject.Blocks;
+using NanoProject.UI;
+using NanoProject.UI.LogicEditor;
+using nanoNavigator.Tests.Navigator;
+using Utilities;
+using Xunit;
+
+namespace nanoNavigator.Tests.NanoProjectUI
+{
+    /// <summary>
+    /// Faults found in the chart editors: an uploaded ladder chart's routes on open, and the
+    /// Yes/No labels of a decision block.
+    /// </summary>
+    public class EditorFaultTests
+    {
+        [Fact]
+        public void AnUploadedLadderChartOpensWithoutAutoRoutingErrors()
+        {
+            byte[] bytes;
+            UploadJobTests.LadderProject(out bytes);
+            CompileBuffer image = new CompileBuffer();
+            image.AddRange(bytes);
+            IProject uploaded = new ProjectService().CreateProject(CreationMode.New);
+            Assert.True(uploaded.New());
+            Assert.True(new CompilerService { ProjectService = new ProjectService() }.UncompileProject(uploaded, image, true));
+            FlowChart ladder = uploaded.FlowCharts.Single();
+            Assert.True(ladder.AutoRouteOnOpen);
+
+            // Every message box that opens is noted and closed.
+            List<string> messages = new List<string>();
+            using (Timer timer = new Timer { Interval = 100 })
+            using (UiTestHost host = new UiTestHost())
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
+                    {
+                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                FrmLogicEditorBase editor = new ProjectUIService().CreateLadderDiagramEditor(host);
+                editor.Project = uploaded;
+                editor.FlowChart = ladder;
+                editor.Show();
+                editor.Open(new ErrorList(), false);
+                editor.Close();
+            }
+            Assert.Empty(messages);
+            Assert.False(ladder.AutoRouteOnOpen);
+        }
+
+        /// <summary>
+        /// The share of the ink of a label, drawn where the decision block puts the label of its
+        /// bottom exit, that the painted block holds.
+        /// </summary>
+        private static double BottomLabelMatch(Bitmap painted, DrawingCache cache, string label)
+        {
+            using (Bitmap alone = new Bitmap(painted.Width, painted.Height))
+            using (Graphics g = Graphics.FromImage(alone))
+            {
+                g.Clear(Color.White);
+                g.DrawString(label, cache.BlockNumberFont, Brushes.Black, new PointF(
+                    DrawingMetrics.BlockCenter.X - g.MeasureString(label, cache.BlockNumberFont).Width - 2,
+                    DrawingMetrics.BlockBottomY - cache.BlockEdgePen.Width));
+                int ink = 0, matched = 0;
+                for (int x = 0; x < alone.Width; x++)
+                    for (int y = 0; y < alone.Height; y++)
+                        if (alone.GetPixel(x, y).GetBrightness() < 0.5f)
+                        {
+                            ink++;
+                            if (painted.GetPixel(x, y).GetBrightness() < 0.5f)
+                                matched++;
+                        }
+                return (double)matched / ink;
+            }
+        }
+
+        [Fact]
+        public void ADecisionBlockLabelsYesTheExitItsYesConnectionLeaves()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            DecisionBlock decision = new DecisionBlock(chart) { Address = new BlockAddress(1, 0) };
+            // A new decision's Yes leaves its bottom centre.
+            Assert.Equal(Anchors.BottomCenter, decision.FindConnection(ConnectionTypes.Yes).SourceAnchor);
+            Cell cell = new Cell(decision.Address) { Block = decision };
+            // The flowchart editor's own drawing cache, filled from the project preferences as it opens.
+            using (UiTestHost host = new UiTestHost())
+            using (FrmFlowChartEditor editor = new ProjectUIService().CreateFlowChartEditor(host))
+            using (Bitmap painted = new Bitmap((int)DrawingMetrics.CellSize.Width, (int)DrawingMetrics.CellSize.Height))
+            using (Graphics g = Graphics.FromImage(painted))
+            {
+                editor.Project = project;
+                editor.FlowChart = chart;
+                editor.Show();
+                editor.Open(new ErrorList(), false);
+                DrawingCache cache = (DrawingCache)typeof(FrmFlowChartEditor).GetField("_DrawingCache", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+                g.Clear(Color.White);
+                new FCE_Draw(cache).DiamondBlock(g, new Cells(3, 3, null), cell, new Selections(), new SegmentPoint(), false, false);
+                Assert.True(BottomLabelMatch(painted, cache, NanoProject.UI.Resources.Resources.Label_Yes) >
+                    BottomLabelMatch(painted, cache, NanoProject.UI.Resources.Resources.Label_No), "the bottom exit is not labelled Yes");
+                editor.Save();
+                editor.Close();
+            }
+        }
+    }
+}
