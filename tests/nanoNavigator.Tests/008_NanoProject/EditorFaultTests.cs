@@ -110,7 +110,9 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.True(BottomLabelMatch(painted, cache, NanoProject.UI.Resources.Resources.Label_Yes) >
                     BottomLabelMatch(painted, cache, NanoProject.UI.Resources.Resources.Label_No), "the bottom exit is not labelled Yes");
                 editor.Save();
+                Assert.False(chart.ChangesMade);
                 editor.Close();
+                Assert.True(editor.IsDisposed);
             }
         }
     }
