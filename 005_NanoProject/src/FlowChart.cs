@@ -885,9 +885,9 @@ namespace NanoProject
         }
 
         /// <summary>
-        /// Adds a one-row rung at the row: a NoOp contact in column 0 whose Yes leads to a
-        /// Control coil in the last column and whose No leads to the rung end, as does the
-        /// coil's Out.
+        /// Adds a one-row rung at the row: NoOp contacts in every column but the last, each
+        /// Yes leading to the block on its right and each No to the rung end, and a Control coil
+        /// in the last column whose Out leads to the rung end.
         /// </summary>
         public Rung CreateNewRung(int row)
         {
@@ -896,15 +896,23 @@ namespace NanoProject
             rung.LastRow = row;
             AddRung(rung);
 
-            NoOpBlock contact = new NoOpBlock(this);
-            contact.Address = new BlockAddress(row, 0);
+            BlockBase left = null;
+            for (int col = 0; col < App.Product.MaxColIndex; col++)
+            {
+                NoOpBlock contact = new NoOpBlock(this);
+                contact.SwapYesNo();
+                contact.Address = new BlockAddress(row, col);
+                contact.UpdateConnection(ConnectionTypes.No, rung.RungEnd);
+                if (left != null)
+                    left.UpdateConnection(ConnectionTypes.Yes, contact);
+                AddBlock(contact, true);
+                rung.AddBlock(contact);
+                left = contact;
+            }
             ControlBlock coil = new ControlBlock(this);
             coil.Address = new BlockAddress(row, App.Product.MaxColIndex);
-            contact.UpdateConnection(ConnectionTypes.Yes, coil);
-            contact.UpdateConnection(ConnectionTypes.No, rung.RungEnd);
+            left.UpdateConnection(ConnectionTypes.Yes, coil);
             coil.UpdateConnection(ConnectionTypes.Out, rung.RungEnd);
-            AddBlock(contact, true);
-            rung.AddBlock(contact);
             AddBlock(coil, true);
             rung.AddBlock(coil);
             return rung;

@@ -220,8 +220,8 @@ namespace nanoNavigator.Tests.CysaTor
             // linked through the columns between them.
             FlowChart ladder = project.AddFlowChart("Ladder", ChartTypes.LadderChart, true);
             Rung rung = ladder.Rungs[0];
-            ladder.DeleteBlock(rung.FirstContact);
-            ladder.DeleteBlock(rung.FirstCoil);
+            foreach (BlockBase block in rung.Blocks.Where(b => b != rung.RungEnd).ToList())
+                ladder.DeleteBlock(block);
             DecisionBlock contact = Add(ladder, new DecisionBlock(ladder), rung.FirstRow, 0);
             rung.AddBlock(contact);
             SetOperand(contact.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 2);

@@ -86,7 +86,7 @@ namespace nanoNavigator.Tests.NanoProjectTests
             Note note = new Note(true, -1, 0, "Starts the pump", NoteAlignments.Center, new Font(FontFamily.GenericSansSerif, 10f), new BlockAddress(0, 2), new RectangleF(5f, 6f, 120f, 40f));
             flowchart.AddNote(note);
 
-            // A ladder chart: Enable and two rungs, each a contact that leads to a coil in the last column.
+            // A ladder chart: Enable and two rungs, each a row of contacts that leads to a coil in the last column.
             FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
             Rung second = ladder.CreateNewRung(3);
             ladder.FirstRung.RungEnd.UpdateConnection(ConnectionTypes.Out, second.FirstContact);
@@ -145,7 +145,8 @@ namespace nanoNavigator.Tests.NanoProjectTests
             Assert.Same(rungs.Rungs[1].FirstContact, rungs.Rungs[0].RungEnd.FindConnection(ConnectionTypes.Out).DestBlock);
             Rung readSecond = rungs.Rungs[1];
             Assert.Equal(new BlockAddress(3, global::Utilities.App.Product.MaxColIndex), readSecond.FirstCoil.Address);
-            Assert.Same(readSecond.FirstCoil, readSecond.FirstContact.FindConnection(ConnectionTypes.Yes).DestBlock);
+            Assert.Same(readSecond.FindBlock(new BlockAddress(3, 1)), readSecond.FirstContact.FindConnection(ConnectionTypes.Yes).DestBlock);
+            Assert.Same(readSecond.FirstCoil, readSecond.FindBlock(new BlockAddress(3, global::Utilities.App.Product.MaxColIndex - 1)).FindConnection(ConnectionTypes.Yes).DestBlock);
             Assert.Same(readSecond.RungEnd, readSecond.FirstContact.FindConnection(ConnectionTypes.No).DestBlock);
             Assert.Same(readSecond.RungEnd, readSecond.FirstCoil.FindConnection(ConnectionTypes.Out).DestBlock);
 

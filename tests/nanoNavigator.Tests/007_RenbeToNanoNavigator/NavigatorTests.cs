@@ -161,10 +161,10 @@ namespace nanoNavigator.Tests.Navigator
                 saved.Load(file);
                 Assert.False(saved.HasErrors, saved.ErrorList.ToFormattedList());
                 Assert.Equal(types, saved.FlowCharts.Select(c => c.Type).ToArray());
-                // The new ladder chart's first rung: a contact whose Yes leads to a coil in the last column.
+                // The new ladder chart's first rung: a row of contacts whose Yes leads to a coil in the last column.
                 Rung rung = saved.FlowCharts[2].FirstRung;
                 Assert.Equal(new BlockAddress(1, App.Product.MaxColIndex), rung.FirstCoil.Address);
-                Assert.Same(rung.FirstCoil, rung.FirstContact.FindConnection(ConnectionTypes.Yes).DestBlock);
+                Assert.Same(rung.FirstCoil, rung.FindBlock(new BlockAddress(1, App.Product.MaxColIndex - 1)).FindConnection(ConnectionTypes.Yes).DestBlock);
                 main.Close();
             }
             File.Delete(file);

@@ -145,8 +145,8 @@ namespace nanoNavigator.Tests.Navigator
             IProject project = CysaTorTests.NewProject("Uploaded");
             FlowChart ladder = project.AddFlowChart("Ladder", ChartTypes.LadderChart, true);
             Rung rung = ladder.Rungs[0];
-            ladder.DeleteBlock(rung.FirstContact);
-            ladder.DeleteBlock(rung.FirstCoil);
+            foreach (BlockBase block in rung.Blocks.Where(b => b != rung.RungEnd).ToList())
+                ladder.DeleteBlock(block);
             DecisionBlock contact = new DecisionBlock(ladder) { Address = new BlockAddress(rung.FirstRow, 0) };
             ControlBlock coil = new ControlBlock(ladder) { Address = new BlockAddress(rung.FirstRow, App.Product.MaxColIndex) };
             BlockBase link = coil;

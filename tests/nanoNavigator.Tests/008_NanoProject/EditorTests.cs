@@ -21,7 +21,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
     /// </summary>
     public class EditorTests
     {
-        private static T OpenEditor<T>(UiTestHost host, IProject project, FlowChart chart) where T : FrmLogicEditorBase
+        internal static T OpenEditor<T>(UiTestHost host, IProject project, FlowChart chart) where T : FrmLogicEditorBase
         {
             ProjectUIService service = new ProjectUIService();
             FrmLogicEditorBase editor = (chart.Type == ChartTypes.LadderChart)
@@ -69,7 +69,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
         /// The main window's command service runs each editor command at once; this one does the
         /// same for an editor opened without the main window.
         /// </summary>
-        private sealed class ImmediateCommands : ICommandService
+        internal sealed class ImmediateCommands : ICommandService
         {
             public bool Execute(ICommand command) { return command.Execute(); }
             public string LogInfo { get { return string.Empty; } }

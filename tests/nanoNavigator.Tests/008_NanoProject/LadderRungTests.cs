@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using NanoProject;
+using NanoProject.Blocks;
+using NanoProject.UI;
+using NanoProject.UI.LogicEditor;
+using Utilities;
+using Xunit;
+
+namespace nanoNavigator.Tests.NanoProjectUI
+{
+    /// <summary>
+    /// A new rung in the ladder editor, as its own drop check and insert path use it.
+    /// </summary>
+    public class LadderRungTests
+    {
+        [Fact]
+        public void ContactDroppedInAMiddleColumnOfANewRungStandsInItsChainToTheCoil()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+                FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
+                typeof(FrmLogicEditorBase).GetField("_CommandService", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(editor, new EditorTests.ImmediateCommands());
+                Rung rung = ladder.FirstRung;
+                int col = App.Product.MaxColIndex / 2;
+
+                editor.LadderToolBar_Click(LadderElementTypes.DecisionContact);
+                EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, col, DrawingMetrics.CellCenter);
+                editor.Save();
+                editor.Close();
+
+                // Yes leads from column 0 through each column to the coil, the dropped contact among them.
+                List<BlockBase> chain = new List<BlockBase>();
+                for (BlockBase block = rung.FirstContact; block is ContactBlock; block = block.FindConnection(ConnectionTypes.Yes).DestBlock)
+                    chain.Add(block);
+                Assert.Equal(Enumerable.Range(0, App.Product.MaxColIndex), chain.Select(b => b.Col));
+                Assert.Equal(BlockTypes.Decision, chain[col].Type);
+                Assert.Same(rung.FirstCoil, chain.Last().FindConnection(ConnectionTypes.Yes).DestBlock);
+            }
+        }
+    }
+}
