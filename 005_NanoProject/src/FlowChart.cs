@@ -887,7 +887,8 @@ namespace NanoProject
         }
 
         /// <summary>
-        /// Adds a one-row rung at the row: NoOp contacts in every column but the last, each
+        /// Adds a one-row rung at the row: a Decision contact in column 0, as the rung's first
+        /// contact is never a NoOp, and NoOp contacts in the other columns but the last, each
         /// Yes leading to the block on its right and each No to the rung end, and a Control coil
         /// in the last column whose Out leads to the rung end.
         /// </summary>
@@ -901,7 +902,7 @@ namespace NanoProject
             BlockBase left = null;
             for (int col = 0; col < App.Product.MaxColIndex; col++)
             {
-                NoOpBlock contact = new NoOpBlock(this);
+                ContactBlock contact = (col == 0) ? (ContactBlock)new DecisionBlock(this) : new NoOpBlock(this);
                 contact.SwapYesNo();
                 contact.Address = new BlockAddress(row, col);
                 contact.UpdateConnection(ConnectionTypes.No, rung.RungEnd);

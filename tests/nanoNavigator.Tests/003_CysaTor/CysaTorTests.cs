@@ -47,7 +47,7 @@ namespace nanoNavigator.Tests.CysaTor
             return project;
         }
 
-        private static void SetOperand(ExpressionOperand operand, IProject project, DITypes type, int index)
+        internal static void SetOperand(ExpressionOperand operand, IProject project, DITypes type, int index)
         {
             operand.DiType = type;
             operand.LogicalIndex = index;
@@ -83,7 +83,7 @@ namespace nanoNavigator.Tests.CysaTor
             return new CompilerService { ProjectService = _ProjectService };
         }
 
-        private static string Log(CompilerService compiler)
+        internal static string Log(CompilerService compiler)
         {
             return string.Join(Environment.NewLine, compiler.Messages.Rows.Cast<DataRow>().Select(r => r["Text"]));
         }
