@@ -45,7 +45,6 @@ namespace NanoProject
         private int _OriginalRowCount;
         private int _OriginalColCount;
         private BlockAddress _OriginalChartSize;
-        private int _NumberOfCols;
         private long _LastTempBlockID;
 
         /// <summary>
@@ -255,8 +254,8 @@ namespace NanoProject
         public ErrorList ErrorList { get { return _ErrorList; } }
 
         /// <summary>
-        /// Highest row and column in use when the chart was loaded; the editors size their grid
-        /// from them.
+        /// Highest row and column in use when the chart was loaded, or the editor grid's row and
+        /// column counts as it grew and was saved; the editors size their grid from them.
         /// </summary>
         public int OriginalRowCount
         {
@@ -282,12 +281,13 @@ namespace NanoProject
         }
 
         /// <summary>
-        /// Column count of the editor grid when the chart was last saved by an editor.
+        /// Column count of the editor grid when the chart was last saved by an editor: the
+        /// OriginalColCount the editors size their grid from when they open the chart again.
         /// </summary>
         public int NumberOfCols
         {
-            get { return _NumberOfCols; }
-            set { _NumberOfCols = value; }
+            get { return _OriginalColCount; }
+            set { _OriginalColCount = value; }
         }
 
         #endregion
@@ -1034,7 +1034,7 @@ namespace NanoProject
             _Zoom = source._Zoom;
             _AutoRouteOnOpen = source._AutoRouteOnOpen;
             OriginalChartSize = source._OriginalChartSize;
-            _NumberOfCols = source._NumberOfCols;
+            _OriginalColCount = source._OriginalColCount;
             if (_Type == ChartTypes.LadderChart)
                 LoadRungs();
             _ChangesMade = true;

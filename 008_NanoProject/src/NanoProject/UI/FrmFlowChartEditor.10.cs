@@ -561,9 +561,14 @@ namespace NanoProject.UI
             }
 
             BlockBase block = Product_CreateBlock(_BlockDrawingMode);
-            if (address.Row + block.Height > FlowChartContainer.NumberOfRows - 2 &&
-                !_Cells.ExpandArray(Math.Min(address.Row + block.Height + 2, App.Product.MaxNumberRows), FlowChartContainer.NumberOfCols))
-                return;
+            if (address.Row + block.Height > FlowChartContainer.NumberOfRows - 2)
+            {
+                if (!_Cells.ExpandArray(Math.Min(address.Row + block.Height + 2, App.Product.MaxNumberRows), FlowChartContainer.NumberOfCols))
+                    return;
+                // The row count is stored on the chart, as the ladder editor does, so the next
+                // open keeps the expanded size.
+                _Flowchart.OriginalRowCount = FlowChartContainer.NumberOfRows;
+            }
 
             _Recorder.Start(RecorderOperationTypes.Create, string.Format(Resources.Resources.UnDo_Item_BlockType, BlockNames.Items[block.Type]));
             block.DAL_ID = _Flowchart.NextTempBlockID();
@@ -716,6 +721,7 @@ namespace NanoProject.UI
 
             if (!_Cells.ExpandArray(FlowChartContainer.NumberOfRows + 1, FlowChartContainer.NumberOfCols))
                 throw new Exception("FrmFlowChartEditor.RowInsertAt: Internal Error - Tried to expand flowchart beyond product limits.");
+            _Flowchart.OriginalRowCount = FlowChartContainer.NumberOfRows;
 
             for (int row = FlowChartContainer.NumberOfRows - 1; row > insertRow; row--)
             {

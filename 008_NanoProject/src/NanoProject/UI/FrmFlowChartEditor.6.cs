@@ -563,6 +563,7 @@ namespace NanoProject.UI
                                     {
                                         throw new Exception("FrmFlowChartEditor.CCP_Paste: Internal Error - Tried to expand flowchart beyond product limits.");
                                     }
+                                    _Flowchart.OriginalRowCount = FlowChartContainer.NumberOfRows;
                                 }
 
                                 BlockBase block = Product_CreateBlock(blockPasteItem.BlockType);

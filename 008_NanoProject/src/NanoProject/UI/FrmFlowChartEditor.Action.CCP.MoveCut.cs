@@ -256,6 +256,7 @@ namespace NanoProject.UI
 								{
 									if (!_Cells.ExpandArray(Math.Min(FlowChartContainer.NumberOfRows + 2, App.Product.MaxNumberRows), FlowChartContainer.NumberOfCols))
 										throw new Exception("FrmFlowChartEditor.CCP_Move: Internal Error - Tried to expand flowchart beyond product limits.");
+									_Flowchart.OriginalRowCount = FlowChartContainer.NumberOfRows;
 								}
 
 								// Create block.
