@@ -42,7 +42,11 @@ namespace nanoNavigator.Tests.Navigator
                 EditorTests.Click(editor, editor.LadderChartContainer, ladder.FirstRung.FirstRow, 1, DrawingMetrics.CellCenter);
 
                 // Verify saves the project, reopens both charts in new editors and compiles: the
-                // contact without a data item is listed as an error.
+                // contact without a data item is listed as an error, in project info tall enough
+                // to show every message.
+                App.PrefMgr[PrefType.Project].Prefix = "Nano.ProjectInformation.Position";
+                App.PrefMgr[PrefType.Project].UpdateDataElement("Width", "700");
+                App.PrefMgr[PrefType.Project].UpdateDataElement("Height", "700");
                 NavigatorTests.ClickMenu(main, "mnuNanoVerifyProgram");
                 Assert.True(File.Exists(name + "." + App.ProjectFileExtention));
                 FrmFlowChartEditor flowchartAgain = main.MdiChildren.OfType<FrmFlowChartEditor>().Single();
@@ -53,6 +57,8 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.Same(ladder, reopened.FlowChart);
                 Assert.True(reopened.LadderChartContainer.NumberOfCols > ladder.FirstRung.FirstCoil.Col, "the reopened grid has no column for the coil");
                 DataGridView messages = UiTestHost.Field<DataGridView>(Application.OpenForms.OfType<DlgProjectInfo>().Single(), "dgvMessages");
+                // The message column is sized to its messages, not left as narrow as the empty table's.
+                Assert.True(messages.Columns[0].Width > messages.Columns[0].MinimumWidth, "the message column shows no text");
                 Assert.Contains(messages.Rows.Cast<DataGridViewRow>(), r =>
                     Convert.ToInt32(((DataRowView)r.DataBoundItem)["Level"]) == (int)CompileMessageTable.MsgLevels.Error);
                 main.Close();

@@ -360,6 +360,9 @@ namespace NanoProject.UI
             // This moves the current row to the newest message. With an empty table, the position
             // is set to -1.
             _BS.Position = _CompileMsgTable.Rows.Count - 1;
+            // Mono sizes the text column to its cells only as the grid lays out, not as rows are
+            // added, and left it as narrow as the empty table's.
+            dgvMessages.AutoResizeColumn(0);
         }
 
         private void SetCompileMessageFilter()
