@@ -360,6 +360,8 @@ namespace NanoProject.UI
             // This moves the current row to the newest message. With an empty table, the position
             // is set to -1.
             _BS.Position = _CompileMsgTable.Rows.Count - 1;
+            // Mono does not size an AllCells column to rows added after binding.
+            dgvMessages.AutoResizeColumn(0);
         }
 
         private void SetCompileMessageFilter()
