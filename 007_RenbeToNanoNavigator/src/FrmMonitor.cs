@@ -556,6 +556,9 @@ namespace RenbeTo.NanoNavigator
 				linkCol.TrackVisitedState = true;
 				linkCol.UseColumnTextForLinkValue = true;
 				linkCol.DisplayIndex = GridColCrossRef;
+				// Mono's link cells drop the column's UseColumnTextForLinkValue, which leaves them
+				// empty and never clicked, so the cells get the column's text as they are formatted.
+				uiGrid.CellFormatting += delegate(object sender, DataGridViewCellFormattingEventArgs e) { if (e.ColumnIndex == GridColCrossRef) e.Value = linkCol.Text; };
 				uiGrid.AutoSize = true;
 				uiGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
 			}

@@ -37,6 +37,32 @@ namespace nanoNavigator.Tests.Navigator
             File.Delete(_File);
         }
 
+        /// <summary>"I1 ON?" yes: "O1 on", no: "O1 off", both back to the decision.</summary>
+        static void AddSwitch(IProject project, FlowChart chart)
+        {
+            DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
+            SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
+            decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+            ControlBlock on = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 0);
+            SimulatorTests.SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+            on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+            ControlBlock off = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 1);
+            SimulatorTests.SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+            off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
+            chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
+            decision.UpdateConnection(ConnectionTypes.Yes, on);
+            decision.UpdateConnection(ConnectionTypes.No, off);
+            on.UpdateConnection(ConnectionTypes.Out, decision);
+            off.UpdateConnection(ConnectionTypes.Out, decision);
+            foreach (BlockBase block in new BlockBase[] { decision, on, off })
+                block.ExpressionToString();
+        }
+
+        static void ToggleSimulator(FrmMain main)
+        {
+            typeof(FrmMain).GetMethod("OnToggleSimulator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+        }
+
         [Fact]
         public void VerifyProgramListsTheCompileMessagesReadably()
         {
@@ -52,6 +78,29 @@ namespace nanoNavigator.Tests.Navigator
                 DataGridViewColumn text = messages.Columns[0];
                 Assert.True(text.Width >= text.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true), "text column " + text.Width + " wide");
                 info.Close();
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void MonitorCrossReferenceLinkOpensTheCrossReference()
+        {
+            using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = _File })
+            using (FrmMain main = NavigatorTests.NewMainWindow())
+            {
+                main.Show();
+                AddSwitch(main.Project, main.Project.FlowCharts[0]);
+                ToggleSimulator(main);
+                FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                DataGridView grid = (DataGridView)monitor.Controls.Find("dgvFlowchart", true)[0];
+                DataGridViewCell link = grid.Rows[0].Cells[5];
+                Assert.Equal(NanoProject.UI.Resources.Resources.DataItemEditor_CrossReference_Button, link.FormattedValue);
+                typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(5, 0) });
+                DlgProjectInfo info = Application.OpenForms.OfType<DlgProjectInfo>().Single();
+                Assert.NotEmpty(UiTestHost.Field<DataGridView>(info, "dgvXRef").Rows);
+                info.Close();
+                ToggleSimulator(main);
                 main.Close();
             }
         }
