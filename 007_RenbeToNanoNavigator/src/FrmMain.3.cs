@@ -397,6 +397,9 @@ namespace RenbeTo.NanoNavigator
                // failure at any earlier step keeps it open.
                _Project.Dispose();
                _Project = upProject;
+               // The comm objects and the simulator follow the uploaded project, as after Open.
+               SetUIDependencies(_Project);
+               SetWindowTitle();
                mnuViewChartExplorer_Click(this, new EventArgs());
             }
         }

@@ -129,5 +129,45 @@ namespace nanoNavigator.Tests.Navigator
             Assert.Empty(opened.ErrorList);
             Assert.Equal(module, opened.Configuration.ModuleConfigList[ModuleTypes.IOSlot1].HardwareID);
         }
+
+        [Fact]
+        public void SimulatorRunsTheProjectReadFromTheMemoryModule()
+        {
+            IProject project = UiTestHost.NewProject();
+            AddSwitch(project, project.AddFlowChart("Main", ChartTypes.Flowchart, true));
+            project.SaveAs(_File);
+            // The uploaded project is new, so the simulator's start saves it under another name.
+            string uploaded = _File.Replace("ControllerWalk", "Uploaded");
+            App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+            string memory = App.PrefMgr[PrefType.User].Item("Memory");
+            try
+            {
+                using (NanoDevice module = new NanoDevice("--memory-module"))
+                using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = uploaded })
+                using (FrmMain main = NavigatorTests.NewMainWindow(_File))
+                {
+                    App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                    App.PrefMgr[PrefType.User].UpdateDataElement("Memory", module.Port);
+                    main.Show();
+                    NavigatorTests.ClickMenu(main, "mnuMemoryModuleDownload");
+                    NavigatorTests.ClickMenu(main, "mnuMemoryModuleUpload");
+                    Assert.Contains("Memory Module", driver.Messages);
+                    ToggleSimulator(main);
+                    FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                    SimulatorUIControl panel = SimulatorTests.All(monitor).OfType<SimulatorUIControl>().Single();
+                    panel.Simulator.Start();
+                    SimulatorTests.Pump(() => panel.Simulator.ScanCount > 0);
+                    panel.Simulator.Stop();
+                    ToggleSimulator(main);
+                    main.Close();
+                }
+            }
+            finally
+            {
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                App.PrefMgr[PrefType.User].UpdateDataElement("Memory", memory);
+                File.Delete(uploaded);
+            }
+        }
     }
 }
