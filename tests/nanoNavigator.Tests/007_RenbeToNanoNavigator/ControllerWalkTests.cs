@@ -1,0 +1,154 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using NanoProject;
+using NanoProject.Blocks;
+using NanoProject.UI;
+using NanoSimulatorNS.UI;
+using nanoNavigator.Tests.NanoBaseCommTests;
+using nanoNavigator.Tests.NanoProjectUI;
+using nanoNavigator.Tests.NanoSimulatorNS;
+using RenbeTo.NanoNavigator;
+using Utilities;
+using Xunit;
+
+namespace nanoNavigator.Tests.Navigator
+{
+    /// <summary>
+    /// Controller menu jobs as a user runs them from the main window, with the simulator or the
+    /// device stand-in: what each one shows or keeps afterwards.
+    /// </summary>
+    public class ControllerWalkTests : IDisposable
+    {
+        readonly string _File = Path.Combine(Path.GetTempPath(), "ControllerWalk" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
+
+        public ControllerWalkTests()
+        {
+            if (App.Config_GSMSettings == null)
+                App.Config_GSMSettings = string.Empty;
+            App.Config_SimulatorEnabled = true;
+        }
+
+        public void Dispose()
+        {
+            File.Delete(_File);
+        }
+
+        /// <summary>"I1 ON?" yes: "O1 on", no: "O1 off", both back to the decision.</summary>
+        static void AddSwitch(IProject project, FlowChart chart)
+        {
+            DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
+            SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
+            decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+            ControlBlock on = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 0);
+            SimulatorTests.SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+            on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+            ControlBlock off = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 1);
+            SimulatorTests.SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+            off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
+            chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
+            decision.UpdateConnection(ConnectionTypes.Yes, on);
+            decision.UpdateConnection(ConnectionTypes.No, off);
+            on.UpdateConnection(ConnectionTypes.Out, decision);
+            off.UpdateConnection(ConnectionTypes.Out, decision);
+            foreach (BlockBase block in new BlockBase[] { decision, on, off })
+                block.ExpressionToString();
+        }
+
+        static void ToggleSimulator(FrmMain main)
+        {
+            typeof(FrmMain).GetMethod("OnToggleSimulator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+        }
+
+        [Fact]
+        public void MonitorCrossReferenceLinkOpensTheCrossReference()
+        {
+            using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = _File })
+            using (FrmMain main = NavigatorTests.NewMainWindow())
+            {
+                main.Show();
+                AddSwitch(main.Project, main.Project.FlowCharts[0]);
+                ToggleSimulator(main);
+                FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                DataGridView grid = (DataGridView)monitor.Controls.Find("dgvFlowchart", true)[0];
+                DataGridViewCell link = grid.Rows[0].Cells[5];
+                Assert.Equal(NanoProject.UI.Resources.Resources.DataItemEditor_CrossReference_Button, link.FormattedValue);
+                typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(5, 0) });
+                DlgProjectInfo info = Application.OpenForms.OfType<DlgProjectInfo>().Single();
+                Assert.NotEmpty(UiTestHost.Field<DataGridView>(info, "dgvXRef").Rows);
+                info.Close();
+                ToggleSimulator(main);
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void ConfiguredSlotModuleIsKeptWhenTheProjectIsSavedAndOpened()
+        {
+            IProject project = UiTestHost.NewProject();
+            using (UiTestHost host = new UiTestHost())
+            {
+                host.ModalDriver = form =>
+                {
+                    ComboBox slot = (ComboBox)form.Controls["cboIOSlot1"];
+                    slot.SelectedIndex = slot.Items.Cast<DataRowView>().ToList().FindIndex(r => (string)r["ModelNumber"] == "IO-8DI");
+                    ((Button)form.Controls["btnOK"]).PerformClick();
+                    return DialogResult.OK;
+                };
+                new ProjectUIService { ProjectService = new ProjectService() }.ShowConfigurator(host, project, null, true, null);
+            }
+            uint module = project.Configuration.ModuleConfigList[ModuleTypes.IOSlot1].HardwareID;
+            Assert.NotEqual(0u, module);
+            project.SaveAs(_File);
+
+            IProject opened = new ProjectService().CreateProject(CreationMode.Existing);
+            opened.Load(_File);
+            Assert.Empty(opened.ErrorList);
+            Assert.Equal(module, opened.Configuration.ModuleConfigList[ModuleTypes.IOSlot1].HardwareID);
+        }
+
+        [Fact]
+        public void SimulatorRunsTheProjectReadFromTheMemoryModule()
+        {
+            IProject project = UiTestHost.NewProject();
+            AddSwitch(project, project.AddFlowChart("Main", ChartTypes.Flowchart, true));
+            project.SaveAs(_File);
+            // The uploaded project is new, so the simulator's start saves it under another name.
+            string uploaded = _File.Replace("ControllerWalk", "Uploaded");
+            App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+            string memory = App.PrefMgr[PrefType.User].Item("Memory");
+            try
+            {
+                using (NanoDevice module = new NanoDevice("--memory-module"))
+                using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = uploaded })
+                using (FrmMain main = NavigatorTests.NewMainWindow(_File))
+                {
+                    App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                    App.PrefMgr[PrefType.User].UpdateDataElement("Memory", module.Port);
+                    main.Show();
+                    NavigatorTests.ClickMenu(main, "mnuMemoryModuleDownload");
+                    NavigatorTests.ClickMenu(main, "mnuMemoryModuleUpload");
+                    Assert.Contains("Memory Module", driver.Messages);
+                    ToggleSimulator(main);
+                    FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                    SimulatorUIControl panel = SimulatorTests.All(monitor).OfType<SimulatorUIControl>().Single();
+                    panel.Simulator.Start();
+                    SimulatorTests.Pump(() => panel.Simulator.ScanCount > 0);
+                    panel.Simulator.Stop();
+                    ToggleSimulator(main);
+                    main.Close();
+                }
+            }
+            finally
+            {
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                App.PrefMgr[PrefType.User].UpdateDataElement("Memory", memory);
+                File.Delete(uploaded);
+            }
+        }
+    }
+}
