@@ -152,7 +152,7 @@ namespace NanoProject.UI
                 _Operand.MinIntegerValue = (int)MathRules.MIN_INT;
                 _Operand.MaxIntegerValue = (int)MathRules.MAX_INT;
             }
-            else if ((diType == DITypes.DITMRCNTR) && (diSubType == DISubTypes.Counter))
+            else if ((diType == DITypes.DIHSC) && (diSubType == DISubTypes.None))
             {
                 _Operand.MinIntegerValue = (int)MathRules.MIN_COUNTER;
                 _Operand.MaxIntegerValue = (int)MathRules.MAX_COUNTER;

@@ -322,6 +322,9 @@ internal sealed class ControlItemManager
     //-----------------------------------------------------------------------------------------------
     private void cboType_SelectedIndexChanged(object sender, EventArgs e)
     {
+        // A keyboard change raises no SelectionChangeCommitted under Mono; the handler's guards
+        // skip the changes made by code.
+        this.cboType_SelectionChangeCommitted(sender, e);
     }//cboType_SelectedIndexChanged  
         
     //-----------------------------------------------------------------------------------------------
@@ -356,7 +359,7 @@ internal sealed class ControlItemManager
                 return;
             }//if
         }//if
-        else if (this._Item.Operand.DiSubType == DISubTypes.None)
+        else if (this._Item.Operand.DiSubType == DISubTypes.Unconfigured)
         {
             //Allow user to select sub type
             using (DlgSelectSubType dlgSubType = new DlgSelectSubType(this._Parent, this._Item.Block.FlowChart.Project, this._Item.Operand, DlgSelectSubType.SubTypeOptions.All))

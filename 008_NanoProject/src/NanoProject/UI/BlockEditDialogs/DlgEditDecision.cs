@@ -75,7 +75,20 @@ namespace NanoProject.UI.BlockEditDialogs
             // A new item may have another subtype (timers), which changes the conditions offered.
             for (int i = 0; i < diEntry.Length; i++)
                 if (sender == diEntry[i])
+                {
+                    // An unconfigured timer/counter gets its subtype first, as in the Control
+                    // dialog; backing out leaves the row without an item.
+                    ExpressionOperand operand = _Expression.DecisionItems[i].Operand;
+                    if (operand.DiSubType == DISubTypes.Unconfigured)
+                        using (DlgSelectSubType dlgSubType = new DlgSelectSubType(_Parent, _Block.FlowChart.Project, operand, DlgSelectSubType.SubTypeOptions.All))
+                        {
+                            dlgSubType.ShowDialog(_Parent);
+                            if (dlgSubType.SelectedSubType == DISubTypes.Unconfigured)
+                                operand.LogicalIndex = -1;
+                            diEntry[i].ResetText();
+                        }
                     FillConditions(i);
+                }
         }
         #endregion
 

@@ -267,15 +267,15 @@ namespace NanoProject.UI.BlockEditDialogs
         {
             // A register left with no subtype must get a duration subtype before the dialog moves
             // on.
-            if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.None)
+            if (_Expression.WaitTimeOperand.DiSubType == DISubTypes.Unconfigured)
             {
                 // Only register constants!
                 using (DlgSelectSubType dlgSub = new DlgSelectSubType(_Parent, _Block.FlowChart.Project, _Expression.WaitTimeOperand, DlgSelectSubType.SubTypeOptions.DurationOnly))
                 {
                     dlgSub.ShowDialog(_Parent);
 
-                    // DDSubType_Bit here stands for the unconfigured choice; the index is set to
-                    // -1 and focus kept on the field so a register must still be given.
+                    // Unconfigured here means the dialog was escaped; the index is set to -1 and
+                    // focus kept on the field so a register must still be given.
                     if (dlgSub.SelectedSubType == DISubTypes.Unconfigured)
                     {
                         // Unconfigured selected
