@@ -538,13 +538,13 @@ namespace NanoProject.UI
 					// Add any yes-no block connections as well. 
 					foreach (Connection connection in block.Connections)
 					{
-						// A Yes connection leaving from the right side marks the block as not
-						// swapped; any other side marks it as swapped.
+						// A Yes connection leaving from the bottom centre, as on a new block, marks
+						// the block as not swapped; any other side marks it as swapped.
 						if (connection.Type == ConnectionTypes.Yes)
 						{
 							#region Determine Yes-No Swapped.
 							// Support moving yes-no blocks.  Note, swapped yes-no blocks are tough.
-							if (connection.SourceAnchor == Anchors.BlockBottom)
+							if (connection.SourceAnchor == Anchors.BottomCenter)
 								blockPasteItem.YesNoSwapped = false;
 							else
 								blockPasteItem.YesNoSwapped = true;

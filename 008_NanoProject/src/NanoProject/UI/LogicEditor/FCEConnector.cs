@@ -193,8 +193,8 @@ namespace NanoProject.UI.LogicEditor
             } else {
                 // Validate all segments
                 for (int i = 0; i < Count; i++) {
-                    // Check for each segment if one or the other is a loopback or doloop
-                    if (this[i].Type == LineTypes.Normal || this[i].Type == LineTypes.LoopBack) Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_LoopbackNot1Seg, "Normal or DoLoop segment marked as a LoopBack.");
+                    // Only a one-segment connector may be a loopback
+                    if (this[i].Type == LineTypes.LoopBack) Tracer.TraceEditEvent(TraceEventType.Verbose, EditEventID.FCECon_LoopbackNot1Seg, "Normal or DoLoop segment marked as a LoopBack.");
                     // A valid segment measures as a straight line in its own direction, exactly
                     // one segment long.
                     Measurement measured = FCEUtil.MeasureDistance(this[i].Start.Address, this[i].Start.Anchor,
