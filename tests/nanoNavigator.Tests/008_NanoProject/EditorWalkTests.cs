@@ -99,6 +99,38 @@ namespace nanoNavigator.Tests.NanoProjectUI
         }
 
         [Fact]
+        public void ABlockDeletedWithItsIncomingLineLeavesTheSourceExitFree()
+        {
+            bool deleteConnection = App.Config_DeleteConnectionWithConnector;
+            // The program's setting (Settings.DeleteConnectionWithConnector) as Startup reads it.
+            App.Config_DeleteConnectionWithConnector = true;
+            try
+            {
+                using (UiTestHost host = new UiTestHost())
+                {
+                    FlowChart chart;
+                    FrmFlowChartEditor editor = RoutedChart(host, out chart);
+                    List<string> messages = Messages(() =>
+                    {
+                        EditorTests.Click(editor, editor.FlowChartContainer, 2, 2, DrawingMetrics.CellCenter);
+                        Raise(editor, "mnuEditDelete_Click", EventArgs.Empty);
+                    });
+
+                    Assert.Empty(messages);
+                    Connection exit = chart.BlockReferenceForAddress(new BlockAddress(2, 0)).FindConnection(ConnectionTypes.Out);
+                    Assert.Null(exit.DestBlock);
+                    Assert.Equal(Anchors.None, exit.DestAnchor);
+                    editor.Save();
+                    editor.Close();
+                }
+            }
+            finally
+            {
+                App.Config_DeleteConnectionWithConnector = deleteConnection;
+            }
+        }
+
+        [Fact]
         public void ARoutedLineUndoneAndRedoneComesBackWithoutAConsistencyError()
         {
             using (UiTestHost host = new UiTestHost())

@@ -700,7 +700,7 @@ namespace NanoProject.UI
                     if (exitingBlock is Blocks.OneDestinationBlock)
                     {
                         //This gives block an out connection to null - so that the out connector can be safely deleted within a later recording step
-                        exitingBlock.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.BlockTop);
+                        exitingBlock.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.None);
                     }
                     else if (exitingBlock is Blocks.TwoDestinationBlock)
                     {
@@ -735,13 +735,13 @@ namespace NanoProject.UI
                                 // Only the branch this connector leaves from is cleared; the
                                 // source anchor of that branch is kept so it still leaves the same
                                 // side.
-                                exitingBlock.UpdateConnection(ConnectionTypes.Yes, null, yesConnection.SourceAnchor, Anchors.BlockTop);
+                                exitingBlock.UpdateConnection(ConnectionTypes.Yes, null, yesConnection.SourceAnchor, Anchors.None);
 
                                 break;
 
                             case ConnectionTypes.No:
 
-                                exitingBlock.UpdateConnection(ConnectionTypes.No, null, noConnection.SourceAnchor, Anchors.BlockTop);
+                                exitingBlock.UpdateConnection(ConnectionTypes.No, null, noConnection.SourceAnchor, Anchors.None);
 
                                 break;
 
@@ -861,7 +861,7 @@ namespace NanoProject.UI
 
                             if (connection.DestBlock != null && connection.DestBlock.Deleted)
                             {
-                                destroyedBlock.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.BlockTop);
+                                destroyedBlock.UpdateConnection(ConnectionTypes.Out, null, Anchors.BottomCenter, Anchors.None);
                             }
                         }
                         else if (destroyedBlock is Blocks.TwoDestinationBlock)
