@@ -150,5 +150,29 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 editor.Close();
             }
         }
+
+        [Fact]
+        public void ThePrintPreviewStaysOpenAfterItsPreviewIsRendered()
+        {
+            using (UiTestHost host = new UiTestHost())
+            using (PrintDocument document = new PrintDocument())
+            using (DlgChartPrintPreview preview = new DlgChartPrintPreview())
+            {
+                FlowChart chart = UiTestHost.NewProject().AddFlowChart("Main", ChartTypes.Flowchart, true);
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, chart.Project, chart);
+                preview.Setup(document, editor);
+
+                // The preview control renders through a preview controller; Mono ends that
+                // render with EndPrint reporting PrintToFile, as it does for every print.
+                document.PrintController = new PreviewPrintController();
+                typeof(DlgChartPrintPreview).GetMethod("Document_EndPrint", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(preview, new object[] { document, new PrintEventArgs() });
+
+                // Closing the dialog before it was shown disposes it.
+                Assert.False(preview.IsDisposed);
+                editor.Save();
+                editor.Close();
+            }
+        }
     }
 }

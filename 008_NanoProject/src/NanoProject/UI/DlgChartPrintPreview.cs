@@ -70,7 +70,8 @@ namespace NanoProject.UI
 
 		private void Document_EndPrint(object sender, PrintEventArgs e)
 		{
-			switch ((e.PrintAction))
+			// Mono reports every render as PrintToFile; the preview's own controller tells it apart.
+			switch (((PrintDocument)sender).PrintController.IsPreview ? PrintAction.PrintToPreview : e.PrintAction)
 			{
 				case PrintAction.PrintToPreview:
 					// Each new preview render restarts at the first page.
