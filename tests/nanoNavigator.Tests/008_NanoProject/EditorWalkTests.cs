@@ -174,5 +174,24 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 editor.Close();
             }
         }
+
+        [Fact]
+        public void ALadderChartInBlockViewPaintsTheLinkOfEachRungEnd()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                FlowChart ladder = UiTestHost.NewProject().AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+                FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, ladder.Project, ladder);
+                // View > Blocks, without the main window's magnifier that the menu also turns on.
+                typeof(FrmLadderDiagramEditor).GetField("_BlockPaintMode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(editor, true);
+
+                Control surface = editor.LadderChartContainer.FlowChart;
+                using (Bitmap bitmap = new Bitmap(surface.Width, surface.Height))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    Raise(editor, "LDE_Paint", new PaintEventArgs(g, surface.ClientRectangle));
+                editor.Save();
+                editor.Close();
+            }
+        }
     }
 }

@@ -744,7 +744,7 @@ namespace NanoProject.UI
                             // A right-side link target redirects the bottom anchor to the link's
                             // own connection. This replaces any real bottom connection.
                             if (destBlock.Type == BlockTypes.RungEnd)
-                                bottomAnchor = destBlock.Connections.FindConnection(ConnectionTypes.No);
+                                bottomAnchor = destBlock.Connections.FindConnection(ConnectionTypes.Out);
 
                             rightString = string.Format(Resources.Resources.BlockNumberFormat_Nano,
                                 ColumnNames.Items[rightSideAnchor.DestBlock.Address.Col],
@@ -757,7 +757,7 @@ namespace NanoProject.UI
 
                             if (destBlock.Type == BlockTypes.RungEnd)
                             {
-                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.No);
+                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.Out);
                                 // The text shows the final destination followed by the
                                 // intermediate link cell in the <RE@...> part. Row numbers are
                                 // shifted by Limits.FirstRow for display.
@@ -816,7 +816,7 @@ namespace NanoProject.UI
 
                             if (destBlock.Type == BlockTypes.RungEnd)
                             {
-                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.No);
+                                Connection dest = destBlock.Connections.FindConnection(ConnectionTypes.Out);
                                 bottomString = string.Format("{0}{1}<RE@{2}{3}>",
                                     ColumnNames.Items[dest.DestBlock.Address.Col],
                                     dest.DestBlock.Address.Row + Limits.FirstRow,
