@@ -70,6 +70,15 @@ namespace RenbeTo.NanoNavigator
             InitializeComponent();
 
             _LogicEditorSessions = new List<FrmLogicEditorBase>();
+            // Mono raises no MdiChildActivate when an MDI child closes, so the MDI client's
+            // ControlRemoved brings the toolbars and menus in step with the child that is left.
+            foreach (Control client in Controls)
+            {
+                if (client is MdiClient)
+                {
+                    client.ControlRemoved += new ControlEventHandler(FrmMain_MdiChildActivate);
+                }
+            }
 
             // Set the Min Size of the Main application
             MinimumSize = new Size(960, 720);

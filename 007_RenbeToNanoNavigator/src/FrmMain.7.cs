@@ -768,6 +768,8 @@ namespace RenbeTo.NanoNavigator
                         frm.WindowState = FormWindowState.Normal;
                     }
                     frm.BringToFront();
+                    // Mono activates an MDI child only through Activate, not BringToFront.
+                    frm.Activate();
                     return frm;
                 }
             }

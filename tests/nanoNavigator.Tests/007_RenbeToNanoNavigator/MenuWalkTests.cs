@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RenbeTo.NanoNavigator;
+using Utilities;
+using Xunit;
+
+namespace nanoNavigator.Tests.Navigator
+{
+    /// <summary>
+    /// Main-window jobs found broken by walking the menus as a user: opening a chart that is
+    /// already open and closing all windows.
+    /// </summary>
+    public class MenuWalkTests
+    {
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        [Fact]
+        public void OpenChartOfAnOpenFlowchartActivatesItsEditor()
+        {
+            using (new NavigatorTests.DialogDriver())
+            using (FrmMain main = NavigatorTests.NewMainWindow())
+            {
+                main.Show();
+                NavigatorTests.ClickMenu(main, "relayLadderChartToolStripMenuItem");
+                Assert.True(Field<ToolStrip>(main, "tsLadder").Visible);
+
+                // File > Open Chart lists the charts as it opens; the first flowchart is still open.
+                ToolStripMenuItem openChart = Field<ToolStripMenuItem>(main, "mnuFileOpenFlowChart");
+                typeof(FrmMain).GetMethod("mnuFileOpenFlowChart_DropDownOpening", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { openChart, EventArgs.Empty });
+                openChart.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == main.Project.FlowCharts[0].Name).PerformClick();
+
+                Assert.Same(main.Project.FlowCharts[0], ((NanoProject.UI.LogicEditor.FrmLogicEditorBase)main.ActiveMdiChild).FlowChart);
+                Assert.False(Field<ToolStrip>(main, "tsLadder").Visible);
+                Assert.True(Field<ToolStrip>(main, "tsBlocksNano").Visible);
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void CloseAllLeavesNoZoomToChoose()
+        {
+            using (new NavigatorTests.DialogDriver())
+            using (FrmMain main = NavigatorTests.NewMainWindow())
+            {
+                main.Show();
+                NavigatorTests.ClickMenu(main, "standardFlowChartToolStripMenuItem");
+                ToolStripComboBox zoom = main.tscboZoom;
+                Assert.True(zoom.Enabled);
+                NavigatorTests.ClickMenu(main, "mnuWindowCloseAll");
+                Assert.Null(main.ActiveMdiChild);
+                // A zoom with no chart open has no editor to zoom.
+                Assert.False(zoom.Enabled);
+                main.Close();
+            }
+        }
+    }
+}
