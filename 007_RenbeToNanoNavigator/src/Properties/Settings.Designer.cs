@@ -177,7 +177,7 @@ namespace RenbeTo.NanoNavigator.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool DisplayBlockNumbers {
             get {
                 return ((bool)(this["DisplayBlockNumbers"]));
@@ -195,7 +195,7 @@ namespace RenbeTo.NanoNavigator.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool Log_Automation {
             get {
                 return ((bool)(this["Log_Automation"]));
@@ -258,7 +258,7 @@ namespace RenbeTo.NanoNavigator.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool SimulatorEnable {
             get {
                 return ((bool)(this["SimulatorEnable"]));

@@ -175,10 +175,9 @@ namespace nanoNavigator.Tests.Navigator
         [Fact]
         public void MonitorGridMenuForcesAnInputOfTheSimulator()
         {
-            App.Config_SimulatorEnabled = true;
             string file = Path.Combine(Path.GetTempPath(), "MonitorTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
             using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = file })
-            using (FrmMain main = NavigatorTests.NewMainWindow())
+            using (FrmMain main = NavigatorTests.NewMainWindow("/simulator"))
             {
                 main.Show();
                 // "I1 ON?" yes: "O1 on", no: "O1 off", back to the decision.

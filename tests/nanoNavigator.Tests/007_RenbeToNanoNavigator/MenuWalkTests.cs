@@ -10,7 +10,7 @@ namespace nanoNavigator.Tests.Navigator
 {
     /// <summary>
     /// Main-window jobs found broken by walking the menus as a user: opening a chart that is
-    /// already open and closing all windows.
+    /// already open, closing all windows and the hidden start switches.
     /// </summary>
     public class MenuWalkTests
     {
@@ -56,6 +56,29 @@ namespace nanoNavigator.Tests.Navigator
                 // A zoom with no chart open has no editor to zoom.
                 Assert.False(zoom.Enabled);
                 main.Close();
+            }
+        }
+
+        [Fact]
+        public void HiddenSwitchesTurnOnWhatTheShippedSettingsLeaveOff()
+        {
+            MethodInfo init = typeof(Startup).GetMethod("InitAppSettings", BindingFlags.Static | BindingFlags.NonPublic);
+            init.Invoke(null, null);
+            Assert.False(App.Config_AutomationLoggingEnabled);
+            Assert.False(App.Config_SimulatorEnabled);
+            Assert.False(App.Config_DisplayBlockNumbers);
+            try
+            {
+                using (NavigatorTests.NewMainWindow("/al", "/simulator", "/showblocknumbers"))
+                {
+                    Assert.True(App.Config_AutomationLoggingEnabled);
+                    Assert.True(App.Config_SimulatorEnabled);
+                    Assert.True(App.Config_DisplayBlockNumbers);
+                }
+            }
+            finally
+            {
+                init.Invoke(null, null);
             }
         }
     }

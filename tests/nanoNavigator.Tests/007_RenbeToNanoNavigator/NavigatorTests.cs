@@ -213,11 +213,10 @@ namespace nanoNavigator.Tests.Navigator
         [Fact]
         public void SimulatorRunsTheProjectInTheMonitorWindow()
         {
-            App.Config_SimulatorEnabled = true;
             // Before it compiles, the simulator saves the new project.
             string file = Path.Combine(Path.GetTempPath(), "SimulatorTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
             using (DialogDriver driver = new DialogDriver { SaveAs = file })
-            using (FrmMain main = NewMainWindow())
+            using (FrmMain main = NewMainWindow("/simulator"))
             {
                 main.Show();
                 // The new project's chart: enable, "I1 ON?" yes: "O1 on", no: "O1 off", back to the decision.

@@ -30,10 +30,9 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
 
         private static void Simulate(Action<FrmMonitor, SimulatorUIControl, FlowChart> job)
         {
-            App.Config_SimulatorEnabled = true;
             string file = Path.Combine(Path.GetTempPath(), "SimulatorPanel" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
             using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = file })
-            using (FrmMain main = NavigatorTests.NewMainWindow())
+            using (FrmMain main = NavigatorTests.NewMainWindow("/simulator"))
             {
                 // The save dialog opens in the last folder.
                 App.PrefMgr[PrefType.User].Prefix = "User";
