@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -10,7 +11,7 @@ namespace nanoNavigator.Tests.Navigator
 {
     /// <summary>
     /// Main-window jobs found broken by walking the menus as a user: opening a chart that is
-    /// already open, closing all windows and the hidden start switches.
+    /// already open, closing all windows, the hidden start switches and tracing.
     /// </summary>
     public class MenuWalkTests
     {
@@ -80,6 +81,34 @@ namespace nanoNavigator.Tests.Navigator
             {
                 init.Invoke(null, null);
             }
+        }
+
+        [Fact]
+        public void ApplicationTraceOfTheProgramConfigurationIsWrittenToTheLogFolder()
+        {
+            // A domain that reads the program's own configuration, as nanoNavigator.exe does.
+            string bin = Path.GetDirectoryName(typeof(FrmMain).Assembly.Location);
+            string folder = Path.Combine(Path.GetTempPath(), "TraceTest" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(folder);
+            AppDomain domain = AppDomain.CreateDomain("trace", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "nanoNavigator.exe.config") });
+            try
+            {
+                domain.SetData("folder", folder);
+                domain.DoCallBack(TraceStartup);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+            Assert.Contains("Startup", File.ReadAllText(Path.Combine(folder, "Application_Diagnostics.log")));
+            Directory.Delete(folder, true);
+        }
+
+        private static void TraceStartup()
+        {
+            Tracer.SetSourceListLogFolder((string)AppDomain.CurrentDomain.GetData("folder"));
+            Tracer.TraceEventToAll(System.Diagnostics.TraceEventType.Information, 1, "Startup");
+            Tracer.AppTrace.Close();
         }
     }
 }
