@@ -29,7 +29,6 @@ namespace nanoNavigator.Tests.Navigator
         {
             if (App.Config_GSMSettings == null)
                 App.Config_GSMSettings = string.Empty;
-            App.Config_SimulatorEnabled = true;
         }
 
         public void Dispose()
@@ -67,7 +66,7 @@ namespace nanoNavigator.Tests.Navigator
         public void MonitorCrossReferenceLinkOpensTheCrossReference()
         {
             using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = _File })
-            using (FrmMain main = NavigatorTests.NewMainWindow())
+            using (FrmMain main = NavigatorTests.NewMainWindow("/simulator"))
             {
                 main.Show();
                 AddSwitch(main.Project, main.Project.FlowCharts[0]);
@@ -125,7 +124,7 @@ namespace nanoNavigator.Tests.Navigator
             {
                 using (NanoDevice module = new NanoDevice("--memory-module"))
                 using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver { SaveAs = uploaded })
-                using (FrmMain main = NavigatorTests.NewMainWindow(_File))
+                using (FrmMain main = NavigatorTests.NewMainWindow(_File, "/simulator"))
                 {
                     App.PrefMgr[PrefType.User].Prefix = "User.Communications";
                     App.PrefMgr[PrefType.User].UpdateDataElement("Memory", module.Port);
