@@ -2,6 +2,6 @@ namespace Utilities
 {
     #region Client Enumerations
     public enum Clients
-    { None, Nano, Fusion}
+    { None, Nano}
     #endregion
 }

@@ -1662,7 +1662,7 @@ namespace NanoProject {
 
         /// <summary>
         /// Writes the hardware configuration as indented UTF-8 XML, with the assembly version in
-        /// the root. Some sections are written only for the Fusion client or for the module fitted
+        /// the root. Some sections are written only for the Nano client or for the module fitted
         /// in ComSlot, and LoadProjectConfiguration reads these same element names back.
         /// </summary>
         private string GetConfigurationXMLString()
@@ -1695,7 +1695,7 @@ namespace NanoProject {
 
             //  write error handling settings
             writer.WriteStartElement("Faults");
-            if (Utilities.App.Product.Client == Clients.Fusion)
+            if (Utilities.App.Product.Client == Clients.Nano)
             {
                 writer.WriteElementString("OperatorPanelFault", Convert.ToString((int)(byte)this._Configuration.OperatorPanelFault));
                 writer.WriteElementString("CommModuleFault", Convert.ToString((int)(byte)this._Configuration.CommModuleFault));
@@ -1743,7 +1743,7 @@ namespace NanoProject {
 
             //  write realtime clock parameters
             writer.WriteStartElement("RealTimeClock");
-            if (Utilities.App.Product.Client == Clients.Fusion)
+            if (Utilities.App.Product.Client == Clients.Nano)
             {
                 writer.WriteElementString("Locale", Convert.ToInt32(this._Configuration.RealTimeClock.Locale).ToString());
                 writer.WriteElementString("DaylightSavings", Convert.ToInt32(this._Configuration.RealTimeClock.DaylightSavings).ToString());
@@ -1794,7 +1794,7 @@ namespace NanoProject {
             writer.WriteEndElement();
 
             // only this client has expansion modules in the other slots
-            if (Utilities.App.Product.Client == Clients.Fusion)
+            if (Utilities.App.Product.Client == Clients.Nano)
             {
                 writer.WriteStartElement("BaseSlot1");
                 writer.WriteAttributeString("ID", Convert.ToString(_Configuration.ModuleConfigList[ModuleTypes.BaseSlot1].HardwareID));

@@ -1483,7 +1483,7 @@ namespace NanoProject.UI
         {
             // An item with no subtype must get one from the dialog. If the dialog ends with
             // Unknown, focus goes back to the item box and the insert button is not enabled.
-            if (_DisplayOperand.DiSubType == DISubTypes.None)
+            if (_DisplayOperand.DiSubType == DISubTypes.Unconfigured)
             {// Open the subtype requiring
 
                 using (DlgSelectSubType dlg = new DlgSelectSubType(_Host.DialogOwner, _Project,

@@ -1093,7 +1093,7 @@ namespace NanoProject.UI.CustomControls
 				if ((bool)e.Value)
 					e.Value = DataItem.SetPointToLog(attributes);
 				else
-					e.Value = DataItem.SetPointToLog(attributes);
+					e.Value = DataItem.ClearPointToLog(attributes);
 
 				// Marks the value as already converted, so the grid does not try to turn it into
 				// the column's bool type.
