@@ -73,6 +73,27 @@ namespace nanoNavigator.Tests.NanoProjectUI
         }
 
         [Fact]
+        public void DataItemEditorExpandAllShowsTheRegisterRowsInTheMainWindow()
+        {
+            IProject project = UiTestHost.NewProject();
+            using (UiTestHost host = new UiTestHost())
+            using (Form main = new Form { IsMdiContainer = true, Size = new System.Drawing.Size(1000, 700) })
+            {
+                main.Show();
+                FrmDataItemEditor editor = _Service.CreateDataItemEditor(host, project);
+                editor.MdiParent = main;
+                editor.WindowState = FormWindowState.Maximized;
+                editor.Show();
+                UiTestHost.Field<Button>(editor, "btnExpandAll").PerformClick();
+                Application.DoEvents();
+                DataItemPanel registers = UiTestHost.Field<Panel>(editor, "DataItemsPanel").Controls.OfType<DataItemPanel>().Single(p => p.Type == DITypes.DIREGISTER);
+                Assert.True(registers.Controls[0].Visible);
+                Assert.True(registers.Controls[0].Height > 20 * ((DataGridView)registers.Controls[0]).Rows[0].Height);
+                editor.Close();
+            }
+        }
+
+        [Fact]
         public void DataItemEditorUntickedPointsToLogClearsTheLogBit()
         {
             IProject project = UiTestHost.NewProject();

@@ -717,8 +717,10 @@ namespace NanoProject.UI.CustomControls
 					textboxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
 
 					CurrentDisplayIndex++;
-					// The grid sizes itself to its content. Resize later sets an explicit height.
-					grid1.AutoSize = true;
+					// The grid sizes itself to its content. Resize later sets an explicit height. Under
+					// Mono a docked grid that sizes itself resizes on each paint and never settles once
+					// its rows need a scroll bar, so there Resize alone sets the height.
+					grid1.AutoSize = System.Type.GetType("Mono.Runtime") == null;
 					grid1.Refresh();
 					break;
 
