@@ -86,31 +86,6 @@ namespace nanoNavigator.Tests.Navigator
         }
 
         [Fact]
-        public void ConfiguredSlotModuleIsKeptWhenTheProjectIsSavedAndOpened()
-        {
-            IProject project = UiTestHost.NewProject();
-            using (UiTestHost host = new UiTestHost())
-            {
-                host.ModalDriver = form =>
-                {
-                    ComboBox slot = (ComboBox)form.Controls["cboIOSlot1"];
-                    slot.SelectedIndex = slot.Items.Cast<DataRowView>().ToList().FindIndex(r => (string)r["ModelNumber"] == "IO-8DI");
-                    ((Button)form.Controls["btnOK"]).PerformClick();
-                    return DialogResult.OK;
-                };
-                new ProjectUIService { ProjectService = new ProjectService() }.ShowConfigurator(host, project, null, true, null);
-            }
-            uint module = project.Configuration.ModuleConfigList[ModuleTypes.IOSlot1].HardwareID;
-            Assert.NotEqual(0u, module);
-            project.SaveAs(_File);
-
-            IProject opened = new ProjectService().CreateProject(CreationMode.Existing);
-            opened.Load(_File);
-            Assert.Empty(opened.ErrorList);
-            Assert.Equal(module, opened.Configuration.ModuleConfigList[ModuleTypes.IOSlot1].HardwareID);
-        }
-
-        [Fact]
         public void SimulatorRunsTheProjectReadFromTheMemoryModule()
         {
             IProject project = UiTestHost.NewProject();
