@@ -580,9 +580,11 @@ namespace RenbeTo.NanoNavigator
                     UploadProject();
                     _UploadFromFile = false;
                 }
-                else
+                else if (!OnExecuteProjectOpenCommand(_CmdLineFile))
                 {
-                    OnExecuteProjectOpenCommand(_CmdLineFile);
+                    // A file that fails to load leaves no project, so the startup dialog runs as
+                    // it does after a failed File > Open.
+                    _CmdLineFile = string.Empty;
                 }
             }
             // The upload flag is cleared on every path, including a missing file, so it cannot

@@ -71,7 +71,7 @@ namespace nanoNavigator.Tests.Navigator
                 main.Show();
                 AddSwitch(main.Project, main.Project.FlowCharts[0]);
                 ToggleSimulator(main);
-                FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                FrmMonitor monitor = main.OwnedForms.OfType<FrmMonitor>().Single();
                 DataGridView grid = (DataGridView)monitor.Controls.Find("dgvFlowchart", true)[0];
                 DataGridViewCell link = grid.Rows[0].Cells[5];
                 Assert.Equal(NanoProject.UI.Resources.Resources.DataItemEditor_CrossReference_Button, link.FormattedValue);
@@ -108,7 +108,7 @@ namespace nanoNavigator.Tests.Navigator
                     NavigatorTests.ClickMenu(main, "mnuMemoryModuleUpload");
                     Assert.Contains("Memory Module", driver.Messages);
                     ToggleSimulator(main);
-                    FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
+                    FrmMonitor monitor = main.OwnedForms.OfType<FrmMonitor>().Single();
                     SimulatorUIControl panel = SimulatorTests.All(monitor).OfType<SimulatorUIControl>().Single();
                     panel.Simulator.Start();
                     SimulatorTests.Pump(() => panel.Simulator.ScanCount > 0);

@@ -61,6 +61,29 @@ namespace nanoNavigator.Tests.Navigator
         }
 
         [Fact]
+        public void CommandLineProjectThatFailsToLoadLeadsToTheStartupDialog()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "Broken" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
+            File.WriteAllText(file, "not a project");
+            try
+            {
+                using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver())
+                using (FrmMain main = NavigatorTests.NewMainWindow(file))
+                {
+                    main.Show();
+                    Assert.NotEmpty(driver.Messages);
+                    // The startup dialog created a project, so the File menu has one to list.
+                    Assert.NotNull(main.Project);
+                    main.Close();
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void HiddenSwitchesTurnOnWhatTheShippedSettingsLeaveOff()
         {
             MethodInfo init = typeof(Startup).GetMethod("InitAppSettings", BindingFlags.Static | BindingFlags.NonPublic);
