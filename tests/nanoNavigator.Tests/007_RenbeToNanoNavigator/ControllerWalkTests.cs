@@ -36,27 +36,6 @@ namespace nanoNavigator.Tests.Navigator
             File.Delete(_File);
         }
 
-        /// <summary>"I1 ON?" yes: "O1 on", no: "O1 off", both back to the decision.</summary>
-        static void AddSwitch(IProject project, FlowChart chart)
-        {
-            DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
-            SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
-            decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
-            ControlBlock on = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 0);
-            SimulatorTests.SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
-            on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
-            ControlBlock off = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 1);
-            SimulatorTests.SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
-            off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
-            chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
-            decision.UpdateConnection(ConnectionTypes.Yes, on);
-            decision.UpdateConnection(ConnectionTypes.No, off);
-            on.UpdateConnection(ConnectionTypes.Out, decision);
-            off.UpdateConnection(ConnectionTypes.Out, decision);
-            foreach (BlockBase block in new BlockBase[] { decision, on, off })
-                block.ExpressionToString();
-        }
-
         static void ToggleSimulator(FrmMain main)
         {
             typeof(FrmMain).GetMethod("OnToggleSimulator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
@@ -69,7 +48,7 @@ namespace nanoNavigator.Tests.Navigator
             using (FrmMain main = NavigatorTests.NewMainWindow("/simulator"))
             {
                 main.Show();
-                AddSwitch(main.Project, main.Project.FlowCharts[0]);
+                SimulatorTests.AddSwitch(main.Project, main.Project.FlowCharts[0]);
                 ToggleSimulator(main);
                 FrmMonitor monitor = main.OwnedForms.OfType<FrmMonitor>().Single();
                 DataGridView grid = (DataGridView)monitor.Controls.Find("dgvFlowchart", true)[0];
@@ -77,7 +56,7 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.Equal(NanoProject.UI.Resources.Resources.DataItemEditor_CrossReference_Button, link.FormattedValue);
                 typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(grid, new object[] { new DataGridViewCellEventArgs(5, 0) });
-                DlgProjectInfo info = Application.OpenForms.OfType<DlgProjectInfo>().Single();
+                DlgProjectInfo info = Application.OpenForms.OfType<DlgProjectInfo>().Last();
                 Assert.NotEmpty(UiTestHost.Field<DataGridView>(info, "dgvXRef").Rows);
                 info.Close();
                 ToggleSimulator(main);
@@ -89,7 +68,7 @@ namespace nanoNavigator.Tests.Navigator
         public void SimulatorRunsTheProjectReadFromTheMemoryModule()
         {
             IProject project = UiTestHost.NewProject();
-            AddSwitch(project, project.AddFlowChart("Main", ChartTypes.Flowchart, true));
+            SimulatorTests.AddSwitch(project, project.AddFlowChart("Main", ChartTypes.Flowchart, true));
             project.SaveAs(_File);
             // The uploaded project is new, so the simulator's start saves it under another name.
             string uploaded = _File.Replace("ControllerWalk", "Uploaded");

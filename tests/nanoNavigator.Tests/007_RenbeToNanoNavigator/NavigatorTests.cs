@@ -221,21 +221,7 @@ namespace nanoNavigator.Tests.Navigator
                 main.Show();
                 // The new project's chart: enable, "I1 ON?" yes: "O1 on", no: "O1 off", back to the decision.
                 IProject project = main.Project;
-                FlowChart chart = project.FlowCharts[0];
-                DecisionBlock decision = SimulatorTests.Add(chart, new DecisionBlock(chart), 1, 0);
-                SimulatorTests.SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
-                decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
-                ControlBlock on = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 0);
-                SimulatorTests.SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
-                on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
-                ControlBlock off = SimulatorTests.Add(chart, new ControlBlock(chart), 2, 1);
-                SimulatorTests.SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
-                off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
-                chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
-                decision.UpdateConnection(ConnectionTypes.Yes, on);
-                decision.UpdateConnection(ConnectionTypes.No, off);
-                on.UpdateConnection(ConnectionTypes.Out, decision);
-                off.UpdateConnection(ConnectionTypes.Out, decision);
+                SimulatorTests.AddSwitch(project, project.FlowCharts[0]);
 
                 typeof(FrmMain).GetMethod("OnToggleSimulator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
                 Assert.Empty(driver.Messages);

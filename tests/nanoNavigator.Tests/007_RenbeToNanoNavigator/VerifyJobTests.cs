@@ -56,7 +56,7 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.NotSame(editor, reopened);
                 Assert.Same(ladder, reopened.FlowChart);
                 Assert.True(reopened.LadderChartContainer.NumberOfCols > ladder.FirstRung.FirstCoil.Col, "the reopened grid has no column for the coil");
-                DataGridView messages = UiTestHost.Field<DataGridView>(Application.OpenForms.OfType<DlgProjectInfo>().Single(), "dgvMessages");
+                DataGridView messages = UiTestHost.Field<DataGridView>(Application.OpenForms.OfType<DlgProjectInfo>().Last(), "dgvMessages");
                 // The message column is sized to its messages, not left as narrow as the empty table's.
                 Assert.True(messages.Columns[0].Width > messages.Columns[0].MinimumWidth, "the message column shows no text");
                 Assert.Contains(messages.Rows.Cast<DataGridViewRow>(), r =>

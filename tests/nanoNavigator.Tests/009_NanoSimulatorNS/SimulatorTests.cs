@@ -316,6 +316,27 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
             }
         }
 
+        /// <summary>"I1 ON?" yes: "O1 on", no: "O1 off", both back to the decision.</summary>
+        internal static void AddSwitch(IProject project, FlowChart chart)
+        {
+            DecisionBlock decision = Add(chart, new DecisionBlock(chart), 1, 0);
+            SetOperand(decision.Expression.DecisionItems[0].Operand, project, DITypes.DIINPUT, 0);
+            decision.Expression.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+            ControlBlock on = Add(chart, new ControlBlock(chart), 2, 0);
+            SetOperand(on.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+            on.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOn;
+            ControlBlock off = Add(chart, new ControlBlock(chart), 2, 1);
+            SetOperand(off.Expression.ControlItems[0].Operand, project, DITypes.DIOUTPUT, 0);
+            off.Expression.ControlItems[0].Action = ControlItem.ActionTypes.TurnOff;
+            chart.Blocks[0].UpdateConnection(ConnectionTypes.Out, decision);
+            decision.UpdateConnection(ConnectionTypes.Yes, on);
+            decision.UpdateConnection(ConnectionTypes.No, off);
+            on.UpdateConnection(ConnectionTypes.Out, decision);
+            off.UpdateConnection(ConnectionTypes.Out, decision);
+            foreach (BlockBase block in new BlockBase[] { decision, on, off })
+                block.ExpressionToString();
+        }
+
         internal static void Pump(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(5);
