@@ -17,7 +17,7 @@ namespace nanoNavigator.Tests.Utilities
             Assert.False(App.Product.FatalError);
             Assert.Equal(Clients.Nano, App.Product.Client);
             Assert.Equal(100, App.Product.MaxNumberRows);
-            Assert.Equal(15, App.Product.MaxNumberCols);
+            Assert.Equal(5, App.Product.MaxNumberCols);
             Assert.Equal(255, App.Product.MaxBlocksPerChart);
             // The user preferences were seeded into the per-user folder and loaded from there.
             Assert.True(File.Exists(Path.Combine(App.PreferencesPath, App.UserPreferencesFile)));
