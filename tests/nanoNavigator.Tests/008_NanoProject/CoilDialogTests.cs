@@ -43,7 +43,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
         /// Runs an entry and escapes each Select Sub Type dialog it brings up; returns the length
         /// of the list each one offered.
         /// </summary>
-        private static List<int> EscapeSubTypeDialogs(Action entry)
+        internal static List<int> EscapeSubTypeDialogs(Action entry)
         {
             List<int> offered = new List<int>();
             EventHandler idle = (s, e) =>

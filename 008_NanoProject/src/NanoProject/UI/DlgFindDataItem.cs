@@ -322,11 +322,12 @@ namespace NanoProject.UI
             // might be processed by the main grid (which leaves a border round the editng cell)
             dgvDataItems.CurrentCell = null;
 
-            // Calc the height of the combobox
+            // Calc the height of the combobox: the rows fill the client area, and the frame keeps
+            // its own share (Mono gives this tool window a caption).
             if (dgvDataItems.Rows.Count == 0)
                 Height = 100;
             else
-                Height = dgvDataItems.ColumnHeadersHeight
+                Height = Height - ClientSize.Height + dgvDataItems.ColumnHeadersHeight
                     + Math.Min(16, dgvDataItems.Rows.Count) * dgvDataItems.Rows[0].Height;
 
             // Scroll to "last" item if we can to match what the user last used - done in shown()

@@ -337,7 +337,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.FirstOperand);
             }
-            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.None && _EditExpression.FirstOperand.LogicalIndex != -1)
+            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.Unconfigured && _EditExpression.FirstOperand.LogicalIndex != -1)
             {
                 DataTable subTypes = _Rules.GetOp1SubTypes(_EditExpression);
                 if (ChangeSubType(_EditExpression.FirstOperand, diFirstOperandEntry, subTypes) == DialogResult.Cancel)
@@ -409,7 +409,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.SecondOperand);
             }
-            else if (_EditExpression.SecondOperand.DiSubType == DISubTypes.None && _EditExpression.SecondOperand.LogicalIndex != -1)
+            else if (_EditExpression.SecondOperand.DiSubType == DISubTypes.Unconfigured && _EditExpression.SecondOperand.LogicalIndex != -1)
             {
                 DataTable subTypes = _Rules.GetOp2SubTypes(_EditExpression);
                 if (ChangeSubType(_EditExpression.SecondOperand, diSecondOperandEntry, subTypes) == DialogResult.Cancel)
@@ -587,7 +587,7 @@ namespace NanoProject.UI.BlockEditDialogs
         }
 
         /// <summary>
-        /// Shows the subtype picker for a data item. Returning None means the user made no choice;
+        /// Shows the subtype picker for a data item. Unconfigured means the user made no choice;
         /// the item is then cleared (LogicalIndex -1) and Cancel is returned to the caller.
         /// </summary>
         private DialogResult ChangeSubType(ExpressionOperand operand, DIEntryControl diEntry, DataTable allowableSubTypes)
@@ -595,7 +595,7 @@ namespace NanoProject.UI.BlockEditDialogs
             using (DlgSelectSubType dlgSelect = new DlgSelectSubType(_Parent, _CompareBlock.FlowChart.Project, operand, allowableSubTypes))
             {
                 dlgSelect.ShowDialog();
-                if (dlgSelect.SelectedSubType == DISubTypes.None)
+                if (dlgSelect.SelectedSubType == DISubTypes.Unconfigured)
                 {
                     operand.LogicalIndex = -1;
                     diEntry.ResetText();
@@ -1083,10 +1083,9 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void LoadFirstOperandDataItemSubTypes(Boolean setDefault)
         {
-            // Address items are offered without the UnConfigured and None subtype choices; every
-            // other type gets both.
-            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);
-            diFirstOperandEntry.IncludeSubtypeNone = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);
+            // Unconfigured items are offered too: picking one asks for its subtype.
+            diFirstOperandEntry.IncludeSubtypeUnconfigured = true;
+            diFirstOperandEntry.IncludeSubtypeNone = true;
             diFirstOperandEntry.SubTypeList = _Rules.GetOp1SubTypesAsList(_EditExpression);
             if (setDefault)
             {
@@ -1238,8 +1237,8 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void LoadSecondOperandDataItemSubTypes(Boolean setDefault)
         {
-            diSecondOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.SecondOperand.DiType != DITypes.DIREGISTER);
-            diSecondOperandEntry.IncludeSubtypeNone = (_EditExpression.SecondOperand.DiType != DITypes.DIREGISTER);
+            diSecondOperandEntry.IncludeSubtypeUnconfigured = true;
+            diSecondOperandEntry.IncludeSubtypeNone = true;
             diSecondOperandEntry.SubTypeList = _Rules.GetOp2SubTypesAsList(_EditExpression);
             if (setDefault)
             {

@@ -591,7 +591,7 @@ namespace NanoProject.UI.BlockEditDialogs
 
         #region Rule Processing
         /// <summary>
-        /// Shows the sub-type picker. A result of None is treated as cancelled: the operand's
+        /// Shows the sub-type picker. Unconfigured (no pick) is treated as cancelled: the operand's
         /// LogicalIndex goes back to -1 so it counts as unselected, and the caller refocuses the
         /// entry. Either way the entry text is reset, so it shows the operand's current state.
         /// </summary>
@@ -600,7 +600,7 @@ namespace NanoProject.UI.BlockEditDialogs
             using (DlgSelectSubType dlg = new DlgSelectSubType(_Parent, _Block.FlowChart.Project, operand, allowableSubTypes))
             {
                 dlg.ShowDialog();
-                if (dlg.SelectedSubType == DISubTypes.None)
+                if (dlg.SelectedSubType == DISubTypes.Unconfigured)
                 {
                     operand.LogicalIndex = -1;
                     diEntry.ResetText();
@@ -1185,10 +1185,9 @@ namespace NanoProject.UI.BlockEditDialogs
         }
         private void LoadFirstOperandDataItemSubTypes(bool setDefault)
         {
-            // CmdReg items are offered without the Unconfigured and None sub-types. Every other
-            // type allows both.
-            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_Expression.FirstOperand.DiType != DITypes.DIREGISTER);
-            diFirstOperandEntry.IncludeSubtypeNone = (_Expression.FirstOperand.DiType != DITypes.DIREGISTER);
+            // Unconfigured items are offered too: picking one asks for its sub-type.
+            diFirstOperandEntry.IncludeSubtypeUnconfigured = true;
+            diFirstOperandEntry.IncludeSubtypeNone = true;
             diFirstOperandEntry.SubTypeList = _MathRules.GetOp1SubTypesAsList(_Expression);
 
             if (setDefault)
@@ -1320,9 +1319,9 @@ namespace NanoProject.UI.BlockEditDialogs
         }
         private void LoadSecondOperandDataItemSubTypes(bool setDefault)
         {
-            // As for the first operand, CmdReg leaves out the Unconfigured and None sub-types.
-            diSecondOperandEntry.IncludeSubtypeUnconfigured = (_Expression.SecondOperand.DiType != DITypes.DIREGISTER);
-            diSecondOperandEntry.IncludeSubtypeNone = (_Expression.SecondOperand.DiType != DITypes.DIREGISTER);
+            // As for the first operand, unconfigured items are offered too.
+            diSecondOperandEntry.IncludeSubtypeUnconfigured = true;
+            diSecondOperandEntry.IncludeSubtypeNone = true;
             diSecondOperandEntry.SubTypeList = _MathRules.GetOp2SubTypesAsList(_Expression);
 
             if (setDefault)
@@ -1375,9 +1374,9 @@ namespace NanoProject.UI.BlockEditDialogs
         }
         private void LoadResultDataItemSubTypes(bool setDefault)
         {
-            // As for the operands, CmdReg leaves out the Unconfigured and None sub-types.
-            diResultEntry.IncludeSubtypeUnconfigured = (_Expression.ResultDataItem.DiType != DITypes.DIREGISTER);
-            diResultEntry.IncludeSubtypeNone = (_Expression.ResultDataItem.DiType != DITypes.DIREGISTER);
+            // As for the operands, unconfigured items are offered too.
+            diResultEntry.IncludeSubtypeUnconfigured = true;
+            diResultEntry.IncludeSubtypeNone = true;
             diResultEntry.SubTypeList = _MathRules.GetResultSubTypesAsList(_Expression);
 
             if (setDefault)

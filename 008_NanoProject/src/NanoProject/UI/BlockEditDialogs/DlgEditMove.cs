@@ -313,7 +313,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.FirstOperand);
             }
-            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.None &&
+            else if (_EditExpression.FirstOperand.DiSubType == DISubTypes.Unconfigured &&
                      _EditExpression.FirstOperand.LogicalIndex != -1)
             {
                 DataTable dtSubTypes = _MathRules.GetOp1SubTypes(_EditExpression);
@@ -349,7 +349,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 BlockDialogHelper.ConfigureHSC(_Parent, _Project, _EditExpression.ResultDataItem);
             }
-            else if (_EditExpression.ResultDataItem.DiSubType == DISubTypes.None &&
+            else if (_EditExpression.ResultDataItem.DiSubType == DISubTypes.Unconfigured &&
                      _EditExpression.ResultDataItem.LogicalIndex != -1)
             {
                 DataTable dtSubTypes = _MathRules.GetResultSubTypes(_EditExpression);
@@ -833,10 +833,9 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void LoadFirstOperandDataItemSubTypes(bool setDefault)
         {
-            // IO module items get neither the "none" nor the "unconfigured" subtype choice,
-            // because users do not set or reset their subtype.
-            diFirstOperandEntry.IncludeSubtypeUnconfigured = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);  // users neither set/reset IomSubType
-            diFirstOperandEntry.IncludeSubtypeNone = (_EditExpression.FirstOperand.DiType != DITypes.DIREGISTER);
+            // Unconfigured items are offered too: picking one asks for its subtype.
+            diFirstOperandEntry.IncludeSubtypeUnconfigured = true;
+            diFirstOperandEntry.IncludeSubtypeNone = true;
             diFirstOperandEntry.SubTypeList = _MathRules.GetOp1SubTypesAsList(_EditExpression);
             if (setDefault) // force the subtype to the default for the selected code when the cod/din types are changed.
             {
@@ -888,8 +887,8 @@ namespace NanoProject.UI.BlockEditDialogs
 
         private void LoadResultDataItemSubTypes(bool setDefault)
         {
-            diResultEntry.IncludeSubtypeUnconfigured = (_EditExpression.ResultDataItem.DiType != DITypes.DIREGISTER);  // users neither set/reset IomSubType
-            diResultEntry.IncludeSubtypeNone = (_EditExpression.ResultDataItem.DiType != DITypes.DIREGISTER);
+            diResultEntry.IncludeSubtypeUnconfigured = true;
+            diResultEntry.IncludeSubtypeNone = true;
             diResultEntry.SubTypeList = _MathRules.GetResultSubTypesAsList(_EditExpression);
             if (setDefault) // force the subtype to the default for the selected code when the cod/din types are changed.
             {
