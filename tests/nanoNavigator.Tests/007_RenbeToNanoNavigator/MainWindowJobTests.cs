@@ -25,11 +25,6 @@ namespace nanoNavigator.Tests.Navigator
     /// </summary>
     public class MainWindowJobTests
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         /// <summary>
         /// Answers the dialogs a job opens with the given action; returns once it has handled one.
         /// </summary>
@@ -85,13 +80,13 @@ namespace nanoNavigator.Tests.Navigator
                 EditorTests.Click(editor, grid, 1, 0, DrawingMetrics.CellCenter);
 
                 // Copy and Paste on the main toolbar, then a click on the cell to paste into.
-                Field<ToolStripButton>(main, "tsbtnCopy").PerformClick();
-                Field<ToolStripButton>(main, "tsbtnPaste").PerformClick();
+                UiTestHost.Field<ToolStripButton>(main, "tsbtnCopy").PerformClick();
+                UiTestHost.Field<ToolStripButton>(main, "tsbtnPaste").PerformClick();
                 EditorTests.Click(editor, grid, 2, 2, DrawingMetrics.CellCenter);
                 Assert.Equal(BlockTypes.Control, main.Project.FlowCharts[0].BlockReferenceForAddress(new BlockAddress(2, 2)).Type);
 
                 // The chart as last painted shows the pasted block where the next cell is empty.
-                Bitmap shown = Field<Bitmap>(editor, "_CellBuffer");
+                Bitmap shown = UiTestHost.Field<Bitmap>(editor, "_CellBuffer");
                 Func<int, Color> centre = col =>
                 {
                     Rectangle cell = grid.CellRectangleZoom(2, col);
@@ -110,13 +105,13 @@ namespace nanoNavigator.Tests.Navigator
             {
                 main.Show();
                 NavigatorTests.ClickMenu(main, "mnuViewDataItems");
-                FrmDataItemEditor editor = Field<FrmDataItemEditor>(main, "_DataItemEditor");
-                Panel items = Field<Panel>(editor, "DataItemsPanel");
+                FrmDataItemEditor editor = UiTestHost.Field<FrmDataItemEditor>(main, "_DataItemEditor");
+                Panel items = UiTestHost.Field<Panel>(editor, "DataItemsPanel");
                 Assert.Equal(editor.ClientSize.Height, items.Bottom);
 
                 // The same item closes the editor again.
                 NavigatorTests.ClickMenu(main, "mnuViewDataItems");
-                Assert.Null(Field<FrmDataItemEditor>(main, "_DataItemEditor"));
+                Assert.Null(UiTestHost.Field<FrmDataItemEditor>(main, "_DataItemEditor"));
                 Assert.True(editor.IsDisposed);
                 main.Close();
             }
@@ -143,9 +138,9 @@ namespace nanoNavigator.Tests.Navigator
                     if (form is DlgPreferences && step < 2)
                     {
                         if (step++ == 0)
-                            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<CheckBox>(form, "chkToolbarLabels"), new object[] { EventArgs.Empty });
+                            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(UiTestHost.Field<CheckBox>(form, "chkToolbarLabels"), new object[] { EventArgs.Empty });
                         else
-                            form.BeginInvoke((Action)Field<Button>(form, "btnOK").PerformClick);
+                            form.BeginInvoke((Action)UiTestHost.Field<Button>(form, "btnOK").PerformClick);
                         return true;
                     }
                     if (form is DlgPreferencesSave)

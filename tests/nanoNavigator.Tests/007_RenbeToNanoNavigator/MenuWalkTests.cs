@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using nanoNavigator.Tests.NanoProjectUI;
 using RenbeTo.NanoNavigator;
 using Utilities;
 using Xunit;
@@ -15,11 +16,6 @@ namespace nanoNavigator.Tests.Navigator
     /// </summary>
     public class MenuWalkTests
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         [Fact]
         public void OpenChartOfAnOpenFlowchartActivatesItsEditor()
         {
@@ -28,16 +24,16 @@ namespace nanoNavigator.Tests.Navigator
             {
                 main.Show();
                 NavigatorTests.ClickMenu(main, "relayLadderChartToolStripMenuItem");
-                Assert.True(Field<ToolStrip>(main, "tsLadder").Visible);
+                Assert.True(UiTestHost.Field<ToolStrip>(main, "tsLadder").Visible);
 
                 // File > Open Chart lists the charts as it opens; the first flowchart is still open.
-                ToolStripMenuItem openChart = Field<ToolStripMenuItem>(main, "mnuFileOpenFlowChart");
+                ToolStripMenuItem openChart = UiTestHost.Field<ToolStripMenuItem>(main, "mnuFileOpenFlowChart");
                 typeof(FrmMain).GetMethod("mnuFileOpenFlowChart_DropDownOpening", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { openChart, EventArgs.Empty });
                 openChart.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == main.Project.FlowCharts[0].Name).PerformClick();
 
                 Assert.Same(main.Project.FlowCharts[0], ((NanoProject.UI.LogicEditor.FrmLogicEditorBase)main.ActiveMdiChild).FlowChart);
-                Assert.False(Field<ToolStrip>(main, "tsLadder").Visible);
-                Assert.True(Field<ToolStrip>(main, "tsBlocksNano").Visible);
+                Assert.False(UiTestHost.Field<ToolStrip>(main, "tsLadder").Visible);
+                Assert.True(UiTestHost.Field<ToolStrip>(main, "tsBlocksNano").Visible);
                 main.Close();
             }
         }

@@ -45,11 +45,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
             {
                 IProject project = UiTestHost.NewProject();
                 FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
-                FrmFlowChartEditor editor = new ProjectUIService().CreateFlowChartEditor(host);
-                editor.Project = project;
-                editor.FlowChart = chart;
-                editor.Show();
-                editor.Open(new ErrorList(), false);
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
 
                 // Enable -> Control, and the Control block's exit back into its own top.
                 editor.BlockToolBar_Click(BlockTypes.Control);

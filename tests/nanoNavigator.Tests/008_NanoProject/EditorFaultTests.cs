@@ -48,11 +48,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
                     }
                 };
                 timer.Start();
-                FrmLogicEditorBase editor = new ProjectUIService().CreateLadderDiagramEditor(host);
-                editor.Project = uploaded;
-                editor.FlowChart = ladder;
-                editor.Show();
-                editor.Open(new ErrorList(), false);
+                FrmLogicEditorBase editor = EditorTests.OpenEditor<FrmLogicEditorBase>(host, uploaded, ladder);
                 editor.Close();
             }
             Assert.Empty(messages);
@@ -96,14 +92,10 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Cell cell = new Cell(decision.Address) { Block = decision };
             // The flowchart editor's own drawing cache, filled from the project preferences as it opens.
             using (UiTestHost host = new UiTestHost())
-            using (FrmFlowChartEditor editor = new ProjectUIService().CreateFlowChartEditor(host))
+            using (FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart))
             using (Bitmap painted = new Bitmap((int)DrawingMetrics.CellSize.Width, (int)DrawingMetrics.CellSize.Height))
             using (Graphics g = Graphics.FromImage(painted))
             {
-                editor.Project = project;
-                editor.FlowChart = chart;
-                editor.Show();
-                editor.Open(new ErrorList(), false);
                 DrawingCache cache = (DrawingCache)typeof(FrmFlowChartEditor).GetField("_DrawingCache", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
                 g.Clear(Color.White);
                 new FCE_Draw(cache).DiamondBlock(g, new Cells(3, 3, null), cell, new Selections(), new SegmentPoint(), false, false);

@@ -21,11 +21,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
             {
                 IProject project = UiTestHost.NewProject();
                 FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
-                FrmFlowChartEditor editor = new ProjectUIService().CreateFlowChartEditor(host);
-                editor.Project = project;
-                editor.FlowChart = chart;
-                editor.Show();
-                editor.Open(new ErrorList(), false);
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
 
                 // The toolbox's Control block is dropped on cell (3,1).
                 editor.BlockToolBar_Click(BlockTypes.Control);
