@@ -8,7 +8,7 @@ using Utilities;
 
 namespace CysaTor
 {
-    internal class GSMConfigCompiler
+    internal partial class GSMConfigCompiler
 	{
         private CompileMessageTable     _CompileMsgTable;
 

@@ -361,9 +361,9 @@ namespace RenbeTo.NanoNavigator
                 backupFile = string.Empty;
             }
 
-            // The name and folder are cut from the last "." and the last "\" in the path. For
-            // example, "C:\p\Line1.nano" gives the name "Line1" and the path "C:\p\". A path
-            // without a "." makes LastIndexOf return -1, and Substring then throws.
+            // The name and folder are cut from the last "." and the last directory separator in the
+            // path. For example, on Windows "C:\p\Line1.nano" gives the name "Line1" and the path
+            // "C:\p\". A path without a "." makes LastIndexOf return -1, and Substring then throws.
             projectName = projectFile.Substring(0, projectFile.LastIndexOf("."));
             projectName = projectName.Substring(projectName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             projectPath = projectFile.Substring(0, projectFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);

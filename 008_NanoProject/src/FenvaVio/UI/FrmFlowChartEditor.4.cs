@@ -415,7 +415,7 @@ namespace NanoProject.UI
 					Anchors _theNewHotZone = Anchors.None;
 
 					// When no connection is in progress, only an outgoing anchor whose connection
-					// is still unassigned, with its DestAnchor equal to Cell, lights up as a place
+					// is still unassigned, with its DestAnchor equal to None, lights up as a place
 					// to start. While drawing, incoming anchors light up as places to end.
 					if (_theSourceCell.Block is OneDestinationBlock)
 					{

@@ -113,8 +113,8 @@ namespace NanoProject.UI.CustomControls
 			// set. Otherwise "Points to Log" is left out of every type.
 			this._ShowLogColumn = _Project.Configuration.ModuleConfigList[ModuleTypes.ComSlot].HardwareID == 2 && _Project.GSMConfiguration.Log_IP != 0;
 
-			// Width left after a vertical scrollbar (system metric 2 is the vertical scrollbar
-			// width), less 2 pixels. For example, a host width of 800 with a 17-pixel scrollbar
+			// Width left after a vertical scrollbar (SystemInformation.VerticalScrollBarWidth),
+			// less 2 pixels. For example, a host width of 800 with a 17-pixel scrollbar
 			// gives 781.
 			int panelWidth = container.ClientRectangle.Width - SystemInformation.VerticalScrollBarWidth - 2;
 			Visible = true;
