@@ -149,6 +149,9 @@ namespace NanoProject.UI
 					// remembered for the next print.
 					PrintPreview.Document.PrinterSettings.PrinterName = PrintDialog1.PrinterSettings.PrinterName;
 					ProjectUIService.LastPrinterName = PrintDialog1.PrinterSettings.PrinterName;
+					// Mono's preview control leaves its preview controller on the document: printing
+					// through that renders the preview again (disposing the pages it shows) and prints nothing.
+					PrintPreview.Document.PrintController = new StandardPrintController();
 					try
 					{
 						// A successful print raises EndPrint with PrintToPrinter, which closes
