@@ -181,9 +181,8 @@ namespace RenbeTo.NanoNavigator
                case "/trace:autoroute":
                   Tracer.AutoRouteTraceEnabled = true;
                   break;
-               // "/trace:debugevents" turns on the same flag as "/trace:editevents".
                case "/trace:debugevents":
-                  Tracer.EditEventsTraceEnabled = true;
+                  Tracer.DebugEventsTraceEnabled = true;
                   break;
                case "/trace:editevents":
                   Tracer.EditEventsTraceEnabled = true;
