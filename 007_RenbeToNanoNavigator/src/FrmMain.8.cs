@@ -151,7 +151,7 @@ namespace RenbeTo.NanoNavigator
             // Marking the project as New makes later plain saves go through the Save dialog path
             // in OnSaveProject.
             this._Project.CreationMode = CreationMode.New;
-            this._Project.Name = fileName;
+            this._Project.Name = Filename;
             // Open chart editors are flushed into the project before Save so their edits are
             // written with it.
             this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
@@ -235,7 +235,7 @@ namespace RenbeTo.NanoNavigator
                 // the user survives the first save.
                 if (this._Project.Name == NanoProject.UI.Resources.Resources.Project_NoProjectName)
                 {
-                    this._Project.Name = fileName;
+                    this._Project.Name = Filename;
                 }
                 App.PrefMgr[PrefType.User].Prefix = "User";
                 App.PrefMgr[PrefType.User].UpdateDataElement("LastDirectory", projectPath);
