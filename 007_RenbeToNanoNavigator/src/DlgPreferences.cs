@@ -1149,6 +1149,7 @@ namespace RenbeTo.NanoNavigator
             _Preferences.UpdateDataElement( "Left", Convert.ToString( DBGl.X ) );
             _Preferences.UpdateDataElement( "Top", Convert.ToString( DBGl.Y ) );
 
+            _Project.Preferences = _Preferences.GetPreferencesContent();
             goto default;
           }
 
