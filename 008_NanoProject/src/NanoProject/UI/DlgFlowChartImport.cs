@@ -112,8 +112,8 @@ namespace NanoProject.UI
             List<FlowChart> charts = new List<FlowChart>();
             foreach (ChartItem item in lstCharts.CheckedItems)
                 charts.Add(item.FlowChart);
-            if (charts.Count > 0)
-                _Project.ImportFlowcharts(_SourceProject, charts, chkTagNames.Checked, importMessages);
+            if (charts.Count > 0 && _Project.ImportFlowcharts(_SourceProject, charts, chkTagNames.Checked, importMessages) == 0)
+                importMessages.Add(string.Format(Resources.Resources.Error_FlowChartCountExceeded, App.Product.MaxNumberFlowcharts));
             return importMessages;
         }
 
