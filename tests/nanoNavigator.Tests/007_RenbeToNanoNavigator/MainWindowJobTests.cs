@@ -28,7 +28,7 @@ namespace nanoNavigator.Tests.Navigator
         /// <summary>
         /// Answers the dialogs a job opens with the given action; returns once it has handled one.
         /// </summary>
-        private sealed class FormDriver : IDisposable
+        internal sealed class FormDriver : IDisposable
         {
             private readonly Timer _Timer = new Timer();
 
