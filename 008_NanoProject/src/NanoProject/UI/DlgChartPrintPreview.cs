@@ -150,8 +150,9 @@ namespace NanoProject.UI
 					PrintPreview.Document.PrinterSettings.PrinterName = PrintDialog1.PrinterSettings.PrinterName;
 					ProjectUIService.LastPrinterName = PrintDialog1.PrinterSettings.PrinterName;
 					// Mono's preview control leaves its preview controller on the document: printing
-					// through that renders the preview again (disposing the pages it shows) and prints nothing.
-					PrintPreview.Document.PrintController = new StandardPrintController();
+					// through that renders the preview again (disposing the pages it shows) and prints
+					// nothing. The document prints as it does on Windows, with a status dialog.
+					PrintPreview.Document.PrintController = new PrintControllerWithStatusDialog(new StandardPrintController());
 					try
 					{
 						// A successful print raises EndPrint with PrintToPrinter, which closes
