@@ -470,7 +470,7 @@ namespace NanoProject.UI.CustomControls
 					}
 
 					//Output Type
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					DataGridViewComboBoxColumn comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -534,7 +534,7 @@ namespace NanoProject.UI.CustomControls
 					}
 
 					//SubType
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -618,7 +618,7 @@ namespace NanoProject.UI.CustomControls
 					}
 
 					//SubType
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -683,7 +683,7 @@ namespace NanoProject.UI.CustomControls
 
 				case DITypes.DIMESSAGE:
 					//Subtype
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -1138,6 +1138,40 @@ namespace NanoProject.UI.CustomControls
 				if (element.DataPropertyName == TargetColumn) { return element.HeaderText; }
 			}
 			return string.Empty;
+		}
+
+		/// <summary>
+		/// Cell of the subtype combo columns. It shows a subtype's DisplayMember text, stores the
+		/// picked entry's ValueMember and opens its list on the cell's own entry, as the grid's combo
+		/// cell does on Windows. Mono's combo cell shows the stored number, hands the picked text to
+		/// the numeric SubType_ID column (which refuses it) and opens on the entry picked last.
+		/// </summary>
+		private class SubTypeComboBoxCell : DataGridViewComboBoxCell
+		{
+			private object Lookup(object key, string keyMember, string resultMember)
+			{
+				foreach (DataRowView entry in (DataSource as System.Collections.IList ?? ((IListSource)DataSource).GetList()))
+				{
+					if (Convert.ToString(entry[keyMember]) == Convert.ToString(key)) { return entry[resultMember]; }
+				}
+				return null;
+			}
+
+			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+			{
+				return Convert.ToString(Lookup(value, ValueMember, DisplayMember) ?? value);
+			}
+
+			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+			{
+				return Lookup(formattedValue, DisplayMember, ValueMember) ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+			}
+
+			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+			{
+				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+				DataGridView.EditingControl.Text = Convert.ToString(initialFormattedValue);
+			}
 		}
 
 		#endregion
