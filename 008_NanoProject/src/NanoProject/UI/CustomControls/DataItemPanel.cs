@@ -1148,9 +1148,13 @@ namespace NanoProject.UI.CustomControls
 		/// </summary>
 		private class SubTypeComboBoxCell : DataGridViewComboBoxCell
 		{
+			/// <summary>
+			/// Looks in the whole subtype table under the list, so a type the list does not offer
+			/// (an unconfigured register) still shows its name.
+			/// </summary>
 			private object Lookup(object key, string keyMember, string resultMember)
 			{
-				foreach (DataRowView entry in (DataSource as System.Collections.IList ?? ((IListSource)DataSource).GetList()))
+				foreach (DataRow entry in (DataSource as DataTable ?? ((DataView)DataSource).Table).Rows)
 				{
 					if (Convert.ToString(entry[keyMember]) == Convert.ToString(key)) { return entry[resultMember]; }
 				}
@@ -1164,12 +1168,14 @@ namespace NanoProject.UI.CustomControls
 
 			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
 			{
-				return Lookup(formattedValue, DisplayMember, ValueMember) ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+				// Nothing picked (the list does not offer the cell's type) keeps the cell's type.
+				return Lookup(formattedValue, DisplayMember, ValueMember) ?? Value;
 			}
 
 			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
 			{
 				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+				((ComboBox)DataGridView.EditingControl).SelectedIndex = -1;
 				DataGridView.EditingControl.Text = Convert.ToString(initialFormattedValue);
 			}
 		}
