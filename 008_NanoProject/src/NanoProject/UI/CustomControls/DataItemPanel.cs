@@ -228,7 +228,8 @@ namespace NanoProject.UI.CustomControls
 			grid1.ScrollBars = ScrollBars.Both;
 			grid1.EnableHeadersVisualStyles = false;
 			grid1.CellEnter += new DataGridViewCellEventHandler(DataItemGrid_CellEnter);
-			grid1.CellValidated += new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
+			// Once the edited value is stored (Mono raises CellValidated before it stores the value).
+			grid1.CellValueChanged += new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
 			grid1.CellContentClick += new DataGridViewCellEventHandler(DataItemGrid_CellContentClicked);
 			grid1.DataError += new DataGridViewDataErrorEventHandler(DataItemGrid_DataError);
 			grid1.RowsAdded += new DataGridViewRowsAddedEventHandler(DataItemGrid_RowsAdded);
@@ -861,8 +862,11 @@ namespace NanoProject.UI.CustomControls
 		/// </summary>
 		public bool CheckGridValue(DataGridView grid)
 		{
-			// Expects a current cell. ErrorText is an empty string when there is no error.
-			string errorText = grid.CurrentCell.ErrorText;
+			// Expects a current cell. The error is the one the project set on the bound row's column
+			// (Mono's cell ErrorText does not show row errors); an empty string when there is none or
+			// the cell is bound to no column (the cross-reference link).
+			string column = grid.CurrentCell.OwningColumn.DataPropertyName;
+			string errorText = column.Length == 0 ? string.Empty : ((DataRowView)_BS.Current).Row.GetColumnError(column);
 
 			if (_ErrorShowed)
 			{
@@ -1192,7 +1196,7 @@ namespace NanoProject.UI.CustomControls
 		{
 			_Host.ConnectionStateChangeEvent -= new EventHandler<ConnectionStateEventArgs>(FrmDataItemEditor_ConnectionStateChangeEvent);
 			((DataGridView)Controls[0]).CellEnter -= new DataGridViewCellEventHandler(DataItemGrid_CellEnter);
-			((DataGridView)Controls[0]).CellValidated -= new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
+			((DataGridView)Controls[0]).CellValueChanged -= new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
 			((DataGridView)Controls[0]).CellContentClick -= new DataGridViewCellEventHandler(DataItemGrid_CellContentClicked);
 			((DataGridView)Controls[0]).DataError -= new DataGridViewDataErrorEventHandler(DataItemGrid_DataError);
 			((DataGridView)Controls[0]).RowsAdded -= new DataGridViewRowsAddedEventHandler(DataItemGrid_RowsAdded);
