@@ -228,7 +228,8 @@ namespace NanoProject.UI.CustomControls
 			grid1.ScrollBars = ScrollBars.Both;
 			grid1.EnableHeadersVisualStyles = false;
 			grid1.CellEnter += new DataGridViewCellEventHandler(DataItemGrid_CellEnter);
-			grid1.CellValidated += new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
+			// Once the edited value is stored (Mono raises CellValidated before it stores the value).
+			grid1.CellValueChanged += new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
 			grid1.CellContentClick += new DataGridViewCellEventHandler(DataItemGrid_CellContentClicked);
 			grid1.DataError += new DataGridViewDataErrorEventHandler(DataItemGrid_DataError);
 			grid1.RowsAdded += new DataGridViewRowsAddedEventHandler(DataItemGrid_RowsAdded);
@@ -470,7 +471,7 @@ namespace NanoProject.UI.CustomControls
 					}
 
 					//Output Type
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					DataGridViewComboBoxColumn comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -534,7 +535,7 @@ namespace NanoProject.UI.CustomControls
 					}
 
 					//SubType
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -618,7 +619,7 @@ namespace NanoProject.UI.CustomControls
 					}
 
 					//SubType
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -683,7 +684,7 @@ namespace NanoProject.UI.CustomControls
 
 				case DITypes.DIMESSAGE:
 					//Subtype
-					grid1.Columns.Add(new DataGridViewComboBoxColumn());
+					grid1.Columns.Add(new DataGridViewComboBoxColumn() { CellTemplate = new SubTypeComboBoxCell() });
 					comboColumn = (DataGridViewComboBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					comboColumn.HeaderText = Resources.Resources.DataItemEditor_TimerType_Column_Header;
 					comboColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
@@ -861,8 +862,11 @@ namespace NanoProject.UI.CustomControls
 		/// </summary>
 		public bool CheckGridValue(DataGridView grid)
 		{
-			// Expects a current cell. ErrorText is an empty string when there is no error.
-			string errorText = grid.CurrentCell.ErrorText;
+			// Expects a current cell. The error is the one the project set on the bound row's column
+			// (Mono's cell ErrorText does not show row errors); an empty string when there is none or
+			// the cell is bound to no column (the cross-reference link).
+			string column = grid.CurrentCell.OwningColumn.DataPropertyName;
+			string errorText = column.Length == 0 ? string.Empty : ((DataRowView)_BS.Current).Row.GetColumnError(column);
 
 			if (_ErrorShowed)
 			{
@@ -1140,6 +1144,46 @@ namespace NanoProject.UI.CustomControls
 			return string.Empty;
 		}
 
+		/// <summary>
+		/// Cell of the subtype combo columns. It shows a subtype's DisplayMember text, stores the
+		/// picked entry's ValueMember and opens its list on the cell's own entry, as the grid's combo
+		/// cell does on Windows. Mono's combo cell shows the stored number, hands the picked text to
+		/// the numeric SubType_ID column (which refuses it) and opens on the entry picked last.
+		/// </summary>
+		private class SubTypeComboBoxCell : DataGridViewComboBoxCell
+		{
+			/// <summary>
+			/// Looks in the whole subtype table under the list, so a type the list does not offer
+			/// (an unconfigured register) still shows its name.
+			/// </summary>
+			private object Lookup(object key, string keyMember, string resultMember)
+			{
+				foreach (DataRow entry in (DataSource as DataTable ?? ((DataView)DataSource).Table).Rows)
+				{
+					if (Convert.ToString(entry[keyMember]) == Convert.ToString(key)) { return entry[resultMember]; }
+				}
+				return null;
+			}
+
+			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+			{
+				return Convert.ToString(Lookup(value, ValueMember, DisplayMember) ?? value);
+			}
+
+			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+			{
+				// Nothing picked (the list does not offer the cell's type) keeps the cell's type.
+				return Lookup(formattedValue, DisplayMember, ValueMember) ?? Value;
+			}
+
+			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+			{
+				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+				((ComboBox)DataGridView.EditingControl).SelectedIndex = -1;
+				DataGridView.EditingControl.Text = Convert.ToString(initialFormattedValue);
+			}
+		}
+
 		#endregion
 
 		#region IDisposable Members
@@ -1152,7 +1196,7 @@ namespace NanoProject.UI.CustomControls
 		{
 			_Host.ConnectionStateChangeEvent -= new EventHandler<ConnectionStateEventArgs>(FrmDataItemEditor_ConnectionStateChangeEvent);
 			((DataGridView)Controls[0]).CellEnter -= new DataGridViewCellEventHandler(DataItemGrid_CellEnter);
-			((DataGridView)Controls[0]).CellValidated -= new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
+			((DataGridView)Controls[0]).CellValueChanged -= new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
 			((DataGridView)Controls[0]).CellContentClick -= new DataGridViewCellEventHandler(DataItemGrid_CellContentClicked);
 			((DataGridView)Controls[0]).DataError -= new DataGridViewDataErrorEventHandler(DataItemGrid_DataError);
 			((DataGridView)Controls[0]).RowsAdded -= new DataGridViewRowsAddedEventHandler(DataItemGrid_RowsAdded);
