@@ -12,18 +12,18 @@ namespace NanoProject.UI.Configurator
     /// <summary>
     /// Top level of the hardware configurator. It works on a copy of the project's configuration:
     /// the base unit (with its slot modules, high speed counters, analog scaling, serial port and
-    /// clock) is edited in DlgConfigurator_BaseUnit, the I/O slots and the communication slot are
-    /// chosen here and their module dialogs are opened from here. A new project, which has no base
+    /// clock) is edited in DlgConfigurator_BaseUnit, the I/O slots, the communication slot and the
+    /// operator display are chosen here and their module dialogs are opened from here. A new project, which has no base
     /// unit yet, gets its base unit chosen here too. Commit applies the copy to the project.
     /// </summary>
     internal sealed class DlgConfigurator : Form
     {
         #region Fields
         /// <summary>
-        /// The slots chosen on this dialog, in the order of their rows.
+        /// The slots and the operator display chosen on this dialog, in the order of their rows.
         /// </summary>
         private static readonly ModuleTypes[] _SlotTypes = new ModuleTypes[] {
-            ModuleTypes.IOSlot1, ModuleTypes.IOSlot2, ModuleTypes.IOSlot3, ModuleTypes.ComSlot };
+            ModuleTypes.IOSlot1, ModuleTypes.IOSlot2, ModuleTypes.IOSlot3, ModuleTypes.ComSlot, ModuleTypes.Display };
 
         /// <summary>
         /// Hardware ID of the GSM module in the communication slot.
@@ -116,7 +116,8 @@ namespace NanoProject.UI.Configurator
                 lblSlot[i] = new Label();
                 lblSlot[i].Location = new Point(12, top + 4);
                 lblSlot[i].Size = new Size(90, 20);
-                lblSlot[i].Text = (_SlotTypes[i] == ModuleTypes.ComSlot) ? "Com slot:" : string.Format("I/O slot {0}:", i + 1);
+                lblSlot[i].Text = (_SlotTypes[i] == ModuleTypes.ComSlot) ? "Com slot:"
+                    : (_SlotTypes[i] == ModuleTypes.Display) ? "Display:" : string.Format("I/O slot {0}:", i + 1);
 
                 cboSlot[i] = new ComboBox();
                 cboSlot[i].DropDownStyle = ComboBoxStyle.DropDownList;
