@@ -44,8 +44,8 @@ namespace CysaTor
             bool ret = true;
 
             // The first byte is the data entry type. A blank message is written as 0x00 and read
-            // back without a body; a message without data entry as 0x01 (as Counter), whose body
-            // holds all of its fields; every other type is written as its enum value.
+            // back without a body; a message without data entry (None) as 0x01 (as Counter), whose
+            // body holds all of its fields; every other type is written as its enum value.
             // UncompileMessage reads this byte back the same way.
             switch (message.DataEntryType)
             {
@@ -139,7 +139,7 @@ namespace CysaTor
                 // to not display things, but now with an automatic human
                 // entry location at the first line, it doesn't work.
                 //
-                if (message.DataEntryType == DISubTypes.Counter || message.DataEntryType == DISubTypes.Unconfigured)
+                if (message.DataEntryType == DISubTypes.Counter || message.DataEntryType == DISubTypes.Unconfigured || message.DataEntryType == DISubTypes.None)
                 {
                     compileBuffer.Add((byte)message.MessageFields.Count);
                 }

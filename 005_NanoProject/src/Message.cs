@@ -135,7 +135,9 @@ namespace NanoProject
         }
 
         /// <summary>
-        /// The kind of value the data entry field takes; Unconfigured when the message has none.
+        /// The kind of value the data entry field takes; None for a message with fields but no
+        /// data entry, Unconfigured for a blank one (its data item's subtype, which the Message
+        /// block's list leaves out).
         /// </summary>
         public DISubTypes DataEntryType
         {
@@ -195,7 +197,7 @@ namespace NanoProject
         /// Adds the text at a cell. Cells 0 to 79 take a display field (static text, data entry
         /// or data display token); the setting cells past the display take the destination, the
         /// line clear flags or the scale factor, as stored by Save. A data entry field also sets
-        /// DataEntryType and DataEntryLocation.
+        /// DataEntryType and DataEntryLocation; any other field makes a blank message's None.
         /// </summary>
         public void AddMessageField(int cell, string text)
         {
@@ -226,6 +228,8 @@ namespace NanoProject
                 _DataEntryType = field.DataEntryType;
                 _DataEntryLocation = cell;
             }
+            else if (_DataEntryType == DISubTypes.Unconfigured)
+                _DataEntryType = DISubTypes.None;
         }
 
         public bool GetLineClearFlag(int line)

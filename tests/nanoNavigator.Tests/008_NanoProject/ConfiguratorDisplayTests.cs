@@ -4,14 +4,19 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using NanoProject;
+using NanoProject.Blocks;
 using NanoProject.UI;
+using NanoProject.UI.BlockEditDialogs;
+using NanoProject.UI.CustomControls;
+using NanoProject.UI.LogicEditor;
 using Utilities;
 using Xunit;
 
 namespace nanoNavigator.Tests.NanoProjectUI
 {
     /// <summary>
-    /// The operator display, chosen in the configurator of a new project.
+    /// The operator display: chosen in the configurator of a new project, and the messages it
+    /// shows offered to the Message block.
     /// </summary>
     public class ConfiguratorDisplayTests
     {
@@ -46,6 +51,45 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Assert.Contains("OperatorPanel ID=\"1\"", text);
             Assert.False(opened.HasErrors);
             Assert.Equal(1u, opened.Configuration.ModuleConfigList[ModuleTypes.Display].HardwareID);
+        }
+
+        [Fact]
+        public void MessageBlockOffersAMessageSavedWithADataDisplayButNoEntry()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            using (UiTestHost host = new UiTestHost())
+            {
+                using (FrmMessageEditor editor = _Service.CreateMessageEditor(host, project, 0))
+                {
+                    editor.Show();
+                    Application.DoEvents();
+                    ComboBox type = UiTestHost.Field<ComboBox>(editor, "cboDataDisplayType");
+                    UiTestHost.Raise(editor, "cboDataDisplayType_DropDown", EventArgs.Empty);
+                    type.SelectedValue = (int)DITypes.DIAIN;
+                    UiTestHost.Raise(editor, "cboDataDisplayType_SelectionIndexChanged", EventArgs.Empty);
+                    UiTestHost.Field<DIEntryTextBox>(editor, "diEntryDataDisplayItem").FoundDI_Callback("AI-01");
+                    UiTestHost.Field<Button>(editor, "btnInsertDataDisplay").PerformClick();
+                    UiTestHost.Field<Button>(editor, "btnSave").PerformClick();
+                }
+
+                FrmFlowChartEditor chartEditor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                chartEditor.BlockToolBar_Click(BlockTypes.Message);
+                EditorTests.Click(chartEditor, chartEditor.FlowChartContainer, 1, 0, DrawingMetrics.CellCenter);
+                using (DlgEditMessage dialog = new DlgEditMessage())
+                {
+                    dialog.Setup(host, project, chartEditor, chart.BlockReferenceForAddress(new BlockAddress(1, 0)), EditDialogTab.Expression);
+                    dialog.Show();
+                    UiTestHost.Field<Button>(dialog, "btnFind").PerformClick();
+                    DlgFindDataItem find = Application.OpenForms.OfType<DlgFindDataItem>().Single();
+                    DataGridView list = UiTestHost.Field<DataGridView>(find, "dgvDataItems");
+                    // Only the saved message; the blank ones are not offered.
+                    Assert.Equal(new[] { "M-00" }, list.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
+                    find.Close();
+                }
+                chartEditor.Save();
+                chartEditor.Close();
+            }
         }
     }
 }
