@@ -116,7 +116,12 @@ namespace NanoProject.UI.BlockEditDialogs
 
             for (int i = 0; i < n; i++)
             {
-                int top = 12 + i * 64;
+                int top = 30 + i * 82;
+                // Each row's boxes are captioned above, as in the other block dialogs.
+                string[] captions = { "Type:", "Data Item:", "Condition:" };
+                int[] captionLefts = { 12, 128, 334 };
+                for (int c = 0; c < captions.Length; c++)
+                    tabExpression.Controls.Add(new Label { Text = captions[c], Location = new Point(captionLefts[c], top - 18), AutoSize = true });
                 cboType[i] = new ComboBox();
                 cboType[i].DropDownStyle = ComboBoxStyle.DropDownList;
                 cboType[i].Location = new Point(12, top);
