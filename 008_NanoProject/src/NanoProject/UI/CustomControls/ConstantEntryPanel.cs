@@ -372,7 +372,12 @@ namespace NanoProject.UI.CustomControls
                 // _ValueEntryValid stays false.
                 MessageBox.Show(_Operand.Errors.ToFormattedList(), resources.MsgBox_EnterConstantValue,
                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                ((Control)sender).Focus();
+                // It goes back once the move that left it is done: taken back at once, Mono's second
+                // select of a clicked text box left it again and the refusal showed twice.
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    ((Control)sender).Focus();
+                }));
                 return;
             }
 
