@@ -28,7 +28,7 @@ namespace nanoNavigator.Tests.Navigator
         /// <summary>
         /// Answers the dialogs a job opens with the given action; returns once it has handled one.
         /// </summary>
-        internal sealed class FormDriver : IDisposable
+        private sealed class FormDriver : IDisposable
         {
             private readonly Timer _Timer = new Timer();
 
@@ -47,6 +47,36 @@ namespace nanoNavigator.Tests.Navigator
             public void Dispose()
             {
                 _Timer.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// File > Preferences: a click on the check box, OK, and "save in this project and make the
+        /// default".
+        /// </summary>
+        internal static void ClickPreferenceAndMakeItTheDefault(FrmMain main, string checkBox)
+        {
+            int step = 0;
+            using (new FormDriver(form =>
+            {
+                if (form is DlgPreferences && step < 2)
+                {
+                    if (step++ == 0)
+                        typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(UiTestHost.Field<CheckBox>(form, checkBox), new object[] { EventArgs.Empty });
+                    else
+                        form.BeginInvoke((Action)UiTestHost.Field<Button>(form, "btnOK").PerformClick);
+                    return true;
+                }
+                if (form is DlgPreferencesSave)
+                {
+                    form.Controls.OfType<RadioButton>().ElementAt((int)PreferencesSaveActions.UpdateProjectAndDefault).Checked = true;
+                    ((Button)form.AcceptButton).PerformClick();
+                    return true;
+                }
+                return false;
+            }))
+            {
+                NavigatorTests.ClickMenu(main, "mnuFilePreferences");
             }
         }
 
@@ -130,30 +160,7 @@ namespace nanoNavigator.Tests.Navigator
                 using (new NavigatorTests.DialogDriver())
                     main.Show();
                 bool labels = App.PrefMgr[PrefType.User].Item("ToolBarLabels") == "1";
-                int step = 0;
-                // A click on the toolbar labels box, OK, and "save in this project and make the
-                // default".
-                using (new FormDriver(form =>
-                {
-                    if (form is DlgPreferences && step < 2)
-                    {
-                        if (step++ == 0)
-                            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(UiTestHost.Field<CheckBox>(form, "chkToolbarLabels"), new object[] { EventArgs.Empty });
-                        else
-                            form.BeginInvoke((Action)UiTestHost.Field<Button>(form, "btnOK").PerformClick);
-                        return true;
-                    }
-                    if (form is DlgPreferencesSave)
-                    {
-                        form.Controls.OfType<RadioButton>().ElementAt((int)PreferencesSaveActions.UpdateProjectAndDefault).Checked = true;
-                        ((Button)form.AcceptButton).PerformClick();
-                        return true;
-                    }
-                    return false;
-                }))
-                {
-                    NavigatorTests.ClickMenu(main, "mnuFilePreferences");
-                }
+                ClickPreferenceAndMakeItTheDefault(main, "chkToolbarLabels");
                 Assert.Equal(labels ? "0" : "1", App.PrefMgr[PrefType.User].Item("ToolBarLabels"));
                 Assert.NotEqual(written, File.GetLastWriteTimeUtc(template));
                 App.PrefMgr[PrefType.User].UpdateDataElement("ToolBarLabels", labels ? "1" : "0");

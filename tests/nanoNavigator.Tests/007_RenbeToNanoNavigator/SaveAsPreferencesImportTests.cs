@@ -58,29 +58,7 @@ namespace nanoNavigator.Tests.Navigator
                 }
                 App.PrefMgr[PrefType.Project].Prefix = "Nano.FlowChart";
                 string gridLines = App.PrefMgr[PrefType.Project].Item("GridLines") == "1" ? "0" : "1";
-                int step = 0;
-                // A click on Grid Lines, OK, and "save in this project and make the default".
-                using (new MainWindowJobTests.FormDriver(form =>
-                {
-                    if (form is DlgPreferences && step < 2)
-                    {
-                        if (step++ == 0)
-                            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(UiTestHost.Field<CheckBox>(form, "chkGridLines"), new object[] { EventArgs.Empty });
-                        else
-                            form.BeginInvoke((Action)UiTestHost.Field<Button>(form, "btnOK").PerformClick);
-                        return true;
-                    }
-                    if (form is DlgPreferencesSave)
-                    {
-                        form.Controls.OfType<RadioButton>().ElementAt((int)PreferencesSaveActions.UpdateProjectAndDefault).Checked = true;
-                        ((Button)form.AcceptButton).PerformClick();
-                        return true;
-                    }
-                    return false;
-                }))
-                {
-                    NavigatorTests.ClickMenu(main, "mnuFilePreferences");
-                }
+                MainWindowJobTests.ClickPreferenceAndMakeItTheDefault(main, "chkGridLines");
                 // Exit saves a project whose preferences alone changed without asking.
                 using (NavigatorTests.DialogDriver driver = new NavigatorTests.DialogDriver())
                 {
