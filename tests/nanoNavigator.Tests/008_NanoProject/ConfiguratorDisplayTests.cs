@@ -62,13 +62,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
             {
                 using (FrmMessageEditor editor = _Service.CreateMessageEditor(host, project, 0))
                 {
-                    editor.Show();
-                    Application.DoEvents();
-                    ComboBox type = UiTestHost.Field<ComboBox>(editor, "cboDataDisplayType");
-                    UiTestHost.Raise(editor, "cboDataDisplayType_DropDown", EventArgs.Empty);
-                    type.SelectedValue = (int)DITypes.DIAIN;
-                    UiTestHost.Raise(editor, "cboDataDisplayType_SelectionIndexChanged", EventArgs.Empty);
-                    UiTestHost.Field<DIEntryTextBox>(editor, "diEntryDataDisplayItem").FoundDI_Callback("AI-01");
+                    ProjectWalkTests.PickAnalogInputDisplay(editor);
                     UiTestHost.Field<Button>(editor, "btnInsertDataDisplay").PerformClick();
                     UiTestHost.Field<Button>(editor, "btnSave").PerformClick();
                 }

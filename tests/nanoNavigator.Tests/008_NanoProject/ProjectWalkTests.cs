@@ -47,6 +47,21 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Assert.Equal(2, opened.Configuration.RealTimeClock.TimeZone);
         }
 
+        /// <summary>
+        /// Shows the message editor and picks AI-01 as its data display item: the type from its
+        /// combo, the item from the find list, as its button offers.
+        /// </summary>
+        internal static void PickAnalogInputDisplay(FrmMessageEditor editor)
+        {
+            editor.Show();
+            Application.DoEvents();
+            ComboBox type = UiTestHost.Field<ComboBox>(editor, "cboDataDisplayType");
+            UiTestHost.Raise(editor, "cboDataDisplayType_DropDown", EventArgs.Empty);
+            type.SelectedValue = (int)DITypes.DIAIN;
+            UiTestHost.Raise(editor, "cboDataDisplayType_SelectionIndexChanged", EventArgs.Empty);
+            UiTestHost.Field<DIEntryTextBox>(editor, "diEntryDataDisplayItem").FoundDI_Callback("AI-01");
+        }
+
         [Fact]
         public void MessageEditorInsertsAnAnalogInputDisplayWithoutAskingForASubtype()
         {
@@ -55,14 +70,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
             using (FrmMessageEditor editor = _Service.CreateMessageEditor(host, project, 0))
             {
                 host.ModalDriver = form => { form.Close(); return DialogResult.Cancel; };
-                editor.Show();
-                Application.DoEvents();
-                ComboBox type = UiTestHost.Field<ComboBox>(editor, "cboDataDisplayType");
-                UiTestHost.Raise(editor, "cboDataDisplayType_DropDown", EventArgs.Empty);
-                type.SelectedValue = (int)DITypes.DIAIN;
-                UiTestHost.Raise(editor, "cboDataDisplayType_SelectionIndexChanged", EventArgs.Empty);
-                // The item is picked from the find list, as its button offers.
-                UiTestHost.Field<DIEntryTextBox>(editor, "diEntryDataDisplayItem").FoundDI_Callback("AI-01");
+                PickAnalogInputDisplay(editor);
 
                 Button insert = UiTestHost.Field<Button>(editor, "btnInsertDataDisplay");
                 Assert.True(insert.Enabled);
