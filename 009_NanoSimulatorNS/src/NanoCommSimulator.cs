@@ -369,8 +369,13 @@ namespace NanoSimulatorNS
 			}
 		}
 
+		/// <summary>
+		/// Only a timer/counter or HSC has a preset and an accumulator; any other item's field is its value.
+		/// </summary>
 		private static ValueFields GetValueField(DITypes diType, TCFields tcField)
 		{
+			if (diType != DITypes.DITMRCNTR && diType != DITypes.DIHSC)
+				return ValueFields.NumVal;
 			switch (tcField)
 			{
 				case TCFields.Preset:
@@ -378,7 +383,7 @@ namespace NanoSimulatorNS
 				case TCFields.Accumulator:
 					return ValueFields.Accumulator;
 				default:
-					return (diType == DITypes.DITMRCNTR || diType == DITypes.DIHSC) ? ValueFields.Accumulator : ValueFields.NumVal;
+					return ValueFields.Accumulator;
 			}
 		}
 

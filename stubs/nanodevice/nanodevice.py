@@ -31,6 +31,7 @@ RUNNING, RUNNING_NO_PROJ, STOPPED = 0, 1, 2
 STOP_NONE, STOP_NO_PROJECT = 0, 1
 DEVICE_NANOLC, DEVICE_NANOMM = 1, 2
 PROJECT_INFO_LEN, CONFIG_LEN, RECORD_SIZE, MAX_EASYTRAC = 33, 125, 128, 4
+TC_TOKENS = (5, 6)                                    # timer/counter, HSC
 
 
 def crc16(data):
@@ -193,9 +194,9 @@ class NanoDevice:
                 self.values[(token, index)] = 1 if bit else 0
             return OK, b''
         if cmd == 0x9A:                                   # SetValueDataItems: count, (token, index, field, value)...
-            for i in range(p[0]):
+            for i in range(p[0]):                         # only a timer/counter or HSC has fields
                 token, index, field, value = struct.unpack_from('<BBBi', p, 1 + 7 * i)
-                self.values[(token, index) if field == 0xFF else (token, index, field)] = value
+                self.values[(token, index) if field == 0xFF or token not in TC_TOKENS else (token, index, field)] = value
             return OK, b''
         if cmd == 0xF0:                                   # SetDebugOptions
             self.debug_options = struct.unpack_from('<I', p)[0]

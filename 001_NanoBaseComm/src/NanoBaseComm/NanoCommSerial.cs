@@ -595,11 +595,12 @@ namespace NanoBaseComm
 
         /// <summary>
         /// Each item: token, type index, timer/counter field (0xFF for none) and a four-byte value.
+        /// Only a timer/counter or HSC has fields; any other item is set itself, whatever TCField holds.
         /// </summary>
         public override bool SetValueDataItems(NanoDataItemStatus[] valueItems)
         {
             return SendItems(NanoCommands.SetValueDataItems, valueItems,
-                item => new byte[] { item.TCField == TCFields.None ? NoTCField : (byte)item.TCField }, true);
+                item => new byte[] { item.TCField == TCFields.None || (item.Type != DITypes.DITMRCNTR && item.Type != DITypes.DIHSC) ? NoTCField : (byte)item.TCField }, true);
         }
 
         private bool SendItems(NanoCommands command, NanoDataItemStatus[] items, Func<NanoDataItemStatus, byte[]> extra, bool withValue)

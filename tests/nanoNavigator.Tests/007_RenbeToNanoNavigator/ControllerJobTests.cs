@@ -10,6 +10,7 @@ using NanoProject.Blocks;
 using nanoNavigator.Tests.NanoBaseCommTests;
 using nanoNavigator.Tests.NanoSimulatorNS;
 using RenbeTo.NanoNavigator;
+using RenbeTo.NanoNavigator.Resources;
 using Utilities;
 using Xunit;
 
@@ -32,6 +33,8 @@ namespace nanoNavigator.Tests.Navigator
             private readonly Timer _Timer = new Timer { Interval = 100 };
             private readonly HashSet<Form> _Handled = new HashSet<Form>();
             public readonly List<string> Messages = new List<string>();
+            /// <summary>Typed into the monitor's value dialog, which is then answered OK.</summary>
+            public string DebugValue;
             public readonly string File = Path.Combine(Path.GetTempPath(), "ControllerTest" + Guid.NewGuid().ToString("N").Substring(0, 8) + "." + App.ProjectFileExtention);
 
             public Driver()
@@ -51,6 +54,11 @@ namespace nanoNavigator.Tests.Navigator
                         }
                         else if (type == "DlgChartTypePrompt")
                             Click(form, "btnFlowchart");
+                        else if (type == "DlgEnterDebugValue")
+                        {
+                            form.Controls.Find("txtValue", true)[0].Text = DebugValue;
+                            Click(form, "btnOK");
+                        }
                         else if (form.GetType().FullName.Contains("CommonDialog"))
                         {
                             form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = File;
@@ -124,7 +132,21 @@ namespace nanoNavigator.Tests.Navigator
                 // The project made for the connected controller: a nanoLC7, with "I1 ON?" yes: "O1 on", no: "O1 off".
                 IProject project = main.Project;
                 Assert.Equal(7u, project.Configuration.BaseID);
-                SimulatorTests.AddSwitch(project, project.FlowCharts[0]);
+                FlowChart chart = project.FlowCharts[0];
+                SimulatorTests.AddSwitch(project, chart);
+                // After "O1 on": "R-001 > TC-01 preset", both ways back to the decision.
+                project.ProjectDS.DataItem.Select(string.Format("DataType_ID={0} AND Logical_ID='{1}'", (int)DITypes.DIREGISTER,
+                    DataItem.MakeLogicalID(DITypes.DIREGISTER, 0)))[0]["SubType_ID"] = (long)DISubTypes.Integer;
+                project.ProjectDS.DataItem.Select(string.Format("DataType_ID={0} AND Logical_ID='{1}'", (int)DITypes.DITMRCNTR,
+                    DataItem.MakeLogicalID(DITypes.DITMRCNTR, 0)))[0]["SubType_ID"] = (long)DISubTypes.Counter;
+                CompareBlock compare = SimulatorTests.Add(chart, new CompareBlock(chart), 3, 0);
+                SimulatorTests.SetOperand(compare.Expression.FirstOperand, project, DITypes.DIREGISTER, 0);
+                compare.Expression.Operator.Type = CompareOperator.OpTypes.Greater;
+                SimulatorTests.SetOperand(compare.Expression.SecondOperand, project, DITypes.DITMRCNTR, 0);
+                compare.Expression.SecondOperand.TCField = TCFields.Preset;
+                chart.Blocks[2].UpdateConnection(ConnectionTypes.Out, compare);
+                compare.UpdateConnection(ConnectionTypes.Yes, chart.Blocks[1]);
+                compare.UpdateConnection(ConnectionTypes.No, chart.Blocks[1]);
 
                 ClickMenu(main, "mnuDownload");
                 Assert.Equal("Download complete.", driver.Messages.Last());
@@ -140,12 +162,27 @@ namespace nanoNavigator.Tests.Navigator
                 Assert.True(main.IsMonitoring, string.Join("; ", driver.Messages.Skip(messages)));
                 FrmMonitor monitor = Application.OpenForms.OfType<FrmMonitor>().Single();
                 DataGridView grid = (DataGridView)monitor.Controls.Find("dgvFlowchart", true)[0];
-                DataGridViewRow input = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == DataItem.MakeLogicalID(DITypes.DIINPUT, 0));
-                MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0);
-                typeof(DataGridView).GetMethod("OnCellMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(0, input.Index, 1, 1, right) });
-                grid.ContextMenuStrip.Show(grid, 1, 1);
-                grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Force On").PerformClick();
+                Func<DITypes, DataGridViewRow> row = type => grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == DataItem.MakeLogicalID(type, 0));
+                Action<DataGridViewRow, string> menu = (target, text) =>
+                {
+                    MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0);
+                    typeof(DataGridView).GetMethod("OnCellMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(0, target.Index, 1, 1, right) });
+                    grid.ContextMenuStrip.Show(grid, 1, 1);
+                    grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
+                };
+                DataGridViewRow input = row(DITypes.DIINPUT);
+                menu(input, "Force On");
                 SimulatorTests.Pump(() => Equals(((System.Data.DataRowView)input.DataBoundItem)["Value"], "ON"));
+
+                // A register set and zeroed from the menu reads back, also after a timer's preset was set.
+                DataGridViewRow register = row(DITypes.DIREGISTER);
+                driver.DebugValue = "77";
+                menu(row(DITypes.DITMRCNTR), Nano_Resources.Debug_SetPreset);
+                driver.DebugValue = "1234";
+                menu(register, Nano_Resources.Debug_SetValue);
+                SimulatorTests.Pump(() => Equals(((System.Data.DataRowView)register.DataBoundItem)["Value"], "1234"));
+                menu(register, Nano_Resources.Debug_ZeroValue);
+                SimulatorTests.Pump(() => Equals(((System.Data.DataRowView)register.DataBoundItem)["Value"], "0"));
 
                 ClickMenu(main, "mnuStop");
                 Assert.Equal(NanoModes.Stopped, main.NanoLC.Status.Mode);

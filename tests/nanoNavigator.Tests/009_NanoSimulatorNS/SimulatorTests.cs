@@ -159,6 +159,9 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
 
                 Assert.True(s.Comm.SetRunMode(NanoModes.Stopped));
                 Assert.Equal(NanoModes.Stopped, s.Comm.Status.Mode);
+                // The monitor's Set Value keeps the field of its last timer edit; a register has none.
+                Assert.True(s.Comm.SetValueDataItems(new[] { new NanoDataItemStatus { Type = DITypes.DIREGISTER, Index = 0, TCField = TCFields.Preset, Value = "1234" } }));
+                Assert.Equal("1234", s.Value(DITypes.DIREGISTER, 0));
             }
         }
 
