@@ -7,6 +7,8 @@ need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v xvfb-run >/dev/null || need="$need xvfb xauth"
 command -v gcc >/dev/null || need="$need gcc"
+# A test clicks with the X server's pointer through XTest (libXtst).
+ldconfig -p | grep libXtst.so.6 >/dev/null || need="$need libxtst6"
 if [ -n "$need" ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi

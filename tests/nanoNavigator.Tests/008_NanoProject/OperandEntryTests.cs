@@ -1,7 +1,10 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using NanoProject;
 using NanoProject.Blocks;
@@ -15,7 +18,8 @@ namespace nanoNavigator.Tests.NanoProjectUI
 {
     /// <summary>
     /// Values typed into the Move and Math dialogs' boxes and left with Tab, as the keyboard
-    /// moves the focus through the dialog's own Leave handlers.
+    /// moves the focus through the dialog's own Leave handlers, and a refused value left with
+    /// the X server's pointer.
     /// </summary>
     public class OperandEntryTests
     {
@@ -90,6 +94,70 @@ namespace nanoNavigator.Tests.NanoProjectUI
             typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(typed, new object[] { Keys.Tab });
             Application.DoEvents();
+        }
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(string name);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XCloseDisplay(IntPtr display);
+
+        [DllImport("libXtst.so.6")]
+        private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, UIntPtr delay);
+
+        [DllImport("libXtst.so.6")]
+        private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool isPress, UIntPtr delay);
+
+        /// <summary>
+        /// Clicks the middle of a control with the X server's pointer, as a user does, and lets
+        /// the program take the press and release until done (two seconds at most).
+        /// </summary>
+        private static void ClickWithThePointer(Control control, Func<bool> done)
+        {
+            Point middle = control.PointToScreen(new Point(control.Width / 2, control.Height / 2));
+            IntPtr display = XOpenDisplay(null);
+            XTestFakeMotionEvent(display, -1, middle.X, middle.Y, UIntPtr.Zero);
+            XTestFakeButtonEvent(display, 1, true, UIntPtr.Zero);
+            XTestFakeButtonEvent(display, 1, false, UIntPtr.Zero);
+            XCloseDisplay(display);
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Thread.Sleep(20);
+                Application.DoEvents();
+            }
+        }
+
+        [Fact]
+        public void SetValueClosesOnCancelClickedAfterARefusedValue()
+        {
+            int refusals = 0;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 50 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    refusals++;
+                    box.Close();
+                }
+            };
+            using (answer)
+            using (UiTestHost host = new UiTestHost())
+            using (DlgEnterDebugValue dialog = new DlgEnterDebugValue())
+            {
+                dialog.Setup(host.DialogOwner, UiTestHost.NewProject(), DITypes.DIREGISTER, DISubTypes.Integer, TCFields.None, "Set value", true);
+                dialog.Show();
+                TextBox typed = UiTestHost.Field<TextBox>(UiTestHost.Field<ConstantEntryPanel>(dialog, "pnlConstantEntry"), "txtValue");
+                typed.Focus();
+                typed.Text = "abc";
+                Application.DoEvents();
+                answer.Start();
+                ClickWithThePointer(UiTestHost.Field<Button>(dialog, "btnOK"), () => refusals == 1);
+                ClickWithThePointer(UiTestHost.Field<Button>(dialog, "btnCancel"), () => !dialog.Visible);
+
+                Assert.Equal(1, refusals);
+                Assert.False(dialog.Visible);
+                Assert.Equal(DialogResult.Cancel, dialog.Result);
+            }
         }
 
         [Fact]

@@ -312,6 +312,32 @@ namespace NanoProject.UI
         void ValidatedLeave_Callback( object sender );
     }
 
+    public static class DataItemValidation
+    {
+        /// <summary>
+        /// Asks the host whether an entry may be left unchecked. Under Mono a control pressed to
+        /// leave an entry that is then refused keeps the mouse, its release having gone to the
+        /// refusal's message box, and every later click in the dialog (Cancel, Find) went to it and
+        /// was refused again; the control under the pointer now lets the mouse go once its press is
+        /// done if no button is down by then.
+        /// </summary>
+        public static bool IsUnValidatedLeaveOK(IDataItemValidation host, Control sender)
+        {
+            Control pressed = sender.FindForm();
+            for (Control child; (child = pressed.GetChildAtPoint(pressed.PointToClient(Control.MousePosition))) != null; )
+                pressed = child;
+            MouseEventHandler pressDone = null;
+            pressDone = delegate
+            {
+                pressed.MouseDown -= pressDone;
+                if (Control.MouseButtons == MouseButtons.None)
+                    pressed.Capture = false;
+            };
+            pressed.MouseDown += pressDone;
+            return host.IsUnValidatedLeaveOK(sender);
+        }
+    }
+
     public interface IToolBarButtonHandler
     {
         void ToolBar_Cut();

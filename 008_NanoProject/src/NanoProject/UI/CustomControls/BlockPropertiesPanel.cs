@@ -566,7 +566,7 @@ namespace NanoProject.UI.CustomControls
 		private void txtDestination_Leave(object sender, EventArgs e)
 		{
 			//if lostfocus to OK button, we are preparing to close
-			if (_IDataItemValidation.IsUnValidatedLeaveOK(this))
+			if (DataItemValidation.IsUnValidatedLeaveOK(_IDataItemValidation, this))
 				return;
 
 			// This is cleared first so every early return below leaves the entry marked invalid.

@@ -325,7 +325,7 @@ namespace NanoProject.UI.CustomControls
         private void ValidateEntry(object sender, EventArgs e)
         {
             // do a cancel check
-            if (_IDataItemValidation.IsUnValidatedLeaveOK(this))
+            if (DataItemValidation.IsUnValidatedLeaveOK(_IDataItemValidation, this))
             {
                 // Clears the panel's own Text, not the textbox; the entry is dropped without
                 // validation, for example on cancel.

@@ -170,7 +170,7 @@ namespace NanoProject.UI.CustomControls
             _TextEntryValid = false;
             // The host may allow leaving without validation; the entry is then discarded rather
             // than checked.
-            if (_IDataItemValidation.IsUnValidatedLeaveOK(this))
+            if (DataItemValidation.IsUnValidatedLeaveOK(_IDataItemValidation, this))
             {
                 txtDataItem.Text = string.Empty;
                 return;

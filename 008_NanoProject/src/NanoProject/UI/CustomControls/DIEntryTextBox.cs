@@ -209,7 +209,7 @@ namespace NanoProject.UI.CustomControls
         private void ValidateEntry()
         {
             _TextEntryValid = false;
-            if (_IDataItemValidation.IsUnValidatedLeaveOK(this))
+            if (DataItemValidation.IsUnValidatedLeaveOK(_IDataItemValidation, this))
             {
                 Text = string.Empty;
                 return;
