@@ -61,7 +61,7 @@ namespace nanoNavigator.Tests.CysaTor
             return block;
         }
 
-        private static DataRow DataItemRow(IProject project, DITypes type, int index)
+        internal static DataRow DataItemRow(IProject project, DITypes type, int index)
         {
             return project.ProjectDS.DataItem.Select(string.Format("DataType_ID={0} AND Logical_ID='{1}'",
                 (int)type, DataItem.MakeLogicalID(type, index)))[0];

@@ -135,10 +135,8 @@ namespace nanoNavigator.Tests.Navigator
                 FlowChart chart = project.FlowCharts[0];
                 SimulatorTests.AddSwitch(project, chart);
                 // After "O1 on": "R-001 > TC-01 preset", both ways back to the decision.
-                project.ProjectDS.DataItem.Select(string.Format("DataType_ID={0} AND Logical_ID='{1}'", (int)DITypes.DIREGISTER,
-                    DataItem.MakeLogicalID(DITypes.DIREGISTER, 0)))[0]["SubType_ID"] = (long)DISubTypes.Integer;
-                project.ProjectDS.DataItem.Select(string.Format("DataType_ID={0} AND Logical_ID='{1}'", (int)DITypes.DITMRCNTR,
-                    DataItem.MakeLogicalID(DITypes.DITMRCNTR, 0)))[0]["SubType_ID"] = (long)DISubTypes.Counter;
+                nanoNavigator.Tests.CysaTor.CysaTorTests.DataItemRow(project, DITypes.DIREGISTER, 0)["SubType_ID"] = (long)DISubTypes.Integer;
+                nanoNavigator.Tests.CysaTor.CysaTorTests.DataItemRow(project, DITypes.DITMRCNTR, 0)["SubType_ID"] = (long)DISubTypes.Counter;
                 CompareBlock compare = SimulatorTests.Add(chart, new CompareBlock(chart), 3, 0);
                 SimulatorTests.SetOperand(compare.Expression.FirstOperand, project, DITypes.DIREGISTER, 0);
                 compare.Expression.Operator.Type = CompareOperator.OpTypes.Greater;
