@@ -116,7 +116,7 @@ namespace NanoBaseComm
         {
             // Writes the same 5-byte layout that FromByteBuf reads. The buffer needs 5 free bytes
             // from offset, and offset ends 5 further on.
-            buf[offset++] = (byte)Mode;
+            buf[offset++] = (Mode == NanoModes.Stopped && StoppedMode != NanoStoppedModes.None) ? (byte)(0x80 | ((byte)StoppedMode & 0x7F)) : (byte)Mode;
             byte conditions = (byte)((Locked ? LockedBit : 0x00) | (RTCMemoryFault ? RTCMemoryFaultBit : 0x00));
             buf[offset++] = conditions;
             // Low byte first, mirroring the read. For example, 0x1234 is written as 0x34 then
