@@ -254,11 +254,11 @@ namespace System.IO.Ports
                     dcbCurrent.BaudRate = (uint)BaudRate;
                     dcbCurrent.ByteSize = (byte)DataBits;
                     dcbCurrent.btParity = (byte)Parity;
-                    // StopBits.None and StopBits.One both map to 0. Every other value is shifted
-                    // down by one before it goes into the DCB.
-                    dcbCurrent.btStopBits = StopBits == System.IO.Ports.StopBits.None
-                        ? (byte)0
-                        : (byte)(StopBits - 1);
+                    // StopBits.None and StopBits.One both map to 0. StopBits.OnePointFive maps to
+                    // 1 and StopBits.Two maps to 2 in the DCB.
+                    dcbCurrent.btStopBits = StopBits == System.IO.Ports.StopBits.Two
+                        ? (byte)2
+                        : StopBits == System.IO.Ports.StopBits.OnePointFive ? (byte)1 : (byte)0;
 
                     // Binary mode is on, while parity checking, hardware and software flow
                     // control, error replacement and null stripping are all off. DTR and RTS are
@@ -1237,7 +1237,7 @@ namespace System.IO.Ports
             // are left for the next read.
             int len = BytesToRead;
             byte[] array = new byte[len];
-            int count = Read(array, len);
+            int count = len > 0 ? Read(array, len) : 0;
             if (count > 0)
             {
                 for (uint i = 0; i <= array.GetUpperBound(0); i++)
@@ -1296,7 +1296,7 @@ namespace System.IO.Ports
             {
                 // Each char keeps only its low 8 bits. For example, 'A' (0x41) stays 0x41, while
                 // U+20AC becomes 0xAC.
-                array[i] = (byte)buffer[i];
+                array[i] = (byte)buffer[offset + i];
             }
             Write(array, 0, count);
         }
