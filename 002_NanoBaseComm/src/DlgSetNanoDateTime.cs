@@ -104,6 +104,10 @@ namespace NanoBaseComm
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
 			btnApply_Click(sender, e);
+			if (_Result == DialogResult.Abort)
+			{
+				return;
+			}
 			_Result = DialogResult.OK;
 			this.Close();
 		}
