@@ -316,6 +316,7 @@ namespace NanoBaseComm.UI
             App.PrefMgr[PrefType.User].UpdateDataElement("Memory", port2);
 
             _Parent = null;
+            DialogResult = DialogResult.OK;
             Close();
         }
 
