@@ -716,6 +716,10 @@ namespace NanoBaseComm.UI
 					}
 					// Utilities is enabled after any query attempt, even a failed one.
 					btnNanoUtilities.Enabled = true;
+					if (_NextStep == Steps.CommError)
+					{
+						break;
+					}
 					// Update our dialog with latest device info
 					DisplayNanoInfo();
 
