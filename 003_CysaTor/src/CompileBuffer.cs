@@ -475,8 +475,9 @@ namespace CysaTor
         {
             int sectionStart = GetSectionStart(section);
             int sectionEnd = 0;
-            // Flowcharts and ModuleConfigData have no case, and Messages runs to the end of the
-            // buffer. Those unhandled sections leave the end at 0, so they report invalid.
+            // Flowcharts and ModuleConfigData have no case, and Messages runs to the start of
+            // ModuleConfigData when that is set, else to the end of the buffer. Those unhandled
+            // sections leave the end at 0, so they report invalid.
             switch (section)
             {
                 case Sections.ProjectInfo:
@@ -492,7 +493,8 @@ namespace CysaTor
                     sectionEnd = GetSectionStart(Sections.Flowcharts);
                     break;
                 case Sections.Messages:
-                    sectionEnd = Count;
+                    sectionEnd = _SectionStarts.ContainsKey(Sections.ModuleConfigData)
+                                    ? GetSectionStart(Sections.ModuleConfigData) : Count;
                     break;
             }
 
