@@ -217,9 +217,17 @@ namespace CysaTor
                 msgParams &= 0x0f;
 
                 // All four lines start as "no clear" and are then set from the low four bits of
-                // msgParams, lowest bit first.
+                // msgParams, lowest bit first. A double-size message maps bits 0-1 and bits 2-3 to
+                // its two text lines instead.
                 message.LineClears.Length = 0;
                 message.LineClears.Append("FFFF");
+
+                if (message.ScaleFactor == 2.0f)
+                {
+                    message.LineClears[0] = ((msgParams & 0x03) != 0) ? 'T' : 'F';
+                    message.LineClears[1] = ((msgParams & 0x0C) != 0) ? 'T' : 'F';
+                    msgParams = 0;
+                }
 
                 for (int i = 0; i < 4; i++)
                 {
