@@ -330,8 +330,7 @@ namespace Utilities
         }
 
         /// <summary>
-        /// The existence check uses this instance's document, but the node is added to and updated
-        /// in prefTo.
+        /// The existence check, the added node and the update all use prefTo's document and prefix.
         /// </summary>
         public void CopyColor(Preferences prefTo, Preferences prefFrom, string path)
         {
@@ -339,8 +338,8 @@ namespace Utilities
 
             Color sourceColor = prefFrom.GetColor(path);
 
-            string fullPath = QualifiedPath(path);
-            XmlNode node = _Master.SelectSingleNode(fullPath);
+            string fullPath = prefTo.QualifiedPath(path);
+            XmlNode node = prefTo._Master.SelectSingleNode(fullPath);
 
             if (node == null)
             {
@@ -529,7 +528,7 @@ namespace Utilities
 
                 if (_Master.SelectSingleNode(currentPath.ToString()) == null)
                 {
-                    XmlElement newNode = _Master.CreateElement("element", splitPath[i], "");
+                    XmlElement newNode = _Master.CreateElement(splitPath[i]);
                     if (i == (splitPath.Length - 1))
                     {
                         newNode.InnerText = defaultValue;
