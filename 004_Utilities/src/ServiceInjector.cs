@@ -58,7 +58,7 @@ namespace Utilities
         /// <returns></returns>
         public static object Create(Type type)
         {
-            object result = Assembly.GetExecutingAssembly().CreateInstance(type.FullName);
+            object result = Activator.CreateInstance(type);
             Inject(result);
             return result;
         }
