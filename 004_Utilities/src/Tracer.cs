@@ -148,6 +148,10 @@ namespace Utilities
             PaintTrace.Flush();
             PaintTrace.Close();
 
+            SimulatorTrace.TraceEvent(TraceEventType.Information, 1, "Shutdown " + App.UserName + " at " + App.MachineName);
+            SimulatorTrace.Flush();
+            SimulatorTrace.Close();
+
         }
 
         /// Just write a simple line to the listner file.
