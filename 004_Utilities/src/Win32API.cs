@@ -256,8 +256,13 @@ namespace Utilities
         [DllImport("User32.dll")]
         public static extern Int32 GetSystemMetrics(Int32 nIndex);
 
-        [DllImport("kernel32.dll")]
-        public static extern long GetTickCount();
+        [DllImport("kernel32.dll", EntryPoint = "GetTickCount")]
+        private static extern uint GetTickCountNative();
+
+        public static long GetTickCount()
+        {
+            return GetTickCountNative();
+        }
 
         [DllImport("User32.dll")]
         public static extern int GetUpdateRect(IntPtr hwnd, ref RECT rect, bool erase);
