@@ -155,7 +155,7 @@ namespace NanoProject.Blocks
         {
             // Counts stay equal only if no item adds an error; errors already in _Errors before
             // the call are not counted.
-            int errCount = 0;
+            int errCount = _Errors.Count;
 
             if (IsEmpty())
             {
@@ -242,7 +242,7 @@ namespace NanoProject.Blocks
                 _TestConditionDataTables[index].Columns.Add("Index", typeof(int));
                 _TestConditionDataTables[index].Columns.Add("FormattedValue", typeof(DecisionItem.TestCondition));
                 _TestConditionDataTables[index].Columns.Add("Display", typeof(string));
-                _TestConditionDataTables[index].Columns.Add("TCFields", typeof(DITypes));
+                _TestConditionDataTables[index].Columns.Add("TCFields", typeof(TCFields));
             }
 
             int rowIndex = 0;
