@@ -675,9 +675,9 @@ namespace NanoProject.Blocks
 
           case DISubTypes.Date:
             DateTime dateTime;
-            // The date is read in the UI culture, matching the short date the getter shows, and
+            // The date is read in the current culture, matching the short date the getter shows, and
             // stored back in the neutral yyyy-MM-dd form.
-            if (!DateTime.TryParse(value, CultureInfo.CurrentUICulture, DateTimeStyles.None, out dateTime))
+            if (!DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out dateTime))
             {
               _Errors.Add(Resources.FlowChart_Resources.BlockEditError_InvalidDate);
               return;
@@ -702,6 +702,8 @@ namespace NanoProject.Blocks
               // English day names such as "Monday" are accepted first. Anything Enum.Parse rejects
               // falls back to a number from 0 to 6.
               DayOfWeek weekDay = (DayOfWeek)Enum.Parse(typeof(DayOfWeek), value);
+              if (!Enum.IsDefined(typeof(DayOfWeek), weekDay))
+                throw new FormatException();
               _Value = ((int)weekDay).ToString();
             }
             catch
@@ -792,9 +794,9 @@ namespace NanoProject.Blocks
         if (_LogicalIndex >= DeletedOffset)
         {
           _DiSubType = DISubTypes.Deleted;
-          if (_DiType == DITypes.DITMRCNTR)
+          if (_DiType == DITypes.DITMRCNTR || _DiType == DITypes.DIHSC)
           {
-            // For timer/counters the deleted offset sits on top of the packed index*4+field value.
+            // For timer/counters and HSCs the deleted offset sits on top of the packed index*4+field value.
             // It is removed before unpacking and added back afterwards. For example, a low part of
             // 0x8000 + 22 gives field 2 and index 0x8000 + 5.
             _LogicalIndex -= DeletedOffset;
@@ -988,9 +990,12 @@ namespace NanoProject.Blocks
           return string.Format("$3{0:X7}", value);
 
         case DITypes.DIHSC:
-          // Unlike the timer/counter case, the deleted offset is not split out here, so a deleted
-          // index is multiplied by 4 along with it.
-          value = 0x06200000 + (_LogicalIndex * 4) + (int)_TCField;
+          // As in the timer/counter case, the deleted offset is removed before the index is
+          // multiplied by 4 and added after.
+          deleted = _LogicalIndex >= DeletedOffset;
+          value = 0x06200000 + ((deleted ? _LogicalIndex - DeletedOffset : _LogicalIndex) * 4) + (int)_TCField;
+          if (deleted == true)
+            value += DeletedOffset;
           return string.Format("$3{0:X7}", value);
 
         case DITypes.DICURRENTDATE:
@@ -1055,6 +1060,9 @@ namespace NanoProject.Blocks
 
             default: throw new Exception("ExpressionOperand.GetToken: Invalid subtype in DICONSTANT operand!");
           }
+
+        case DITypes.DIFIXEDDOUBLE:
+          return _Value;
 
         default:
           throw new Exception("ExpressionOperand.GetToken: Invalid type of operand!");
