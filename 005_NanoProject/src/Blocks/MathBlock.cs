@@ -176,14 +176,14 @@ namespace NanoProject.Blocks
 			// do second operand
 			if (Expression.Operator.IsBinary)
 			{
-				// DITMRCNTR is not listed here, so a timer/counter second operand reaches the
-				// default case and throws.
+				// Accepts the same data item types as the first operand.
 				switch (Expression.SecondOperand.DiTypeWithTCField)
 				{
 					case DITypes.DIAIN:
 					case DITypes.DIAOUT:
 					case DITypes.DIHSC:
 					case DITypes.DIREGISTER:
+					case DITypes.DITMRCNTR:
 					case DITypes.DIMESSAGE:
 					case DITypes.DITCPRESET:
 					case DITypes.DITCACCUMULATOR:
