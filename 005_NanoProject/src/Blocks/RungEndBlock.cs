@@ -30,9 +30,9 @@ namespace NanoProject.Blocks
     public new int LastRow
     {
       get { return Row - 1; }
-      // Moves Row and then recalculates Height from the cached first row, so FirstRow must already
-      // be set correctly.
-      set { Row = value + 1;
+      // Moves Row and then recalculates Height so the first row stays where it was.
+      set { _FirstRow = Row - Height;
+            Row = value + 1;
             Height = Row - _FirstRow; }
     }
 
@@ -74,7 +74,9 @@ namespace NanoProject.Blocks
     public RungEndBlock(BlockBase originalBlock)
       : base(originalBlock)
     {
+      int height = Height;
       CommonCtor();
+      Height = height;
 
       // A copy rebuilds its expression from the copied text and is marked as changed.
       StringToExpression();
