@@ -47,8 +47,15 @@ namespace NanoProject.DAL
 
         public bool SkipToEnd()
         {
-            // Reads until the reader goes above the depth of its parent, which consumes the rest
-            // of the current element.
+            // On a start element, reads to its matching end element. Otherwise reads until the
+            // reader goes above the depth of its parent, which consumes the rest of the current element.
+            if (this.NodeType == XmlNodeType.Element && this.IsEmptyElement == false)
+            {
+                int startDepth = Depth;
+                if (!Read())
+                    return false;
+                return SkipToEnd(startDepth);
+            }
             return SkipToEnd(Depth - 1);
         }
 
