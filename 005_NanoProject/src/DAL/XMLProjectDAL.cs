@@ -126,9 +126,9 @@ namespace NanoProject.DAL
 			try
 			{
 				_Errors = false;
-				// Clear throws if Save runs before any Load, because _ErrorList is created only in
-				// the two Load methods.
-				_ErrorList.Clear();
+				// A fresh list is created here, as in the two Load methods, so Save also works
+				// before any Load.
+				_ErrorList = new List<string>();
 				_ProjectDS.WriteXml(Name);
 			}
 			catch (Exception e)
