@@ -610,7 +610,7 @@ namespace NanoProject
                                 // The date is parsed with the invariant culture, whatever the
                                 // user's locale. Years before 2000 give a negative year field, and
                                 // the packed value comes out negative.
-                                DateTime dt = DateTime.Parse(value, NumberFormatInfo.InvariantInfo);
+                                DateTime dt = DateTime.Parse(value, DateTimeFormatInfo.InvariantInfo);
                                 int32Value = ((dt.Year - 2000) << 16) + (dt.Month << 8) + dt.Day;
                             }
                             else
