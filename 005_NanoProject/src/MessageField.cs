@@ -288,6 +288,8 @@ namespace NanoProject
                 index = _GetCharIndex - 1;
                 // The escape runs through the next ';'.
                 _GetCharIndex = _Text.IndexOf(';', index) + 1;
+                if (_GetCharIndex == 0)
+                { _GetCharIndex = index + 1; }
                 fieldChar = _Text.Substring(index, _GetCharIndex - index);
             }
             return true;
