@@ -1418,14 +1418,15 @@ namespace NanoProject
                 shortNames.Add(DITypes.DITMRCNTR, "TC-");
                 shortNames.Add(DITypes.DISYSFLAG, "sF-");
                 shortNames.Add(DITypes.DISYSREGISTER, "sR-");
+                shortNames.Add(DITypes.DIMESSAGE, "M-");
 
                 StringBuilder sb = new StringBuilder();
                 sb.AppendFormat("{0,9}, ID={1,7}, Count=[", this._Type.ToString(), this.HardwareID);
 
                 foreach (DITypes ditype in DITypeList)
                 {
-                    // DIMESSAGE is in DITypeList but not in shortNames, so this lookup throws when
-                    // it reaches messages. The same happens in DumpStarts.
+                    // Every type in DITypeList, DIMESSAGE included, has an entry in shortNames.
+                    // DumpStarts uses the same names.
                     sb.AppendFormat("{0}{1,2}, ", shortNames[ditype], Count[ditype]);
                 }
                 // This drops the trailing ", " after the last entry. DITypeList is never empty, so
@@ -1452,6 +1453,7 @@ namespace NanoProject
                 shortNames.Add(DITypes.DITMRCNTR, "TC-");
                 shortNames.Add(DITypes.DISYSFLAG, "sF-");
                 shortNames.Add(DITypes.DISYSREGISTER, "sR-");
+                shortNames.Add(DITypes.DIMESSAGE, "M-");
 
                 StringBuilder sb = new StringBuilder();
                 sb.AppendFormat("{0,9}, ID={1,7}, Start=[", this._Type.ToString(), this.HardwareID);
