@@ -1456,7 +1456,7 @@ namespace NanoProject {
 
                 // enum defined value to integer defined value
                 if ((int) row["Cell"] == (int) MsgDestination.Q253InternalScreen 
-                    && row["Text"].ToString() != MsgDestination.LCDisplay.ToString())
+                    && row["Text"].ToString() == MsgDestination.LCDisplay.ToString())
                 {
                     row["Text"] = ((int) MsgDestination.LCDisplay).ToString();
                 }
@@ -2633,7 +2633,7 @@ namespace NanoProject {
             switch (diType)
             {
                 case DITypes.DIAIN:
-                    originalArrayStart = originalModuleConfig.FirstIndex[diType];
+                    originalArrayStart = deletedIndexLimit;
                     for (arrayIndex = originalArrayStart; arrayIndex < this._Configuration.AIN.Length; arrayIndex++)
                     {
                         // Because itemCount is negative, arrayIndex - itemCount reads from a
@@ -2654,7 +2654,7 @@ namespace NanoProject {
                     }
                     break;
                 case DITypes.DIAOUT:
-                    originalArrayStart = originalModuleConfig.FirstIndex[diType];
+                    originalArrayStart = deletedIndexLimit;
                     for (arrayIndex = originalArrayStart; arrayIndex < this._Configuration.AOUT.Length; arrayIndex++)
                     {
                         if ((arrayIndex - itemCount) < this._Configuration.AOUT.Length)
@@ -2672,7 +2672,7 @@ namespace NanoProject {
                     }
                     break;
                 case DITypes.DIHSC:
-                    originalArrayStart = originalModuleConfig.FirstIndex[diType];
+                    originalArrayStart = deletedIndexLimit;
                     for (arrayIndex = originalArrayStart; arrayIndex < this._Configuration.HSC.Length; arrayIndex++)
                     {
                         if ((arrayIndex - itemCount) < this._Configuration.HSC.Length)
@@ -2715,6 +2715,8 @@ namespace NanoProject {
                     for (arrayIndex = 0; arrayIndex < itemCount; arrayIndex++)
                     {
                         this._Configuration.AIN[originalArrayEnd + arrayIndex] = NanoConfig.AINModes.Voltage_0_10;
+                        this._Configuration.AINLowerScaleFactor[originalArrayEnd + arrayIndex] = 0;
+                        this._Configuration.AINUpperScaleFactor[originalArrayEnd + arrayIndex] = 0x0FFF;
                     }
                     break;
                 case DITypes.DIAOUT:
@@ -2731,6 +2733,8 @@ namespace NanoProject {
                     for (arrayIndex = 0; arrayIndex < itemCount; arrayIndex++)
                     {
                         this._Configuration.AOUT[originalArrayEnd + arrayIndex] = NanoConfig.AINModes.Voltage_0_10;
+                        this._Configuration.AOUTLowerScaleFactor[originalArrayEnd + arrayIndex] = 0;
+                        this._Configuration.AOUTUpperScaleFactor[originalArrayEnd + arrayIndex] = 0x0FFF;
                     }
                     break;
                 case DITypes.DIHSC:
@@ -4461,6 +4465,7 @@ namespace NanoProject {
                         {
                             e.Row.SetColumnError("SubType_ID", Project_Resources.DataItem_SubTypeInUse);
                             e.ProposedValue = e.Row["SubType_ID"];
+                            return;
                         }
                         this._DescriptorChanged = true;
                         // Initial_Value is reset through the view for the new subtype, while
