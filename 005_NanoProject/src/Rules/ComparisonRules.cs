@@ -332,9 +332,11 @@ namespace NanoProject.Rules
             string op2ExceptionType = GetPairException(expression.FirstOperand.DiType);
 
             // validOp2 is already a quoted, comma separated list, for example 'A', 'B', so it
-            // drops straight into the IN clause. If no rows match, the list is empty and yields
-            // "In ()".
-            string filter = string.Format("DIMathType In ({0}) AND RValue=TRUE", validOp2);
+            // drops straight into the IN clause. If no rows match, the list is empty and the
+            // filter selects nothing.
+            string filter = validOp2.Length != 0
+                ? string.Format("DIMathType In ({0}) AND RValue=TRUE", validOp2)
+                : "1=0";
 
             // When the first operand's type has a pair exception, that DI type is removed from the
             // second operand choices, in line with the validity checks above.
