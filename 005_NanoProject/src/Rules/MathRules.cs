@@ -375,7 +375,7 @@ namespace NanoProject.Rules
 
         /// <summary>
         /// validOp2MathTypes is a quoted, comma-separated list. If nothing matches, it is empty and
-        /// "In ()" can throw when the filter is parsed.
+        /// the filter selects no types.
         /// </summary>
         public DataTable GetOp2Types(MathExpression expression, IProject project)
         {
@@ -383,7 +383,8 @@ namespace NanoProject.Rules
 
             string pairException = GetPairException(expression.FirstOperand.DiType);
 
-            string filter = string.Format("DIMathType In ({0}) AND RValue=TRUE",
+            string filter = string.IsNullOrEmpty(validOp2MathTypes) ? "1=0" :
+                            string.Format("DIMathType In ({0}) AND RValue=TRUE",
                                         validOp2MathTypes);
             if (pairException != null)
             {
@@ -428,7 +429,8 @@ namespace NanoProject.Rules
         {
             string validResultMathTypes = GetValidResultMathTypes(expression);
 
-            string filter = string.Format("DIMathType In ({0}) AND LValue=TRUE",
+            string filter = string.IsNullOrEmpty(validResultMathTypes) ? "1=0" :
+                            string.Format("DIMathType In ({0}) AND LValue=TRUE",
                                         validResultMathTypes);
 
             return (ConstructDITypeDataTable(filter, project));
