@@ -1149,6 +1149,9 @@ namespace RenbeTo.NanoNavigator
             _Preferences.UpdateDataElement( "Left", Convert.ToString( DBGl.X ) );
             _Preferences.UpdateDataElement( "Top", Convert.ToString( DBGl.Y ) );
 
+            App.PrefMgr[ PrefType.User ].Save();
+            App.PrefMgr[ PrefType.User ].ChangesMade = false;
+
             _Project.Preferences = _Preferences.GetPreferencesContent();
             goto default;
           }
