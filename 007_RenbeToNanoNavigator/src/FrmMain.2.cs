@@ -743,8 +743,10 @@ namespace RenbeTo.NanoNavigator
                 DialogResult dResult = baseCommUIService.ShowGetPasswordDialog(this, _nanoLC.Status.Password, reason);
                 if (dResult != DialogResult.OK)
                 {
-                    // Cancelling leaves a short session open, because this return skips the
-                    // disconnect.
+                    // Cancelling closes a short session before returning.
+                    if (SessionMinimized)
+                        DisconnectFromNanoLC();
+                    UpdateControllerUIStatus();
                     return;
                 }
 
@@ -770,6 +772,9 @@ namespace RenbeTo.NanoNavigator
                     DialogResult dResult = baseCommUIService.ShowSetPasswordDialog(this, _nanoLC.Status.Password, out Password);
                     if (dResult != DialogResult.OK)
                     {
+                        if (SessionMinimized)
+                            DisconnectFromNanoLC();
+                        UpdateControllerUIStatus();
                         return;
                     }
 
