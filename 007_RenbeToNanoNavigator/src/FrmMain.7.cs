@@ -403,9 +403,9 @@ namespace RenbeTo.NanoNavigator
             Tracer.AppTrace.TraceEvent(TraceEventType.Information, 100, string.Format("Opening Project {0}", _Project.FilePath));
 
             Cursor.Current = Cursors.WaitCursor;
-            // The file to load is rebuilt with the application's project extension, so a backup
-            // with a different extension is loaded under the project extension.
-            string fileToLoad = projectPath + projectName + "." + App.ProjectFileExtention;
+            // The file to load is rebuilt with the application's project extension, except for a
+            // backup, which is loaded from its own path.
+            string fileToLoad = openBackup ? projectFile : projectPath + projectName + "." + App.ProjectFileExtention;
             _Project.Load(fileToLoad);
 
             bool loaded = true;
