@@ -538,9 +538,9 @@ namespace NanoProject.UI
       for (int i = 0;i < FlowChartContainer.RightCol + 1;i++)
       {
         // Get the world x coord for this column
-        x = (int)((i - FlowChartContainer.HorizontalScrollBar.ColumnValue) * ColWidth);
-        // x does not include the 21 pixel corner offset used when painting, so the hit test is
-        // shifted left by that much compared with the drawn columns.
+        x = (int)((i - FlowChartContainer.HorizontalScrollBar.ColumnValue) * ColWidth) + 21;
+        // x includes the 21 pixel corner offset used when painting, so the hit test matches
+        // the drawn columns.
         RectangleF r = new RectangleF(x,0,ColWidth,ColSelectorPnl.Height);
 
         if (Rectangle.Ceiling(r).Contains(e.Location))
