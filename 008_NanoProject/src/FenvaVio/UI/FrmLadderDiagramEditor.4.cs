@@ -407,6 +407,7 @@ namespace NanoProject.UI
 				case BlockTypes.Enable:        // Join Trigger
 					{
 						float sumHeights = 0;
+						List<int> rowStarts = new List<int>();
 						for (int i = 0; i < targetCell.Block.InsideBlockOperatorList.Count; i++)
 						{
 							// When an operator entry is empty, its operand text is shown instead.
@@ -426,15 +427,19 @@ namespace NanoProject.UI
 							{
 								break;
 							}
+							rowStarts.Add(targetCell.InsideText.Count);
 							targetCell.InsideText.AddRange(Layout_InsideBlockTextEx(g, text, _DrawingCache.BlockInsideTextFont, ref textBox2, TextAlignments.Center));
 						}
                         targetCell.InsideText.AlignTextVertically(TextAlignments.Center); 
-						for (int i = 0; i < targetCell.Block.OutsideBlockDiList.Count; i++)
+						for (int i = 0; i < targetCell.Block.OutsideBlockDiList.Count && i < rowStarts.Count; i++)
 						{
-							// Each outside item is aligned to InsideText[i]. This assumes the
-							// inside list holds at least as many entries as OutsideBlockDiList, so
-							// a wrapped or cut-off list shifts or runs out of indices.
-							targetCell.OutsideText.Add(new BlockText(targetCell.Block.OutsideBlockDiList[i], new PointF(270, targetCell.InsideText[i].Address.Y)));
+							// Each outside item is aligned to the first inside line of its row.
+							// Rows that were cut off or produced no lines get no outside label.
+							if (rowStarts[i] >= targetCell.InsideText.Count)
+							{
+								continue;
+							}
+							targetCell.OutsideText.Add(new BlockText(targetCell.Block.OutsideBlockDiList[i], new PointF(270, targetCell.InsideText[rowStarts[i]].Address.Y)));
 						}
 					}
 					break;
