@@ -244,7 +244,7 @@ namespace NanoProject.UI
 							!IPL_SegmentExistsInCell(targetCell,
 													 Anchors.BottomLeft,
 													 Anchors.Left,
-													 Directions.Down)
+													 Directions.Up)
 							&&
 							!IPL_SegmentExistsInCell(targetCell,
 													 Anchors.BottomCenter,
@@ -274,8 +274,8 @@ namespace NanoProject.UI
 							{
 								routeAround.OpenRoute = InCellRoutes.AcrossTheBottomRightLeft;
 								routeAround.RouteAround =
-									new AutoRouteNS.RouteList(Directions.Down, Directions.Left, Directions.Left,
-															  Directions.Up);
+									new AutoRouteNS.RouteList(Directions.Up, Directions.Left, Directions.Left,
+															  Directions.Down);
 							}
 						}
 						break;
@@ -669,13 +669,13 @@ namespace NanoProject.UI
 
 			workingRoute.Segments.Remove(targetSeg2);
 
-			DetailedRoute tempRoute = IPL_AutoRoute_DetailedRoute(Route, targetSeg1.Start.Address, targetSeg1.Start.Anchor, false);
+			DetailedRoute tempRoute = IPL_AutoRoute_DetailedRoute(RouteAround.RouteAround, targetSeg1.Start.Address, targetSeg1.Start.Anchor, false);
 
 			ReplaceSegment(workingRoute.Segments, targetSeg1, tempRoute.Segments);
 
 			AutoRouteNS.RouteList newRoute = new AutoRouteNS.RouteList();
 
-			segmentEnum = tempRoute.Segments.GetEnumerator();
+			segmentEnum = workingRoute.Segments.GetEnumerator();
 			while (segmentEnum.MoveNext())
 			{
 				newRoute.Add(segmentEnum.Current.Direction);
