@@ -303,6 +303,9 @@ namespace NanoProject.UI.LogicEditor
                 newColSize <= _FlowChartContainer.NumberOfCols)
                 return true;
 
+            newRowSize = Math.Max(newRowSize, _FlowChartContainer.NumberOfRows);
+            newColSize = Math.Max(newColSize, _FlowChartContainer.NumberOfCols);
+
             // Old cells keep their positions, and new rows and columns start out null until
             // GetCell fills them.
             Cell[,] tempCells = new Cell[newRowSize, newColSize];
