@@ -178,6 +178,9 @@ namespace NanoProject.UI.LogicEditor
         {
             foreach (FCEConnector connector in Values)
             {
+                if (connector == null)
+                    continue;
+
                 // A point that is neither an origin nor an end never matches, so the result is
                 // null.
                 if (segmentPoint.Origin)
@@ -205,6 +208,9 @@ namespace NanoProject.UI.LogicEditor
             // ID wins.
             foreach (KeyValuePair<int, FCEConnector> keyvalue in this)                
             {
+                if (keyvalue.Value == null)
+                    continue;
+
                 if (segmentPoint.Origin)
                 {
                     if (keyvalue.Value.FirstSegmentPoint == segmentPoint)
