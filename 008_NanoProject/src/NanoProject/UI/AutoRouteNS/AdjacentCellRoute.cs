@@ -27,8 +27,10 @@ internal struct AdjacentCellRoute : System.IComparable
 			AdjacentCellRoute other = (AdjacentCellRoute) obj;
 			if (this.Descriptor == other.Descriptor && this.Descriptor.RoutePriority == other.Descriptor.RoutePriority)
 			return 0;
-			else if (this.DirectionList.Count == 2)
+			else if (this.DirectionList.Count == 2 && other.DirectionList.Count != 2)
 			return -1;
+			else if (other.DirectionList.Count == 2 && this.DirectionList.Count != 2)
+			return 1;
 			else if (this.DirectionList[0] == other.DirectionList[0] || AdjacentCellRoute.StartBias== Directions.None)
 			return Descriptor.CompareTo(other.Descriptor);
 			else if (this.DirectionList[0] == AdjacentCellRoute.StartBias)
