@@ -59,18 +59,15 @@ namespace NanoProject.UI.AutoRouteNS
 
     #region Interface IComparable
     /// <summary>
-    /// Any argument that is not a RouteDescriptor, including null, throws. Equal descriptors are
-    /// ordered by ascending RoutePriority.
+    /// Any argument that is not a RouteDescriptor, including null, throws. Descriptors are ordered
+    /// by ascending RoutePriority.
     /// </summary>
     public int CompareTo( object obj )
     {
       if (obj is RouteDescriptor)
       {
         RouteDescriptor r = (RouteDescriptor)obj;
-        if( this == r)
-          return RoutePriority.CompareTo( r.RoutePriority );
-        else
-          return 0;
+        return RoutePriority.CompareTo( r.RoutePriority );
       }
 
       throw new System.ArgumentException( "obj must be an RouteDescriptor" );
@@ -78,7 +75,13 @@ namespace NanoProject.UI.AutoRouteNS
     #endregion Interface IComparable
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      unchecked
+      {
+        int hash = StartAnchor.GetHashCode();
+        hash = hash * 31 + EndAnchor.GetHashCode();
+        hash = hash * 31 + DestinationDirection.GetHashCode();
+        return hash;
+      }
     }
 
       public override string ToString()
