@@ -239,9 +239,9 @@ namespace NanoProject.UI.BlockEditDialogs
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
-			// _Expression is set in Setup; disposing a dialog that was never set up throws
-			// NullReferenceException here.
-			_Expression.Dispose();
+			// _Expression is set in Setup; it stays null for a dialog that was never set up.
+			if (_Expression != null)
+				_Expression.Dispose();
 
 			if( disposing && components != null )
 				components.Dispose();
