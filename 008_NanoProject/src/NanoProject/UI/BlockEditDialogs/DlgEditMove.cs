@@ -127,7 +127,7 @@ namespace NanoProject.UI.BlockEditDialogs
             _EditExpression = new MathExpression(mathBlock);
 
             // Ladder charts show only the expression tab. Index 1 is tabProperties, so after this
-            // it can no longer be selected by name below.
+            // it is selected below only if it is still there.
             if (editor.FlowChart.Type == ChartTypes.LadderChart)
             {
                 tabControl.TabPages.RemoveAt(1);
@@ -140,7 +140,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 tabControl.SelectTab("tabExpression");
             }
-            else
+            else if (tabControl.TabPages.ContainsKey("tabProperties"))
             {
                 tabControl.SelectTab("tabProperties");
             }
