@@ -159,7 +159,7 @@ namespace NanoProject.UI.Configurator
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            _Results = DialogResult.OK;
+            _Results = DialogResult.Cancel;
             this.Close();
         }
 
