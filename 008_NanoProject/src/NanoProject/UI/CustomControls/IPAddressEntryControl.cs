@@ -101,9 +101,9 @@ namespace NanoProject.UI.CustomControls
         {
             uint subNetMask;
 
-            // Only the Gateway type is checked. The control's own Address is read as the mask and
+            // Only the SubNetMask type is checked. The control's own Address is read as the mask and
             // testIPAddress as the address, and every other type returns true.
-            if (_AddressType != Type.Gateway)
+            if (_AddressType != Type.SubNetMask)
             {
                 return true;
             }
