@@ -374,6 +374,8 @@ namespace NanoProject.UI
                 case Keys.Return:
                 case Keys.Tab:
                     DataGridViewSelectedRowCollection rows = dgvDataItems.SelectedRows;
+                    if (rows.Count == 0)
+                        break;
 
                     // save the new selected data item
                     _LogicalID = (String)rows[0].Cells[0].Value;
