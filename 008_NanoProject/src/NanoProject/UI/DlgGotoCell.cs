@@ -79,7 +79,7 @@ namespace NanoProject.UI
 			lblPromptCellOnly.Left = lblPromptCellOrBlock.Left;
 			lblPromptCellOnly.Top = lblPromptCellOrBlock.Top;
 			lblPromptCellOrBlock.Visible = _AllowBlockNumbers;
-			lblPromptCellOnly.Visible = !lblPromptCellOrBlock.Visible;
+			lblPromptCellOnly.Visible = !_AllowBlockNumbers;
 
 			// Show valid range
 			if (_AllowBlockNumbers)
