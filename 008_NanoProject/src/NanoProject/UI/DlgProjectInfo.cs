@@ -442,6 +442,8 @@ namespace NanoProject.UI
 
         private void dgvOutputMessages_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
+        	if (e.ColumnIndex < 0 || e.RowIndex < 0)
+        		return;
        		if (e.Button != MouseButtons.Right)
                 return;
 
