@@ -332,7 +332,8 @@ namespace NanoProject.UI
 				// This drops the trailing separator. For example, two panels give
 				// "Collapsed;Expanded;", which is stored as "Collapsed;Expanded". That is the
 				// format RestoreState splits.
-				panelState.Length = panelState.Length - 1;
+				if (panelState.Length > 0)
+					panelState.Length = panelState.Length - 1;
 				string newPanelState = panelState.ToString();
 				// Preferences are written only when the state string differs from the stored one.
 				if (newPanelState != oldPanelState)
