@@ -569,6 +569,7 @@ namespace NanoProject.UI
         {
             float top = 0f;
             int i;
+            List<int> lineStarts = new List<int>();
             int UB = targetCell.Block.InsideBlockOperatorList.Count;
             for (i = 0; i < UB; i++)
             {
@@ -591,6 +592,7 @@ namespace NanoProject.UI
                 }
                 else
                 {
+                    lineStarts.Add(targetCell.InsideText.Count);
                     targetCell.InsideText.AddRange(Layout_InsideBlockTextEx(g, txt, _DrawingCache.BlockInsideTextFont, ref textRect, TextAlignments.Center));
                 }
             }
@@ -599,12 +601,13 @@ namespace NanoProject.UI
 
             //Outside Text
             UB = targetCell.Block.OutsideBlockDiList.Count;
-            for (i = 0; i < UB; i++)
+            for (i = 0; i < UB && i < lineStarts.Count; i++)
             {
-                // Each outside data-item label is aligned with the Y of the inside text at the
-                // same index. This assumes there are at least as many inside text entries as
-                // outside items.
-                targetCell.OutsideText.Add(new BlockText(targetCell.Block.OutsideBlockDiList[i], new PointF(270f, targetCell.InsideText[i].Address.Y)));
+                // Each outside data-item label is aligned with the Y of the first inside text line
+                // of the expression at the same index. Items whose expression was not laid out
+                // get no label.
+                if (lineStarts[i] < targetCell.InsideText.Count)
+                    targetCell.OutsideText.Add(new BlockText(targetCell.Block.OutsideBlockDiList[i], new PointF(270f, targetCell.InsideText[lineStarts[i]].Address.Y)));
             }
         }
 
