@@ -781,7 +781,7 @@ namespace NanoProject.UI
                 // The signed high word of WParam gives the wheel direction. With Control held the
                 // wheel zooms; otherwise it scrolls by the tick count configured for the current
                 // zoom.
-                int lpValue = Win32API.HiWord((int)m.WParam);
+                int lpValue = Win32API.HiWord(unchecked((int)m.WParam.ToInt64()));
 
                 if (_KeyDown[_Key.Control])
                 {
