@@ -884,11 +884,11 @@ namespace NanoProject.UI
                         ControlPaint.DrawReversibleFrame(_ResizeNoteRect, _DrawingCache.DesignerBrush.Color,
                             FrameStyle.Thick);
 
-                        // Location offsets are added in screen pixels, while width and height are
-                        // divided by zoom back into chart units.
+                        // Location offsets, width and height are all divided by zoom back into
+                        // chart units.
                         note.LayoutRect = new RectangleF(
-                            note.LayoutRect.X + (_ResizeNoteRect.X - _ResizeNoteStartRect.X),
-                            note.LayoutRect.Y + (_ResizeNoteRect.Y - _ResizeNoteStartRect.Y),
+                            note.LayoutRect.X + (_ResizeNoteRect.X - _ResizeNoteStartRect.X)/FlowChartContainer.Zoom.sx,
+                            note.LayoutRect.Y + (_ResizeNoteRect.Y - _ResizeNoteStartRect.Y)/FlowChartContainer.Zoom.sy,
                             _ResizeNoteRect.Width/FlowChartContainer.Zoom.sx,
                             _ResizeNoteRect.Height/FlowChartContainer.Zoom.sy);
 
