@@ -672,8 +672,11 @@ namespace NanoProject.UI
 
                             // The icon is rescaled to the ceiling of the glyph size so that it
                             // fills one character cell in the thumbnail grid.
-                            Bitmap c = new Bitmap( b, Size.Ceiling( ThumbnailGlyphSize ) );
-                            g.DrawImage( c, targetCell.InsideText[CharNum].Address );
+                            using ( b )
+                            using ( Bitmap c = new Bitmap( b, Size.Ceiling( ThumbnailGlyphSize ) ) )
+                            {
+                                g.DrawImage( c, targetCell.InsideText[CharNum].Address );
+                            }
                         }
                     }
                 }
