@@ -41,20 +41,20 @@ namespace NanoProject.UI
                 // both top-left and bottom-right
                 if (_Mouse.DragStart.Row != ext.Top || _Mouse.DragStart.Col != ext.Left)
                 {
-                    // Both branches shift the target by the same difference, just signed
-                    // differently. For example, with DragStart.Row 5 and ext.Top 3 the mouse moves
-                    // up 2; with DragStart.Row 2 and ext.Top 3 the mouse also moves up 1. After
+                    // Both branches shift the target by the same signed difference. For
+                    // example, with DragStart.Row 5 and ext.Top 3 the mouse moves
+                    // up 2; with DragStart.Row 2 and ext.Top 3 the mouse moves down 1. After
                     // this, DragStart equals the extent's top-left, so deltaMove is measured from
                     // the buffer's own corner.
                     if (_Mouse.DragStart.Row > ext.Top)
                         _Mouse.Row = _Mouse.Row - (_Mouse.DragStart.Row - ext.Top);
                     else
-                        _Mouse.Row = _Mouse.Row + (_Mouse.DragStart.Row - ext.Top);
+                        _Mouse.Row = _Mouse.Row - (_Mouse.DragStart.Row - ext.Top);
 
                     if (_Mouse.DragStart.Col > ext.Left)
                         _Mouse.Col = _Mouse.Col - (_Mouse.DragStart.Col - ext.Left);
                     else
-                        _Mouse.Col = _Mouse.Col + (_Mouse.DragStart.Col - ext.Left);
+                        _Mouse.Col = _Mouse.Col - (_Mouse.DragStart.Col - ext.Left);
 
                     _Mouse.DragStart = new BlockAddress(ext.Top, ext.Left);
                 }
@@ -539,7 +539,8 @@ namespace NanoProject.UI
                             if (conn.DestAnchor != Anchors.None)
                             {
                                 int connectorNum = CCP_FindConnectorID(orgAddress, conn.SourceAnchor);
-                                beginSelected = _FCEConnectors[connectorNum].StartCellAddress;
+                                if (connectorNum != -1)
+                                    beginSelected = _FCEConnectors[connectorNum].StartCellAddress;
 
                                 route = CCP_GetRoute(connectorNum);
 
