@@ -72,6 +72,10 @@ namespace NanoProject.UI
                         if (_Cells[row, col] != null)
                         {
                             _Cells[row, col].Row = row;
+                            foreach (int noteNumber in _Cells[row, col].Notes.Keys)
+                            {
+                                _Flowchart.Notes[noteNumber].Address.Row -= 1;
+                            }
                             if (!_Cells.IsEmpty(row, col))
                             {
                                 // Only the root cell updates the block row; the other cells of a
@@ -464,7 +468,7 @@ namespace NanoProject.UI
 		/// Asks before removing each Jump block in the selection. Cancel clears the paste buffer
 		/// and returns false. OK takes that block out of the selection, along with connectors
 		/// ending on it whose start block is not selected, and then re-serializes the selection.
-		/// The loop stops after the first Jump block found, so any later ones are not examined.
+		/// The loop then goes on to examine any later Jump blocks in the selection.
 		/// </summary>
 		private bool Selection_RemovePermanentBlocks(string message)
 		{
@@ -505,7 +509,7 @@ namespace NanoProject.UI
 
 						CCP_SerializeSelection();
 						RedrawCell(blockAddress);
-						break;
+						c--;
 					} // endif permanent block
 				} // endif blockAddress != null
 			} // endfor selected block 
