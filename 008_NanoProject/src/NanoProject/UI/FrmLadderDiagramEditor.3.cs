@@ -730,7 +730,7 @@ namespace NanoProject.UI
             for (int i = 0; i < measurement.Segments; i++)
             {
                 IPL_ExtendbyOne(paintFlag, connectFlag, recordFlag, false, true);
-                if (_IPLError)
+                if (_IPLError || _InProcessLine.Count == 0)
                     return;
             }
         }
