@@ -383,10 +383,19 @@ namespace NanoProject.UI
 						return new DetailedRoute() { Status = PathStatuses.Blocked }; }
 					Tracer.AutoRouteTrace.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 207,
 						"FindRoute: All paths are blocked, backing up one segment and trying again");
-					// Only the direction list shrinks here; lastPosition and
-					// DirectionToDestination are still recomputed from bestPath.End at the bottom
-					// of the loop.
+					// The direction list shrinks here, and lastPosition and
+					// DirectionToDestination are moved back to the end of the shortened route.
 					routeList.RemoveAt(routeList.Count - 1); //backup one segment and try again.
+					lastPosition = new FlowChartPoint(startPoint.Address, startPoint.Anchor);
+					if (routeList.Count > 0) {
+						DetailedRoute backedUpRoute = IPL_AutoRoute_DetailedRoute(routeList, startPoint.Address, startPoint.Anchor, false);
+						if (backedUpRoute.Segments != null && backedUpRoute.Segments.Count > 0) {
+							Segment backedUpEnd = backedUpRoute.Segments[backedUpRoute.Segments.Count - 1];
+							lastPosition = new FlowChartPoint(backedUpEnd.End.Address, backedUpEnd.End.Anchor);
+						}
+					}
+					DirectionToDestination = IPL_AutoRoute_Direction(lastPosition.Address, endPoint.Address);
+					continue;
 				}
 				else {
 					if ((bestPath.End.Address == endPoint.Address) && (bestPath.End.Anchor == endPoint.Anchor)) {
