@@ -514,7 +514,7 @@ namespace NanoProject.UI
             else
             {
                 // Unlike the validation above, each anchor case checks the destination as well,
-                // and only the Bottom case tests for a null destination block.
+                // including a test for a null destination block.
                 switch (pointList[0].Anchor)
                 {
                     case Anchors.BlockRightSide:
@@ -522,6 +522,8 @@ namespace NanoProject.UI
                         connection = sourceBlock.Connections.Find(Connections.RightSideAnchor_Source);
                         if ((object)connection == null)
                             _Errors.Add("Source block does not have a RightSide connection.");
+                        else if ((object)connection.DestBlock == null)
+                            _Errors.Add("Connection's destination is null.");
                         else if (connection.DestBlock.Address != lastPoint.Address)
                             _Errors.Add("Connection's destination address does not match connector's.");
                         else if (connection.DestAnchor != lastPoint.Anchor)
@@ -543,6 +545,8 @@ namespace NanoProject.UI
                         connection = sourceBlock.Connections.Find(Connections.LeftSideAnchor_Source);
                         if ((object)connection == null)
                             _Errors.Add("Source block does not have a LeftSide connection.");
+                        else if ((object)connection.DestBlock == null)
+                            _Errors.Add("Connection's destination is null.");
                         else if (connection.DestBlock.Address != lastPoint.Address)
                             _Errors.Add("Connection's destination address does not match connector's.");
                         else if (connection.DestAnchor != lastPoint.Anchor)
