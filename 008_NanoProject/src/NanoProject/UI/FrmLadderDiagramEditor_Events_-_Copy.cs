@@ -52,6 +52,10 @@ namespace NanoProject.UI
                 {
                     newFocusAddress.Row += (_Cells[newFocusAddress].RootCell.Block.Height - 1);
                 }
+                if (newFocusAddress.Row >= LadderChartContainer.NumberOfRows)
+                {
+                    return;
+                }
             }
             else if (_KeyDown[_Key.LeftArrow] && (newFocusAddress.Col > 0))
             {
