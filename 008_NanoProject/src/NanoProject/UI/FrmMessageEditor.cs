@@ -403,9 +403,9 @@ namespace NanoProject.UI
             btnInsertOK.ImageIndex = _SymbolImages.Images.Count - 1;
             btnInsertOK.ImageAlign = ContentAlignment.MiddleCenter;
 
-            // Selecting the first message here does not load it, because _SpinningUp is still true
+            // Selecting the initial message here does not load it, because _SpinningUp is still true
             // and the change handler returns at once.
-            cboMessages.SelectedIndex = 0;
+            cboMessages.SelectedIndex = _InitialMessageIndex;
             _OkToResize = true;
             // Lays out the panels now that the loop above has created them.
             FrmMessageEditor_Resize(null, null);
@@ -417,10 +417,12 @@ namespace NanoProject.UI
             // From here on _PrevMessageIndex is the index of the open message. Saves, change
             // prompts and OpenMessageIndex all use it.
             _PrevMessageIndex = _InitialMessageIndex;
+            // Lays out the grid again for the loaded message's character size.
+            FrmMessageEditor_Resize(null, null);
 
-            // First and previous start disabled
-            btnFirstMessage.Enabled = false;
-            btnPrevMessage.Enabled = false;
+            // First and previous start disabled on the first message
+            btnFirstMessage.Enabled = (_InitialMessageIndex != 0);
+            btnPrevMessage.Enabled = (_InitialMessageIndex != 0);
 
             // Set to retain message format after form reload
             grpMessage.BackColor = System.Drawing.Color.Gainsboro;
@@ -488,6 +490,7 @@ namespace NanoProject.UI
 					{
 						// Cancel keeps the form open.
 						e.Cancel = true;
+						return;
 					}
 					else if (dlgResult == DialogResult.Yes)
 					{
