@@ -34,7 +34,7 @@ namespace NanoProject.UI.LogicEditor
 
                 // Centres the whole stack on the block centre rather than each line separately.
                 float CenterY = DrawingMetrics.BlockCenter.Y - (TextHeight / 2);
-                delta = CenterY - this[0].TextRect.Top;
+                delta = this.Count == 0 ? 0 : CenterY - this[0].TextRect.Top;
             }
             else
             {
