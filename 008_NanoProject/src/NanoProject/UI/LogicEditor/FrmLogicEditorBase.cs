@@ -462,9 +462,9 @@ namespace NanoProject.UI.LogicEditor
                 int rows = _Cells._Cells.GetUpperBound(0);
                 int cols = _Cells._Cells.GetUpperBound(1);
 
-                for (int i = 0 ; i < rows ; i++)
+                for (int i = 0 ; i <= rows ; i++)
                 {
-                    for (int j = 0 ; j < cols ; j++)
+                    for (int j = 0 ; j <= cols ; j++)
                     {
                         // A cell counts only when it exists and is not empty; null slots in the
                         // grid are skipped rather than treated as empty cells.
