@@ -596,7 +596,13 @@ namespace NanoProject.UI.LogicEditor
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = Anchor.GetHashCode();
+            if ((System.Object)Address != null)
+            {
+                hash = (hash * 31) + Address.Row;
+                hash = (hash * 31) + Address.Col;
+            }
+            return hash;
         }
 
         public static Boolean operator ==(SegmentPoint C1, SegmentPoint C2)
