@@ -1185,6 +1185,7 @@ namespace NanoProject.UI.UndoRedo
 
             if (note.Address != noteStep.RecordedNote.Address)
             {
+                _Editor.Cells[note.Address].Notes.Remove(noteStep.NoteID);
                 // New address and rectangle values are built instead of assigning the recorded
                 // ones, so that later edits to the note do not reach into the recorded snapshot.
                 note.Address = new BlockAddress(noteStep.RecordedNote.Address.Row, 
