@@ -495,6 +495,8 @@ namespace NanoSimulatorNS
 			{
 				Tracer.SimulatorTrace.TraceEvent(System.Diagnostics.TraceEventType.Error, (int)TracerIDs.SimTick, ex.Message + "\n" + ex.StackTrace);
 				Tracer.SimulatorTrace.Flush();
+				if (_ScanTimer != null)
+					_ScanTimer.Start();
 			}
 		}
 
@@ -508,6 +510,8 @@ namespace NanoSimulatorNS
 			if (_ScanInProcess)
 				return;
 			_ScanInProcess = true;
+			try
+			{
 			_PerformanceTimer.Start();
 
 			long elapsedMicroSec = 0;
@@ -598,8 +602,11 @@ namespace NanoSimulatorNS
 
 			if (EndOfScan_Event != null)
 				EndOfScan_Event();
-
-			_ScanInProcess = false;
+			}
+			finally
+			{
+				_ScanInProcess = false;
+			}
 		}
 
 		private void EvaluateFlowchart(FlowChartState fcState)
