@@ -9,16 +9,17 @@ namespace NanoSimulatorNS
         #region Member Variables
         private NanoSimulator _simulator;
         private NanoProject.IProject _project;
+        private StateChangeEventHandler _stateChangeHandlers;
         #endregion
 
         #region Events
         public event StateChangeEventHandler StateChangeEvent
         {
             // Subscribing before a project is loaded throws because the simulator is still null.
-            // Handlers stay attached to that simulator only, and do not carry over to one created
-            // by a later LoadProject.
-            add { _simulator.StateChangeEvent += value; }
-            remove { _simulator.StateChangeEvent -= value; }
+            // Handlers are also kept here and attached to any simulator created by a later
+            // LoadProject.
+            add { _simulator.StateChangeEvent += value; _stateChangeHandlers += value; }
+            remove { _simulator.StateChangeEvent -= value; _stateChangeHandlers -= value; }
         }
         #endregion
 
@@ -66,6 +67,10 @@ namespace NanoSimulatorNS
             // The new simulator is not initialized here. Initialize must be called after
             // LoadProject.
             _simulator = new NanoSimulator(project);
+            if (_stateChangeHandlers != null)
+            {
+                _simulator.StateChangeEvent += _stateChangeHandlers;
+            }
         }
 
         public INanoComm CreateComm()
