@@ -24,8 +24,15 @@ namespace NanoSimulatorNS.UI
 		public int Value
 		{
 			get { return _Value; }
-			set { _Value = value; }
+			set
+			{
+				_Value = value;
+				if (_OutputLabel != null)
+					_OutputLabel.Text = _Value.ToString();
+			}
 		} // end Value
+
+		private Label _OutputLabel;
 
 		private Boolean _InputActive;
 		/// <summary>
@@ -77,6 +84,8 @@ namespace NanoSimulatorNS.UI
 				control.TextAlign = ContentAlignment.MiddleLeft;
 				control.Size = new System.Drawing.Size(60, 20);
 				control.Location = new System.Drawing.Point(10, 20);
+				control.Text = _Value.ToString();
+				_OutputLabel = control;
 
 				this.Controls.Add(control);
 			}
