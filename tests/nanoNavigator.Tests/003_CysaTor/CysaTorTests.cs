@@ -260,6 +260,22 @@ namespace nanoNavigator.Tests.CysaTor
         }
 
         [Fact]
+        public void ADoubleSizeMessageThatClearsItsFirstLineUploadsClearingOnlyThatLine()
+        {
+            IProject project = NewProject("Large");
+            global::nanoNavigator.Tests.NanoSimulatorNS.SimulatorTests.AddSwitch(project, project.AddFlowChart("Main", ChartTypes.Flowchart, true));
+            project.Messages[0].ScaleFactor = 2.0f;
+            project.Messages[0].AddMessageField(0, "Hi");
+            project.Messages[0].SetLineClearFlag(0, true);
+
+            CompilerService compiler = NewCompilerService();
+            CompileBuffer image;
+            Assert.True(compiler.CompileProject(project, ProjectSchema.MaxBinarySchema, out image), Log(compiler));
+
+            Assert.Equal("TFFF", Upload(compiler, image).Messages[0].LineClears.ToString());
+        }
+
+        [Fact]
         public void ABlockWithoutADestinationIsACompileError()
         {
             IProject project = NewProject("Broken");
