@@ -94,9 +94,8 @@ namespace NanoProject.Blocks
 
 		public override bool IsValid()
 		{
-			// Errors already in the list from earlier checks also make this return false, because
-			// the baseline is zero, not the current count.
-			int count = 0;
+			// Errors already in the list from earlier checks are not counted.
+			int count = _Errors.Count;
 
 			if (!WaitTimeOperand.IsValid())
 			{
