@@ -95,9 +95,8 @@ namespace NanoProject.Blocks
 
         public override bool IsValid()
         {
-            // The baseline is zero, not the current _Errors.Count, so any error already in the
-            // list makes this return false.
-            int originalErrorCount = 0;
+            // Errors already in the list from earlier checks are not counted.
+            int originalErrorCount = _Errors.Count;
 
             if (_Operand.LogicalIndex < 0)
             {
