@@ -226,5 +226,46 @@ namespace nanoNavigator.Tests.NanoProjectTests
                 Assert.False(mathRules.IsExpressionValid(math));
             }
         }
+
+        [Fact]
+        public void AnErrorLeftByAnEarlierCheckDoesNotMakeAValidDecisionFail()
+        {
+            IProject project = NewProject();
+            FlowChart chart = project.AddFlowChart("Decision", ChartTypes.Flowchart, false);
+            DecisionExpression decision = new DecisionBlock(chart).Expression;
+            SetOperand(decision.DecisionItems[0].Operand, DITypes.DIINPUT, DISubTypes.None, 0);
+            decision.DecisionItems[0].Condition = DecisionItem.TestCondition.ON;
+            decision.Errors.Add("earlier");
+            Assert.True(decision.IsValid());
+        }
+
+        [Fact]
+        public void ADeletedHighSpeedCounterReferenceKeepsItsIndexAndFieldThroughItsToken()
+        {
+            IProject project = NewProject();
+            var operand = new ExpressionOperand(project, new global::Utilities.ErrorList());
+            operand.DiType = DITypes.DIHSC;
+            operand.LogicalIndex = ExpressionOperand.DeletedOffset + 1;
+            operand.TCField = TCFields.Preset;
+            var read = new ExpressionOperand(project, new global::Utilities.ErrorList());
+            read.ParseToken(operand.GetToken());
+            Assert.Equal(DITypes.DIHSC, read.DiType);
+            Assert.Equal(ExpressionOperand.DeletedOffset + 1, read.LogicalIndex);
+            Assert.Equal(TCFields.Preset, read.TCField);
+        }
+
+        [Fact]
+        public void ARungEndKeepsItsSpanWhenLengthenedOrCopied()
+        {
+            IProject project = NewProject();
+            FlowChart chart = project.AddFlowChart("Ladder", ChartTypes.LadderChart, false);
+            // Rows 5 to 7, lengthened to 5 to 8.
+            RungEndBlock end = new RungEndBlock(chart, 5, 3);
+            end.LastRow = 8;
+            Assert.Equal(5, end.FirstRow);
+            RungEndBlock copy = (RungEndBlock)end.DeepCopy();
+            Assert.Equal(4, copy.Height);
+            Assert.Equal(5, copy.FirstRow);
+        }
     }
 }
