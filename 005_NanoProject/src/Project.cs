@@ -3942,9 +3942,12 @@ namespace NanoProject {
                                     continue;
                                 }
 
-                                // An '&' with no ';' after it makes IndexOf return -1, which gives
-                                // a negative length and makes Substring throw.
+                                // An '&' with no ';' after it fills one cell on its own.
                                 int sCharCnt = field.Text.IndexOf(';', i) - i + 1;
+                                if (sCharCnt <= 0)
+                                {
+                                    sCharCnt = 1;
+                                }
                                 stringArray[cell] = field.Text.Substring(i, sCharCnt);
                                 cell++;
                                 i += sCharCnt;
