@@ -2227,10 +2227,13 @@ namespace NanoProject.UI
                                 // "&UpD;" in cell 1 and 'B' in cell 2. An "&amp;" turns back into
                                 // a plain '&'.
                                 int length = field.Text.IndexOf(';', src) - src + 1;
+                                // An '&' with no ';' after it is a plain '&' in one cell.
+                                if (length <= 0)
+                                { length = 1; }
                                 _CharPanels[dest].Value = field.Text.Substring(src, length);
                                 _CharPanels[dest].Type = CharTypes.Symbol;
                                 // We read in an ampersand as an &amp;.  Convert back to an ampersand
-                                if (_CharPanels[dest].Value == "&amp;")
+                                if (_CharPanels[dest].Value == "&amp;" || _CharPanels[dest].Value == "&")
                                 {
                                     _CharPanels[dest].Value = "&";
                                     _CharPanels[dest].Type = CharTypes.Regular;
