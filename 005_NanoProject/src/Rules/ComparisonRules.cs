@@ -357,8 +357,10 @@ namespace NanoProject.Rules
             string validOp2 = GetValidOp2CompareTypes(expression);
             string op2ExceptionType = GetPairException(expression.FirstOperand.DiType);
 
-            string filter = string.Format("DIType='{0}' AND DIMathType In ({1}) AND RValue=TRUE",
-                                            expression.SecondOperand.DiTypeWithTCField.ToString(), validOp2);
+            string filter = validOp2.Length != 0
+                ? string.Format("DIType='{0}' AND DIMathType In ({1}) AND RValue=TRUE",
+                                            expression.SecondOperand.DiTypeWithTCField.ToString(), validOp2)
+                : "1=0";
 
             if (op2ExceptionType != null)
                 filter += string.Format(" AND NOT (DIType='{0}')", op2ExceptionType);
