@@ -401,7 +401,8 @@ namespace NanoProject.Rules
 
             string pairException = GetPairException(expression.FirstOperand.DiType);
 
-            string filter = string.Format("DIType='{0}' AND DIMathType In ({1}) AND RValue=TRUE",
+            string filter = string.IsNullOrEmpty(validOp2MathTypes) ? "1=0" :
+                            string.Format("DIType='{0}' AND DIMathType In ({1}) AND RValue=TRUE",
                                             expression.SecondOperand.DiTypeWithTCField.ToString(),
                                             validOp2MathTypes);
             if (pairException != null)
@@ -440,7 +441,8 @@ namespace NanoProject.Rules
         {
             string validResultMathTypes = GetValidResultMathTypes(expression);
 
-            string filter = string.Format("DIType='{0}' AND DIMathType In ({1}) AND LValue=TRUE",
+            string filter = string.IsNullOrEmpty(validResultMathTypes) ? "1=0" :
+                            string.Format("DIType='{0}' AND DIMathType In ({1}) AND LValue=TRUE",
                                             expression.ResultDataItem.DiTypeWithTCField.ToString(),
                                             validResultMathTypes);
             
