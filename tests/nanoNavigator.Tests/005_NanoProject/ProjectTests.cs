@@ -188,6 +188,25 @@ namespace nanoNavigator.Tests.NanoProjectTests
         }
 
         [Fact]
+        public void ATimerShownInAMessageKeepsItsSubtypeAndPreset()
+        {
+            IProject project = NewProject();
+            project.DataItemColumnEventsEnable = true;
+            DataRow timer = project.DataItemDT.Select("DataType_ID=" + (long)DITypes.DITMRCNTR, "Logical_ID").First();
+            timer["SubType_ID"] = (long)DISubTypes.MSec;
+            timer["Initial_Value"] = "500";
+            object preset = timer["Initial_Value"];
+            Message message = project.Messages[2];
+            message.AddMessageField(20, "&dd" + timer["Logical_ID"] + ";");
+            message.UpdateXRef();
+
+            timer["SubType_ID"] = (long)DISubTypes.HrsMinSec;
+            Assert.NotEmpty(timer.GetColumnError("SubType_ID"));
+            Assert.Equal((long)DISubTypes.MSec, Convert.ToInt64(timer["SubType_ID"]));
+            Assert.Equal(preset, timer["Initial_Value"]);
+        }
+
+        [Fact]
         public void CompareAndMathRulesAcceptMatchingOperandsOnly()
         {
             IProject project = NewProject();
