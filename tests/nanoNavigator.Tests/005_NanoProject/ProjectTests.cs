@@ -207,6 +207,15 @@ namespace nanoNavigator.Tests.NanoProjectTests
         }
 
         [Fact]
+        public void ALoneAmpersandInMessageTextTakesOneCell()
+        {
+            IProject project = NewProject();
+            project.Messages[2].AddMessageField(0, "A&B");
+            string[] cells = project.GetMessageText(2);
+            Assert.Equal(new[] { "A", "&", "B" }, cells.Take(3).ToArray());
+        }
+
+        [Fact]
         public void CompareAndMathRulesAcceptMatchingOperandsOnly()
         {
             IProject project = NewProject();
