@@ -216,6 +216,21 @@ namespace nanoNavigator.Tests.NanoProjectTests
         }
 
         [Fact]
+        public void ReducingAnalogInputsKeepsTheSettingsOfTheInputsLeft()
+        {
+            IProject project = NewProject();
+            project.Configuration.AIN[0] = NanoConfig.AINModes.Voltage_0_10;
+            project.Configuration.AINUpperScaleFactor[0] = 1000;
+            project.Configuration.AIN[1] = NanoConfig.AINModes.Current_4_20;
+            project.Configuration.AINUpperScaleFactor[1] = 2000;
+            NanoConfig.ModuleConfig baseModule = new NanoConfig.ModuleConfig(project.Configuration.ModuleConfigList[ModuleTypes.NanoBase]);
+            baseModule.Count[DITypes.DIAIN] = 1;
+            project.ChangeModuleConfig(baseModule, false);
+            Assert.Equal(NanoConfig.AINModes.Voltage_0_10, project.Configuration.AIN[0]);
+            Assert.Equal(1000, project.Configuration.AINUpperScaleFactor[0]);
+        }
+
+        [Fact]
         public void CompareAndMathRulesAcceptMatchingOperandsOnly()
         {
             IProject project = NewProject();
