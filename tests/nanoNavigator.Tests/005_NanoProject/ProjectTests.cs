@@ -240,6 +240,8 @@ namespace nanoNavigator.Tests.NanoProjectTests
             {
                 CompareExpression compare = new CompareBlock(chart).Expression;
                 SetOperand(compare.FirstOperand, DITypes.DIREGISTER, DISubTypes.Integer, 0);
+                // Before an operator is chosen no second operand type is offered.
+                Assert.Equal(0, compareRules.GetOp2Types(compare, project).Rows.Count);
                 compare.Operator.Type = CompareOperator.OpTypes.GreaterOrEqual;
                 SetOperand(compare.SecondOperand, DITypes.DICONSTANT, DISubTypes.Integer, 0);
                 Assert.True(compareRules.IsExpressionValid(compare));
@@ -255,6 +257,7 @@ namespace nanoNavigator.Tests.NanoProjectTests
                 MathExpression math = new MathBlock(chart).Expression;
                 SetOperand(math.ResultDataItem, DITypes.DIREGISTER, DISubTypes.Integer, 1);
                 SetOperand(math.FirstOperand, DITypes.DIREGISTER, DISubTypes.Integer, 0);
+                Assert.Equal(0, mathRules.GetOp2Types(math, project).Rows.Count);
                 math.Operator.Type = MathOperator.OpTypes.Plus;
                 SetOperand(math.SecondOperand, DITypes.DICONSTANT, DISubTypes.Integer, 0);
                 Assert.True(mathRules.IsExpressionValid(math));
