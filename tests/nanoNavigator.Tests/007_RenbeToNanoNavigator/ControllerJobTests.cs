@@ -118,6 +118,36 @@ namespace nanoNavigator.Tests.Navigator
             }
         }
 
+        [Fact]
+        public void CancellingThePasswordOfLockUnlockClosesTheSession()
+        {
+            App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+            string primary = App.PrefMgr[PrefType.User].Item("Primary");
+            try
+            {
+                using (NanoDevice device = new NanoDevice())
+                using (Driver driver = new Driver())
+                using (FrmMain main = NavigatorTests.NewMainWindow())
+                {
+                    App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                    App.PrefMgr[PrefType.User].UpdateDataElement("Primary", device.Port);
+                    main.Show();
+                    Assert.False(main.NanoLC.Connected);
+
+                    // The driver closes the password dialog, which cancels it.
+                    ClickMenu(main, "mnuLockUnlock");
+                    Assert.Contains("DlgSetNanoPassword", driver.Messages);
+                    Assert.False(main.NanoLC.Connected);
+                    main.Close();
+                }
+            }
+            finally
+            {
+                App.PrefMgr[PrefType.User].Prefix = "User.Communications";
+                App.PrefMgr[PrefType.User].UpdateDataElement("Primary", primary);
+            }
+        }
+
         static void ConnectDownloadRunMonitorAndStop()
         {
             using (NanoDevice device = new NanoDevice())
