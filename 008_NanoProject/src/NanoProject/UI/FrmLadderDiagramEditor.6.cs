@@ -352,7 +352,7 @@ namespace NanoProject.UI {
             // This is the mouse wheel message. The signed high word of wParam holds the wheel
             // delta, which is positive away from the user.
             if ((m.Msg == 0x20a)) {
-                int wParam = (int)m.WParam;
+                int wParam = unchecked((int)m.WParam.ToInt64());
                 int value = Win32API.HiWord(wParam);
                 // Holding Control turns the wheel into zoom instead of scrolling.
                 if (_KeyDown[_Key.Control]) {
