@@ -109,5 +109,26 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Assert.Equal(DataItem.MakeLogicalID(DITypes.DIINPUT, 1), picked);
             Assert.True(picker.IsDisposed);
         }
+
+        [Fact]
+        public void DataItemPickerIgnoresEnterWhileItsListIsEmpty()
+        {
+            IProject project = UiTestHost.NewProject();
+            ExpressionOperand operand = new ExpressionOperand(project, new ErrorList()) { DiType = DITypes.DIINPUT };
+            string picked = null;
+            DlgFindDataItem picker = new DlgFindDataItem();
+            // No input has the counter subtype, so the list has no rows to select.
+            picker.Setup(project, operand, id => picked = id, false, false, true, true, true,
+                new System.Collections.Generic.List<DISubTypes> { DISubTypes.Counter });
+            picker.Show();
+            Application.DoEvents();
+            Assert.Equal(0, UiTestHost.Field<DataGridView>(picker, "dgvDataItems").Rows.Count);
+
+            UiTestHost.Raise(picker, "DlgFindDataItem_KeyDown", new KeyEventArgs(Keys.Return));
+
+            Assert.Null(picked);
+            Assert.False(picker.IsDisposed);
+            picker.Close();
+        }
     }
 }
