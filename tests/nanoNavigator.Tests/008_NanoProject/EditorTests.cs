@@ -188,6 +188,30 @@ namespace nanoNavigator.Tests.NanoProjectUI
     
 
         [Fact]
+        public void FlowChartEditorEndsAStraightLineAtABlockThatLiesBeforeTheMouse()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+                FrmFlowChartEditor editor = OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Wait);
+                Click(editor, editor.FlowChartContainer, 2, 0, DrawingMetrics.CellCenter);
+                BlockBase wait = chart.BlockReferenceForAddress(new BlockAddress(2, 0));
+
+                // The mouse is below the Wait block in the same column, so the straight run
+                // reaches the block's top and connects there before its last step.
+                Click(editor, editor.FlowChartContainer, 0, 0, DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter]);
+                Click(editor, editor.FlowChartContainer, 4, 0, DrawingMetrics.AnchorPoints[(int)Anchors.TopCenter]);
+
+                Assert.Same(wait, chart.Blocks[0].FindConnection(ConnectionTypes.Out).DestBlock);
+                Assert.Empty(UiTestHost.Field<List<Segment>>(editor, "_InProcessLine"));
+                editor.Save();
+                editor.Close();
+            }
+        }
+
+        [Fact]
         public void FlowChartEditorPlacesAndPaintsEachToolboxBlockKindAndClosesAfterSaveWithoutAPrompt()
         {
             using (UiTestHost host = new UiTestHost())
