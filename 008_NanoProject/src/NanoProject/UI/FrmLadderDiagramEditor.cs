@@ -744,7 +744,7 @@ namespace NanoProject.UI
 			Single colSizeX = (DrawingMetrics.CellSize.Width * LadderChartContainer.Zoom.sx);
 			for (Int32 col = 0; col < LadderChartContainer.RightCol + 1; col++)
 			{
-				colX = (Int32)((col - LadderChartContainer.HorizontalScrollBar.ColumnValue) * colSizeX);
+				colX = (Int32)((col - LadderChartContainer.HorizontalScrollBar.ColumnValue) * colSizeX) + 21;
 				RectangleF colRect = new RectangleF(colX, 0, colSizeX, ColSelectorPnl.Height);
 				if (Rectangle.Ceiling(colRect).Contains(e.Location))
 				{
