@@ -541,7 +541,7 @@ namespace NanoProject.UI
 											if(!Test)
 											{
 												RouteAround.OpenRoute = InCellRoutes.AcrossTheBottomRightLeft;
-												RouteAround.RouteAround = new AutoRouteNS.RouteList(new Directions[] { Directions.Down, Directions.Left, Directions.Left, Directions.Up });
+												RouteAround.RouteAround = new AutoRouteNS.RouteList(new Directions[] { Directions.Up, Directions.Left, Directions.Left, Directions.Down });
 											}
 										}
 									}
@@ -829,11 +829,11 @@ namespace NanoProject.UI
 				}
 			}
 			currentRoute.Segments.Remove(s2);
-			DetailedRoute newRoute = IPL_AutoRoute_DetailedRoute(Route, s1.Start.Address, s1.Start.Anchor, false);
+			DetailedRoute newRoute = IPL_AutoRoute_DetailedRoute(RouteAround.RouteAround, s1.Start.Address, s1.Start.Anchor, false);
 			ReplaceSegment(currentRoute.Segments, s1, newRoute.Segments);
 
 			AutoRouteNS.RouteList _Route = new AutoRouteNS.RouteList();
-			foreach(Segment segment in newRoute.Segments)
+			foreach(Segment segment in currentRoute.Segments)
 			{
 				_Route.Add(segment.Direction);
 			}
