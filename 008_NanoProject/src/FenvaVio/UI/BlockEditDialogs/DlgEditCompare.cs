@@ -207,7 +207,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 tabControl.SelectTab("tabExpression");
             }
-            else
+            else if (tabControl.TabPages.ContainsKey("tabProperties"))
             {
                 tabControl.SelectTab("tabProperties");
             }
@@ -576,7 +576,7 @@ namespace NanoProject.UI.BlockEditDialogs
         protected override void Dispose(bool disposing)
         {
 
-            _EditExpression.Dispose();
+            if (_EditExpression != null) _EditExpression.Dispose();
             if (_Rules != null) _Rules.Dispose();
 
             if (disposing && (components != null))
