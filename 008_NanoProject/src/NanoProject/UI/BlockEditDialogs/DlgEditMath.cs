@@ -208,7 +208,7 @@ namespace NanoProject.UI.BlockEditDialogs
             {
                 tabControl.SelectTab(tabExpression.Name);
             }
-            else
+            else if (tabControl.TabPages.Contains(tabProperties))
             {
                 tabControl.SelectTab(tabProperties.Name);
             }
@@ -555,12 +555,12 @@ namespace NanoProject.UI.BlockEditDialogs
 
         #region Dispose
         /// <summary>
-        /// _Expression is disposed with no null check, so Setup must have run before the form is
-        /// disposed. The designer components are disposed last, after the rule objects.
+        /// _Expression is set in Setup, so it is null when Setup never ran or threw. The designer
+        /// components are disposed last, after the rule objects.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            _Expression.Dispose();
+            if (_Expression != null) { _Expression.Dispose(); }
             if (_MathRules != null) { _MathRules.Dispose(); }
 
             // NOTE: Do this Last!
