@@ -170,8 +170,8 @@ namespace NanoProject.UI.BlockEditDialogs
             }
             else
             {
-                // Removes the second tab page while the page order is still the designer's; the
-                // properties tab stays selectable by name below.
+                // Removes the second tab page (tabProperties) while the page order is still the
+                // designer's.
                 tabControl.TabPages.RemoveAt(1);
                 // Shrinks the tab control so it just fits item 1's group box, its top margin
                 // mirrored below, plus 25 pixels for the tab strip. E.g. a 300 pixel tab control
@@ -208,7 +208,7 @@ namespace NanoProject.UI.BlockEditDialogs
                // above.
                tabControl.SelectTab("tabExpression");
             }
-            else
+            else if (tabControl.TabPages.ContainsKey("tabProperties"))
             {
                 tabControl.SelectTab("tabProperties");
             }
