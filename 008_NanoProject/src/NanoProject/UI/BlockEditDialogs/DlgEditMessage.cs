@@ -109,7 +109,7 @@ namespace NanoProject.UI.BlockEditDialogs
 		  
 		  if (tab == EditDialogTab.Expression)
         tabControl.SelectTab("tabExpression");
-		  else
+		  else if (tabControl.TabPages.ContainsKey("tabProperties"))
         tabControl.SelectTab("tabProperties");
       
 			// The user can't edit the expression if a download is in progress
