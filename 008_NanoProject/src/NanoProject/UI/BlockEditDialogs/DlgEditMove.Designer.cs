@@ -15,7 +15,8 @@ namespace NanoProject.UI.BlockEditDialogs
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
-            _EditExpression.Dispose();
+            if (_EditExpression != null)
+                _EditExpression.Dispose();
 
             if (disposing && (components != null))
             {
