@@ -460,8 +460,10 @@ namespace NanoProject.UI.BlockEditDialogs
 
         protected override void Dispose(bool disposing)
         {
-            // Disposed on every call, including finalizer calls where disposing is false.
-            _Expression.Dispose();
+            // Disposed on every call, including finalizer calls where disposing is false. It stays
+            // null when Setup never ran or threw.
+            if (_Expression != null)
+                _Expression.Dispose();
             if (disposing && (components != null))
                 components.Dispose();
 
