@@ -284,5 +284,24 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 editor.Close();
             }
         }
+
+        [Fact]
+        public void FlowChartEditorColumnHeaderClickSelectsTheColumnDrawnThere()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+                FrmFlowChartEditor editor = OpenEditor<FrmFlowChartEditor>(host, project, chart);
+
+                // Column A's header is drawn right of the 20 pixel corner box; a click near its right edge.
+                int x = 21 + (int)(DrawingMetrics.CellSize.Width * editor.FlowChartContainer.Zoom.sx) - 5;
+                Raise(editor, "ColSelectorPnl_MouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0));
+                Selections selection = (Selections)typeof(FrmFlowChartEditor).GetField("_Selection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+                Assert.Equal(new[] { 0 }, selection.Columns);
+                editor.Save();
+                editor.Close();
+            }
+        }
     }
 }
