@@ -173,5 +173,23 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 }
             }
         }
+
+        [Fact]
+        public void MoveCoilDialogAskedForItsPropertiesPageOpensOnALadderChart()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+                FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
+                using (DlgEditMove dialog = new DlgEditMove())
+                {
+                    // A coil has no properties page, so the dialog opens on its expression.
+                    dialog.Setup(host, project, editor, new MoveBlock(ladder), EditDialogTab.Properties);
+                    Assert.Equal("tabExpression", UiTestHost.Field<TabControl>(dialog, "tabControl").SelectedTab.Name);
+                }
+                editor.Close();
+            }
+        }
     }
 }
