@@ -67,12 +67,12 @@ namespace NanoProject.UI
 					if (_Mouse.DragStart.Row > pasteBufferExtent.Top)
 						_Mouse.Row = _Mouse.Row - (_Mouse.DragStart.Row - pasteBufferExtent.Top);
 					else
-						_Mouse.Row = _Mouse.Row + (_Mouse.DragStart.Row - pasteBufferExtent.Top);
+						_Mouse.Row = _Mouse.Row - (_Mouse.DragStart.Row - pasteBufferExtent.Top);
 
 					if (_Mouse.DragStart.Col > pasteBufferExtent.Left)
 						_Mouse.Col = _Mouse.Col - (_Mouse.DragStart.Col - pasteBufferExtent.Left);
 					else
-						_Mouse.Col = _Mouse.Col + (_Mouse.DragStart.Col - pasteBufferExtent.Left);
+						_Mouse.Col = _Mouse.Col - (_Mouse.DragStart.Col - pasteBufferExtent.Left);
 
 					// After this adjustment, the drag start equals the extent corner. The paste
 					// offset below is then just the mouse cell minus that corner.
