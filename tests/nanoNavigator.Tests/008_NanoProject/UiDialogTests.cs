@@ -58,6 +58,20 @@ namespace nanoNavigator.Tests.NanoProjectUI
         }
 
         [Fact]
+        public void MessageEditorOpenedOnAMessageSelectsThatMessage()
+        {
+            IProject project = UiTestHost.NewProject();
+            using (UiTestHost host = new UiTestHost())
+            using (FrmMessageEditor editor = _Service.CreateMessageEditor(host, project, 2))
+            {
+                editor.Show();
+                Application.DoEvents();
+                Assert.Equal(2, UiTestHost.Field<ComboBox>(editor, "cboMessages").SelectedIndex);
+                Assert.True(UiTestHost.Field<Button>(editor, "btnPrevMessage").Enabled);
+            }
+        }
+
+        [Fact]
         public void MessageEditorSavesTextAndADataDisplayField()
         {
             IProject project = UiTestHost.NewProject();
