@@ -3,7 +3,7 @@
  * for the display), native Windows libraries of another maker that are not available here.
  * Mapped in place of both by the <dllmap> lines of nanoNavigator.exe.config.
  *
- * Only the _fm_* functions that 006_NanoFlashUpdater calls are exported. They really transfer an
+ * Only the _fm_* functions that NanoFlashUpdater calls are exported. They really transfer an
  * Intel HEX or Motorola S-record image over the serial port to the bootloader of the device
  * stand-in (stubs/nanodevice/bootloader.py), read it back to verify it, report progress through
  * the callback and stop when the callback returns 0.
