@@ -8,7 +8,7 @@ namespace CysaTor
 {
     // The log masks of the first commit: nothing calls these two methods, and the data item types they
     // name (UQD, CQI, UQUI, CustomCQ, BDF, LDF, MDF, SDF) stand in no part, so this piece stays out of
-    // the build (003_CysaTor/part.props).
+    // the build (nanoNavigator.csproj).
     internal partial class GSMConfigCompiler
     {
         /// <summary>
