@@ -68,7 +68,6 @@ namespace NanoProject
 				if (conn.DestBlock != null)
 				{
 					// This is not perfect - sometimes true when it should be false. 
-					// This determination solves Issue 27.
 					if (conn.DestBlock.Address == destinationAddress)
 					{
 						return(conn);
