@@ -21,7 +21,7 @@ namespace RenbeTo.NanoNavigator
          // without any save, disconnect or prompt.
          if (e.CloseReason == CloseReason.TaskManagerClosing || e.CloseReason == CloseReason.WindowsShutDown || HasUnhandledExceptionOccured)
          {
-            return; // not saving the opened nanoProject - #58185 
+            return; // not saving the opened nanoProject
          }
          if (_ProjectInformation != null)
          {
@@ -417,7 +417,7 @@ namespace RenbeTo.NanoNavigator
          {
             mnuWindow.Enabled = true;
          }
-         // Toggle on/off the view buttons [VsT#50205]
+         // Toggle on/off the view buttons
          ToggleViewButton(this.ActiveMdiChild);
       }
 

@@ -126,7 +126,7 @@ namespace RenbeTo.NanoNavigator
       //--------------------------------------------------------------------
       private void ParseCommandLineArgs(string[] args)
       {
-         // reset the filename on command line - #57665
+         // reset the filename on command line
          _CmdLineFile = string.Empty;
 
          // Switches are matched case-insensitively because each argument is lower-cased first;
@@ -173,7 +173,7 @@ namespace RenbeTo.NanoNavigator
                   break;
 
                //--------------------------------------------------------
-               // Tracing Options (VsT#57221)
+               // Tracing Options
                //--------------------------------------------------------
                case "/trace:app":
                   Tracer.AppTraceEnabled = true;
@@ -230,7 +230,7 @@ namespace RenbeTo.NanoNavigator
       //--------------------------------------------------------------------
       private void LaunchStartup()
       {
-         // VsT#42284 Splash Screen Stays Open. Wait for the SplashScreen to Exit now that we are loading this
+         // Wait for the SplashScreen to Exit now that we are loading this
          // after the MAIN form.
          if (_SplashScreenAlreadyShown == false)
          {
