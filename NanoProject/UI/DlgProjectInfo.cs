@@ -599,33 +599,33 @@ namespace NanoProject.UI
                     if (block == null)
                         break;
 
-                    int xlatabled = dgvXRef.Rows.Add();
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.FlowchartID].Value = chartId;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.BlockID].Value = blockId;
+                    int rowIndex = dgvXRef.Rows.Add();
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.FlowchartID].Value = chartId;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.BlockID].Value = blockId;
                     // A zero ID marks the reference kind that does not apply to this row. On
                     // double-click, the chart is looked up first and the message index second.
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.MessageID].Value = 0;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Type].Value = chart.Type == ChartTypes.Flowchart ?
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.MessageID].Value = 0;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Type].Value = chart.Type == ChartTypes.Flowchart ?
                         Resources.Resources.XRef_TypeFlowchart : Resources.Resources.XRef_TypeLadderChart;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Name].Value = chart.Name;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Location].Value = block.BlockName;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Address].Value = block.FormatBlockAddress;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Name].Value = chart.Name;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Location].Value = block.BlockName;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Address].Value = block.FormatBlockAddress;
                     // viewRow[4] and viewRow[1] below address the XRef table's columns by
                     // position, so they depend on that table's column order.
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Action].Value = viewRow[4];
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Action].Value = viewRow[4];
                 }
                 else if (messageIndex != -1)
                 {
-                    int xlatabled = dgvXRef.Rows.Add();
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.FlowchartID].Value = 0;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.BlockID].Value = viewRow[1];
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.MessageID].Value = messageId;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Type].Value = Resources.Resources.XRef_TypeMessage;
+                    int rowIndex = dgvXRef.Rows.Add();
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.FlowchartID].Value = 0;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.BlockID].Value = viewRow[1];
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.MessageID].Value = messageId;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Type].Value = Resources.Resources.XRef_TypeMessage;
                     DataItem dataItemMsg = _Project.GetDataItem(DITypes.DIMESSAGE, messageIndex);
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Name].Value = string.Format(dataItemMsg.Logical_ID);
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Location].Value = Resources.Resources.XRef_LocationMessageField;
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Address].Value = string.Format(Resources.Resources.XRef_AddressMessageFormat, viewRow[1]);
-                    dgvXRef.Rows[xlatabled].Cells[(int)XRefCols.Action].Value = viewRow[4];
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Name].Value = string.Format(dataItemMsg.Logical_ID);
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Location].Value = Resources.Resources.XRef_LocationMessageField;
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Address].Value = string.Format(Resources.Resources.XRef_AddressMessageFormat, viewRow[1]);
+                    dgvXRef.Rows[rowIndex].Cells[(int)XRefCols.Action].Value = viewRow[4];
                 }
             }
         }
