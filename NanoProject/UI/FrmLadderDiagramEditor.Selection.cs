@@ -248,11 +248,11 @@ namespace NanoProject.UI
                             if (dropToRightOK)
                             {
                                 BlockBase targetBlockAbove = rung.FindBlockAbove(targetAddress);
-                                SubRung targetBlockAboveUpSubRowngx = GetUpwardSubRung(targetBlockAbove);
+                                SubRung targetBlockAboveUpSubRung = GetUpwardSubRung(targetBlockAbove);
 
                                 // don't check if aboveTargetBlock is at the top of the rung
-                                if (targetBlockAboveUpSubRowngx.Row != rung.FirstRow)
-                                    dropToRightOK = SubRung.SpanOK(blockLeftUpSubRung, targetBlockAboveUpSubRowngx);
+                                if (targetBlockAboveUpSubRung.Row != rung.FirstRow)
+                                    dropToRightOK = SubRung.SpanOK(blockLeftUpSubRung, targetBlockAboveUpSubRung);
                             }
                         }
                     }
