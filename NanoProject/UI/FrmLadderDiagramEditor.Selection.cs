@@ -945,8 +945,8 @@ namespace NanoProject.UI
 
         private void UI_ReplaceRungElement(BlockTypes newBlockType, NanoProject.Blocks.BlockAddress cellLocation)
         {
-            NanoProject.UI.LogicEditor.Cell checkItPleasemode = _Cells[cellLocation];
-            NanoProject.Blocks.BlockBase checkblock = checkItPleasemode.Block;
+            NanoProject.UI.LogicEditor.Cell checkCell = _Cells[cellLocation];
+            NanoProject.Blocks.BlockBase checkblock = checkCell.Block;
 
             ReplaceRungElementParameter replaceRungParameter;
 
