@@ -184,7 +184,23 @@ namespace RenbeTo.NanoNavigator
 		{
 			Clear();
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new PlayBackQueueBinder();
 			_playBackQueue = formatter.Deserialize(stream) as Queue<ICommand>;
+		}
+
+		// BinarySerialize writes only the playback queue, so a stream naming any other type is refused
+		// before that type is created.
+		private sealed class PlayBackQueueBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				foreach (Type allowed in new Type[] { typeof(Queue<ICommand>), typeof(ICommand) })
+				{
+					if (allowed.FullName == typeName)
+						return allowed;
+				}
+				throw new System.Runtime.Serialization.SerializationException(typeName);
+			}
 		}
 		#endregion
 

@@ -211,6 +211,26 @@ namespace nanoNavigator.Tests.Navigator
         }
 
         [Fact]
+        public void BinaryCommandStreamReadsOnlyThePlaybackQueue()
+        {
+            CommandService service = new CommandService(null);
+            using (MemoryStream saved = new MemoryStream())
+            {
+                service.BinarySerialize(saved);
+                saved.Position = 0;
+                service.BinaryDeserialize(saved);
+                Assert.NotNull(service.PlayBackQueue);
+            }
+            // A stream that holds any other type is refused, not created.
+            using (MemoryStream other = new MemoryStream())
+            {
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(other, new List<string> { "ACmd" });
+                other.Position = 0;
+                Assert.Throws<System.Runtime.Serialization.SerializationException>(() => service.BinaryDeserialize(other));
+            }
+        }
+
+        [Fact]
         public void SimulatorRunsTheProjectInTheMonitorWindow()
         {
             // Before it compiles, the simulator saves the new project.
