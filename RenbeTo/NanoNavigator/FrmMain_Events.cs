@@ -47,6 +47,7 @@ namespace RenbeTo.NanoNavigator
          if (_CloseOption == CloseOptions.Canceled)
          {
             _CloseOption = CloseOptions.Unknown;    //reset close option for next time
+            e.Cancel = true;
             return;
          }
          else if (_CloseOption == CloseOptions.Unknown && !_NoSaveClose)
