@@ -72,17 +72,21 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.Normal;
+                    this._CloseOption = CloseOptions.Unknown;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
                     }
                     this._LogicEditorSessions.ForEach(new Action<FrmLogicEditorBase>(this.FlowChartSave));
                     // A project without a file goes through the Save menu handler so the user is
-                    // asked for a path. If that dialog is cancelled, the close still goes ahead.
+                    // asked for a path. If that dialog is cancelled, the project stays open.
                     if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
+                        if (this._Project.CreationMode != CreationMode.Existing)
+                        {
+                            return;
+                        }
                     }
                     else
                     {
@@ -285,7 +289,7 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.Normal;
+                    this._CloseOption = CloseOptions.Unknown;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
@@ -294,6 +298,10 @@ namespace RenbeTo.NanoNavigator
                     if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
+                        if (this._Project.CreationMode != CreationMode.Existing)
+                        {
+                            return;
+                        }
                     }
                     else
                     {
@@ -369,7 +377,7 @@ namespace RenbeTo.NanoNavigator
                 }
                 if (changeResult == DialogResult.Yes)
                 {
-                    this._CloseOption = CloseOptions.Normal;
+                    this._CloseOption = CloseOptions.Unknown;
                     if (this._MessageEditor != null && this._MessageEditor.HasPendingChange)
                     {
                         this._MessageEditor.SaveOpenMessage();
@@ -378,6 +386,10 @@ namespace RenbeTo.NanoNavigator
                     if (this._Project.CreationMode == CreationMode.New || this._Project.CreationMode == CreationMode.Uploaded)
                     {
                         this.mnuFileSaveProject_Click(null, null);
+                        if (this._Project.CreationMode != CreationMode.Existing)
+                        {
+                            return;
+                        }
                     }
                     else
                     {

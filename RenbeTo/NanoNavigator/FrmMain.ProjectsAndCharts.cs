@@ -700,7 +700,7 @@ namespace RenbeTo.NanoNavigator
                     case System.Windows.Forms.DialogResult.Cancel:
                         return;
                     case System.Windows.Forms.DialogResult.Yes:
-                        _CloseOption = CloseOptions.SaveAll;
+                        _CloseOption = CloseOptions.Unknown;
                         if (_MessageEditor != null
                             && _MessageEditor.HasPendingChange)
                         {
@@ -712,6 +712,10 @@ namespace RenbeTo.NanoNavigator
                         if (_Project.CreationMode == CreationMode.New || _Project.CreationMode == CreationMode.Uploaded)
                         {
                             mnuFileSaveProject_Click(null, null);
+                            if (_Project.CreationMode != CreationMode.Existing)
+                            {
+                                return;
+                            }
                         }
                         else
                         {

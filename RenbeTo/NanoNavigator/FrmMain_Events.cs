@@ -86,6 +86,13 @@ namespace RenbeTo.NanoNavigator
                   if (_Project.CreationMode == CreationMode.New || _Project.CreationMode == CreationMode.Uploaded)
                   {
                      mnuFileSaveProject_Click(null, null);
+                     if (_Project.CreationMode != CreationMode.Existing)
+                     {
+                        // The save dialog was cancelled: the window stays open with the changes.
+                        _CloseOption = CloseOptions.Unknown;
+                        e.Cancel = true;
+                        return;
+                     }
                   }
                   else
                   {

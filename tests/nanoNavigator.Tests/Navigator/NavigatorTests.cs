@@ -58,7 +58,8 @@ namespace nanoNavigator.Tests.Navigator
         /// <summary>
         /// Answers the dialogs that open while it runs: the startup dialog creates a project, the
         /// configurator keeps its configuration, the chart prompt picks a flowchart, a new chart
-        /// keeps its name, the save dialog gets SaveAs, and a message box is noted and answered No.
+        /// keeps its name, the save dialog gets SaveAs (or Cancel), and a message box is noted and
+        /// answered No (or Answer).
         /// </summary>
         internal sealed class DialogDriver : IDisposable
         {
@@ -66,6 +67,8 @@ namespace nanoNavigator.Tests.Navigator
             private readonly HashSet<Form> _Handled = new HashSet<Form>();
             public readonly List<string> Messages = new List<string>();
             public string SaveAs;
+            public string Answer = "No";
+            public bool CancelSave;
 
             public DialogDriver()
             {
@@ -87,6 +90,8 @@ namespace nanoNavigator.Tests.Navigator
                         Click(form, c => c.Text == "OK");
                     else if (type == "DlgChartTypePrompt")
                         Click(form, c => c.Name == "btnFlowchart");
+                    else if (form.GetType().FullName.Contains("CommonDialog") && CancelSave)
+                        Click(form, c => c.Text == "Cancel");
                     else if (form.GetType().FullName.Contains("CommonDialog"))
                     {
                         form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = SaveAs;
@@ -95,7 +100,7 @@ namespace nanoNavigator.Tests.Navigator
                     else if (type == "MessageBoxForm")
                     {
                         Messages.Add(form.Text);
-                        Click(form, c => c.Text.Replace("&", "") == "No" || c.Text.Replace("&", "") == "OK");
+                        Click(form, c => c.Text.Replace("&", "") == Answer || c.Text.Replace("&", "") == "OK");
                     }
                     else if (form.Modal && type != "FrmSplashScreen")
                     {
@@ -207,6 +212,26 @@ namespace nanoNavigator.Tests.Navigator
             finally
             {
                 App.Config_AutomationLoggingEnabled = logging;
+            }
+        }
+
+        [Fact]
+        public void CancellingTheSaveOfANewProjectKeepsItOpen()
+        {
+            using (DialogDriver driver = new DialogDriver { Answer = "Yes", CancelSave = true })
+            using (FrmMain main = NewMainWindow())
+            {
+                main.Show();
+                IProject project = main.Project;
+                // "Save the changes?" Yes, then the save dialog is cancelled: nothing is saved, so
+                // neither Close Project nor closing the window goes ahead.
+                ClickMenu(main, "closeProjectToolStripMenuItem");
+                Assert.Same(project, main.Project);
+                main.Close();
+                Assert.True(main.Visible);
+                Assert.Equal(2, driver.Messages.Count);
+                driver.Answer = "No";
+                main.Close();
             }
         }
 
