@@ -270,8 +270,8 @@ namespace CysaTor
 					//begin record 1:
 					List<byte> byteList = _GSMConfigCompiler.ToByteBuf(_Project.GSMConfiguration, _Project);
 					// The record CRC covers only the GSM bytes that follow, not the count or
-					// target bytes. This assumes ReadIndex equals the write position here.
-					int projSizeWithoutConfigRecord = _CompileBuffer.ReadIndex;
+					// target bytes.
+					int projSizeWithoutConfigRecord = _CompileBuffer.Count;
 					_CompileBuffer.AddRange(byteList);
 					
 					_CompileBuffer.AddCRC(projSizeWithoutConfigRecord);

@@ -276,6 +276,21 @@ namespace nanoNavigator.Tests.CysaTor
         }
 
         [Fact]
+        public void ACellularModulesConfigRecordEndsWithTheCRCOfItsOwnBytes()
+        {
+            IProject project = NewProject("Cellular");
+            global::nanoNavigator.Tests.NanoSimulatorNS.SimulatorTests.AddSwitch(project, project.AddFlowChart("Main", ChartTypes.Flowchart, true));
+            project.Configuration.ModuleConfigList[ModuleTypes.ComSlot].HardwareID = 2;
+
+            CompilerService compiler = NewCompilerService();
+            CompileBuffer image;
+            Assert.True(compiler.CompileProject(project, ProjectSchema.MaxBinarySchema, out image), Log(compiler));
+
+            // The record follows its count and target bytes; with its CRC it checks to 0.
+            Assert.Equal(0, image.ComputeCRC(image.GetSectionStart(CompileBuffer.Sections.ModuleConfigData) + 2));
+        }
+
+        [Fact]
         public void ABlockWithoutADestinationIsACompileError()
         {
             IProject project = NewProject("Broken");
