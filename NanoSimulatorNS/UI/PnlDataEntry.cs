@@ -527,11 +527,11 @@ namespace NanoSimulatorNS.UI
 						// A digit that would take the number past MaxVal is dropped entirely.
 						if (newValue > MaxVal) return;
 
-						IntValue = newValue;
-
 						// StrValue never grows beyond Length characters, which FormatField relies
 						// on.
 						if (StrValue.Length >= Length) return;
+
+						IntValue = newValue;
 
 						// With AllowLeadingZeroes off, a first 0 is not shown. IntValue stays 0
 						// either way.

@@ -272,8 +272,11 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
             }
         }
 
-        [Fact]
-        public void TheOperatorDisplayShowsTheMessageAndTheEnteredValueReachesTheProgram()
+        [Theory]
+        [InlineData("42", "42")]
+        // A digit past the eight the display shows is dropped, as the display drops it.
+        [InlineData("123456789", "12345678")]
+        public void TheOperatorDisplayShowsTheMessageAndTheEnteredValueReachesTheProgram(string typed, string value)
         {
             // A display, and a chart that shows message 1 ("Level" and an integer to enter) and,
             // once F16 tells that a value was entered, moves it to R2.
@@ -311,11 +314,11 @@ namespace nanoNavigator.Tests.NanoSimulatorNS
                 Control line0 = All(s.Panel).First(c => c.Name == "lblDisplayLine0");
                 Pump(() => line0.Text.StartsWith("Level") && s.Panel.DataEntryActive);
 
-                foreach (Keys key in new[] { Keys.D4, Keys.D2, Keys.Return })
+                foreach (Keys key in typed.Select(c => Keys.D0 + (c - '0')).Concat(new[] { Keys.Return }))
                     s.Panel.KeyboardKeyDown(new KeyEventArgs(key));
                 Pump(() => !s.Panel.DataEntryActive);
                 s.Simulator.SingleScan();
-                Assert.Equal("42", s.Value(DITypes.DIREGISTER, 1));
+                Assert.Equal(value, s.Value(DITypes.DIREGISTER, 1));
             }
         }
 
