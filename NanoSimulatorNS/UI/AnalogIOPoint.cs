@@ -80,6 +80,7 @@ namespace NanoSimulatorNS.UI
 			{	// AO is just the raw INT
 // Read only, just display what IO communications said was the value.
 				_ValuesArray = ioExchange.AnalogOutputs;
+				this.upDnValue.Visible = false;
 	 			Label control = new Label();
 				control.TextAlign = ContentAlignment.MiddleLeft;
 				control.Size = new System.Drawing.Size(60, 20);
