@@ -142,8 +142,8 @@ namespace NanoSimulatorNS {
    } else {
     switch(condition) {
     case DecisionItem.TestCondition.ON:
-     // The mask includes ForceOrBitVal, so it is passed as a combined field and tested with the
-     // plain mask path, not the forced-value selector.
+     // BitVal lies within ForceOrBitVal, so the combined field equals ForceOrBitVal and takes the
+     // forced-value selector path: a forced item reports its forced value.
      return TestBit(index, BitFields.BitVal|BitFields.ForceOrBitVal);
     case DecisionItem.TestCondition.OFF:
      return !TestBit(index, BitFields.BitVal|BitFields.ForceOrBitVal);
