@@ -523,7 +523,7 @@ namespace NanoProject.UI.CustomControls
 					}
 					if (this._ShowRetentiveColumn)
 					{
-						textboxColumn.ValueType = typeof(int);
+						textboxColumn.ValueType = typeof(System.String);
 						grid1.Columns.Add(new DataGridViewCheckBoxColumn());
 						checkBoxColumn = (DataGridViewCheckBoxColumn)grid1.Columns[CurrentDisplayIndex];
 						checkBoxColumn.HeaderText = Resources.Resources.DataItemEditor_Retentive_Column_Header;
