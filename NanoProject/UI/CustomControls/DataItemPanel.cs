@@ -707,7 +707,8 @@ namespace NanoProject.UI.CustomControls
 				case DITypes.DIAOUT:
 				case DITypes.DIAIN:
 					//Description
-					textboxColumn.ValueType = typeof(System.Int32);
+					if (textboxColumn.Name == "Initial_Value")
+						textboxColumn.ValueType = typeof(System.Int32);
 					grid1.Columns.Add(new DataGridViewTextBoxColumn());
 					textboxColumn = (DataGridViewTextBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					textboxColumn.HeaderText = Resources.Resources.DataItemEditor_Description_Column_Header;
