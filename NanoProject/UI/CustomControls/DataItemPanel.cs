@@ -1191,10 +1191,16 @@ namespace NanoProject.UI.CustomControls
 
 		/// <summary>
 		/// Detaches the host and grid handlers and unbinds the grid. Only the subtype tables and
-		/// views this panel created are disposed. The shared project tables are left alone.
+		/// views this panel created, and its image list, are disposed. The shared project tables are
+		/// left alone. The base then releases the panel and its grid.
 		/// </summary>
-		void IDisposable.Dispose()
+		protected override void Dispose(bool disposing)
 		{
+			if (!disposing)
+			{
+				base.Dispose(disposing);
+				return;
+			}
 			_Host.ConnectionStateChangeEvent -= new EventHandler<ConnectionStateEventArgs>(FrmDataItemEditor_ConnectionStateChangeEvent);
 			((DataGridView)Controls[0]).CellEnter -= new DataGridViewCellEventHandler(DataItemGrid_CellEnter);
 			((DataGridView)Controls[0]).CellValueChanged -= new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
@@ -1215,6 +1221,8 @@ namespace NanoProject.UI.CustomControls
 					((DataView)((DataGridViewComboBoxColumn)((DataGridView)Controls[0]).Columns[_RegisterTypeComboColumn]).DataSource).Dispose();
 					break;
 			}
+			components.Dispose();
+			base.Dispose(disposing);
 		}
 
 		#endregion

@@ -47,5 +47,18 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.True(UtilitiesTests.WithMessageBoxesClosed(() => editor.SaveCurrentEditCell()));
             }
         }
+        [Fact]
+        public void ClosingTheEditorUnhooksItsPanelsFromTheHost()
+        {
+            IProject project = UiTestHost.NewProject();
+            using (UiTestHost host = new UiTestHost())
+            {
+                FrmDataItemEditor editor = new ProjectUIService { ProjectService = new ProjectService() }.CreateDataItemEditor(host, project);
+                editor.Show();
+                Assert.NotNull(UiTestHost.Field<EventHandler<ConnectionStateEventArgs>>(host, "ConnectionStateChangeEvent"));
+                editor.Close();
+                Assert.Null(UiTestHost.Field<EventHandler<ConnectionStateEventArgs>>(host, "ConnectionStateChangeEvent"));
+            }
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
         private readonly Form _Owner = new Form();
         public Func<Form, DialogResult> ModalDriver;
 
-        public event EventHandler<ConnectionStateEventArgs> ConnectionStateChangeEvent { add { } remove { } }
+        public event EventHandler<ConnectionStateEventArgs> ConnectionStateChangeEvent;
         public Control DialogOwner { get { return _Owner; } }
         public INanoComm NanoLC { get { return null; } }
         public bool ShowNotes { get; set; }
