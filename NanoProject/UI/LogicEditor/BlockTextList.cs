@@ -45,9 +45,9 @@ namespace NanoProject.UI.LogicEditor
             {
                 RectangleF newRect = this[Index].TextRect;
                 newRect.Y += delta;
-                // Each entry is rebuilt from its text and shifted rectangle, so Address follows
-                // the new rectangle's location.
-                this[Index] = new BlockText(this[Index].Text, newRect);
+                // Each entry is rebuilt from its text, symbol and shifted rectangle, so Address
+                // follows the new rectangle's location.
+                this[Index] = new BlockText(this[Index].Text, newRect) { Symbol = this[Index].Symbol };
 
             }
         }

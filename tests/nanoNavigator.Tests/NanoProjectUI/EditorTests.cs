@@ -303,5 +303,12 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 editor.Close();
             }
         }
+        [Fact]
+        public void AligningABlocksTextKeepsItsRisingEdgeSymbol()
+        {
+            BlockTextList text = new BlockTextList { new BlockText("I-00", new RectangleF(35, 35, 100, 20)), new BlockText(BlockTextSymbol.RisingEdge, new PointF(135, 35)) };
+            text.AlignTextVertically(TextAlignments.Center);
+            Assert.Equal(BlockTextSymbol.RisingEdge, text[1].Symbol);
+        }
     }
 }
