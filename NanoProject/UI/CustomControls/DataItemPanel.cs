@@ -523,7 +523,7 @@ namespace NanoProject.UI.CustomControls
 					}
 					if (this._ShowRetentiveColumn)
 					{
-						textboxColumn.ValueType = typeof(int);
+						textboxColumn.ValueType = typeof(System.String);
 						grid1.Columns.Add(new DataGridViewCheckBoxColumn());
 						checkBoxColumn = (DataGridViewCheckBoxColumn)grid1.Columns[CurrentDisplayIndex];
 						checkBoxColumn.HeaderText = Resources.Resources.DataItemEditor_Retentive_Column_Header;
@@ -707,7 +707,8 @@ namespace NanoProject.UI.CustomControls
 				case DITypes.DIAOUT:
 				case DITypes.DIAIN:
 					//Description
-					textboxColumn.ValueType = typeof(System.Int32);
+					if (textboxColumn.Name == "Initial_Value")
+						textboxColumn.ValueType = typeof(System.Int32);
 					grid1.Columns.Add(new DataGridViewTextBoxColumn());
 					textboxColumn = (DataGridViewTextBoxColumn)grid1.Columns[CurrentDisplayIndex];
 					textboxColumn.HeaderText = Resources.Resources.DataItemEditor_Description_Column_Header;
@@ -1190,10 +1191,16 @@ namespace NanoProject.UI.CustomControls
 
 		/// <summary>
 		/// Detaches the host and grid handlers and unbinds the grid. Only the subtype tables and
-		/// views this panel created are disposed. The shared project tables are left alone.
+		/// views this panel created, and its image list, are disposed. The shared project tables are
+		/// left alone. The base then releases the panel and its grid.
 		/// </summary>
-		void IDisposable.Dispose()
+		protected override void Dispose(bool disposing)
 		{
+			if (!disposing)
+			{
+				base.Dispose(disposing);
+				return;
+			}
 			_Host.ConnectionStateChangeEvent -= new EventHandler<ConnectionStateEventArgs>(FrmDataItemEditor_ConnectionStateChangeEvent);
 			((DataGridView)Controls[0]).CellEnter -= new DataGridViewCellEventHandler(DataItemGrid_CellEnter);
 			((DataGridView)Controls[0]).CellValueChanged -= new DataGridViewCellEventHandler(DataItemGrid_CellValidated);
@@ -1214,6 +1221,8 @@ namespace NanoProject.UI.CustomControls
 					((DataView)((DataGridViewComboBoxColumn)((DataGridView)Controls[0]).Columns[_RegisterTypeComboColumn]).DataSource).Dispose();
 					break;
 			}
+			components.Dispose();
+			base.Dispose(disposing);
 		}
 
 		#endregion
