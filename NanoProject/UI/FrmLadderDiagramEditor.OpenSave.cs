@@ -280,7 +280,7 @@ namespace NanoProject.UI {
                             DestBlock = conn.DestBlock;
                             if (!conn.Routed && block.Row != DestBlock.Row) {
                                 IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.BlockTop), false, false, false, false);
-                            }else {
+                            }else if (!conn.Routed) {
                                 IPL_AutoRoute(new FlowChartPoint(Address, conn.SourceAnchor), new FlowChartPoint(conn.DestBlock.Address, Anchors.BlockTop), false, false, false, false);
                             }
                             break;

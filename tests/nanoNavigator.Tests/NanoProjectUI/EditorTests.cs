@@ -160,6 +160,27 @@ namespace nanoNavigator.Tests.NanoProjectUI
     
 
         [Fact]
+        public void LadderEditorAutoRouteGivesEachLinkOneConnector()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+                FrmLadderDiagramEditor editor = OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
+
+                // The rung's links between neighbours are routed in the first pass; the second
+                // pass leaves them as they are.
+                editor.AutoRouteGenerate();
+                List<string> starts = editor.FCEConnectors.Values.Select(c => c[0].Start.Address + " " + c[0].Start.Anchor).ToList();
+                Assert.NotEmpty(starts);
+                Assert.Equal(starts.Distinct(), starts);
+                editor.Save();
+                editor.Close();
+            }
+        }
+    
+
+        [Fact]
         public void FlowChartEditorAutoRoutesALineToABlockInAnotherRowAndColumn()
         {
             using (UiTestHost host = new UiTestHost())
