@@ -565,7 +565,8 @@ namespace NanoProject.UI
 								// The start is taken from the connector, not the block root,
 								// because on tall blocks the connector sits on a middle or last
 								// row.
-								sourceAddress = _FCEConnectors[connectorID].StartCellAddress;
+								if (connectorID != -1)
+									sourceAddress = _FCEConnectors[connectorID].StartCellAddress;
 								routeList = CCP_GetRoute(connectorID);
 							}
 

@@ -16,8 +16,8 @@ using Xunit;
 namespace nanoNavigator.Tests.NanoProjectUI
 {
     /// <summary>
-    /// Faults found in the chart editors: an uploaded ladder chart's routes on open, and the
-    /// Yes/No labels of a decision block.
+    /// Faults found in the chart editors: an uploaded ladder chart's routes on open, the Yes/No
+    /// labels of a decision block, and cutting a tall flowchart block with its lines.
     /// </summary>
     public class EditorFaultTests
     {
@@ -105,6 +105,36 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.False(chart.ChangesMade);
                 editor.Close();
                 Assert.True(editor.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void ATallDecisionWhoseNoLineLeavesItsTopRowIsCut()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            using (UiTestHost host = new UiTestHost())
+            {
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Decision);
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
+                editor.BlockToolBar_Click(BlockTypes.Wait);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.CellCenter);
+                editor.Save();
+                editor.Close();
+                // A chart file may hold a decision three rows tall.
+                chart.BlockReferenceForAddress(new BlockAddress(1, 1)).Height = 3;
+                editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                // The No line is drawn from the right anchor of the decision's top row to the Wait block.
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockRightSide]);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+
+                // A click on the decision selects it, and it is cut.
+                EditorTests.Click(editor, editor.FlowChartContainer, 2, 1, DrawingMetrics.CellCenter);
+                editor.ToolBar_Cut();
+                Assert.Null(chart.BlockReferenceForAddress(new BlockAddress(1, 1)));
+                editor.Save();
+                editor.Close();
             }
         }
     }
