@@ -606,11 +606,11 @@ namespace NanoProject.UI
 			Cell cell = _Cells[cellAddress];
 			Cell usefulCell = null;
 
-			// Side anchors on tall blocks sit on the last row, and other anchors on the middle
+			// Bottom anchors on tall blocks sit on the last row, and other anchors on the middle
 			// row. Example: height 4 gives row +3 or row +1.
 			if (cell.Block.Height > 1)
 			{
-				if (anchor == Anchors.BlockBottom)	// Yes-No blocks are weird
+				if (anchor == Anchors.BottomCenter || anchor == Anchors.BlockBottom)	// Yes-No blocks are weird
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1), cell.Address.Col];	// Last cell in multi cell block.
 				else
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1) / 2, cell.Address.Col];	// Top middle cell of multi cell block.
@@ -642,7 +642,7 @@ namespace NanoProject.UI
 
 			if (cell.Block.Height > 1)
 			{
-				if (anchor == Anchors.BlockBottom)	// Yes-No blocks are weird.
+				if (anchor == Anchors.BottomCenter || anchor == Anchors.BlockBottom)	// Yes-No blocks are weird.
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1), cell.Address.Col];	// Last cell in multi cell block.
 				else
 					usefulCell = _Cells[cell.Address.Row + (cell.Block.Height - 1) / 2, cell.Address.Col];	// Top middle cell of multi cell block.

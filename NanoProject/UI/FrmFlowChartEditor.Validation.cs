@@ -470,7 +470,7 @@ namespace NanoProject.UI
                 foreach (Connection blockConn in block.Connections)
                 {
                     pOffset = 0;
-                    if(blockConn.SourceAnchor == Anchors.BlockBottom)
+                    if(blockConn.SourceAnchor == Anchors.BottomCenter || blockConn.SourceAnchor == Anchors.BlockBottom)
                     {
                         // A bottom connection leaves from the block's last row; every other source
                         // anchor is taken from its middle row. For a block of height 3 that gives
