@@ -115,7 +115,7 @@ namespace NanoProject
 
 		public static bool RightSideAnchor_Source(Connection Test)
 		{
-			return(Test._SourceAnchor == Anchors.BlockRightSide);
+			return(Test._SourceAnchor == Anchors.BlockRightSide || Test._SourceAnchor == Anchors.BlockRightBottomSide);
 		}
 
 		/// <summary>

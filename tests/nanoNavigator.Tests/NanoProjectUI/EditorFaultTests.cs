@@ -192,5 +192,30 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 editor.Close();
             }
         }
+
+        [Fact]
+        public void ADecisionWhoseNoLineLeavesItsLowerRightAnchorIsHoveredAgain()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            using (UiTestHost host = new UiTestHost())
+            {
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Decision);
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
+                editor.BlockToolBar_Click(BlockTypes.Wait);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.CellCenter);
+                // The No line is drawn from the decision's lower right anchor to the Wait block.
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockRightBottomSide]);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+                Assert.Equal(Anchors.BlockRightBottomSide, chart.BlockReferenceForAddress(new BlockAddress(1, 1)).FindConnection(ConnectionTypes.No).SourceAnchor);
+
+                // The mouse comes back over the decision's right anchor, which is in use and does not light.
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockRightSide]);
+                Assert.Equal(Anchors.None, UiTestHost.Field<Cells>(editor, "_Cells")[1, 1].HotZone);
+                editor.Save();
+                editor.Close();
+            }
+        }
     }
 }
