@@ -16,8 +16,8 @@ using Xunit;
 namespace nanoNavigator.Tests.NanoProjectUI
 {
     /// <summary>
-    /// Faults found in the chart editors: an uploaded ladder chart's routes on open, and the
-    /// Yes/No labels of a decision block.
+    /// Faults found in the chart editors: an uploaded ladder chart's routes on open, the Yes/No
+    /// labels of a decision block, and cutting a tall flowchart block with its lines.
     /// </summary>
     public class EditorFaultTests
     {
@@ -105,6 +105,116 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.False(chart.ChangesMade);
                 editor.Close();
                 Assert.True(editor.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void ATallBlockCutAndPastedWithItsTargetKeepsTheLineFromItsBottom()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            List<string> messages = new List<string>();
+            using (Timer timer = new Timer { Interval = 100 })
+            using (UiTestHost host = new UiTestHost())
+            {
+                // Every message box that opens is noted and closed.
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
+                    {
+                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Move);
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
+                editor.BlockToolBar_Click(BlockTypes.Wait);
+                EditorTests.Click(editor, editor.FlowChartContainer, 5, 1, DrawingMetrics.CellCenter);
+                editor.Save();
+                editor.Close();
+                // A chart file may hold a block three rows tall.
+                BlockBase move = chart.BlockReferenceForAddress(new BlockAddress(1, 1));
+                move.Height = 3;
+                editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                // A line from the tall block's exit, on its last row, to the Wait block's top.
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter]);
+                EditorTests.Click(editor, editor.FlowChartContainer, 5, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+                Assert.Equal(Anchors.BlockTop, move.FindConnection(ConnectionTypes.Out).DestAnchor);
+
+                // Column B is selected, cut and pasted in column A.
+                int x = 21 + (int)(DrawingMetrics.CellSize.Width * editor.FlowChartContainer.Zoom.sx * 2) - 5;
+                UiTestHost.Raise(editor, "ColSelectorPnl_MouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0));
+                editor.ToolBar_Cut();
+                editor.ToolBar_Paste();
+                editor.FlowChartContainer.SetTopCell(new BlockAddress(0, 0));
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 0, DrawingMetrics.CellCenter);
+
+                editor.Save();
+                BlockBase pasted = chart.BlockReferenceForAddress(new BlockAddress(1, 0));
+                Assert.Equal(3, pasted.Height);
+                Assert.Equal(Anchors.BlockTop, pasted.FindConnection(ConnectionTypes.Out).DestAnchor);
+                List<ConnectorPoint> route = chart.Connectors.Values.Single();
+                Assert.Equal(new BlockAddress(3, 0), route.First().Address);
+                Assert.Equal(new BlockAddress(5, 0), route.Last().Address);
+                editor.Close();
+            }
+            Assert.Empty(messages);
+        }
+
+        [Fact]
+        public void ATallDecisionWhoseNoLineLeavesItsTopRowIsCut()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            using (UiTestHost host = new UiTestHost())
+            {
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Decision);
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
+                editor.BlockToolBar_Click(BlockTypes.Wait);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.CellCenter);
+                editor.Save();
+                editor.Close();
+                // A chart file may hold a decision three rows tall.
+                chart.BlockReferenceForAddress(new BlockAddress(1, 1)).Height = 3;
+                editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                // The No line is drawn from the right anchor of the decision's top row to the Wait block.
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockRightSide]);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+
+                // A click on the decision selects it, and it is cut.
+                EditorTests.Click(editor, editor.FlowChartContainer, 2, 1, DrawingMetrics.CellCenter);
+                editor.ToolBar_Cut();
+                Assert.Null(chart.BlockReferenceForAddress(new BlockAddress(1, 1)));
+                editor.Save();
+                editor.Close();
+            }
+        }
+
+        [Fact]
+        public void ADecisionWhoseNoLineLeavesItsLowerRightAnchorIsHoveredAgain()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
+            using (UiTestHost host = new UiTestHost())
+            {
+                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                editor.BlockToolBar_Click(BlockTypes.Decision);
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
+                editor.BlockToolBar_Click(BlockTypes.Wait);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.CellCenter);
+                // The No line is drawn from the decision's lower right anchor to the Wait block.
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockRightBottomSide]);
+                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+                Assert.Equal(Anchors.BlockRightBottomSide, chart.BlockReferenceForAddress(new BlockAddress(1, 1)).FindConnection(ConnectionTypes.No).SourceAnchor);
+
+                // The mouse comes back over the decision's right anchor, which is in use and does not light.
+                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockRightSide]);
+                Assert.Equal(Anchors.None, UiTestHost.Field<Cells>(editor, "_Cells")[1, 1].HotZone);
+                editor.Save();
+                editor.Close();
             }
         }
     }
