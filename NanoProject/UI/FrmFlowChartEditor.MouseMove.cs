@@ -444,7 +444,7 @@ namespace NanoProject.UI
 					{
 						if (this._InProcessSegmentStart.Anchor == Anchors.None)
 						{
-							// Determine if we are dragging from the LeftSideConnectionAnchor
+							// Determine if we are dragging from the RightBottomSideConnectionAnchor
 
 							if (this._Mouse.Anchor == Anchors.BlockRightBottomSide)
 							{
