@@ -114,6 +114,12 @@ namespace nanoNavigator.Tests.Navigator
                 return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
             }
 
+            /// <summary>Answers No to the save prompt of a window that is closing.</summary>
+            public static bool DiscardChanges(Form form)
+            {
+                return form.GetType().Name == "MessageBoxForm" && Click(form, "No", "No");
+            }
+
             public static bool Click(Control parent, string a, string b)
             {
                 foreach (Control c in parent.Controls)
@@ -227,6 +233,7 @@ namespace nanoNavigator.Tests.Navigator
                 main.Show();
                 Assert.Equal(new[] { "Upload complete.", "DlgFlowChartExplorer" }, driver.Messages);
                 AssertUploaded(main);
+                driver.Custom = Driver.DiscardChanges;
                 main.Close();
             }
         }
@@ -255,6 +262,7 @@ namespace nanoNavigator.Tests.Navigator
                 DataRow row = main.Project.ConfigurationDS.Tables["NanoModule"].Select("TypeID=0 AND HardwareID=3")[0];
                 Assert.Equal(Convert.ToInt32(row["DINCount"]), main.Project.Configuration.ModuleConfigList[ModuleTypes.NanoBase].Count[DITypes.DIINPUT]);
                 Assert.Equal(ChartTypes.Flowchart, main.Project.FlowCharts.Single().Type);
+                driver.Custom = Driver.DiscardChanges;
                 main.Close();
             }
         }
@@ -287,6 +295,7 @@ namespace nanoNavigator.Tests.Navigator
                     Assert.True(comm.Connect(module.Port) && comm.QueryConfig());
                     Assert.True(comm.ProjectInfo.IsNullProject);
                     comm.Dispose();
+                    driver.Custom = Driver.DiscardChanges;
                     main.Close();
                 }
             }
