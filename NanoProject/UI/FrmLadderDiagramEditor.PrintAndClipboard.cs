@@ -345,7 +345,15 @@ namespace NanoProject.UI
                         switch (pasteItem.ItemType)
                         {
                             case FlowChartObjectTypes.Block:
-                                CCP_TestBlockDropability(EditOpTypes.Paste, (PasteBuffer.BlockPasteItem)pasteItem, null, sbError);
+                                // A ladder element gets its rung and its rung links only from the
+                                // rung commands (drop, replace, rung paste); a pasted block would
+                                // have neither, so even a block whose cells are free is refused.
+                                if (CCP_TestBlockDropability(EditOpTypes.Paste, (PasteBuffer.BlockPasteItem)pasteItem, null, sbError))
+                                {
+                                    PasteBuffer.BlockPasteItem bpi = (PasteBuffer.BlockPasteItem)pasteItem;
+                                    sbError.AppendFormat(Resources.Resources.CCP_CantDropReason5_Paste, FCEUtil.BlockTitle(bpi.BlockType), ColumnNames.Items[bpi.BlockAddress.Col], bpi.BlockAddress.Row + Limits.FirstRow);
+                                    sbError.Append(Environment.NewLine);
+                                }
                                 break;
                             case FlowChartObjectTypes.Connection:
                                 CCP_TestForConnectorRoutability(EditOpTypes.Paste, (PasteBuffer.ConnectionPasteItem)pasteItem, sbError);

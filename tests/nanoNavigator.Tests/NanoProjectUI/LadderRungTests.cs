@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using NanoProject;
 using NanoProject.Blocks;
 using NanoProject.UI;
@@ -11,7 +12,7 @@ using Xunit;
 namespace nanoNavigator.Tests.NanoProjectUI
 {
     /// <summary>
-    /// A new rung in the ladder editor, as its own drop check and insert path use it.
+    /// A new rung in the ladder editor, as its own drop check, insert and paste paths use it.
     /// </summary>
     public class LadderRungTests
     {
@@ -40,6 +41,42 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 Assert.Equal(Enumerable.Range(0, App.Product.MaxColIndex), chain.Select(b => b.Col));
                 Assert.Equal(BlockTypes.Decision, chain[col].Type);
                 Assert.Same(rung.FirstCoil, chain.Last().FindConnection(ConnectionTypes.Yes).DestBlock);
+            }
+        }
+
+        [Fact]
+        public void AContactPastedOnTheEmptyRowBelowTheLastRungIsRefused()
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+            List<string> messages = new List<string>();
+            using (Timer timer = new Timer { Interval = 100 })
+            using (UiTestHost host = new UiTestHost())
+            {
+                // Every message box that opens is noted and closed.
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
+                    {
+                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
+                Rung rung = ladder.FirstRung;
+                int blockCount = ladder.Blocks.Count;
+
+                // The rung's first contact is copied and pasted on the row below the rung.
+                EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, 0, DrawingMetrics.CellCenter);
+                editor.ToolBar_Copy();
+                editor.ToolBar_Paste();
+                EditorTests.Click(editor, editor.LadderChartContainer, rung.LastRow + 1, 1, DrawingMetrics.CellCenter);
+
+                Assert.Equal(blockCount, ladder.Blocks.Count);
+                Assert.Contains(NanoProject.UI.Resources.Resources.CCP_CantPasteHeader, Assert.Single(messages));
+                editor.Save();
+                editor.Close();
             }
         }
     }
