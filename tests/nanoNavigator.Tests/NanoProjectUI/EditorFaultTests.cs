@@ -35,22 +35,11 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Assert.True(ladder.AutoRouteOnOpen);
 
             // Every message box that opens is noted and closed.
-            List<string> messages = new List<string>();
-            using (Timer timer = new Timer { Interval = 100 })
-            using (UiTestHost host = new UiTestHost())
+            List<string> messages = EditorWalkTests.Messages(() =>
             {
-                timer.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
-                    {
-                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                FrmLogicEditorBase editor = EditorTests.OpenEditor<FrmLogicEditorBase>(host, uploaded, ladder);
-                editor.Close();
-            }
+                using (UiTestHost host = new UiTestHost())
+                    EditorTests.OpenEditor<FrmLogicEditorBase>(host, uploaded, ladder).Close();
+            });
             Assert.Empty(messages);
             Assert.False(ladder.AutoRouteOnOpen);
         }
@@ -113,53 +102,45 @@ namespace nanoNavigator.Tests.NanoProjectUI
         {
             IProject project = UiTestHost.NewProject();
             FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
-            List<string> messages = new List<string>();
-            using (Timer timer = new Timer { Interval = 100 })
-            using (UiTestHost host = new UiTestHost())
+            // Every message box that opens is noted and closed.
+            List<string> messages = EditorWalkTests.Messages(() =>
             {
-                // Every message box that opens is noted and closed.
-                timer.Tick += delegate
+                using (UiTestHost host = new UiTestHost())
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
-                    {
-                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
-                editor.BlockToolBar_Click(BlockTypes.Move);
-                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
-                editor.BlockToolBar_Click(BlockTypes.Wait);
-                EditorTests.Click(editor, editor.FlowChartContainer, 5, 1, DrawingMetrics.CellCenter);
-                editor.Save();
-                editor.Close();
-                // A chart file may hold a block three rows tall.
-                BlockBase move = chart.BlockReferenceForAddress(new BlockAddress(1, 1));
-                move.Height = 3;
-                editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
-                // A line from the tall block's exit, on its last row, to the Wait block's top.
-                EditorTests.Click(editor, editor.FlowChartContainer, 3, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter]);
-                EditorTests.Click(editor, editor.FlowChartContainer, 5, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
-                Assert.Equal(Anchors.BlockTop, move.FindConnection(ConnectionTypes.Out).DestAnchor);
+                    FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                    editor.BlockToolBar_Click(BlockTypes.Move);
+                    EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
+                    editor.BlockToolBar_Click(BlockTypes.Wait);
+                    EditorTests.Click(editor, editor.FlowChartContainer, 5, 1, DrawingMetrics.CellCenter);
+                    editor.Save();
+                    editor.Close();
+                    // A chart file may hold a block three rows tall.
+                    BlockBase move = chart.BlockReferenceForAddress(new BlockAddress(1, 1));
+                    move.Height = 3;
+                    editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+                    // A line from the tall block's exit, on its last row, to the Wait block's top.
+                    EditorTests.Click(editor, editor.FlowChartContainer, 3, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BottomCenter]);
+                    EditorTests.Click(editor, editor.FlowChartContainer, 5, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);
+                    Assert.Equal(Anchors.BlockTop, move.FindConnection(ConnectionTypes.Out).DestAnchor);
 
-                // Column B is selected, cut and pasted in column A.
-                int x = 21 + (int)(DrawingMetrics.CellSize.Width * editor.FlowChartContainer.Zoom.sx * 2) - 5;
-                UiTestHost.Raise(editor, "ColSelectorPnl_MouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0));
-                editor.ToolBar_Cut();
-                editor.ToolBar_Paste();
-                editor.FlowChartContainer.SetTopCell(new BlockAddress(0, 0));
-                EditorTests.Click(editor, editor.FlowChartContainer, 1, 0, DrawingMetrics.CellCenter);
+                    // Column B is selected, cut and pasted in column A.
+                    int x = 21 + (int)(DrawingMetrics.CellSize.Width * editor.FlowChartContainer.Zoom.sx * 2) - 5;
+                    UiTestHost.Raise(editor, "ColSelectorPnl_MouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0));
+                    editor.ToolBar_Cut();
+                    editor.ToolBar_Paste();
+                    editor.FlowChartContainer.SetTopCell(new BlockAddress(0, 0));
+                    EditorTests.Click(editor, editor.FlowChartContainer, 1, 0, DrawingMetrics.CellCenter);
 
-                editor.Save();
-                BlockBase pasted = chart.BlockReferenceForAddress(new BlockAddress(1, 0));
-                Assert.Equal(3, pasted.Height);
-                Assert.Equal(Anchors.BlockTop, pasted.FindConnection(ConnectionTypes.Out).DestAnchor);
-                List<ConnectorPoint> route = chart.Connectors.Values.Single();
-                Assert.Equal(new BlockAddress(3, 0), route.First().Address);
-                Assert.Equal(new BlockAddress(5, 0), route.Last().Address);
-                editor.Close();
-            }
+                    editor.Save();
+                    BlockBase pasted = chart.BlockReferenceForAddress(new BlockAddress(1, 0));
+                    Assert.Equal(3, pasted.Height);
+                    Assert.Equal(Anchors.BlockTop, pasted.FindConnection(ConnectionTypes.Out).DestAnchor);
+                    List<ConnectorPoint> route = chart.Connectors.Values.Single();
+                    Assert.Equal(new BlockAddress(3, 0), route.First().Address);
+                    Assert.Equal(new BlockAddress(5, 0), route.Last().Address);
+                    editor.Close();
+                }
+            });
             Assert.Empty(messages);
         }
 

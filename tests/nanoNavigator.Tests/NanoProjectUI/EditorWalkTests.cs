@@ -30,7 +30,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
         /// <summary>
         /// Runs a job and gives back the texts of the message boxes it showed, each closed.
         /// </summary>
-        private static List<string> Messages(Action job)
+        internal static List<string> Messages(Action job)
         {
             List<string> messages = new List<string>();
             using (Timer timer = new Timer { Interval = 100 })

@@ -49,20 +49,8 @@ namespace nanoNavigator.Tests.NanoProjectUI
         {
             IProject project = UiTestHost.NewProject();
             FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
-            List<string> messages = new List<string>();
-            using (Timer timer = new Timer { Interval = 100 })
             using (UiTestHost host = new UiTestHost())
             {
-                // Every message box that opens is noted and closed.
-                timer.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
-                    {
-                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                        box.Close();
-                    }
-                };
-                timer.Start();
                 FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
                 Rung rung = ladder.FirstRung;
                 int blockCount = ladder.Blocks.Count;
@@ -71,7 +59,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
                 EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, 0, DrawingMetrics.CellCenter);
                 editor.ToolBar_Copy();
                 editor.ToolBar_Paste();
-                EditorTests.Click(editor, editor.LadderChartContainer, rung.LastRow + 1, 1, DrawingMetrics.CellCenter);
+                List<string> messages = EditorWalkTests.Messages(() => EditorTests.Click(editor, editor.LadderChartContainer, rung.LastRow + 1, 1, DrawingMetrics.CellCenter));
 
                 Assert.Equal(blockCount, ladder.Blocks.Count);
                 Assert.Contains(NanoProject.UI.Resources.Resources.CCP_CantPasteHeader, Assert.Single(messages));
