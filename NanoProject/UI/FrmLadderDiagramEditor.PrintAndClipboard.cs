@@ -255,7 +255,13 @@ namespace NanoProject.UI
             if (!Selection_RemovePermanentBlocks(Resources.Resources.Error_Cut_SelectionHasPermanentBlock))
                 return;
 
-            Selection_Delete(EditOpTypes.Cut, true, true);
+            // The element is then deleted as Delete deletes it, through the rung command that
+            // relinks its neighbours, and only where Delete would be allowed.
+            if (_Selection.BlockAddresses.Count == 1 && IsElementDeleteOK(_Selection.BlockAddresses[0]))
+            {
+                UI_DeleteRungElement(_Selection.BlockAddresses[0]);
+                Selection_Clear();
+            }
             _Flowchart.UpdateXRef();
         }
 

@@ -45,6 +45,36 @@ namespace nanoNavigator.Tests.NanoProjectUI
         }
 
         [Fact]
+        public void AContactCutFromARungLeavesAPlaceholderInItsChainToTheCoil()
+        {
+            using (UiTestHost host = new UiTestHost())
+            {
+                IProject project = UiTestHost.NewProject();
+                FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+                FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
+                typeof(FrmLogicEditorBase).GetField("_CommandService", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(editor, new EditorTests.ImmediateCommands());
+                Rung rung = ladder.FirstRung;
+                int col = App.Product.MaxColIndex / 2;
+
+                // A contact is dropped in a middle column, selected and cut, as the element's menu does.
+                editor.LadderToolBar_Click(LadderElementTypes.DecisionContact);
+                EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, col, DrawingMetrics.CellCenter);
+                EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, col, DrawingMetrics.CellCenter);
+                editor.ToolBar_Cut();
+                editor.Save();
+                editor.Close();
+
+                List<BlockBase> chain = new List<BlockBase>();
+                for (BlockBase block = rung.FirstContact; block is ContactBlock; block = block.FindConnection(ConnectionTypes.Yes).DestBlock)
+                    chain.Add(block);
+                Assert.Equal(Enumerable.Range(0, App.Product.MaxColIndex), chain.Select(b => b.Col));
+                Assert.Equal(BlockTypes.NoOp, chain[col].Type);
+                Assert.Same(rung.FirstCoil, chain.Last().FindConnection(ConnectionTypes.Yes).DestBlock);
+            }
+        }
+
+        [Fact]
         public void AContactPastedOnTheEmptyRowBelowTheLastRungIsRefused()
         {
             IProject project = UiTestHost.NewProject();
