@@ -144,6 +144,19 @@ namespace nanoNavigator.Tests.NanoProjectUI
             Assert.Empty(messages);
         }
 
+        /// <summary>
+        /// A flowchart editor with a Decision block at B2 and a Wait block at D4.
+        /// </summary>
+        private static FrmFlowChartEditor OpenWithADecisionAndAWait(UiTestHost host, IProject project, FlowChart chart)
+        {
+            FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
+            editor.BlockToolBar_Click(BlockTypes.Decision);
+            EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
+            editor.BlockToolBar_Click(BlockTypes.Wait);
+            EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.CellCenter);
+            return editor;
+        }
+
         [Fact]
         public void ATallDecisionWhoseNoLineLeavesItsTopRowIsCut()
         {
@@ -151,11 +164,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
             FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
             using (UiTestHost host = new UiTestHost())
             {
-                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
-                editor.BlockToolBar_Click(BlockTypes.Decision);
-                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
-                editor.BlockToolBar_Click(BlockTypes.Wait);
-                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.CellCenter);
+                FrmFlowChartEditor editor = OpenWithADecisionAndAWait(host, project, chart);
                 editor.Save();
                 editor.Close();
                 // A chart file may hold a decision three rows tall.
@@ -181,11 +190,7 @@ namespace nanoNavigator.Tests.NanoProjectUI
             FlowChart chart = project.AddFlowChart("Main", ChartTypes.Flowchart, true);
             using (UiTestHost host = new UiTestHost())
             {
-                FrmFlowChartEditor editor = EditorTests.OpenEditor<FrmFlowChartEditor>(host, project, chart);
-                editor.BlockToolBar_Click(BlockTypes.Decision);
-                EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.CellCenter);
-                editor.BlockToolBar_Click(BlockTypes.Wait);
-                EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.CellCenter);
+                FrmFlowChartEditor editor = OpenWithADecisionAndAWait(host, project, chart);
                 // The No line is drawn from the decision's lower right anchor to the Wait block.
                 EditorTests.Click(editor, editor.FlowChartContainer, 1, 1, DrawingMetrics.AnchorPoints[(int)Anchors.BlockRightBottomSide]);
                 EditorTests.Click(editor, editor.FlowChartContainer, 3, 3, DrawingMetrics.AnchorPoints[(int)Anchors.BlockTop]);

@@ -16,31 +16,49 @@ namespace nanoNavigator.Tests.NanoProjectUI
     /// </summary>
     public class LadderRungTests
     {
+        /// <summary>
+        /// A new ladder chart's editor, whose commands run at once, with a Decision Contact
+        /// dropped in a middle column of its rung.
+        /// </summary>
+        private static FrmLadderDiagramEditor OpenWithAContactInAMiddleColumn(UiTestHost host, out Rung rung, out int col)
+        {
+            IProject project = UiTestHost.NewProject();
+            FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
+            FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
+            typeof(FrmLogicEditorBase).GetField("_CommandService", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(editor, new EditorTests.ImmediateCommands());
+            rung = ladder.FirstRung;
+            col = App.Product.MaxColIndex / 2;
+            editor.LadderToolBar_Click(LadderElementTypes.DecisionContact);
+            EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, col, DrawingMetrics.CellCenter);
+            return editor;
+        }
+
+        /// <summary>
+        /// Asserts that Yes leads from column 0 through each column to the coil, and gives the type
+        /// of the element in the column asked for.
+        /// </summary>
+        private static BlockTypes TypeInTheChainToTheCoil(Rung rung, int col)
+        {
+            List<BlockBase> chain = new List<BlockBase>();
+            for (BlockBase block = rung.FirstContact; block is ContactBlock; block = block.FindConnection(ConnectionTypes.Yes).DestBlock)
+                chain.Add(block);
+            Assert.Equal(Enumerable.Range(0, App.Product.MaxColIndex), chain.Select(b => b.Col));
+            Assert.Same(rung.FirstCoil, chain.Last().FindConnection(ConnectionTypes.Yes).DestBlock);
+            return chain[col].Type;
+        }
+
         [Fact]
         public void ContactDroppedInAMiddleColumnOfANewRungStandsInItsChainToTheCoil()
         {
             using (UiTestHost host = new UiTestHost())
             {
-                IProject project = UiTestHost.NewProject();
-                FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
-                FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
-                typeof(FrmLogicEditorBase).GetField("_CommandService", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .SetValue(editor, new EditorTests.ImmediateCommands());
-                Rung rung = ladder.FirstRung;
-                int col = App.Product.MaxColIndex / 2;
-
-                editor.LadderToolBar_Click(LadderElementTypes.DecisionContact);
-                EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, col, DrawingMetrics.CellCenter);
+                Rung rung;
+                int col;
+                FrmLadderDiagramEditor editor = OpenWithAContactInAMiddleColumn(host, out rung, out col);
                 editor.Save();
                 editor.Close();
-
-                // Yes leads from column 0 through each column to the coil, the dropped contact among them.
-                List<BlockBase> chain = new List<BlockBase>();
-                for (BlockBase block = rung.FirstContact; block is ContactBlock; block = block.FindConnection(ConnectionTypes.Yes).DestBlock)
-                    chain.Add(block);
-                Assert.Equal(Enumerable.Range(0, App.Product.MaxColIndex), chain.Select(b => b.Col));
-                Assert.Equal(BlockTypes.Decision, chain[col].Type);
-                Assert.Same(rung.FirstCoil, chain.Last().FindConnection(ConnectionTypes.Yes).DestBlock);
+                Assert.Equal(BlockTypes.Decision, TypeInTheChainToTheCoil(rung, col));
             }
         }
 
@@ -49,28 +67,15 @@ namespace nanoNavigator.Tests.NanoProjectUI
         {
             using (UiTestHost host = new UiTestHost())
             {
-                IProject project = UiTestHost.NewProject();
-                FlowChart ladder = project.AddFlowChart("Rungs", ChartTypes.LadderChart, true);
-                FrmLadderDiagramEditor editor = EditorTests.OpenEditor<FrmLadderDiagramEditor>(host, project, ladder);
-                typeof(FrmLogicEditorBase).GetField("_CommandService", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .SetValue(editor, new EditorTests.ImmediateCommands());
-                Rung rung = ladder.FirstRung;
-                int col = App.Product.MaxColIndex / 2;
-
-                // A contact is dropped in a middle column, selected and cut, as the element's menu does.
-                editor.LadderToolBar_Click(LadderElementTypes.DecisionContact);
-                EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, col, DrawingMetrics.CellCenter);
+                Rung rung;
+                int col;
+                FrmLadderDiagramEditor editor = OpenWithAContactInAMiddleColumn(host, out rung, out col);
+                // The contact is selected and cut, as the element's menu does.
                 EditorTests.Click(editor, editor.LadderChartContainer, rung.FirstRow, col, DrawingMetrics.CellCenter);
                 editor.ToolBar_Cut();
                 editor.Save();
                 editor.Close();
-
-                List<BlockBase> chain = new List<BlockBase>();
-                for (BlockBase block = rung.FirstContact; block is ContactBlock; block = block.FindConnection(ConnectionTypes.Yes).DestBlock)
-                    chain.Add(block);
-                Assert.Equal(Enumerable.Range(0, App.Product.MaxColIndex), chain.Select(b => b.Col));
-                Assert.Equal(BlockTypes.NoOp, chain[col].Type);
-                Assert.Same(rung.FirstCoil, chain.Last().FindConnection(ConnectionTypes.Yes).DestBlock);
+                Assert.Equal(BlockTypes.NoOp, TypeInTheChainToTheCoil(rung, col));
             }
         }
 
